@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using ObjectData;
+using UnityEngine;
+
+/// <summary>
+/// Maps body parts to the shader ids used by the selection glow.
+/// </summary>
+public class ActorPartGlowConfig : ScriptableObject
+{
+    public List<IdMap> m_IdMap;
+}

@@ -1,0 +1,9 @@
+public enum ESatisfactionLevel
+{
+	/// <summary>
+	/// Ordered from worst to best, so levels compare as integers.
+	/// </summary>
+	UNSATISFIED,
+	NEUTRAL,
+	SATISFIED,
+}

@@ -1,0 +1,9 @@
+using System;
+
+public interface IRegisteredComponent
+{
+	/// <summary>
+	/// Returns the base class type the component is registered under.
+	/// </summary>
+	Type GetRegisteredComponentBaseClassType();
+}

@@ -1,0 +1,15 @@
+public enum InAppPurchaseErrorType
+{
+	/// <summary>
+	/// Numbered from 0 in declaration order; platform-specific codes follow the shared ones.
+	/// </summary>
+	NEED_TO_LOAD_CONTENT_FROM_SHOP,
+	TIME_OUT_FROM_CLIENT,
+	GET_LIST_ITEM_GOOGLE_ERROR,
+	WAITING_CONFIRMATION_GOOGLE_ERROR,
+	PURCHASE_FAILED_GOOGLE,
+	PURCHASE_FAILED_APPLE,
+	PURCHASE_CANCELLED_APPLE,
+	PURCHASE_AWAIT_CONFIRMATION_APPLE,
+	RESTORE_PURCHASE_FAILED_APPLE
+}

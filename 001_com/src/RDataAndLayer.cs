@@ -1,0 +1,15 @@
+using System;
+using UnityEngine;
+
+using BelmeZa;
+using BelmeZa.ScreenManager;
+
+/// <summary>
+/// Serializable so a screen and its layer can be paired in the inspector.
+/// </summary>
+[Serializable]
+public struct RDataAndLayer
+{
+	public RData m_Screen;
+	public Layer m_Layer;
+}

@@ -1,0 +1,8 @@
+public enum SoundBank
+{
+	/// <summary>
+	/// Numbered from 0 in declaration order.
+	/// </summary>
+	MainMusic,
+	UISFX,
+}

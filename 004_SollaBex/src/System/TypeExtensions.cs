@@ -1,0 +1,25 @@
+using SollaBex.attribute;
+using SollaBex.utils;
+using System;
+
+namespace System
+{
+    public static class TypeExtensions
+    {
+        public static string GetClassAlias(this Type type)
+        {
+            string className = AssemblyTypeUtil.GetRegisteredClassName(type);
+            return className;
+        }
+
+        public static bool IsStruct(this Type type)
+        {
+            var isStruct = type.IsValueType;
+            // A type counts as a struct only when it is a value type that is neither primitive nor
+            // an enum, e.g. DateTime yes, int no.
+            isStruct = isStruct ? !type.IsPrimitive : false;
+            isStruct = isStruct ? !type.IsEnum : false;
+            return isStruct;
+        }
+    }
+}

@@ -1,0 +1,148 @@
+using System;
+using System.IO;
+
+namespace SollaBex.utils
+{
+    /// <summary>
+    /// Reads multi-byte values in big-endian order: when the byte order is little-endian the bytes
+    /// are reversed before conversion.
+    /// </summary>
+    public class AMFBinaryReader : BinaryReader
+    {
+
+		private Boolean IsLittle;
+		private ByteOrder mOrder;
+		private byte[] a2 = new byte[2];
+		private byte[] a4 = new byte[4];
+		private byte[] a8 = new byte[8];
+		private byte[] a16 = new byte[16];
+	
+		public AMFBinaryReader(Stream stream) :base(stream) {
+			// The order is taken from the host, so on little-endian machines every multi-byte read
+			// is reversed.
+			this.Order = System.BitConverter.IsLittleEndian ? ByteOrder.LittleEndian : ByteOrder.BigEndian;
+		}
+	
+		public int ReadEncodedint ()
+		{
+			// Uses the base 7-bit format with the low group first, which is different from the
+			// AMF3 integer layout.
+			return this.Read7BitEncodedInt ();
+		}
+	
+		public override Int16 ReadInt16 ()
+		{			
+			if (this.IsLittle){
+				a2 = this.ReadBytes(2);
+				Array.Reverse(a2);
+				return BitConverter.ToInt16(a2, 0);
+			}else{
+				return base.ReadInt16();
+			}
+
+		}
+	
+		public override ushort ReadUInt16 ()
+		{
+			if (this.IsLittle){
+				a2 = this.ReadBytes(2);
+				Array.Reverse(a2);
+				return BitConverter.ToUInt16(a2, 0);
+			}else{
+				return base.ReadUInt16();
+			}
+		}
+	
+		public override Int32 ReadInt32 ()
+		{
+			if (this.IsLittle){
+				a4 = this.ReadBytes(4);
+				Array.Reverse(a4);
+				return BitConverter.ToInt32(a4, 0);
+			}else{
+				return base.ReadInt32();
+			}
+		}
+	
+		public override uint ReadUInt32 ()
+		{
+			if (this.IsLittle){
+				a4 = this.ReadBytes(4);
+				Array.Reverse(a4);
+				return BitConverter.ToUInt32(a4, 0);
+			}else{
+				return base.ReadUInt32();
+			}
+		}
+
+		public override Int64 ReadInt64 ()
+		{
+			if (this.IsLittle){
+				a8 = this.ReadBytes(8);
+				Array.Reverse(a8);
+				return BitConverter.ToInt64(a8, 0);
+			}else{
+				return base.ReadInt64();
+			}
+		}
+
+		public override UInt64 ReadUInt64 ()
+		{
+			if (this.IsLittle){
+				a8 = this.ReadBytes(8);
+				Array.Reverse(a8);
+				return BitConverter.ToUInt64(a8, 0);
+			}else{
+				return base.ReadUInt64();
+			}
+		}
+	
+		public override Single ReadSingle ()
+		{
+			if (this.IsLittle){
+				a4 = this.ReadBytes(4);
+				Array.Reverse(a4);
+				return BitConverter.ToSingle(a4, 0);
+			}else{
+				return base.ReadSingle();
+			}
+		}
+	
+		public override Double ReadDouble ()
+		{
+			if (this.IsLittle){
+				a8 = this.ReadBytes(8);
+				Array.Reverse(a8);
+				return BitConverter.ToDouble(a8, 0);
+			}else{
+				return base.ReadDouble();
+			}
+		}
+
+		public override Decimal ReadDecimal ()
+		{
+			if (this.IsLittle){
+				a16 = this.ReadBytes(16);
+				Array.Reverse(a16);
+				// The 16 bytes are reversed as one block, then decoded with a plain BinaryReader.
+				MemoryStream st = new MemoryStream(a16);
+				BinaryReader rw = new BinaryReader(st);
+				return rw.ReadDecimal();
+			}else{
+				return base.ReadDecimal();
+			}
+		}
+	
+		public ByteOrder Order {
+			get {
+				return this.mOrder;
+			}
+			// IsLittle is updated together with the order, so the read methods only have to check
+			// the flag.
+			set {				
+				this.mOrder = value;					
+				this.IsLittle = (this.mOrder == ByteOrder.LittleEndian);
+			}
+		}
+	}
+}
