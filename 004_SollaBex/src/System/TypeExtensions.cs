@@ -4,7 +4,7 @@ using System;
 
 namespace System
 {
-    public static class TypeExtensions
+    public static partial class TypeExtensions
     {
         public static string GetClassAlias(this Type type)
         {

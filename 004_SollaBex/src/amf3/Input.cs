@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using SollaBex.baseobject;
 using SollaBex.utils;
-using allalor.amfserializer.exception;
+using SollaBex.exception;
 using System.Reflection;
 using System.Collections;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using SollaBex.attribute;
-using allalor.amfserializer.exception;
+using SollaBex.exception;
 
 namespace SollaBex.utils
 {

@@ -9,7 +9,7 @@ namespace System {
   /// <remarks>
   /// Not all members can expose their attribute (constructors and types for example) so you must keep this in mind when using this class.
   /// </remarks>
-  public static class TypeExtensions
+  public static partial class TypeExtensions
   {
     /// <summary>
     /// <see cref="Type.GetFields()"/>
