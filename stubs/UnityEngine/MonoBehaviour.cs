@@ -1,0 +1,57 @@
+// Stand-in for UnityEngine's MonoBehaviour: the base of game scripts; messages are sent by StandInEngine, coroutines run in its frame step.
+using System.Collections;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool m_Started;
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine, null); }
+
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+
+		// The method is found by name whatever its visibility, as Unity does.
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+			MethodInfo method = null;
+			for (System.Type t = GetType(); t != null && method == null; t = t.BaseType)
+			{
+				foreach (MethodInfo m in t.GetMethods(flags | BindingFlags.DeclaredOnly))
+				{
+					if (m.Name == methodName && m.GetParameters().Length == (value == null ? 0 : 1))
+					{
+						method = m;
+						break;
+					}
+				}
+			}
+			if (method == null)
+			{
+				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+				return null;
+			}
+			IEnumerator routine;
+			try
+			{
+				routine = method.Invoke(this, value == null ? null : new object[] { value }) as IEnumerator;
+			}
+			catch (System.Exception e)
+			{
+				StandInEngine.Report(e);
+				return null;
+			}
+			return Coroutine.Start(this, routine, methodName);
+		}
+
+		public void StopCoroutine(IEnumerator routine) { Coroutine.Stop(this, c => c.m_Root == routine); }
+
+		public void StopCoroutine(string methodName) { Coroutine.Stop(this, c => c.m_MethodName == methodName); }
+
+		public void StopCoroutine(Coroutine routine) { Coroutine.Stop(this, c => c == routine); }
+
+		public void StopAllCoroutines() { Coroutine.StopAll(this); }
+	}
+}
