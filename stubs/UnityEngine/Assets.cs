@@ -25,7 +25,6 @@ namespace UnityEngine
 
 		public byte[] bytes { get { return m_Bytes; } }
 		public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
-		public override string ToString() { return text; }
 	}
 
 	public class Texture : Object

@@ -61,17 +61,6 @@ namespace UnityEngine
 				StandInEngine.s_PendingDestroy.Add(obj);
 		}
 
-		public static void Destroy(Object obj, float t)
-		{
-			if (t <= 0f)
-			{
-				Destroy(obj);
-				return;
-			}
-			float when = Time.time + t;
-			StandInEngine.s_TimedDestroy.Add(new KeyValuePair<float, Object>(when, obj));
-		}
-
 		public static void DestroyObject(Object obj) { Destroy(obj); }
 
 		public static void DestroyImmediate(Object obj)

@@ -25,7 +25,7 @@ namespace UnityEngine
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture { get; set; }
 		public bool useOcclusionCulling { get; set; } = true;
-		public Matrix4x4 projectionMatrix { get; set; } = Matrix4x4.identity;
+		public Matrix4x4 projectionMatrix { get; set; }
 
 		public int pixelWidth { get { return (int)(Screen.width * rect.width); } }
 		public int pixelHeight { get { return (int)(Screen.height * rect.height); } }

@@ -15,7 +15,6 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> s_SceneObjects = new List<GameObject>();
 		internal static readonly List<Object> s_PendingDestroy = new List<Object>();
-		internal static readonly List<KeyValuePair<float, Object>> s_TimedDestroy = new List<KeyValuePair<float, Object>>();
 		internal static readonly List<MonoBehaviour> s_PendingStart = new List<MonoBehaviour>();
 		internal static readonly List<Task> s_PendingRequests = new List<Task>();
 		[ThreadStatic] internal static GameObject s_Constructing;
@@ -61,14 +60,6 @@ namespace UnityEngine
 			s_Time += s_DeltaTime;
 			s_Realtime += FrameDelta;
 
-			for (int i = s_TimedDestroy.Count - 1; i >= 0; i--)
-			{
-				if (s_TimedDestroy[i].Key <= s_Time)
-				{
-					Object.Destroy(s_TimedDestroy[i].Value);
-					s_TimedDestroy.RemoveAt(i);
-				}
-			}
 			RunPendingStarts();
 			SendToAll("FixedUpdate");
 			SendToAll("Update");
@@ -104,7 +95,6 @@ namespace UnityEngine
 					DestroyNow(go);
 			s_SceneObjects.Clear();
 			s_PendingDestroy.Clear();
-			s_TimedDestroy.Clear();
 			s_PendingStart.Clear();
 			Coroutine.s_All.Clear();
 			Errors.Clear();

@@ -22,7 +22,7 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } }
 
 		public Vector3 position
 		{
@@ -36,15 +36,15 @@ namespace UnityEngine
 			set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
 		public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		public Vector3 TransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 v = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
 			return m_Parent == null ? v : m_Parent.TransformPoint(v);
@@ -59,13 +59,11 @@ namespace UnityEngine
 
 		private static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
+			position += relativeTo == Space.World ? translation : rotation * translation;
 		}
 
 		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
@@ -92,18 +90,16 @@ namespace UnityEngine
 				rotation = q * rotation;
 		}
 
-		public void LookAt(Transform target) { LookAt(target.position); }
-
-		public void LookAt(Vector3 worldPosition)
+		public void LookAt(Transform target)
 		{
-			Vector3 d = worldPosition - position;
+			Vector3 d = target.position - position;
 			if (d.sqrMagnitude > 0f)
 				rotation = Quaternion.LookRotation(d, Vector3.up);
 		}
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
 
-		public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
+		internal Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
 
 		public void SetParent(Transform parent) { SetParent(parent, true); }
 
@@ -138,7 +134,7 @@ namespace UnityEngine
 		public Transform GetChild(int index) { return m_Children[index]; }
 
 		// A path of child names separated by '/'.
-		public Transform Find(string name)
+		internal Transform Find(string name)
 		{
 			Transform t = this;
 			foreach (string part in name.Split('/'))
@@ -167,7 +163,6 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta { get; set; }
-		public Vector2 anchoredPosition { get; set; }
 
 		public Rect rect { get { return new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y); } }
 	}
