@@ -10,24 +10,10 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine, null); }
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
 		// The method is found by name whatever its visibility, as Unity does.
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
-			MethodInfo method = null;
-			for (System.Type t = GetType(); t != null && method == null; t = t.BaseType)
-			{
-				foreach (MethodInfo m in t.GetMethods(flags | BindingFlags.DeclaredOnly))
-				{
-					if (m.Name == methodName && m.GetParameters().Length == (value == null ? 0 : 1))
-					{
-						method = m;
-						break;
-					}
-				}
-			}
+			MethodInfo method = StandInEngine.FindMessage(GetType(), methodName);
 			if (method == null)
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
@@ -36,7 +22,7 @@ namespace UnityEngine
 			IEnumerator routine;
 			try
 			{
-				routine = method.Invoke(this, value == null ? null : new object[] { value }) as IEnumerator;
+				routine = method.Invoke(this, null) as IEnumerator;
 			}
 			catch (System.Exception e)
 			{
@@ -49,8 +35,6 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine) { Coroutine.Stop(this, c => c.m_Root == routine); }
 
 		public void StopCoroutine(string methodName) { Coroutine.Stop(this, c => c.m_MethodName == methodName); }
-
-		public void StopCoroutine(Coroutine routine) { Coroutine.Stop(this, c => c == routine); }
 
 		public void StopAllCoroutines() { Coroutine.StopAll(this); }
 	}
