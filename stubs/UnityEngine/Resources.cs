@@ -60,31 +60,32 @@ namespace UnityEngine
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			string key = systemTypeInstance.FullName + ":" + path;
-			Object cached;
-			if (s_Cache.TryGetValue(key, out cached) && cached != null)
-				return cached;
 			string file = FindFile(path, systemTypeInstance);
 			if (file == null)
 				return null;
+			// One asset per file (a text asset and a placeholder are kept per asked type).
+			bool json = Path.GetExtension(file).ToLowerInvariant() == ".json" && !typeof(TextAsset).IsAssignableFrom(systemTypeInstance);
+			string key = file + (json ? string.Empty : "|" + systemTypeInstance.FullName);
 			Object loaded;
-			try
+			if (!s_Cache.TryGetValue(key, out loaded) || loaded == null)
 			{
-				loaded = LoadFile(file, path, systemTypeInstance);
-			}
-			catch (Exception e)
-			{
-				Debug.LogError("Resources.Load(\"" + path + "\") failed: " + e.Message);
-				return null;
-			}
-			if (loaded != null && !systemTypeInstance.IsInstanceOfType(loaded))
-			{
-				GameObject go = loaded as GameObject;
-				loaded = go != null && typeof(Component).IsAssignableFrom(systemTypeInstance) ? go.GetComponent(systemTypeInstance) : null;
-			}
-			if (loaded != null)
+				try
+				{
+					loaded = LoadFile(file, systemTypeInstance);
+				}
+				catch (Exception e)
+				{
+					Debug.LogError("Resources.Load(\"" + path + "\") failed: " + e.Message);
+					return null;
+				}
+				if (loaded == null)
+					return null;
 				s_Cache[key] = loaded;
-			return loaded;
+			}
+			if (systemTypeInstance.IsInstanceOfType(loaded))
+				return loaded;
+			GameObject go = loaded as GameObject;
+			return go != null && typeof(Component).IsAssignableFrom(systemTypeInstance) ? go.GetComponent(systemTypeInstance) : null;
 		}
 
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object
@@ -145,7 +146,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		private static Object LoadFile(string file, string path, Type type)
+		private static Object LoadFile(string file, Type type)
 		{
 			string name = Path.GetFileNameWithoutExtension(file);
 			string ext = Path.GetExtension(file).ToLowerInvariant();
