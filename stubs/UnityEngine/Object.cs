@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Object: compares equal to null once destroyed; destroy, find and instantiate.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's physics (Rigidbody, colliders, joints, Physics queries): plain value holders, no simulation; queries hit nothing.
-using System;
 
 namespace UnityEngine
 {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Camera, renderers and render settings: plain value holders with simple perspective projection maths, no drawing.
+// Stand-in for UnityEngine's Camera, renderers, render settings and Canvas: plain value holders with simple perspective projection maths, no drawing.
 using System;
 
 namespace UnityEngine

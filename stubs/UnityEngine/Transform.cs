@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine's Transform and RectTransform: a parent/child hierarchy with plain TRS maths, no rendering.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
