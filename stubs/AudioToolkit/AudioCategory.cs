@@ -1,10 +1,9 @@
-// Stand-in for ClockStone's AudioCategory: a named group of audio items with one volume.
+// Stand-in for ClockStone's AudioCategory: a named group of audio items.
 using System;
 
 [Serializable]
 public class AudioCategory
 {
 	public string Name;
-	public float Volume = 1f;
 	public AudioItem[] AudioItems = new AudioItem[0];
 }

@@ -3,24 +3,22 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A sound bank is an object with this component: when it wakes up, the items of its categories
-/// become valid audio IDs, until it is destroyed. Play makes an AudioObject (with an AudioSource) that
-/// counts as playing until it is stopped or its clip's length has passed (for ever when it loops).
-/// A category's volume set here holds for the sounds played afterwards, whenever its bank is loaded.
+/// A sound bank is an object with this component: once it is awake, the items of its categories are
+/// valid audio IDs, until it is destroyed. Play makes an AudioObject (with an AudioSource) that counts
+/// as playing until it is stopped or the item's Length has passed (for ever when it loops).
 /// </summary>
 public class AudioController : MonoBehaviour
 {
 	public AudioCategory[] AudioCategories = new AudioCategory[0];
 
-	private static readonly Dictionary<string, KeyValuePair<AudioItem, AudioCategory>> s_Items = new Dictionary<string, KeyValuePair<AudioItem, AudioCategory>>();
+	private static readonly Dictionary<string, AudioItem> s_Items = new Dictionary<string, AudioItem>();
 	private static readonly List<AudioObject> s_Playing = new List<AudioObject>();
-	private static readonly Dictionary<string, float> s_CategoryVolumes = new Dictionary<string, float>();
 
 	private void Awake()
 	{
 		foreach (AudioCategory category in AudioCategories)
 			foreach (AudioItem item in category.AudioItems)
-				s_Items[item.Name] = new KeyValuePair<AudioItem, AudioCategory>(item, category);
+				s_Items[item.Name] = item;
 	}
 
 	private void OnDestroy()
@@ -28,8 +26,8 @@ public class AudioController : MonoBehaviour
 		foreach (AudioCategory category in AudioCategories)
 			foreach (AudioItem item in category.AudioItems)
 			{
-				KeyValuePair<AudioItem, AudioCategory> entry;
-				if (s_Items.TryGetValue(item.Name, out entry) && entry.Key == item) s_Items.Remove(item.Name);
+				AudioItem registered;
+				if (s_Items.TryGetValue(item.Name, out registered) && registered == item) s_Items.Remove(item.Name);
 			}
 	}
 
@@ -44,11 +42,11 @@ public class AudioController : MonoBehaviour
 		return s_Playing.Exists(o => o.audioID == audioID);
 	}
 
-	/// <summary>Plays the item (null when the ID is unknown).</summary>
+	/// <summary>Plays the item, silently (null when the ID is unknown).</summary>
 	public static AudioObject Play(string audioID, float volume = 1f, float delay = 0f, float startTime = 0f)
 	{
-		KeyValuePair<AudioItem, AudioCategory> entry;
-		if (audioID == null || !s_Items.TryGetValue(audioID, out entry))
+		AudioItem item;
+		if (audioID == null || !s_Items.TryGetValue(audioID, out item))
 		{
 			Debug.LogWarning("AudioController: unknown audio ID " + audioID);
 			return null;
@@ -56,14 +54,10 @@ public class AudioController : MonoBehaviour
 		GameObject go = new GameObject("AudioObject " + audioID);
 		DontDestroyOnLoad(go);
 		AudioSource source = go.AddComponent<AudioSource>();
-		source.clip = entry.Key.Clip;
-		source.loop = entry.Key.Loop;
-		float categoryVolume;
-		if (entry.Value.Name == null || !s_CategoryVolumes.TryGetValue(entry.Value.Name, out categoryVolume)) categoryVolume = entry.Value.Volume;
-		source.volume = volume * categoryVolume;
+		source.clip = item.Clip;
+		source.loop = item.Loop;
 		AudioObject audioObject = go.AddComponent<AudioObject>();
-		float length = entry.Key.Clip != null ? entry.Key.Clip.length - startTime : 0f;
-		audioObject.Begin(audioID, source, Time.time + delay + length);
+		audioObject.Begin(audioID, source, Time.time + delay + item.Length - startTime);
 		s_Playing.Add(audioObject);
 		return audioObject;
 	}
@@ -73,10 +67,5 @@ public class AudioController : MonoBehaviour
 		foreach (AudioObject playing in s_Playing.ToArray())
 			if (playing != null && playing.audioID == audioID) playing.Stop();
 		s_Playing.RemoveAll(o => o == null || o.audioID == audioID);
-	}
-
-	public static void SetCategoryVolume(string name, float volume)
-	{
-		s_CategoryVolumes[name] = volume;
 	}
 }

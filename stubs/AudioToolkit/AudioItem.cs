@@ -1,4 +1,4 @@
-// Stand-in for ClockStone's AudioItem: one audio ID of a sound bank, with its clip and whether it loops.
+// Stand-in for ClockStone's AudioItem: one audio ID of a sound bank, with its clip, its length and whether it loops.
 using System;
 using UnityEngine;
 
@@ -8,4 +8,6 @@ public class AudioItem
 	public string Name;
 	public AudioClip Clip;
 	public bool Loop;
+	/// <summary>Seconds the item counts as playing (stand-in clips have no length of their own).</summary>
+	public float Length;
 }

@@ -50,7 +50,8 @@ namespace HTTP
 			isDone = false;
 			response = null;
 			exception = null;
-			Task.Run(Run);
+			// The engine's frame step waits a little for pending requests, as it does for WWW.
+			UnityEngine.StandInEngine.s_PendingRequests.Add(Task.Run(Run));
 			return WaitUntilDone();
 		}
 

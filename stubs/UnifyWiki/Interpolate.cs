@@ -1,4 +1,5 @@
 // Stand-in for the Unify-wiki Interpolate script: the easing functions the game uses and NewEase over Vector3.
+using System;
 using System.Collections;
 using UnityEngine;
 
@@ -58,16 +59,16 @@ public static class Interpolate
 
 	private static float EaseInSine(float start, float distance, float elapsedTime, float duration)
 	{
-		return start + distance * (1f - Mathf.Cos(Progress(elapsedTime, duration) * Mathf.PI / 2f));
+		return start + distance * (1f - (float)Math.Cos(Progress(elapsedTime, duration) * (float)Math.PI / 2f));
 	}
 
 	private static float EaseOutSine(float start, float distance, float elapsedTime, float duration)
 	{
-		return start + distance * Mathf.Sin(Progress(elapsedTime, duration) * Mathf.PI / 2f);
+		return start + distance * (float)Math.Sin(Progress(elapsedTime, duration) * (float)Math.PI / 2f);
 	}
 
 	private static float EaseInOutSine(float start, float distance, float elapsedTime, float duration)
 	{
-		return start + distance * (1f - Mathf.Cos(Progress(elapsedTime, duration) * Mathf.PI)) / 2f;
+		return start + distance * (1f - (float)Math.Cos(Progress(elapsedTime, duration) * (float)Math.PI)) / 2f;
 	}
 }
