@@ -105,7 +105,7 @@ namespace UnityEngine
 
 		// ---- Unity's serialization rules, shared with the Resources loader ----
 
-		internal static bool IsEngineType(Type t) { return t.Assembly == s_Engine; }
+		internal static bool IsEngineType(Type t) { return t.Assembly == s_Engine && (t.Namespace ?? string.Empty).StartsWith("UnityEngine", StringComparison.Ordinal); }
 
 		internal static bool IsSerializedField(FieldInfo f)
 		{
