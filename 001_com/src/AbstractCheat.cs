@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public abstract class AbstractCheat
+public abstract class AbstractCheat : ICheat
 {
 	/// <summary>
 	/// Shared counter, so ids are unique per process and start at 1.

@@ -8,19 +8,7 @@ using Logger = BelmeZa.LoggingSystem;
 using TemplateManager = allalor.common.patterns.Singleton<com.garrarel.snowstorm.template.TemplateManager>;
 using com.garrarel.dinotrux.character;
 using com.garrarel.dinotrux.character.interaction;
-using com.garrarel.dinotrux.mobileStore;
-using com.garrarel.dinotrux.gameActionSystem;
-using com.garrarel.dinotrux.storylineManagement;
-using allalor.common.serialization.json;
-using com.garrarel.dinotrux.wallet;
-using com.garrarel.dinotrux.shopPlacement;
-using com.garrarel.dinotrux.inventory;
-using com.garrarel.dinotrux.@event;
-using com.garrarel.dinotrux.maps;
-using com.garrarel.snowstorm.template.serialization;
-using com.garrarel.dinotrux.levelQueueLauncher;
-using com.garrarel.dinotrux.ai.animationBehavior;
-using com.garrarel.dinotrux.gameCompleted;
+using com.garrarel.dinotrux.ai;
 using com.garrarel.dinotrux.emote;
 using Spine;
 
@@ -168,9 +156,9 @@ public class ActorLogic : MonoBehaviour
 
         m_SelectionPartGlow = m_ActorBundleLoader.DataMesh.GetComponent<SelectionPartGlow>();
 
-        // Rivals and bikes get no dirt or repair tracking. Outside the garage interior the
+        // Rivals and reptools get no dirt or repair tracking. Outside the garage interior the
         // handlers are still added but not initialised.
-        if (!isRival && m_TCharacter.typeItem != (int)ETypeItem.BIKE)
+        if (!isRival && m_TCharacter.typeItem != (int)ETypeItem.REPTOOL)
         {
             CreateDirtinessHandler(m_LevelType == ELevelType.GARAGE_INTERIOR);
             CreateRepairHandler(m_LevelType == ELevelType.GARAGE_INTERIOR);

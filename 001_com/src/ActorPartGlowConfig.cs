@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ObjectData;
 using UnityEngine;
 
 /// <summary>

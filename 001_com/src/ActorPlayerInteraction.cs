@@ -1,6 +1,5 @@
 using UnityEngine;
 using allalor.common.patterns;
-using allalor.common.serialization;
 using BelmeZa;
 
 /// <summary>

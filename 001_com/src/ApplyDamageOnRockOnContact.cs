@@ -4,10 +4,8 @@ using System.Linq;
 using UnityEngine;
 using allalor.common.patterns;
 using allalor.common.utils;
-using allalor.common.serialization;
 using BelmeZa;
 using com.garrarel.dinotrux.ai;
-using com.garrarel.dinotrux.ai.need;
 using com.garrarel.dinotrux.character;
 using com.garrarel.snowstorm.template;
 

@@ -167,7 +167,7 @@ public class BTAnimController : MonoBehaviour
                 TCharacter lTChar = TCommonItemHelper.GetCharacterByName(m_CharacterUniqueName);
                 // Dinotrux characters get their own walk loop; every other character type uses the
                 // tortool loop.
-                ESoundFX lwalkFx = (lTChar.typeItem == ((int) ETCharacterType.DINOTRUX)) ? ESoundFX.LOOP_S_FX_WALK_DINOTRUX : ESoundFX.LOOP_S_FX_WALK_TORTOOL;
+                ESoundFX lwalkFx = (lTChar.typeItem == ((int) ETypeItem.DINOTRUX)) ? ESoundFX.TY_FORWARD_MOTION_SFX : ESoundFX.REVVIT_WALKING_PLACEHOLDER;
                 AudioObject lwalkObj = BelmeZa.MonoSingleton<BelmeZa.AudioManager>.Instance.PlaySound(lwalkFx.ToString(), 1.0f, 0.0f, 0.0f) as AudioObject;
                 if (lwalkObj != null)
                 {

@@ -6,7 +6,7 @@ using com.garrarel.dinotrux.ai.behaviortree;
 /// Base Class for behavior Tree Nodes.
 /// Holds name, status and parent.
 /// </summary>
-public class BehaviorBase
+public partial class BehaviorBase
 {
     /// <summary>
     /// Current parent node.

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using BelmeZa;
-using Snowstorm.Template;
 using com.garrarel.dinotrux.character;
 using com.garrarel.dinotrux.content;
 using com.garrarel.dinotrux.marketing;

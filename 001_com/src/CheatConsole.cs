@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using BelmeZa;
-using BelmeZaInterface;
 
 /// <summary>
 /// Draws the active cheat section with immediate-mode GUI each frame, scaling all rectangles by

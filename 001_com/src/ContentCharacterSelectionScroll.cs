@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Snowstorm.Template;
 
 using com.garrarel.dinotrux.character;
 

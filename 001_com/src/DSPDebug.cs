@@ -104,7 +104,7 @@ public class DSPDebug : SceneStarterBase
     /// All callbacks share this signature, since each is passed to a DSPManager call as its result
     /// handler.
     /// </summary>
-    private void ReportCrashCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.SUCCESS)
+    private void ReportCrashCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.No_Code)
     {
         Debug.Log("DSPDebug :: ReportCrashCallback :: aSuccess=" + aSuccess + " aResultCode=" + aResultCode + " aMsg=" + aMsg);
     }
@@ -114,7 +114,7 @@ public class DSPDebug : SceneStarterBase
         BelmeZa.MonoSingleton<DSPManager>.Instance.DSPGetAccessToken(m_Username, m_Password, GetAccessTokenCallback);
     }
 
-    private void GetAccessTokenCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.SUCCESS)
+    private void GetAccessTokenCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.No_Code)
     {
         Debug.Log("DSPDebug :: GetAccessTokenCallback :: aSuccess=" + aSuccess + " aResultCode=" + aResultCode + " aMsg=" + aMsg);
     }
@@ -124,7 +124,7 @@ public class DSPDebug : SceneStarterBase
         BelmeZa.MonoSingleton<DSPManager>.Instance.DSPGetCreateUser(m_Username, m_Email, m_Password, GetCreateUserCallback);
     }
 
-    private void GetCreateUserCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.SUCCESS)
+    private void GetCreateUserCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.No_Code)
     {
         Debug.Log("DSPDebug :: GetCreateUserCallback :: aSuccess=" + aSuccess + " aResultCode=" + aResultCode + " aMsg=" + aMsg);
     }
@@ -134,7 +134,7 @@ public class DSPDebug : SceneStarterBase
         BelmeZa.MonoSingleton<DSPManager>.Instance.DSPLogout(LogoutCallback);
     }
 
-    private void LogoutCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.SUCCESS)
+    private void LogoutCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.No_Code)
     {
         Debug.Log("DSPDebug :: LogoutCallback :: aSuccess=" + aSuccess + " aResultCode=" + aResultCode + " aMsg=" + aMsg);
     }
@@ -147,7 +147,7 @@ public class DSPDebug : SceneStarterBase
         BelmeZa.MonoSingleton<DSPManager>.Instance.DSPGetGeolocationAndStartAnonymousSession(GetGeolocationAndStartAnonymousSessionCallback);
     }
 
-    private void GetGeolocationAndStartAnonymousSessionCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.SUCCESS)
+    private void GetGeolocationAndStartAnonymousSessionCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.No_Code)
     {
         Debug.Log("DSPDebug :: GetGeolocationAndStartAnonymousSessionCallback :: aSuccess=" + aSuccess + " aResultCode=" + aResultCode + " aMsg=" + aMsg);
     }
@@ -159,7 +159,7 @@ public class DSPDebug : SceneStarterBase
         BelmeZa.MonoSingleton<DSPManager>.Instance.DSPUpdateSession(BelmeZa.MonoSingleton<DSPManager>.Instance.LoggedUserId, UpdateSessionCallback);
     }
 
-    private void UpdateSessionCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.SUCCESS)
+    private void UpdateSessionCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.No_Code)
     {
         Debug.Log("DSPDebug :: TestUpdateSession :: aSuccess=" + aSuccess + " aResultCode=" + aResultCode + " aMsg=" + aMsg);
     }
@@ -170,7 +170,7 @@ public class DSPDebug : SceneStarterBase
         BelmeZa.MonoSingleton<DSPManager>.Instance.DSPCloseSession(CloseSessionCallback);
     }
 
-    private void CloseSessionCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.SUCCESS)
+    private void CloseSessionCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.No_Code)
     {
         Debug.Log("DSPDebug :: CloseSessionCallback :: aSuccess=" + aSuccess + " aResultCode=" + aResultCode + " aMsg=" + aMsg);
     }
@@ -180,7 +180,7 @@ public class DSPDebug : SceneStarterBase
         BelmeZa.MonoSingleton<DSPManager>.Instance.DSPSendEventPoi(DSPEventType.PoiEngagement, "Debug_Event_Poi", "Debug", "Garrarel", SendEventPoiCallback);
     }
 
-    private void SendEventPoiCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.SUCCESS)
+    private void SendEventPoiCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.No_Code)
     {
         Debug.Log("DSPDebug :: TestSendEventPoi :: aSuccess=" + aSuccess + " aResultCode=" + aResultCode + " aMsg=" + aMsg);
     }
@@ -190,7 +190,7 @@ public class DSPDebug : SceneStarterBase
         BelmeZa.MonoSingleton<DSPManager>.Instance.DSPSendEventAd(DSPEventType.AdImpression, "Debug_Event_Ad", "Garrarel", SendEventAdCallback);
     }
 
-    private void SendEventAdCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.SUCCESS)
+    private void SendEventAdCallback(bool aSuccess, string aMsg, ResultCode aResultCode = ResultCode.No_Code)
     {
         Debug.Log("DSPDebug :: SendEventAdCallback :: aSuccess=" + aSuccess + " aResultCode=" + aResultCode + " aMsg=" + aMsg);
     }

@@ -1,4 +1,3 @@
-using Snowstorm.LocalizationDriver;
 using System;
 using System.Collections;
 using System.Collections.Generic;

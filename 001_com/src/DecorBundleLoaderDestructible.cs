@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
 using com.garrarel.dinotrux.decor;
-using com.garrarel.dinotrux.mapitems;
 using BelmeZa;
 
 /// <summary>

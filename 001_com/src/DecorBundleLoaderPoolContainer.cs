@@ -4,8 +4,6 @@ using System;
 using System.Collections;
 using BelmeZa;
 using com.garrarel.dinotrux.decor;
-using com.garrarel.dinotrux.mapitems;
-using com.garrarel.dinotrux.management;
 
 /// <summary>
 /// Liquid pool: rocks reported by the sink trigger are tracked until they drop to poolRockFloor,

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using BelmeZa;
 using BelmeZa.Profile;
 using BelmeZa.UICore;
-using com.garrarel.dinotrux.account;
 using BelmeZa.Console;
 using BelmeZa.Profiling;
 using allalor.common.patterns;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using BelmeZa;
 using UnityEngine;
 using com.garrarel.dinotrux.character;
-using DinotruxDefinitions;
 
 public class EmoteScreen : UIScreen {
 

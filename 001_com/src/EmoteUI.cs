@@ -1,5 +1,4 @@
 using UnityEngine;
-using DinotruxDefinitions;
 
 public class EmoteUI : MonoBehaviour {
 

@@ -6,7 +6,6 @@ using BelmeZa;
 
 using AllalorTools;
 
-using PreloaderCommonInterface;
 
 
     /// <summary>

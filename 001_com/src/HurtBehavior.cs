@@ -70,7 +70,7 @@ public class HurtBehavior : MonoBehaviour {
 	{
 		switch(m_CharType)
 		{
-		case ETypeItem.PLAYER:
+		case ETypeItem.DINOTRUX:
 		case ETypeItem.RIVAL:
 
 			// Skips the trigger while the hurt state is already playing on layer 1, so repeated

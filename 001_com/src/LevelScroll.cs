@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Snowstorm.Common;
 using BelmeZa;
 
 public class LevelScroll : UIScreen

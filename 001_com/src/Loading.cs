@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using BelmeZa;
 using UnityEngine;
-using Snowstorm.Common;
 
 public class Loading : UIScreenLoading
 {

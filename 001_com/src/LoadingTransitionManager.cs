@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using BelmeZa;
-using allalor.common.template;
 using com.garrarel.snowstorm.template;
 using com.garrarel.dinotrux.marketing;
 

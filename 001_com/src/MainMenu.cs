@@ -5,7 +5,6 @@ using com.garrarel.dinotrux.marketing;
 using com.garrarel.dinotrux.shop.realshop;
 using BelmeZa;
 using UnityEngine;
-using Snowstorm.Common;
 
 public class MainMenu : UIScreen
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using BelmeZa;
 using com.garrarel.snowstorm.template;
 using com.garrarel.dinotrux.marketing;
-using com.garrarel.dinotrux.localization;
 using allalor.common.patterns;
 
 /// <summary>
@@ -146,7 +145,7 @@ public class MarketingBannerDisplay : MonoBehaviour
             }
             else
             {
-                string name = com.garrarel.dinotrux.localization.TGameLanguageHelper.GetLanguageShortNameById(marketingContent.language);
+                string name = TGameLanguageHelper.GetLanguageShortNameById(marketingContent.language);
                 if (name == TGameLanguageHelper.SelectedGameLanguage)
                 {
                     return marketingContent;

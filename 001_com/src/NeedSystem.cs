@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using com.garrarel.dinotrux.ai;
 using com.garrarel.dinotrux.ai.behaviortree;
 using com.garrarel.dinotrux.character;
-using com.garrarel.dinotrux.progression;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -169,7 +168,7 @@ public class NeedSystem : MonoBehaviour
         TCharacter tCharacter = TCommonItemHelper.GetCharacterByName(CharacterUniqueName);
         // Only playable characters register for the status icon. Satisfaction changes are only
         // tracked for registered systems.
-        if (tCharacter != null && tCharacter.typeItem == (int)ETypeKey.CKE_CHARACTERS)
+        if (tCharacter != null && tCharacter.typeItem == (int)ETypeItem.DINOTRUX)
         {
             TStatusIconConfigHelper.RegisterNeedSystem(this);
             m_RegisteredStatus = true;

@@ -2,9 +2,9 @@ using UnityEngine;
 using System.Collections;
 using BelmeZa;
 using System.Collections.Generic;
-using com.garrarel.dalvivan.spawnable.rock;
-using com.garrarel.dalvivan.spawnable.ore;
-using com.garrarel.dalvivan.spawnable.fx;
+using com.garrarel.dinotrux.spawnable.rock;
+using com.garrarel.dinotrux.spawnable.ore;
+using com.garrarel.dinotrux.spawnable.fx;
 
 /// <summary>
 /// Preloads pooled rocks, rock effects, ores or effects for one pool group and spawns them by name

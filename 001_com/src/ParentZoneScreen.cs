@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using com.garrarel.dalvivan.marketing;
+using com.garrarel.dinotrux.marketing;
 using BelmeZa;
 using UnityEngine;
 

@@ -3,13 +3,11 @@ using System;
 using System.Collections.Generic;
 using BelmeZa;
 using com.garrarel.dinotrux.character;
-using com.garrarel.dinotrux.config.sound;
 using com.garrarel.dinotrux.config.bodypart;
 using com.garrarel.dinotrux.decor;
 using com.garrarel.dinotrux.spawnable.rock;
 using com.garrarel.dinotrux.spawnable.ore;
 using com.garrarel.dinotrux.spawnable.fx;
-using com.garrarel.dinotrux.spawnable.other;
 
 using EnumMapper;
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Snowstorm.Template;
 using UnityEngine;
 
 public class ServerConnections : ScriptableObject

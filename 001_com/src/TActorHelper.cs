@@ -2,7 +2,6 @@ using UnityEngine;
 using com.garrarel.dinotrux.character;
 using allalor.common.patterns;
 using com.garrarel.snowstorm.template;
-using allalor.common.helpers;
 using System.Collections.Generic;
 
 public static class TActorHelper

@@ -3,7 +3,6 @@ using com.garrarel.snowstorm.template;
 using com.garrarel.dinotrux.ai;
 using com.garrarel.dinotrux.character;
 using System.Collections.Generic;
-using allalor.common.helpers;
 
 public static class TBehaviorHelper
 {

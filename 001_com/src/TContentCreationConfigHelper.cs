@@ -317,7 +317,7 @@ public static class TContentCreationConfigHelper {
                     return Unlocks.Instance.IsDinoUnlocked(commonItem.Name);
                 case (int)ETypeItem.REPTOOL:
                     return Unlocks.Instance.IsReptoolUnlocked(commonItem.Name);
-                case (int)ETypeItem.PROP:
+                case (int)ETypeItem.DECOR:
                     return Unlocks.Instance.IsPropUnlocked(commonItem.Name);
                 case (int)ETypeItem.RIVAL:
                     return Unlocks.Instance.IsBadGuyUnlocked(commonItem.Name);
@@ -349,7 +349,7 @@ public static class TContentCreationConfigHelper {
                     case (int)ETypeItem.REPTOOL:
                         result = UnlockReptool((TCharacter)commonItem);
                         break;
-                    case (int)ETypeItem.PROP:
+                    case (int)ETypeItem.DECOR:
                         result = Unlocks.Instance.UnlockProp(commonItem.Name);
                         break;
                     case (int)ETypeItem.RIVAL:

@@ -132,7 +132,7 @@ public static class TRealShopHelper
 		if( content.dinotruxFilters != null && content.dinotruxFilters.Count > 0 )
 		{
 			//Check if the content if for all
-			RealShopDinotruxFilter _FilterReturned = content.dinotruxFilters.Find( x => x.filter == ( int )ERealShopDinotrux.ALL );
+			RealShopDinotruxFilter _FilterReturned = content.dinotruxFilters.Find( x => x.filter == ( int )ERealShopDinotruxFilter.ALL );
 			if( _FilterReturned != null )
 			{
 				_IsFilterFound = true;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using com.garrarel.dinotrux.character;
 using com.garrarel.dinotrux.content;
 using com.garrarel.dinotrux.character.interaction;
-using allalor.common.helpers;
 
 public class TTutorialConfigHelper
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using AllalorTools;
 using BelmeZa;
-using com.garrarel.dinotrux.actors;
 using com.garrarel.dinotrux.content;
 
 /// <summary>

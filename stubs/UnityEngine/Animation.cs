@@ -137,6 +137,7 @@ namespace UnityEngine
 		public bool enableEmission { get; set; } = true;
 
 		public void Play() { }
+		public void Pause() { }
 		public void Stop() { }
 		public void Clear() { }
 	}

@@ -7,7 +7,6 @@ namespace com.garrarel.prehistorik
 	using com.garrarel.dinotrux.character;
 	using com.garrarel.dinotrux.ai;
 	
-	using com.prehistorik.ui;
 
 	/// <summary>
 	/// Builds colon-separated event names and sends them through a queue that handles one event at

@@ -1,3 +1,4 @@
+global using com.garrarel.prehistorik;
 namespace com.garrarel.prehistorik
 {
 	using System.Collections.Generic;

@@ -1,0 +1,10 @@
+/// <summary>
+/// Kind of an analytics event sent to the DSP event service; its name is the event's type field.
+/// </summary>
+public enum DSPEventType
+{
+	PoiEngagement,
+	PoiImpression,
+	AdEngagement,
+	AdImpression,
+}

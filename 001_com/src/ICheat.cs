@@ -1,0 +1,6 @@
+/// <summary>
+/// A cheat of the debug menu, as the cheat module hands it back when it is added.
+/// </summary>
+public interface ICheat
+{
+}
