@@ -25,7 +25,7 @@ public class AutoAlphaUI : MonoBehaviour
 		get { return m_IsReady; }
 	}
 
-	public void PlayStartToTarget( bool aStopAtEnd )
+	public void PlayStartToTarget( bool aStopAtEnd = true )
 	{
 		m_ManuelStart = true;
 		SetupAlpha( m_StartValue, m_SpeedAlpha );
@@ -33,7 +33,7 @@ public class AutoAlphaUI : MonoBehaviour
 		enabled = true;
 	}
 
-	public void PlayTargetToStart( bool aStopAtEnd )
+	public void PlayTargetToStart( bool aStopAtEnd = true )
 	{
 		m_ManuelStart = true;
 		SetupAlpha( m_TargetValue, -m_SpeedAlpha );

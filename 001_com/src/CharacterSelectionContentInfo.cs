@@ -69,7 +69,7 @@ public class CharacterSelectionContentInfo
 	private static DateTime FindDateAvailable(TActor aActor, ItemContentData aItemSelection)
 	{
 		if (aItemSelection.skinSpecialDate != null)
-		for (int i = 0; i< aItemSelection.skinSpecialDate.Length; i++)
+		for (int i = 0; i< aItemSelection.skinSpecialDate.Count; i++)
 		{
 			ActorSelectionContent lSkinInfo = aItemSelection.skinSpecialDate[i];
 			if (lSkinInfo.actor == aActor.Id)

@@ -16,7 +16,7 @@ public class CheatToggle : AbstractCheat
 		mIsActive = aIsActiveByDefault;
 	}
 
-	public static CheatToggle Create(string aTitle, CallbackDelegate aCallback, bool aIsActiveByDefault)
+	public static CheatToggle Create(string aTitle, CallbackDelegate aCallback, bool aIsActiveByDefault = false)
 	{
 		CheatToggle lCheat = new CheatToggle(aTitle, aIsActiveByDefault);
 		lCheat.OnCallback += aCallback;

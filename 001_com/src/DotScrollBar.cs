@@ -3,10 +3,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using BelmeZa;
-using BelmeZa.Profile;
-using BelmeZa.UICore;
-using BelmeZa.Console;
-using BelmeZa.Profiling;
 using allalor.common.patterns;
 using com.garrarel.snowstorm.template;
 

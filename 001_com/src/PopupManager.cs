@@ -55,7 +55,7 @@ public class PopupManager : ScreenManagerExtention<PopupManager>
     #endregion
 
     #region CONFIRMATION POPUP METHODS
-    public void ShowDefaultMessagePopup(string aTitle, string aText, string aButtonText, Action<object[]> aCallback, object[] aParam = null)
+    public void ShowDefaultMessagePopup(string aTitle, string aText, string aButtonText, Action<object[]> aCallback = null, object[] aParam = null)
     {
         // Index order is the contract read by DefaultMessagePopupSceen.InitInfos: title, text,
         // button, callback, params. The trailing true is not read there.

@@ -75,11 +75,11 @@ public class RealShopBaseScroll : ScrollableRenderer
 		{
 			if (item.realShopContents.Contains(aContent))
 			{
-				if (item.contentType == ERealShopContentType.VIDEO_STREAMING)
+				if (item.contentType == (int)ERealShopContentType.VIDEO_STREAMING)
 				{
 					AnalyticsUtils.ReportPlayVideo(item.Name);
 				}
-				else if (item.contentType == ERealShopContentType.IMAGE)
+				else if (item.contentType == (int)ERealShopContentType.IMAGE)
 				{
 					AnalyticsUtils.ReportShowImage(item.Name);
 				}
@@ -141,7 +141,7 @@ public class RealShopBaseScroll : ScrollableRenderer
 		if (!string.IsNullOrEmpty(aContent.urlLoadAtClick))
 		{
 			// Leaving the app needs confirmation. The URL comes back as the first popup parameter.
-			MonoSingleton<PopupManager>.Instance.ShowLeaveAppConfirmationPopup(OnLeaveAppConfirmationPopup, aContent.urlLoadAtClick);
+			MonoSingleton<PopupManager>.Instance.ShowLeaveAppConfirmationPopup(OnLeaveAppConfirmationPopup, new object[] { aContent.urlLoadAtClick });
 		}
 	}
 

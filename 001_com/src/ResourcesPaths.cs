@@ -9,7 +9,6 @@ using com.garrarel.dinotrux.spawnable.rock;
 using com.garrarel.dinotrux.spawnable.ore;
 using com.garrarel.dinotrux.spawnable.fx;
 
-using EnumMapper;
 /// <summary>
 /// This class is used to declare all the resources.
 /// </summary>

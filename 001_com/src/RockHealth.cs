@@ -26,7 +26,7 @@ public class RockHealth : MonoBehaviour, IPoolableObject, IDestructibleObject
     public float    m_MaxHealth                 = 1000.0f;
     public float    m_MaxDamage                 = 100.0f;
     public float    m_MinImpactThreshold        = 25.0f;
-    public ShakeData m_ShakeData                    = null;
+    public ShakeData m_ShakeData                    = new ShakeData();
     public List< string > m_RockToSpawnOnDestroy    = null;
     public string   m_RockFX;
     public string   m_Ore;

@@ -45,7 +45,7 @@ public class SelectionPartGlow : MonoBehaviour
         }
     }
 
-    public void StartGlow(ESelectionPartConfigType aType, EBodyPartType aBodyPartType)
+    public void StartGlow(ESelectionPartConfigType aType, EBodyPartType aBodyPartType = EBodyPartType.NONE)
     {
         // When no config matches the type, nothing changes and any glow already running keeps
         // going.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using BelmeZa;
 using System.Collections.Generic;
 using allalor.common.patterns;
 using com.garrarel.snowstorm.template;

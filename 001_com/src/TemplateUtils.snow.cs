@@ -18,7 +18,7 @@ public static class TemplateUtils {
 	/// <summary>
 	/// A null stored vector becomes Vector3.zero instead of throwing.
 	/// </summary>
-	public static Vector3 ToVector3(Vector3Dino aVector3Dino) {
+	public static Vector3 ToVector3(this Vector3Dino aVector3Dino) {
 
 		if(aVector3Dino == null) {
 			return Vector3.zero;
@@ -39,7 +39,7 @@ public static class TemplateUtils {
 	/// <summary>
 	/// A null stored colour becomes opaque white.
 	/// </summary>
-	public static Color ToColor (ColorDino aColorDino) {
+	public static Color ToColor (this ColorDino aColorDino) {
 
 		if(aColorDino == null) {
 			return Color.white;

@@ -120,9 +120,9 @@ public class TouchHoldTextureAnimInteraction : TouchHoldInteraction {
             m_SoundFX.pitch = Math.Max(0.2f, aSpeedPercentage);
         }
 
-        com.garrarel.dinotrux.character.interaction.TextureAnimInfo[] infos = GetInteractionHoldInfo().textureAnimInfos;
+        System.Collections.Generic.List<com.garrarel.dinotrux.character.interaction.TextureAnimInfo> infos = GetInteractionHoldInfo().textureAnimInfos;
 
-        for (int i = 0; i < infos.Length; i++) {
+        for (int i = 0; i < infos.Count; i++) {
             Vector2 textureOffsetDelta = new Vector2(infos[i].xSpeed, infos[i].ySpeed);
             // Offset moves by speed × ease × frame time; xSpeed 0.5 at half speed over a 0.02 s
             // frame adds 0.005.

@@ -111,7 +111,7 @@ public class TouchScreen : BelmeZa.UIScreen
 		AutoAlphaUI component = m_TouchIcon.GetComponent<AutoAlphaUI>();
 		if (component != null)
 		{
-			component.PlayStartToTarget(aShow: false);
+			component.PlayStartToTarget(aStopAtEnd: false);
 			component.StopNextStartValue();
 		}
 		AutoScaleUI component2 = m_TouchIcon.GetComponent<AutoScaleUI>();

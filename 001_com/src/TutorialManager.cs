@@ -3,8 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using com.garrarel.dinotrux.character;
 using BelmeZa;
-using BelmeZa.CheatManager;
-using Logger;
+using static Logger;
 using UnityEngine;
 
 /// <summary>

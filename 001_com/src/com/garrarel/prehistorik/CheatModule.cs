@@ -4,10 +4,9 @@ namespace com.garrarel.prehistorik
 	using System.Collections.Generic;
 	using UnityEngine;
 	using BelmeZa;
-	using BelmeZa.EnumMapping;
-	using BelmeZa.Enums;
 	using com.garrarel.dinotrux.ai;
-	using FREnumsHelper;
+	using com.garrarel.dinotrux.character;
+	using com.garrarel.dinotrux.decor;
 	
 	/// <summary>
 	/// Debug menu holding one CheatSection per ECheatSection value. The console prefab reads the
