@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Logger = BelmeZa.LoggingSystem;
 using TemplateManager = allalor.common.patterns.Singleton<com.garrarel.snowstorm.template.TemplateManager>;
 using com.garrarel.dinotrux.character;
 using com.garrarel.dinotrux.character.interaction;

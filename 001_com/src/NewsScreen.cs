@@ -6,7 +6,6 @@ using UnityEngine;
 using com.garrarel.dinotrux.news;
 using com.garrarel.dinotrux.marketing;
 using BelmeZa;
-using BelmeZa.Debug;
 using System.Collections;
 
 public class NewsScreen : UIScreen

@@ -10,11 +10,10 @@ using log4net.Core;
 using log4net.Layout;
 using AllalorTools.Reflection;
 using UnityEngine;
+using BelmeZa;
 
 using Object = UnityEngine.Object;
 
-namespace BelmeZa
-{
 	/// <summary>
 	/// Exposes logging capabilities with named method groups to facilitate log-control.
 	/// Typically you log an exception using LogException() and log important state about your game using 
@@ -162,7 +161,7 @@ namespace BelmeZa
 
 				// Both appenders get Level.All, so filtering by level is left to the Conditional
 				// symbols and to logger levels.
-				BasicConfigurator.Configure(typeof(Debug).GetAssembly(), unityAppender, consoleAppender);
+				BasicConfigurator.Configure(repo, unityAppender, consoleAppender);
 				s_Logger.Log(DECLARING_TYPE, Level.Info, "Using default log4net configuration.", null);
 			}// configured
 		}// DefaultLog4NetSetup()
@@ -386,4 +385,3 @@ namespace BelmeZa
 		}
 		#endregion UTILITIES
 	}
-}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Allalor.Shared.OserLog;
 using UnityEngine;
 
 namespace BelmeZa
@@ -33,7 +32,12 @@ namespace BelmeZa
         CurrentUserNotSelected,
         ReadWriteInstanceNull,
         FileNotFound,
-        ReadFileError
+        ReadFileError,
+        // The spellings the game's callers use.
+        OK = Success,
+        Okay = Success,
+        SUCCESS = Success,
+        FILE_NOT_FOUND = FileNotFound
     }
 
     /// <summary>

@@ -6,13 +6,13 @@ using System.Linq;
 using allalor.common.patterns;
 using allalor.localization.driver.configuration;
 using allalor.localization.driver.loaders;
-using allalor.localization.driver.messaging;
 using allalor.localization.driver.replacement;
 using Object = UnityEngine.Object;
-using Debug = allalor.common.log.Log;
 
 namespace allalor.localization.driver
 {
+    using allalor.localization.driver.messaging;
+    using Debug = allalor.common.log.Log;
     /// <summary>
     /// Entry point for Allalor Localization Driver.
     /// </summary>

@@ -2,12 +2,12 @@ using System;
 using System.Collections;
 using System.Globalization;
 using allalor.common.log;
-using allalor.localization.driver.messaging;
 using allalor.localization.driver.utils;
 using System.Collections.Generic;
 
 namespace allalor.localization.driver
 {
+	using allalor.localization.driver.messaging;
 	/// <summary>
 	/// A StringSection represents a section of the actual localization data present in localization files.
 	/// </summary>

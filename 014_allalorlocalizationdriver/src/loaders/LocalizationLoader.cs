@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SollaBex;
-using allalor.localization.driver.messaging;
 using Ionic.Zlib;
 
 namespace allalor.localization.driver.loaders
 {
+    using allalor.localization.driver.messaging;
     /// <summary>
     /// Provides a base class for localization loaders that deal with loading and deserialization of localization data.
     /// </summary>

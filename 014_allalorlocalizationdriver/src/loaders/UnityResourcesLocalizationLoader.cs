@@ -1,11 +1,11 @@
 using System;
 using allalor.common.log;
 using allalor.common.resources;
-using allalor.localization.driver.messaging;
 using UnityEngine;
 
 namespace allalor.localization.driver.loaders
 {
+	using allalor.localization.driver.messaging;
 	/// <summary>
 	/// Provides a default loader implementation that loads the localization data from unity resources directly.
 	/// </summary>
