@@ -58,7 +58,8 @@ namespace UnityEngine
 		{
 			try
 			{
-				m_Bytes = File.ReadAllBytes(new Uri(url).LocalPath);
+				// "file:///" + an absolute path, as Unity code builds it, gives four slashes: still a local file.
+				m_Bytes = File.ReadAllBytes(new Uri(url.Replace("file:////", "file:///")).LocalPath);
 			}
 			catch (Exception e)
 			{
