@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using com.garrarel.dinotrux.character;
 using BelmeZa;
-using static Logger;
+using Logger;
 using UnityEngine;
 
 /// <summary>
