@@ -3,8 +3,9 @@ using UnityEngine;
 using BelmeZa;
 
 /// <summary>
-/// Effect that goes back to its pool m_LifeTime seconds after it is enabled: to the group that
-/// spawned it, else to the FX group, else it is destroyed.
+/// Effect that goes back to its pool m_LifeTime seconds after it is enabled: to the group it was
+/// told (IPooledObject), else to the group of the ObjectSpawner it sits under; an effect of no
+/// pool is destroyed.
 /// </summary>
 public class AutoDespawnFX : MonoBehaviour, IPooledObject
 {
@@ -26,7 +27,12 @@ public class AutoDespawnFX : MonoBehaviour, IPooledObject
 	private IEnumerator DespawnAfterLifeTime()
 	{
 		yield return new WaitForSeconds(m_LifeTime);
-		PoolGroup group = m_PoolGroup != null ? m_PoolGroup : MonoSingleton<PoolManager>.Instance.GetPoolGroup(PoolGroupName.FX.ToString());
+		PoolGroup group = m_PoolGroup;
+		ObjectSpawner spawner = GetComponentInParent<ObjectSpawner>();
+		if (group == null && spawner != null)
+		{
+			group = MonoSingleton<PoolManager>.Instance.GetPoolGroup(spawner.m_PoolGroupName.ToString());
+		}
 		if (group != null)
 		{
 			group.ReleaseInstance(gameObject);
