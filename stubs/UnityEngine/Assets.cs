@@ -65,8 +65,23 @@ namespace UnityEngine
 		public bool useMipMap { get; set; }
 	}
 
+	public enum SpriteMeshType
+	{
+		FullRect = 0,
+		Tight = 1,
+	}
+
+	/// <summary>A sprite cut out of a texture: it holds its texture, rect and border.</summary>
 	public class Sprite : Object
 	{
+		public Texture2D texture { get; private set; }
+		public Rect rect { get; private set; }
+		public Vector4 border { get; private set; }
+
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
+		{
+			return new Sprite { texture = texture, rect = rect, border = border };
+		}
 	}
 
 	public class Mesh : Object

@@ -27,6 +27,7 @@ namespace UnityEngine
 
 		public static void Log(object message) { Write(LogType.Log, message == null ? "Null" : message.ToString(), string.Empty); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message == null ? "Null" : message.ToString(), string.Empty); }
+		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Write(LogType.Error, message == null ? "Null" : message.ToString(), Environment.StackTrace); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? string.Empty); }
 

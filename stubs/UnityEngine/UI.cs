@@ -89,5 +89,7 @@ namespace UnityEngine.UI
 
 	public class Scrollbar : Selectable
 	{
+		public float value { get; set; }
+		public float size { get; set; } = 0.2f;
 	}
 }
