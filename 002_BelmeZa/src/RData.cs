@@ -5,95 +5,85 @@ using Object = UnityEngine.Object;
 
 namespace BelmeZa
 {
-    /// <summary>
-    /// A reference to a resource (its Resources folder path, name and type) that is loaded on
-    /// demand and released with Dispose. Two references to the same resource are equal, so one
-    /// can stand for the other as a dictionary key.
-    /// </summary>
-    [Serializable]
-    public class RData
-    {
-        [SerializeField]
-        private string m_Path;
+	/// <summary>
+	/// Reference to an asset in a Resources folder (its folder path, name and type), loaded on
+	/// demand into target and released once every Load is disposed of. Two references to the
+	/// same asset are equal, so one can stand for the other as a dictionary key.
+	/// </summary>
+	[Serializable]
+	public class RData
+	{
+		public string path;
+		public string name;
+		private Type m_Type;
 
-        [SerializeField]
-        private string m_Name;
+		/// <summary>
+		/// Loads not yet disposed of.
+		/// </summary>
+		[NonSerialized]
+		private int m_LoadCount;
 
-        [NonSerialized]
-        private Type m_Type;
+		public RData(string aPath, string aName, Type aType)
+		{
+			path = aPath;
+			name = aName;
+			m_Type = aType;
+		}
 
-        [NonSerialized]
-        private Object m_Target;
+		public Object target { get; private set; }
 
-        /// <summary>
-        /// Loads not yet disposed: the resource is released when the last one is.
-        /// </summary>
-        [NonSerialized]
-        private int m_LoadCount;
+		/// <summary>
+		/// The asset's unique id: its path in the Resources folders.
+		/// </summary>
+		public string GUID
+		{
+			get { return string.IsNullOrEmpty(path) ? name : path + "/" + name; }
+		}
 
-        public RData(string aPath, string aName, Type aType)
-        {
-            m_Path = aPath;
-            m_Name = aName;
-            m_Type = aType;
-        }
+		public static bool IsNullOrEmpty(RData aRData)
+		{
+			return aRData == null || string.IsNullOrEmpty(aRData.name);
+		}
 
-        /// <summary>
-        /// The resource's unique id: its path in the Resources folders.
-        /// </summary>
-        public string GUID
-        {
-            get { return m_Path + "/" + m_Name; }
-        }
+		/// <summary>
+		/// Resources load at once here, so there is no coroutine to wait for.
+		/// </summary>
+		public Coroutine Load()
+		{
+			m_LoadCount++;
+			if (target == null)
+			{
+				target = Resources.Load(GUID, m_Type ?? typeof(Object));
+			}
+			return null;
+		}
 
-        /// <summary>
-        /// The loaded resource; null before Load and once every Load is disposed of.
-        /// </summary>
-        public Object target
-        {
-            get { return m_Target; }
-        }
+		/// <summary>
+		/// Ends one Load; the asset is released when the last one ends.
+		/// </summary>
+		public void Dispose()
+		{
+			m_LoadCount = Math.Max(0, m_LoadCount - 1);
+			if (m_LoadCount == 0)
+			{
+				target = null;
+			}
+		}
 
-        /// <summary>
-        /// Loads the resource. Resources load at once, so there is nothing to wait for: yielding
-        /// the result waits one frame.
-        /// </summary>
-        public Coroutine Load()
-        {
-            m_LoadCount++;
-            if (m_Target == null)
-            {
-                m_Target = Resources.Load(GUID, m_Type ?? typeof(Object));
-            }
-            return null;
-        }
+		public override bool Equals(object aOther)
+		{
+			var other = aOther as RData;
+			return other != null && other.GUID == GUID;
+		}
 
-        /// <summary>
-        /// Ends one Load; the resource is released once every Load is disposed of.
-        /// </summary>
-        public void Dispose()
-        {
-            m_LoadCount = Math.Max(0, m_LoadCount - 1);
-            if (m_LoadCount == 0)
-            {
-                m_Target = null;
-            }
-        }
+		public override int GetHashCode()
+		{
+			return GUID.GetHashCode();
+		}
 
-        public override bool Equals(object aOther)
-        {
-            var other = aOther as RData;
-            return other != null && other.GUID == GUID;
-        }
-
-        public override int GetHashCode()
-        {
-            return GUID.GetHashCode();
-        }
-
-        public override string ToString()
-        {
-            return GUID;
-        }
-    }
+		public override string ToString()
+		{
+			return GUID;
+		}
+	}
 }
