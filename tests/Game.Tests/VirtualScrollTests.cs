@@ -152,6 +152,23 @@ public class VirtualScrollTests
 	}
 
 	[Fact]
+	public void DraggingTheScrollbarHandleScrollsTheList()
+	{
+		BuildList(VirtualScrollListEnum.EFillDirection.TopToBottom, 20);
+		Scrollbar scrollbar = m_Config.m_Scrollbar.GetComponent<Scrollbar>();
+		VirtualScrollbarVertical handle = m_Config.m_Scrollbar.GetComponent<VirtualScrollbarVertical>();
+
+		handle.OnBeginDrag(new PointerEventData());
+		scrollbar.value = 0.75f;
+		handle.OnDrag(new PointerEventData());
+		StandInEngine.RunFrames(2);
+		Assert.Equal(200f + 0.75f * 1600f, ContainerPosition.y, 2);
+		Assert.Equal(0.75f, scrollbar.value, 4);
+		handle.OnEndDrag(new PointerEventData());
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
 	public void ShortListStaysAtItsStart()
 	{
 		BuildList(VirtualScrollListEnum.EFillDirection.TopToBottom, 3);
