@@ -123,7 +123,8 @@ namespace BelmeZa
         }
 
         /// <summary>
-        /// The container position at which the content meets the viewport at the given end.
+        /// The container position at which the content meets the viewport at the given end;
+        /// Custom gives the position last asked for.
         /// </summary>
         protected virtual Vector3 AnchorPosition(VirtualScrollListEnum.EScrollTo aAnchor)
         {
