@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 using BelmeZa;
-using BelmeZa.ScreenManager;
+using static BelmeZa.ScreenManager;
 
 /// <summary>
 /// Serializable so a screen and its layer can be paired in the inspector.

@@ -11,7 +11,6 @@ using com.garrarel.dinotrux.spawnable.ore;
 using com.garrarel.dinotrux.spawnable.fx;
 using com.garrarel.dinotrux.spawnable.other;
 
-using EnumMapper;
 /// <summary>
 /// This class is used to declare all the resources.
 /// </summary>

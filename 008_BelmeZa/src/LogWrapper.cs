@@ -21,7 +21,7 @@ namespace BelmeZa
         #region fields
 
         private ILog mLog;
-        private ILogger mLogger;
+        private log4net.Core.ILogger mLogger;
         /// <summary>
         /// Passed to log4net as the stack boundary. log4net reports the first frame above this type
         /// as the caller, so it must be the outermost wrapper type the user calls through.
@@ -46,7 +46,7 @@ namespace BelmeZa
 
         internal ILog Log { get { return mLog; } }
 
-        internal ILogger Logger { get { return mLogger; } }
+        internal log4net.Core.ILogger Logger { get { return mLogger; } }
 
         #endregion
 

@@ -75,6 +75,13 @@ namespace UnityEngine
 
 		public static void CaptureScreenshot(string filename) { }
 
+		/// <summary>Loads the scene (StandInEngine.LoadScene) at once; the operation is done.</summary>
+		public static AsyncOperation LoadLevelAsync(string name)
+		{
+			StandInEngine.LoadScene(name);
+			return new AsyncOperation();
+		}
+
 		public static void RegisterLogCallback(LogCallback handler) { s_LogCallback = handler; }
 	}
 

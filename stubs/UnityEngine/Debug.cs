@@ -28,6 +28,10 @@ namespace UnityEngine
 		public static void Log(object message) { Write(LogType.Log, message == null ? "Null" : message.ToString(), string.Empty); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message == null ? "Null" : message.ToString(), string.Empty); }
 		public static void LogError(object message) { Write(LogType.Error, message == null ? "Null" : message.ToString(), Environment.StackTrace); }
+		// The context object (what the console would select) is not shown.
+		public static void Log(object message, Object context) { Log(message); }
+		public static void LogWarning(object message, Object context) { LogWarning(message); }
+		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? string.Empty); }
 
 		public static void Break() { }

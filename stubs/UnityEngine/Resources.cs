@@ -396,7 +396,9 @@ namespace UnityEngine
 			}
 			if (token is JObject && !type.IsPrimitive && type != typeof(string) && ObjectCopier.IsSerializableType(type, 1))
 			{
-				object value = Activator.CreateInstance(type, true);
+				// As Unity, a class without a parameterless constructor is made without one.
+				object value = type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				SetMembers(value, (JObject)token, root);
 				return value;
 			}

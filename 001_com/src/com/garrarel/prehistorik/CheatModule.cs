@@ -3,10 +3,7 @@ namespace com.garrarel.prehistorik
 	using System.Collections.Generic;
 	using UnityEngine;
 	using BelmeZa;
-	using BelmeZa.EnumMapping;
-	using BelmeZa.Enums;
 	using com.garrarel.dinotrux.ai;
-	using FREnumsHelper;
 	
 	/// <summary>
 	/// Debug menu holding one CheatSection per ECheatSection value. The console prefab reads the
