@@ -121,11 +121,12 @@ namespace BelmeZa
 		}
 
 		/// <summary>
-		/// True for null, and for an RData that names nothing (no GUID and no name).
+		/// True for null, and for an RData that names no resource there is (nothing, an unknown GUID, a missing
+		/// path); it loads the resource to know.
 		/// </summary>
 		public static bool IsNullOrEmpty(RData aData)
 		{
-			return aData == null || (string.IsNullOrEmpty(aData.m_GUID) && string.IsNullOrEmpty(aData.m_Name));
+			return aData == null || aData.target == null;
 		}
 
 		private string Key
