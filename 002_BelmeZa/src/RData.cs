@@ -38,9 +38,18 @@ namespace BelmeZa
 			m_Type = aType;
 		}
 
+		/// <summary>
+		/// The GUID given, else the table's for the path, else the resource path itself (an id all the same).
+		/// </summary>
 		public string GUID
 		{
-			get { return string.IsNullOrEmpty(m_GUID) ? RDataGuids.GuidOf(ResourcePath) : m_GUID; }
+			get
+			{
+				if (!string.IsNullOrEmpty(m_GUID))
+					return m_GUID;
+				string guid = RDataGuids.GuidOf(ResourcePath);
+				return string.IsNullOrEmpty(guid) ? ResourcePath ?? string.Empty : guid;
+			}
 		}
 
 		/// <summary>
