@@ -2,13 +2,13 @@ using UnityEngine;
 
 namespace BelmeZa
 {
-    /// <summary>
-    /// The framework's MonoBehaviour base: subclasses extend its teardown through base.OnDestroy().
-    /// </summary>
-    public class UnityBehaviour : MonoBehaviour
-    {
-        protected virtual void OnDestroy()
-        {
-        }
-    }
+	/// <summary>
+	/// Framework base of the behaviours: OnDestroy is virtual, so subclasses extend it and call the base.
+	/// </summary>
+	public class UnityBehaviour : MonoBehaviour
+	{
+		protected virtual void OnDestroy()
+		{
+		}
+	}
 }
