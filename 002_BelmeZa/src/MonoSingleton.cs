@@ -3,17 +3,15 @@ using UnityEngine;
 namespace BelmeZa
 {
 	/// <summary>
-	/// Scene singleton base of the managers: Instance finds the one in the scene or makes a
-	/// GameObject named after T that holds it; Init runs once when the instance awakes.
+	/// Scene singleton base of the managers. Instance is the live component of type T: the one in the scene, or,
+	/// when there is none, one made on its own new GameObject. Init runs once, when the component becomes the
+	/// instance (in its Awake, or when Instance finds it first); OnDestroy clears the instance.
 	/// </summary>
 	public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
 	{
 		private static T s_Instance;
 
-		public static bool IsInstantiated
-		{
-			get { return s_Instance != null; }
-		}
+		private bool m_IsInit;
 
 		public static T Instance
 		{
@@ -21,22 +19,45 @@ namespace BelmeZa
 			{
 				if (s_Instance == null)
 				{
-					s_Instance = FindObjectOfType<T>();
-					if (s_Instance == null)
+					T found = (T)FindObjectOfType(typeof(T));
+					if (found == null)
 					{
-						// AddComponent runs Awake at once, which sets s_Instance and calls Init.
-						new GameObject(typeof(T).Name).AddComponent<T>();
+						found = new GameObject(typeof(T).Name).AddComponent<T>();
 					}
+					found.Register();
 				}
 				return s_Instance;
 			}
 		}
 
+		/// <summary>
+		/// True while a live instance exists; reading it never makes one.
+		/// </summary>
+		public static bool IsInstantiated
+		{
+			get { return s_Instance != null; }
+		}
+
 		private void Awake()
 		{
-			if (s_Instance == null || s_Instance == this)
+			Register();
+		}
+
+		// A second component of the same manager stays out: it is neither the instance nor initialised.
+		private void Register()
+		{
+			if (s_Instance == null)
 			{
 				s_Instance = (T)this;
+			}
+			if (s_Instance != this)
+			{
+				UnityEngine.Debug.LogWarning(typeof(T).Name + " already has an instance; " + name + " is not used.");
+				return;
+			}
+			if (!m_IsInit)
+			{
+				m_IsInit = true;
 				Init();
 			}
 		}
@@ -47,7 +68,7 @@ namespace BelmeZa
 
 		protected virtual void OnDestroy()
 		{
-			if (s_Instance == this)
+			if (ReferenceEquals(s_Instance, this))
 			{
 				s_Instance = null;
 			}
