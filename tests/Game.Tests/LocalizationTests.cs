@@ -21,7 +21,7 @@ public class LocalizationTests
 	{
 		var guids = new List<byte>();
 		var strings = new List<byte>();
-		var section = new LocalizationSection { sectionName = aName, cultureCode = "en", sortedByGuid = new List<List<int>>(), sortedByUTF = new List<int>() };
+		var section = new allalor.localization.driver.messaging.LocalizationSection { sectionName = aName, cultureCode = "en", sortedByGuid = new List<List<int>>(), sortedByUTF = new List<int>() };
 		foreach (var pair in aStrings.OrderBy(aPair => aPair.Key, StringComparer.Ordinal))
 		{
 			section.sortedByGuid.Add(new List<int> { guids.Count, strings.Count });
