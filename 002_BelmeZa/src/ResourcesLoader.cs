@@ -12,7 +12,8 @@ namespace BelmeZa
 	/// file named by the settings lists the bundles: <c>{"version": 12, "bundles": [{"name": "ui_HD", "size": 1234,
 	/// "hash": "..."}]}</c>. The bundles the settings include that are missing or changed on the device are downloaded
 	/// with WWW under persistentDataPath/AssetBundles, where config.json keeps the same list for what is there. A
-	/// bundle's assets come from Resources, as the build ships them; OpenBundle reads a downloaded bundle.
+	/// bundle's assets come from Resources, as the build ships them, but while a downloaded bundle is open (OpenBundle)
+	/// the assets it holds are loaded from it (LoadFromOpenBundles).
 	/// </summary>
 	public class ResourcesLoader : MonoSingleton<ResourcesLoader>
 	{
@@ -182,6 +183,20 @@ namespace BelmeZa
 				m_OpenBundles[aBundleName] = bundle;
 			}
 			return bundle;
+		}
+
+		/// <summary>
+		/// The asset at the resource path in one of the open bundles; null when none holds it.
+		/// </summary>
+		public UnityEngine.Object LoadFromOpenBundles(string aPath, Type aType)
+		{
+			foreach (WWW bundle in m_OpenBundles.Values)
+			{
+				UnityEngine.Object found = bundle.isDone && bundle.assetBundle != null ? bundle.assetBundle.Load(aPath, aType) : null;
+				if (found != null)
+					return found;
+			}
+			return null;
 		}
 
 		public void CloseBundle(string aBundleName)

@@ -172,7 +172,7 @@ namespace UnityEngine
 		}
 
 		// Missing art: a blank object of the asked type.
-		private static Object Placeholder(Type type, string name)
+		internal static Object Placeholder(Type type, string name)
 		{
 			if (type.IsAbstract || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) || type == typeof(Object))
 				return null;

@@ -18,6 +18,7 @@ namespace UnityEngine
 		private string m_Error;
 		private Dictionary<string, string> m_Headers = new Dictionary<string, string>();
 		private Texture2D m_Texture;
+		private AssetBundle m_AssetBundle;
 
 		public WWW(string url) : this(url, null, null) { }
 
@@ -49,6 +50,20 @@ namespace UnityEngine
 				if (m_Texture == null)
 					m_Texture = new Texture2D(2, 2);
 				return m_Texture;
+			}
+		}
+
+		// The downloaded bundle (see AssetBundle); null while loading, on an error, or when the bytes are no bundle.
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (m_AssetBundle == null && m_Done && m_Error == null)
+				{
+					try { m_AssetBundle = new AssetBundle(m_Bytes); }
+					catch (InvalidDataException) { Debug.LogError("WWW: " + m_Url + " is no asset bundle"); }
+				}
+				return m_AssetBundle;
 			}
 		}
 

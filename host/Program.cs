@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using BelmeZa;
+using UnityEngine;
+
+/// <summary>
+/// Does Unity's part in starting the game: loads the first scene, "Starter" (the boot object with Starter and the
+/// values the scene gives it), and runs frames of the stand-in engine at 30 a second until Ctrl+C, or until HOST_FRAMES
+/// frames when that is set. The device's screen and touch: each screen shown prints its texts and buttons once, and a
+/// line typed in names a button of a shown screen to tap.
+/// </summary>
+public static class Program
+{
+	public const string FIRST_SCENE = "Starter";
+
+	public static void Main()
+	{
+		int maxFrames;
+		if (!int.TryParse(Environment.GetEnvironmentVariable("HOST_FRAMES"), out maxFrames))
+			maxFrames = -1;
+		bool quit = false;
+		Console.CancelKeyPress += (aSender, aArgs) => { aArgs.Cancel = true; quit = true; };
+		ConcurrentQueue<string> taps = new ConcurrentQueue<string>();
+		new Thread(() => { string line; while ((line = Console.ReadLine()) != null) taps.Enqueue(line.Trim()); }) { IsBackground = true }.Start();
+
+		StandInEngine.SceneBuilders[FIRST_SCENE] = BuildFirstScene;
+		StandInEngine.LoadScene(FIRST_SCENE);
+		Stopwatch clock = Stopwatch.StartNew();
+		HashSet<string> shown = new HashSet<string>();
+		for (int frame = 1; !quit && frame != maxFrames + 1; frame++)
+		{
+			StandInEngine.Step();
+			string tap;
+			while (taps.TryDequeue(out tap))
+				Tap(tap);
+			Show(shown);
+			int wait = (int)(frame * StandInEngine.FrameDelta * 1000f - clock.ElapsedMilliseconds);
+			if (wait > 0)
+				Thread.Sleep(wait);
+		}
+	}
+
+	/// <summary>
+	/// The first scene: the boot object, with the values the scene gives Starter.
+	/// </summary>
+	public static void BuildFirstScene()
+	{
+		GameObject boot = new GameObject("Starter");
+		boot.SetActive(false);
+		Starter starter = boot.AddComponent<Starter>();
+		starter.m_ApplicationManager = Resources.Load<GameObject>("ApplicationManager");
+		starter.m_TitleScreenScene = new RData(string.Empty, "TitleScreen", typeof(UnityEngine.Object));
+		starter.m_SnowstormLogLevel = allalor.common.log.LogLevel.INFO;
+		starter.m_UpdateTitleText = Texts("New version", "Nouvelle version");
+		starter.m_UpdateDescriptionText = Texts("Version {1} of the game is out (you have {0}).\\nUpdate it to get the newest things!",
+			"La version {1} du jeu est sortie (tu as la {0}).\\nMets-la à jour pour avoir les nouveautés !");
+		starter.m_UpdateButtonText = Texts("Update", "Mettre à jour");
+		starter.m_LoadTemplate = true;
+		boot.SetActive(true);
+	}
+
+	private static List<FirstLoadingContent> Texts(string aEnglish, string aFrench)
+	{
+		return new List<FirstLoadingContent>
+		{
+			new FirstLoadingContent { m_SystemLanguage = SystemLanguage.English, m_Text = aEnglish },
+			new FirstLoadingContent { m_SystemLanguage = SystemLanguage.French, m_Text = aFrench },
+		};
+	}
+
+	private static IEnumerable<UIScreen> ShownScreens()
+	{
+		return ScreenManager.IsInstantiated ? ScreenManager.Instance.GetComponentsInChildren<UIScreen>() : new UIScreen[0];
+	}
+
+	// Prints each screen once when it shows: its texts, then the buttons to tap.
+	private static void Show(HashSet<string> aShown)
+	{
+		HashSet<string> now = new HashSet<string>();
+		foreach (UIScreen screen in ShownScreens())
+		{
+			List<string> texts = new List<string>();
+			foreach (UILabel label in screen.GetComponentsInChildren<UILabel>())
+				if (!string.IsNullOrEmpty(label.text))
+					texts.Add(label.text.Replace("\n", " "));
+			List<string> buttons = new List<string>();
+			foreach (UIButton button in screen.GetComponentsInChildren<UIButton>())
+				buttons.Add(button.name);
+			string line = "[screen] " + screen.name + ": " + string.Join(" | ", texts) + (buttons.Count > 0 ? "  [tap: " + string.Join(", ", buttons) + "]" : string.Empty);
+			now.Add(line);
+			if (!aShown.Contains(line))
+				Console.WriteLine(line);
+		}
+		aShown.Clear();
+		aShown.UnionWith(now);
+	}
+
+	private static void Tap(string aButton)
+	{
+		foreach (UIScreen screen in ShownScreens())
+			foreach (UIButton button in screen.GetComponentsInChildren<UIButton>())
+				if (button.name == aButton)
+				{
+					UICamera.Notify(button.gameObject, "OnClick", null);
+					return;
+				}
+		Console.WriteLine("[touch] no button " + aButton + " on the screen");
+	}
+}

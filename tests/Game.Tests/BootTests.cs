@@ -1,0 +1,195 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using BelmeZa;
+using com.garrarel.snowstorm.template;
+using com.garrarel.snowstorm.versioning.census;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The program's first scene booting through the engine's frame step, against the repository's cdn/ content served
+/// on loopback (the CDN entry of the ServerConnections asset is pointed at the test's server) or against nothing.
+/// </summary>
+public class BootTests : IDisposable
+{
+	private const int MAX_FRAMES = 3000;
+	private static readonly string[] s_Saves = { "PlayerProfile", "CharacterProfiles", "Unlocks", "TimeProfile" };
+
+	private readonly string m_Root = Path.Combine(Path.GetTempPath(), "boot-tests-" + Guid.NewGuid().ToString("N"));
+	private readonly string m_ShippedCdn;
+
+	public BootTests()
+	{
+		m_ShippedCdn = Cdn.m_CDNTemplate;
+		StandInEngine.Reset();
+		StandInEngine.PersistentDataPath = Path.Combine(m_Root, "persistent");
+		StandInEngine.SceneBuilders[Program.FIRST_SCENE] = Program.BuildFirstScene;
+		// As in a new process, no versions data is loaded yet.
+		typeof(AppVersionVerificator).GetField("m_AppVersionConfig", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	public void Dispose()
+	{
+		Quit();
+		Cdn.m_CDNTemplate = m_ShippedCdn;
+		CensusCache.Instance.Clear();
+		TemplateManager.Instance.TemplateCache.Clear();
+		Directory.Delete(m_Root, true);
+	}
+
+	private static CensusInfo Cdn
+	{
+		get { return ServerConnectionsAcess.Instance.m_Servers[0].m_Server.m_CensusInfo[0]; }
+	}
+
+	private static string CdnFolder([CallerFilePath] string aThisFile = null)
+	{
+		return Path.Combine(Path.GetDirectoryName(aThisFile), "..", "..", "cdn");
+	}
+
+	// The game's process ends: every object goes, and its saves let go of the profiles.
+	private static void Quit()
+	{
+		StandInEngine.Reset();
+		foreach (string save in s_Saves)
+			ProfileManager.InstanceQuick.Unregister(save, true);
+	}
+
+	private static bool BootToTitle()
+	{
+		StandInEngine.LoadScene(Program.FIRST_SCENE);
+		return StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "TitleScreen", MAX_FRAMES);
+	}
+
+	[Fact]
+	public void BootReachesTheTitleSceneWithTheShippedContentAndGrantsTheFirstLaunchItemsOnce()
+	{
+		using (FolderServer server = new FolderServer(CdnFolder()))
+		{
+			Cdn.m_CDNTemplate = server.Url;
+			Assert.True(BootToTitle());
+			Assert.Empty(StandInEngine.Errors);
+			Assert.Equal("Options", Localizer.GetString(LocalizationSection.dino_ui, "UI_OPTIONS_MENU_TITLE"));
+			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "AssetBundles", "ui_SD")));
+			Assert.Equal(10, PlayerProfile.Instance.GetCurrentOreQuantity());
+			Assert.Equal("TyRux", PlayerProfile.Instance.GetCurrentDino());
+			Assert.True(Unlocks.Instance.IsPropUnlocked("Crane"));
+
+			Quit();
+			Assert.True(BootToTitle());
+			Assert.True(PlayerProfile.Instance.HaveSavedData);
+			Assert.Equal(10, PlayerProfile.Instance.GetCurrentOreQuantity());
+		}
+	}
+
+	[Fact]
+	public void BootEndsOnTheFailureScreenWithTheComputedCodeWhenNothingAnswers()
+	{
+		Cdn.m_CDNTemplate = "http://127.0.0.1:" + FolderServer.FreePort() + "/";
+		StandInEngine.LoadScene(Program.FIRST_SCENE);
+
+		FirstLoadingFailed failed = null;
+		Assert.True(StandInEngine.RunUntil(() => (failed = ScreenManager.Instance.GetComponentInChildren<FirstLoadingFailed>()) != null, MAX_FRAMES));
+		StandInEngine.RunFrames(2);
+
+		Assert.EndsWith("(" + (int)PreloaderErrorCodes.NO_TEMPLATE_AND_OFFLINE + ")", failed.m_Label.text);
+		Assert.NotEqual("TitleScreen", StandInEngine.LoadedScene);
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void ANewerAppVersionPromptsForTheUpdateAndTheBootGoesOnAfterItsButton()
+	{
+		string cdn = Path.Combine(m_Root, "cdn");
+		CopyFolder(CdnFolder(), cdn);
+		string versions = Path.Combine(cdn, "census", "1", "versions.json");
+		File.WriteAllText(versions, File.ReadAllText(versions).Replace("\"androidVersions\":[", "\"androidVersions\":[{\"major\":1,\"minor\":1,\"revision\":0,\"released\":true},"));
+		using (FolderServer server = new FolderServer(cdn))
+		{
+			Cdn.m_CDNTemplate = server.Url;
+			StandInEngine.LoadScene(Program.FIRST_SCENE);
+			ConfirmMessagePopupSceen popup = null;
+			Assert.True(StandInEngine.RunUntil(() => (popup = ScreenManager.Instance.GetComponentInChildren<ConfirmMessagePopupSceen>()) != null, MAX_FRAMES));
+			Assert.Contains("1.1", popup.m_TextLabel.text);
+			StandInEngine.RunFrames(30);
+			Assert.NotEqual("TitleScreen", StandInEngine.LoadedScene);
+
+			UICamera.Notify(Array.Find(popup.GetComponentsInChildren<UIButton>(), b => b.name == "OK").gameObject, "OnClick", null);
+
+			Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "TitleScreen", MAX_FRAMES));
+			Assert.Contains("market://details?id=com.ixlevia.dinotrux", Application.OpenedURLs);
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	private static void CopyFolder(string aFrom, string aTo)
+	{
+		foreach (string file in Directory.GetFiles(aFrom, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(aTo, Path.GetRelativePath(aFrom, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(file, to);
+		}
+	}
+
+	/// <summary>Serves a folder's files over HTTP on a free loopback port.</summary>
+	private sealed class FolderServer : IDisposable
+	{
+		private readonly HttpListener m_Listener = new HttpListener();
+
+		public readonly string Url = "http://127.0.0.1:" + FreePort() + "/";
+
+		public FolderServer(string aFolder)
+		{
+			m_Listener.Prefixes.Add(Url);
+			m_Listener.Start();
+			Task.Run(() =>
+			{
+				while (true)
+				{
+					HttpListenerContext context;
+					try
+					{
+						context = m_Listener.GetContext();
+					}
+					catch (Exception)
+					{
+						return;
+					}
+					string file = Path.Combine(aFolder, context.Request.Url.LocalPath.TrimStart('/'));
+					if (File.Exists(file))
+					{
+						byte[] bytes = File.ReadAllBytes(file);
+						context.Response.ContentLength64 = bytes.Length;
+						if (context.Request.HttpMethod != "HEAD")
+							context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+					}
+					else
+					{
+						context.Response.StatusCode = 404;
+					}
+					context.Response.Close();
+				}
+			});
+		}
+
+		public static int FreePort()
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			return port;
+		}
+
+		public void Dispose()
+		{
+			m_Listener.Close();
+		}
+	}
+}
