@@ -9,8 +9,8 @@ using UnityEngine;
 /// <summary>
 /// Does Unity's part in starting the game: loads the first scene, "Starter" (the boot object with Starter and the
 /// values the scene gives it), and runs frames of the stand-in engine at 30 a second until Ctrl+C, or until HOST_FRAMES
-/// frames when that is set. The device's screen and touch: each screen shown prints its texts and buttons once, and a
-/// line typed in names a button of a shown screen to tap.
+/// frames when that is set. The device's screen and touch: each level loaded and each screen shown prints once (a
+/// screen with its texts and buttons), and a line typed in names a button of a shown screen to tap.
 /// </summary>
 public static class Program
 {
@@ -27,6 +27,7 @@ public static class Program
 		new Thread(() => { string line; while ((line = Console.ReadLine()) != null) taps.Enqueue(line.Trim()); }) { IsBackground = true }.Start();
 
 		StandInEngine.SceneBuilders[FIRST_SCENE] = BuildFirstScene;
+		StandInEngine.SceneLoaded += aScene => Console.WriteLine("[scene] " + aScene + " loaded");
 		StandInEngine.LoadScene(FIRST_SCENE);
 		Stopwatch clock = Stopwatch.StartNew();
 		HashSet<string> shown = new HashSet<string>();
