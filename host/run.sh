@@ -6,5 +6,5 @@ cd "$(dirname "$0")/.."
 PORT=$(python3 -c "import json, re; s = json.load(open('001_com/Resources/Configs/ServerConnections.json'))['fields']['m_Servers'][0]['m_Server']['m_CensusInfo'][0]['m_CDNTemplate']; print(re.match(r'http://127\.0\.0\.1:(\d+)/', s).group(1))")
 python3 -u -m http.server "$PORT" --bind 127.0.0.1 --directory "${CDN_DIR:-cdn}" 2> >(sed -u 's/^/[cdn] /' >&2) >/dev/null &
 CDN=$!
-trap 'kill $CDN' EXIT
+trap 'kill $CDN 2>/dev/null' EXIT
 dotnet run --project host

@@ -372,8 +372,9 @@ namespace UnityEngine
 				DestroyComponent(c);
 			foreach (Transform child in go.m_Transform.m_Children.ToArray())
 				DestroyTree(child.gameObject);
-			go.m_Destroyed = true;
+			// Removed while still alive: a destroyed object equals no object, so List.Remove would not find it.
 			s_SceneObjects.Remove(go);
+			go.m_Destroyed = true;
 		}
 
 		private static void DestroyComponent(Component c)
