@@ -24,14 +24,14 @@ public static class Program
 		bool quit = false;
 		Console.CancelKeyPress += (aSender, aArgs) => { aArgs.Cancel = true; quit = true; };
 		ConcurrentQueue<string> taps = new ConcurrentQueue<string>();
-		new Thread(() => { string line; while ((line = Console.ReadLine()) != null) taps.Enqueue(line.Trim()); }) { IsBackground = true }.Start();
+		new Thread(() => { string line; while ((line = Console.ReadLine()) != null) if (line.Trim().Length > 0) taps.Enqueue(line.Trim()); }) { IsBackground = true }.Start();
 
 		StandInEngine.SceneBuilders[FIRST_SCENE] = BuildFirstScene;
 		StandInEngine.SceneLoaded += aScene => Console.WriteLine("[scene] " + aScene + " loaded");
 		StandInEngine.LoadScene(FIRST_SCENE);
 		Stopwatch clock = Stopwatch.StartNew();
 		HashSet<string> shown = new HashSet<string>();
-		for (int frame = 1; !quit && frame != maxFrames + 1; frame++)
+		for (int frame = 1; !quit && (maxFrames < 0 || frame <= maxFrames); frame++)
 		{
 			StandInEngine.Step();
 			string tap;
