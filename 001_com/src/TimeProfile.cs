@@ -99,6 +99,7 @@ public class TimeProfile : MonoSingleton< TimeProfile > {
     public void SetServerTime( DateTime aDateTime ){
         m_ServerTime = aDateTime;
         m_ValidServerDate = true;
+        m_TimeFromServerSetted = true;
         SaveAll();
         StopAllCoroutines();
         StartCoroutine( TimePassCoroutine() );

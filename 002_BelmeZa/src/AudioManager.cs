@@ -7,13 +7,15 @@ namespace BelmeZa
 	/// <summary>
 	/// Sound front end over the audio toolkit. A sound bank is a prefab with an AudioController: loading it puts an
 	/// instance under the manager, which registers its audio IDs, each in the category of its bank. A sound plays at
-	/// its volume times its category's volume; one music plays at a time. It is kept across levels.
+	/// its volume times its category's volume (a category's new volume reaches the sounds playing); one music plays at
+	/// a time. It is kept across levels.
 	/// </summary>
 	public class AudioManager : MonoSingleton<AudioManager>
 	{
 		private readonly Dictionary<RData, GameObject> m_Banks = new Dictionary<RData, GameObject>();
 		private readonly Dictionary<string, string> m_ItemCategories = new Dictionary<string, string>();
 		private readonly Dictionary<string, float> m_CategoryVolumes = new Dictionary<string, float>();
+		private readonly List<KeyValuePair<AudioObject, float>> m_Playing = new List<KeyValuePair<AudioObject, float>>();
 		private AudioObject m_Music;
 
 		protected override void Init()
@@ -67,11 +69,18 @@ namespace BelmeZa
 		/// </summary>
 		public AudioObject PlaySound(string aAudioID, float aVolume = 1f, float aDelay = 0f, float aStartTime = 0f)
 		{
+			AudioObject played = AudioController.Play(aAudioID, aVolume * CategoryVolume(aAudioID), aDelay, aStartTime);
+			m_Playing.RemoveAll(p => p.Key == null);
+			if (played != null)
+				m_Playing.Add(new KeyValuePair<AudioObject, float>(played, aVolume));
+			return played;
+		}
+
+		private float CategoryVolume(string aAudioID)
+		{
 			string category;
 			float categoryVolume;
-			if (m_ItemCategories.TryGetValue(aAudioID ?? string.Empty, out category) && m_CategoryVolumes.TryGetValue(category, out categoryVolume))
-				aVolume *= categoryVolume;
-			return AudioController.Play(aAudioID, aVolume, aDelay, aStartTime);
+			return m_ItemCategories.TryGetValue(aAudioID ?? string.Empty, out category) && m_CategoryVolumes.TryGetValue(category, out categoryVolume) ? categoryVolume : 1f;
 		}
 
 		public void StopSound(string aAudioID)
@@ -109,6 +118,13 @@ namespace BelmeZa
 		public void SetCategoryVolume(string aCategory, float aVolume)
 		{
 			m_CategoryVolumes[aCategory] = aVolume;
+			m_Playing.RemoveAll(p => p.Key == null);
+			foreach (KeyValuePair<AudioObject, float> played in m_Playing)
+			{
+				string category;
+				if (m_ItemCategories.TryGetValue(played.Key.audioID, out category) && category == aCategory)
+					played.Key.GetComponent<AudioSource>().volume = played.Value * aVolume;
+			}
 		}
 	}
 }

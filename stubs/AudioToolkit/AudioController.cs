@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// A sound bank is an object with this component: once it is awake, the items of its categories are
-/// valid audio IDs, until it is destroyed. Play makes an AudioObject (with an AudioSource) that counts
+/// valid audio IDs, until it is destroyed. Play makes an AudioObject (with an AudioSource at the volume asked) that counts
 /// as playing until it is stopped or the item's Length has passed (for ever when it loops).
 /// </summary>
 public class AudioController : MonoBehaviour
@@ -56,6 +56,7 @@ public class AudioController : MonoBehaviour
 		AudioSource source = go.AddComponent<AudioSource>();
 		source.clip = item.Clip;
 		source.loop = item.Loop;
+		source.volume = volume;
 		AudioObject audioObject = go.AddComponent<AudioObject>();
 		audioObject.Begin(audioID, source, Time.time + delay + item.Length - startTime);
 		s_Playing.Add(audioObject);

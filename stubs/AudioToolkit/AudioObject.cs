@@ -7,7 +7,7 @@ public class AudioObject : MonoBehaviour
 	private float m_EndTime;
 	private bool m_Stopped;
 
-	internal string audioID { get; private set; }
+	public string audioID { get; private set; }
 
 	internal void Begin(string id, AudioSource source, float endTime)
 	{

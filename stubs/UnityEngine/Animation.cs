@@ -123,6 +123,7 @@ namespace UnityEngine
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public float pitch { get; set; } = 1f;
+		public float volume { get; set; } = 1f;
 		public bool isPlaying { get; private set; }
 
 		public void Play() { isPlaying = clip != null; }
