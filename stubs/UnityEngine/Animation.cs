@@ -79,6 +79,12 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { m_Bools[name] = value; }
 		public void SetFloat(string name, float value) { m_Floats[name] = value; }
 
+		public bool GetBool(string name)
+		{
+			bool v;
+			return m_Bools.TryGetValue(name, out v) && v;
+		}
+
 		public float GetFloat(string name)
 		{
 			float v;

@@ -128,6 +128,7 @@ namespace UnityEngine
 
 		public bool HasProperty(string propertyName) { return m_Values.ContainsKey(propertyName); }
 		public void SetFloat(string propertyName, float value) { m_Values[propertyName] = value; }
+		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
 		public void SetVector(string propertyName, Vector4 vector) { m_Values[propertyName] = vector; }
 		public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
 		public void SetTexture(string propertyName, Texture texture) { m_Values[propertyName] = texture; }
