@@ -67,7 +67,7 @@ public class RepairHandler : MonoBehaviour {
 		if (lRepairNeed != null) {
 			// Ratio of current to max; e.g. 30 of 120 gives 0.25. A max of zero yields an infinite
 			// or NaN float, not an exception.
-			float lReapirRatio = lRepairNeed.currentValue / lRepairNeed.maxValue;
+			float lReapirRatio = (float)lRepairNeed.currentValue / lRepairNeed.maxValue;
 			m_ActorLoader.SetRepairPercent(lReapirRatio);
 		}
 
