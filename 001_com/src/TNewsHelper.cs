@@ -50,7 +50,7 @@ public static class TNewsHelper
 	{
 		//Sorted list
 		List<TNews> _ListSortedDate = GetAllDateValidNews();
-		// Ascending start date, so the oldest valid news comes first.
+		// Latest start date first, so the most recent valid news come first.
 		_ListSortedDate.Sort(NewsByStartDateSort);
 
 		//Get only the languages wanted and the first wanted
@@ -82,7 +82,7 @@ public static class TNewsHelper
 	 */
 	private static int NewsByStartDateSort( TNews a, TNews b )
 	{
-		return a.startDate.CompareTo( b.startDate );
+		return b.startDate.CompareTo( a.startDate );
 	}
 	#endregion
 }

@@ -1,0 +1,310 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using BelmeZa;
+using com.garrarel.dinotrux.marketing;
+using com.garrarel.snowstorm.template;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// A run of the game past its boot: the ApplicationManager prefab as the boot scene instantiates it, the server
+/// clock set, and the shipped CDN templates in the template cache, their content addresses pointing at the given
+/// server in place of the CDN stand-in's.
+/// </summary>
+public static class ShopSession
+{
+	public const string SHIPPED_CDN = "http://127.0.0.1:8765/";
+
+	public static string CdnFolder([CallerFilePath] string aThisFile = null)
+	{
+		return Path.Combine(Path.GetDirectoryName(aThisFile), "..", "..", "cdn");
+	}
+
+	/// <summary>The CDN's content served on loopback for the session.</summary>
+	public static CdnServer Cdn;
+
+	public static void Start(params (string id, Type type, string json)[] aMore)
+	{
+		GameSession.FreshDevice("shop-tests");
+		Cdn = new CdnServer(CdnFolder());
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ApplicationManager"));
+		StandInEngine.Step();
+		TimeProfile.Instance.SetServerTime(new DateTime(2016, 3, 1));
+		List<(string, Type, string)> templates = new List<(string, Type, string)>();
+		foreach (string line in File.ReadAllLines(Path.Combine(CdnFolder(), "census", "1", "census.json")).Where(aLine => aLine.Contains("\"TEMPLATE\"")))
+		{
+			CensusLine element = Newtonsoft.Json.JsonConvert.DeserializeObject<CensusLine>(line.TrimEnd(','));
+			string json = File.ReadAllText(Path.Combine(CdnFolder(), element.path)).Replace(SHIPPED_CDN, Cdn.Url);
+			templates.Add((element.id, typeof(Template).Assembly.GetType(element.canonicalName), json));
+		}
+		GameTemplates.Load(templates.Concat(aMore).ToArray());
+		Application.OpenedURLs.Clear();
+		Handheld.PlayedMovies.Clear();
+	}
+
+	private class CensusLine
+	{
+		public string id, path, canonicalName;
+	}
+
+	public static T Show<T>(EScreen aScreen, object aInfos = null) where T : UIScreen
+	{
+		Coroutine<UIScreen> show = ScreenManager.Instance.ShowAndGetScreen(EScreenMap.Value[aScreen].m_Screen, aInfos);
+		StandInEngine.Step();
+		return (T)show.Value;
+	}
+
+	public static T Shown<T>() where T : UIScreen
+	{
+		return ScreenManager.Instance.GetComponentInChildren<T>();
+	}
+
+	public static void Tap(Component aRoot, string aName)
+	{
+		UICamera.Notify(GameSession.Child(aRoot, aName), "OnClick", null);
+	}
+
+	public static void End()
+	{
+		GameSession.End();
+		if (Cdn != null)
+			Cdn.Dispose();
+	}
+}
+
+/// <summary>Serves a folder's files on a free loopback port and keeps the paths asked for.</summary>
+public sealed class CdnServer : IDisposable
+{
+	private readonly HttpListener m_Listener = new HttpListener();
+
+	public readonly string Url;
+	public readonly List<string> Requests = new List<string>();
+
+	public CdnServer(string aFolder)
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+		probe.Stop();
+		m_Listener.Prefixes.Add(Url);
+		m_Listener.Start();
+		Task.Run(() =>
+		{
+			while (m_Listener.IsListening)
+			{
+				HttpListenerContext context;
+				try
+				{
+					context = m_Listener.GetContext();
+				}
+				catch (Exception)
+				{
+					return;
+				}
+				lock (Requests)
+					Requests.Add(context.Request.Url.LocalPath);
+				string file = Path.Combine(aFolder, context.Request.Url.LocalPath.TrimStart('/'));
+				if (File.Exists(file))
+					context.Response.OutputStream.Write(File.ReadAllBytes(file));
+				else
+					context.Response.StatusCode = 404;
+				context.Response.Close();
+			}
+		});
+	}
+
+	public string[] Images
+	{
+		get { lock (Requests) return Requests.Where(aPath => aPath.StartsWith("/images/")).ToArray(); }
+	}
+
+	public void Dispose()
+	{
+		m_Listener.Close();
+	}
+}
+
+public class ShopTests : IDisposable
+{
+	public void Dispose()
+	{
+		ShopSession.End();
+	}
+
+	private static string[] Titles(UIScrollList aScroll)
+	{
+		return aScroll.GetComponentsInChildren<UILabel>().Where(aLabel => aLabel.gameObject.activeInHierarchy).Select(aLabel => aLabel.text).ToArray();
+	}
+
+	[Fact]
+	public void TheShopShowsTheFeaturedRowThenTheNormalRowsAndAShopItemOpensItsLinkOnceTheLeaveIsConfirmed()
+	{
+		ShopSession.Start();
+		RealShopScreen shop = ShopSession.Show<RealShopScreen>(EScreen.RealShop);
+		shop.Init(ERealShopContentType.SHOP);
+		StandInEngine.RunFrames(3);
+
+		Assert.Equal(new[] { "Dinotrux toys", "Dinotrux books", "Dinotrux games" }, Titles(shop.m_Scroll));
+		Assert.Equal(2, shop.m_Scroll.Children.Count);
+		UICamera.Notify(shop.m_Scroll.GetComponentInChildren<RealShopFeaturedScroll>().gameObject, "OnClick", null);
+		StandInEngine.Step();
+		LeaveAppConfirmationPopup leave = ShopSession.Shown<LeaveAppConfirmationPopup>();
+		Assert.Empty(Application.OpenedURLs);
+
+		ShopSession.Tap(leave, "Confirm");
+		StandInEngine.Step();
+
+		Assert.Equal(new[] { ShopSession.Cdn.Url + "shop/realshop_toys" }, Application.OpenedURLs);
+		Assert.Null(ShopSession.Shown<LeaveAppConfirmationPopup>());
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	private static string[] Pictures()
+	{
+		return ShopSession.Cdn.Images.Where(aPath => aPath != "/images/placeholder.png").ToArray();
+	}
+
+	private static void Click(ScrollableRenderer aRow, string aItem = null)
+	{
+		UICamera.Notify(aItem == null ? aRow.gameObject : GameSession.Child(aRow, aItem), "OnClick", null);
+	}
+
+	[Fact]
+	public void AnImageItemOpensTheViewerWhichDownloadsEachImageFromItsAddressWrapsRoundAndCloses()
+	{
+		ShopSession.Start();
+		RealShopScreen shop = ShopSession.Show<RealShopScreen>(EScreen.RealShop);
+		shop.Init(ERealShopContentType.IMAGE);
+		StandInEngine.RunFrames(3);
+
+		Click(shop.m_Scroll.GetComponentInChildren<RealShopNormalScroll>(), "A");
+		ShowImageScreen viewer = null;
+		Assert.True(StandInEngine.RunUntil(() => (viewer = ShopSession.Shown<ShowImageScreen>()) != null && !viewer.m_LoadingIcon.activeSelf, 100));
+		Assert.NotNull(viewer.m_ImageTexture.mainTexture);
+		Assert.True(viewer.m_ArrowHide.TrueForAll(aArrow => aArrow.activeSelf));
+		foreach (string arrow in new[] { "Next", "Next", "Previous" })
+		{
+			ShopSession.Tap(viewer, arrow);
+			Assert.True(StandInEngine.RunUntil(() => !viewer.m_LoadingIcon.activeSelf, 100));
+		}
+		Assert.Equal(new[] { "/images/tyrux.png", "/images/revvit.png", "/images/tyrux.png", "/images/revvit.png" }, Pictures());
+
+		ShopSession.Tap(viewer, "Close");
+		StandInEngine.Step();
+		Assert.Null(ShopSession.Shown<ShowImageScreen>());
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void AVideoItemPlaysFullScreen()
+	{
+		ShopSession.Start();
+		RealShopScreen shop = ShopSession.Show<RealShopScreen>(EScreen.RealShop);
+		shop.Init(ERealShopContentType.VIDEO_STREAMING);
+		StandInEngine.RunFrames(3);
+
+		Click(shop.m_Scroll.GetComponentInChildren<RealShopFeaturedScroll>());
+
+		Assert.Equal(new[] { ShopSession.Cdn.Url + "videos/trailer.mp4" }, Handheld.PlayedMovies);
+		Assert.Null(ShopSession.Shown<LeaveAppConfirmationPopup>());
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	private static bool[] Dots(NewsScreen aNews)
+	{
+		return aNews.m_DotScrollBar.GetComponentsInChildren<DotItem>().Select(aDot => aDot.m_SpriteSelected.enabled).ToArray();
+	}
+
+	[Fact]
+	public void TheNewsShowTheMostRecentFirstStepWithTheArrowsAndDotsAndANewsOpensItsLinkStraightAway()
+	{
+		ShopSession.Start();
+		NewsScreen news = ShopSession.Show<NewsScreen>(EScreen.News);
+		int closed = 0;
+		news.OnCloseClick += () => closed++;
+		news.Init();
+		StandInEngine.RunFrames(3);
+
+		Assert.Equal(new[] { true, false }, Dots(news));
+		Assert.Equal((false, true), (news.m_PreviousBtn.gameObject.activeSelf, news.m_NextBtn.gameObject.activeSelf));
+		ShopSession.Tap(news, "Next");
+		StandInEngine.RunFrames(10);
+		Assert.Equal(new[] { false, true }, Dots(news));
+		Assert.Equal((1, true, false), (news.m_Scroll.IndexCenter, news.m_PreviousBtn.gameObject.activeSelf, news.m_NextBtn.gameObject.activeSelf));
+		UICamera.Notify(news.m_DotScrollBar.GetComponentsInChildren<DotItem>()[0].gameObject, "OnClick", null);
+		StandInEngine.RunFrames(10);
+		Assert.Equal(new[] { true, false }, Dots(news));
+
+		Click(news.m_Scroll.Children[0].m_Model);
+		ShopSession.Tap(news, "Close");
+
+		Assert.Equal(new[] { ShopSession.Cdn.Url + "news/news_pump" }, Application.OpenedURLs);
+		Assert.Equal(1, closed);
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	/// <summary>The main menu holding the banner, as its view holds it: a text and a picture container, each with its
+	/// two movers, and the banner's button.</summary>
+	private static MainMenu MainMenuWithBanner()
+	{
+		GameObject menuObject = new GameObject("MainMenu");
+		menuObject.SetActive(false);
+		GameObject bannerObject = new GameObject("MarketingBanner");
+		bannerObject.transform.SetParent(menuObject.transform);
+		MarketingBannerDisplay banner = bannerObject.AddComponent<MarketingBannerDisplay>();
+		bannerObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(banner, "OnBannerClick"));
+		banner.m_MessageLabels.Add(Container<UILabel>(bannerObject, "Text"));
+		banner.m_MessageBanners.Add(Container<UITexture>(bannerObject, "Picture"));
+		MainMenu menu = menuObject.AddComponent<MainMenu>();
+		menu.m_MarketingBanner = banner;
+		menu.m_VideoGo = new GameObject("Video");
+		menu.m_VideoGo.transform.SetParent(menuObject.transform);
+		menu.m_ParentZoneScreen = EScreen.ParentalZone;
+		menuObject.SetActive(true);
+		return menu;
+	}
+
+	private static T Container<T>(GameObject aBanner, string aName) where T : Component
+	{
+		GameObject container = new GameObject(aName);
+		container.transform.SetParent(aBanner.transform);
+		container.SetActive(false);
+		container.AddComponent<MoveMarketingLabelRightToCenter>();
+		container.AddComponent<MoveMarketingLabelCenterToLeft>();
+		return container.AddComponent<T>();
+	}
+
+	[Fact]
+	public void TheMainMenuBannerTurnsThroughTheMarketingItemsAndAVideoBannerClickPlaysWithTheVideoInFocus()
+	{
+		ShopSession.Start();
+		MainMenu menu = MainMenuWithBanner();
+		int played = 0;
+		menu.OnPlayButtonClick += () => played++;
+		UILabel text = menu.GetComponentsInChildren<UILabel>(true)[0];
+		UITexture picture = menu.GetComponentsInChildren<UITexture>(true)[0];
+		GameObject button = menu.m_MarketingBanner.gameObject;
+
+		Assert.True(StandInEngine.RunUntil(() => text.gameObject.activeSelf, 100));
+		Assert.Equal("News from the garage!", text.text);
+		Assert.True(StandInEngine.RunUntil(() => picture.gameObject.activeSelf, 300));
+		Assert.NotNull(picture.mainTexture);
+		Assert.Equal(new[] { "/images/placeholder.png" }, ShopSession.Cdn.Images);
+		Assert.True(StandInEngine.RunUntil(() => text.text == "Watch the trailer!", 300));
+		UICamera.Notify(button, "OnClick", null);
+		Assert.Equal(0, played);
+		StandInEngine.RunFrames(20);
+
+		UICamera.Notify(button, "OnClick", null);
+
+		Assert.Equal(1, played);
+		Assert.Equal("marketing_video", MarketingInfo.Marketing.Id);
+		Assert.Empty(StandInEngine.Errors);
+	}
+}
