@@ -9,7 +9,7 @@ using UnityEngine;
 /// centre; once their renderer prefabs are loaded (IsInited), the m_Count entries around the centre have a
 /// renderer (m_Model, pooled per prefab, at m_ItemSpacing from each other) and the others none. An NGUI drag on the
 /// list scrolls it unless FreezeDrag; on release it snaps to the nearest entry. OnCenterIndexChanged gives the new
-/// centre entry.
+/// centre entry (during a drag, or at the end of a ScrollTo).
 /// </summary>
 public class UIScrollList : MonoBehaviour
 {
@@ -156,7 +156,8 @@ public class UIScrollList : MonoBehaviour
 			if (child.m_Model != null)
 				child.m_Model.transform.localPosition = new Vector3((i - m_Position) * m_ItemSpacing, 0f, 0f);
 		}
-		if (center != IndexCenter)
+		// A ScrollTo tells the centre once it gets there, not each entry it passes.
+		if (center != IndexCenter && !m_IsMoving)
 		{
 			IndexCenter = center;
 			if (OnCenterIndexChanged != null)

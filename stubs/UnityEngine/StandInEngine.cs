@@ -357,8 +357,9 @@ namespace UnityEngine
 			{
 				Deactivate(comp);
 				DestroyComponent(comp);
+				// By reference: a destroyed object equals no object, so List.Remove would not find it.
 				if (comp.m_GameObject != null)
-					comp.m_GameObject.m_Components.Remove(comp);
+					comp.m_GameObject.m_Components.RemoveAll(c => ReferenceEquals(c, comp));
 			}
 			else
 			{

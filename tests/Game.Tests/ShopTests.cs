@@ -48,6 +48,15 @@ public static class ShopSession
 		Handheld.PlayedMovies.Clear();
 	}
 
+	/// <summary>Puts only the shipped languages and the given templates in the template cache.</summary>
+	public static void Templates(params (string id, Type type, string json)[] aTemplates)
+	{
+		List<(string, Type, string)> templates = new List<(string, Type, string)>();
+		foreach (string language in new[] { "language_en", "language_fr" })
+			templates.Add((language, typeof(com.garrarel.dinotrux.language.TGameLanguage), File.ReadAllText(Path.Combine(CdnFolder(), "templates", language + ".json"))));
+		GameTemplates.Load(templates.Concat(aTemplates).ToArray());
+	}
+
 	private class CensusLine
 	{
 		public string id, path, canonicalName;
@@ -305,6 +314,147 @@ public class ShopTests : IDisposable
 
 		Assert.Equal(1, played);
 		Assert.Equal("marketing_video", MarketingInfo.Marketing.Id);
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void ANewsOrPurchaseBannerOpensItsScreenFromTheParentZoneFocusedOnItsItem()
+	{
+		ShopSession.Start();
+		foreach (string marketing in new[] { "marketing_news", "marketing_iap" })
+		{
+			// The parent zone as the main menu opens it for the banner clicked, its view holding the login button.
+			GameObject zoneObject = new GameObject("ParentalZone");
+			zoneObject.SetActive(false);
+			ParentZoneScreen zone = zoneObject.AddComponent<ParentZoneScreen>();
+			zone.m_LoginButtonGO = new GameObject("Login");
+			zone.m_LoginButtonGO.transform.SetParent(zoneObject.transform);
+			zoneObject.SetActive(true);
+			zone.InitInfos(new ParentZoneMarketingInfo { m_Marketing = TemplateManager.Instance.TemplateCache.Get<TMarketingBase>(marketing) });
+			zone.Init();
+			StandInEngine.RunFrames(40);
+		}
+
+		NewsScreen news = ShopSession.Shown<NewsScreen>();
+		InAppPurchaseScreen purchases = ShopSession.Shown<InAppPurchaseScreen>();
+		Assert.Equal(1, news.m_Scroll.IndexCenter);
+		Assert.Equal(new[] { false, true }, Dots(news));
+		Assert.Equal("dinotrux_decor_pump", ((InAppPurchaseContentDisplay)purchases.m_Scroll.Children[purchases.m_Scroll.IndexCenter].m_DataModel.m_InfoModel).m_UniqueIdentifier);
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	private static (string, Type, string) Shop(string aId, ERealShopContentType aType, int aOrder, bool aFeatured, string aContents, string aStart = "2015-01-01", string aEnd = "2099-01-01")
+	{
+		return (aId, typeof(com.garrarel.dinotrux.shop.realshop.TRealShop), "{\"displayOrder\":" + aOrder + ",\"startDate\":\"" + aStart + "T00:00:00\",\"endDate\":\"" + aEnd + "T00:00:00\",\"isFeatured\":" + aFeatured.ToString().ToLower() + ",\"contentType\":" + (int)aType + ",\"realShopContents\":[" + aContents + "]}");
+	}
+
+	private static string Content(string aText, string aFilters = null, string aLanguage = "language_en", string aLink = "link")
+	{
+		return "{\"language\":\"" + aLanguage + "\",\"displayText\":\"" + aText + "\",\"urlLoadAtClick\":\"" + aLink + "\"" + (aFilters == null ? "" : ",\"dinotruxFilters\":[" + aFilters + "]") + "}";
+	}
+
+	private static string[] Texts(List<com.garrarel.dinotrux.shop.realshop.RealShopContent> aContents)
+	{
+		return aContents.Select(aContent => aContent.displayText).ToArray();
+	}
+
+	[Fact]
+	public void ShopContentIsOfTheTypeInItsDateWindowInTheLanguageAndFilterInDisplayOrderAndAnOddItemHasARowOfItsOwn()
+	{
+		ShopSession.Start();
+		ShopSession.Templates(
+			Shop("b", ERealShopContentType.SHOP, 2, false, Content("B") + "," + Content("B fr", aLanguage: "language_fr")),
+			Shop("a", ERealShopContentType.SHOP, 1, false, Content("A")),
+			Shop("tyrux", ERealShopContentType.SHOP, 3, false, Content("Tyrux", "{\"filter\":1}")),
+			Shop("all", ERealShopContentType.SHOP, 4, false, Content("All", "{\"filter\":0}")),
+			Shop("ended", ERealShopContentType.SHOP, 0, false, Content("Ended"), aEnd: "2016-01-01"),
+			Shop("soon", ERealShopContentType.SHOP, 0, false, Content("Soon"), aStart: "2017-01-01"),
+			Shop("image", ERealShopContentType.IMAGE, 0, false, Content("Image")),
+			Shop("featured", ERealShopContentType.SHOP, 9, true, Content("Featured")));
+		RealShopScreen shop = ShopSession.Show<RealShopScreen>(EScreen.RealShop);
+		shop.Init(ERealShopContentType.SHOP);
+		StandInEngine.RunFrames(3);
+
+		Assert.Equal(new[] { "Featured", "A", "B", "All" }, Titles(shop.m_Scroll));
+		Assert.Equal(3, shop.m_Scroll.Children.Count);
+		Assert.False(GameSession.Child(shop.m_Scroll.Children[2].m_Model, "B").activeSelf);
+		List<com.garrarel.dinotrux.shop.realshop.RealShopDinotruxFilter> tyrux = new List<com.garrarel.dinotrux.shop.realshop.RealShopDinotruxFilter> { new com.garrarel.dinotrux.shop.realshop.RealShopDinotruxFilter { filter = (int)ERealShopDinotruxFilter.TYRUX } };
+		Assert.Equal(new[] { "A", "B", "Tyrux", "All" }, Texts(TRealShopHelper.GetRealShopContentOrdered(ERealShopContentType.SHOP, "en", tyrux).m_ListNormal));
+		tyrux[0].filter = (int)ERealShopDinotruxFilter.DOZER;
+		Assert.Equal(new[] { "A", "B", "All" }, Texts(TRealShopHelper.GetRealShopContentOrdered(ERealShopContentType.SHOP, "en", tyrux).m_ListNormal));
+
+		shop.Init(ERealShopContentType.VIDEO_STREAMING);
+		Assert.Equal((true, false), (GameSession.Child(shop, "Empty").activeSelf, shop.m_Scroll.gameObject.activeSelf));
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void AnItemWithoutALinkAsksNothingACancelledLeaveOpensNothingAndALoneImageHasNoArrows()
+	{
+		ShopSession.Start();
+		ShopSession.Templates(
+			Shop("shop", ERealShopContentType.SHOP, 1, false, Content("No link", aLink: "") + "," + Content("Link")),
+			Shop("video", ERealShopContentType.VIDEO_STREAMING, 1, true, Content("No video", aLink: "")),
+			Shop("image", ERealShopContentType.IMAGE, 1, true, Content("Image", aLink: ShopSession.Cdn.Url + "images/tyrux.png")));
+		RealShopScreen shop = ShopSession.Show<RealShopScreen>(EScreen.RealShop);
+		shop.Init(ERealShopContentType.SHOP);
+		StandInEngine.RunFrames(3);
+		RealShopNormalScroll row = shop.m_Scroll.GetComponentInChildren<RealShopNormalScroll>();
+
+		Click(row, "A");
+		StandInEngine.Step();
+		Assert.Null(ShopSession.Shown<LeaveAppConfirmationPopup>());
+		Click(row, "B");
+		StandInEngine.Step();
+		ShopSession.Tap(ShopSession.Shown<LeaveAppConfirmationPopup>(), "Cancel");
+		StandInEngine.Step();
+		Assert.Null(ShopSession.Shown<LeaveAppConfirmationPopup>());
+		shop.Init(ERealShopContentType.VIDEO_STREAMING);
+		StandInEngine.RunFrames(3);
+		Click(shop.m_Scroll.GetComponentInChildren<RealShopFeaturedScroll>());
+		Assert.Empty(Application.OpenedURLs);
+		Assert.Empty(Handheld.PlayedMovies);
+
+		shop.Init(ERealShopContentType.IMAGE);
+		StandInEngine.RunFrames(3);
+		Click(shop.m_Scroll.GetComponentInChildren<RealShopFeaturedScroll>());
+		ShowImageScreen viewer = null;
+		Assert.True(StandInEngine.RunUntil(() => (viewer = ShopSession.Shown<ShowImageScreen>()) != null && !viewer.m_LoadingIcon.activeSelf, 100));
+		Assert.True(viewer.m_ArrowHide.TrueForAll(aArrow => !aArrow.activeSelf));
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	private static (string, Type, string) News(string aId, string aStart, string aLanguage = "language_en", string aEnd = "2099-01-01")
+	{
+		return (aId, typeof(com.garrarel.dinotrux.news.TNews), "{\"startDate\":\"" + aStart + "T00:00:00\",\"endDate\":\"" + aEnd + "T00:00:00\",\"newsContent\":[{\"language\":\"" + aLanguage + "\",\"urlLoadAtClick\":\"" + aId + "\"}]}");
+	}
+
+	[Fact]
+	public void TheNewsAreTheFiveMostRecentInTheLanguageInTheirDateWindowTheArrowsStopAtTheEndsAndNoNewsShowsTheEmptyView()
+	{
+		ShopSession.Start();
+		ShopSession.Templates(
+			News("jan", "2016-01-01"), News("feb", "2016-02-01"), News("oct", "2015-10-01"), News("nov", "2015-11-01"),
+			News("dec", "2015-12-01"), News("sep", "2015-09-01"), News("french", "2016-02-15", "language_fr"),
+			News("ended", "2016-02-20", aEnd: "2016-02-25"), News("soon", "2016-04-01"));
+		NewsScreen news = ShopSession.Show<NewsScreen>(EScreen.News);
+		news.Init();
+		StandInEngine.RunFrames(3);
+
+		Assert.Equal(new[] { "feb", "jan", "dec", "nov", "oct" }, news.m_Scroll.Children.Select(aChild => ((com.garrarel.dinotrux.news.NewsContent)aChild.m_DataModel.m_InfoModel).urlLoadAtClick));
+		news.OnPreviousButtonClick();
+		StandInEngine.RunFrames(10);
+		Assert.Equal(0, news.m_Scroll.IndexCenter);
+		UICamera.Notify(news.m_DotScrollBar.GetComponentsInChildren<DotItem>()[4].gameObject, "OnClick", null);
+		StandInEngine.RunFrames(10);
+		Assert.Equal(4, news.m_Scroll.IndexCenter);
+		Assert.Equal(new[] { false, false, false, false, true }, Dots(news));
+
+		news.Dispose();
+		ShopSession.Templates();
+		news.Init();
+		StandInEngine.Step();
+		Assert.Equal((true, false, false), (GameSession.Child(news, "Empty").activeSelf, news.m_Scroll.gameObject.activeSelf, news.m_DotScrollBar.gameObject.activeSelf));
 		Assert.Empty(StandInEngine.Errors);
 	}
 }
