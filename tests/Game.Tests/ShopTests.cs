@@ -14,8 +14,8 @@ using Xunit;
 
 /// <summary>
 /// A run of the game past its boot: the ApplicationManager prefab as the boot scene instantiates it, the server
-/// clock set, and the shipped CDN templates in the template cache, their content addresses pointing at the given
-/// server in place of the CDN stand-in's.
+/// clock set, and the shipped CDN templates in the template cache, their content addresses pointing at the session's
+/// loopback server of cdn/ in place of the CDN stand-in's.
 /// </summary>
 public static class ShopSession
 {
@@ -29,7 +29,7 @@ public static class ShopSession
 	/// <summary>The CDN's content served on loopback for the session.</summary>
 	public static CdnServer Cdn;
 
-	public static void Start(params (string id, Type type, string json)[] aMore)
+	public static void Start()
 	{
 		GameSession.FreshDevice("shop-tests");
 		Cdn = new CdnServer(CdnFolder());
@@ -43,7 +43,7 @@ public static class ShopSession
 			string json = File.ReadAllText(Path.Combine(CdnFolder(), element.path)).Replace(SHIPPED_CDN, Cdn.Url);
 			templates.Add((element.id, typeof(Template).Assembly.GetType(element.canonicalName), json));
 		}
-		GameTemplates.Load(templates.Concat(aMore).ToArray());
+		GameTemplates.Load(templates.ToArray());
 		Application.OpenedURLs.Clear();
 		Handheld.PlayedMovies.Clear();
 	}
@@ -62,9 +62,9 @@ public static class ShopSession
 		public string id, path, canonicalName;
 	}
 
-	public static T Show<T>(EScreen aScreen, object aInfos = null) where T : UIScreen
+	public static T Show<T>(EScreen aScreen) where T : UIScreen
 	{
-		Coroutine<UIScreen> show = ScreenManager.Instance.ShowAndGetScreen(EScreenMap.Value[aScreen].m_Screen, aInfos);
+		Coroutine<UIScreen> show = ScreenManager.Instance.ShowAndGetScreen(EScreenMap.Value[aScreen].m_Screen);
 		StandInEngine.Step();
 		return (T)show.Value;
 	}
@@ -93,7 +93,7 @@ public sealed class CdnServer : IDisposable
 	private readonly HttpListener m_Listener = new HttpListener();
 
 	public readonly string Url;
-	public readonly List<string> Requests = new List<string>();
+	private readonly List<string> m_Requests = new List<string>();
 
 	public CdnServer(string aFolder)
 	{
@@ -116,8 +116,8 @@ public sealed class CdnServer : IDisposable
 				{
 					return;
 				}
-				lock (Requests)
-					Requests.Add(context.Request.Url.LocalPath);
+				lock (m_Requests)
+					m_Requests.Add(context.Request.Url.LocalPath);
 				string file = Path.Combine(aFolder, context.Request.Url.LocalPath.TrimStart('/'));
 				if (File.Exists(file))
 					context.Response.OutputStream.Write(File.ReadAllBytes(file));
@@ -128,9 +128,10 @@ public sealed class CdnServer : IDisposable
 		});
 	}
 
+	/// <summary>The paths asked for under images/, in order.</summary>
 	public string[] Images
 	{
-		get { lock (Requests) return Requests.Where(aPath => aPath.StartsWith("/images/")).ToArray(); }
+		get { lock (m_Requests) return m_Requests.Where(aPath => aPath.StartsWith("/images/")).ToArray(); }
 	}
 
 	public void Dispose()
@@ -161,7 +162,7 @@ public class ShopTests : IDisposable
 
 		Assert.Equal(new[] { "Dinotrux toys", "Dinotrux books", "Dinotrux games" }, Titles(shop.m_Scroll));
 		Assert.Equal(2, shop.m_Scroll.Children.Count);
-		UICamera.Notify(shop.m_Scroll.GetComponentInChildren<RealShopFeaturedScroll>().gameObject, "OnClick", null);
+		Click(shop.m_Scroll.GetComponentInChildren<RealShopFeaturedScroll>());
 		StandInEngine.Step();
 		LeaveAppConfirmationPopup leave = ShopSession.Shown<LeaveAppConfirmationPopup>();
 		Assert.Empty(Application.OpenedURLs);
@@ -359,7 +360,7 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
-	public void ShopContentIsOfTheTypeInItsDateWindowInTheLanguageAndFilterInDisplayOrderAndAnOddItemHasARowOfItsOwn()
+	public void ShopContentIsOfTheTypeInItsDateWindowInTheLanguageAndFilterInDisplayOrderAnOddItemHasARowOfItsOwnAndAVideoBannerFocusesItsRow()
 	{
 		ShopSession.Start();
 		ShopSession.Templates(
@@ -382,6 +383,11 @@ public class ShopTests : IDisposable
 		Assert.Equal(new[] { "A", "B", "Tyrux", "All" }, Texts(TRealShopHelper.GetRealShopContentOrdered(ERealShopContentType.SHOP, "en", tyrux).m_ListNormal));
 		tyrux[0].filter = (int)ERealShopDinotruxFilter.DOZER;
 		Assert.Equal(new[] { "A", "B", "All" }, Texts(TRealShopHelper.GetRealShopContentOrdered(ERealShopContentType.SHOP, "en", tyrux).m_ListNormal));
+
+		// A video banner's item, handed on through MarketingInfo, puts its row in front.
+		MarketingInfo.Marketing = new TMarketingVideo { video = "b" };
+		shop.Init(ERealShopContentType.SHOP);
+		Assert.Equal(1, shop.m_Scroll.IndexCenter);
 
 		shop.Init(ERealShopContentType.VIDEO_STREAMING);
 		Assert.Equal((true, false), (GameSession.Child(shop, "Empty").activeSelf, shop.m_Scroll.gameObject.activeSelf));
@@ -430,7 +436,7 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
-	public void TheNewsAreTheFiveMostRecentInTheLanguageInTheirDateWindowTheArrowsStopAtTheEndsAndNoNewsShowsTheEmptyView()
+	public void TheNewsAreTheFiveMostRecentInTheLanguageInTheirDateWindowADotScrollsStraightToItsNewsAndNoNewsShowsTheEmptyView()
 	{
 		ShopSession.Start();
 		ShopSession.Templates(
@@ -455,6 +461,44 @@ public class ShopTests : IDisposable
 		news.Init();
 		StandInEngine.Step();
 		Assert.Equal((true, false, false), (GameSession.Child(news, "Empty").activeSelf, news.m_Scroll.gameObject.activeSelf, news.m_DotScrollBar.gameObject.activeSelf));
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	private static (string, Type, string) Marketing(string aId, Type aType, string aContents, string aEnd = "2099-01-01")
+	{
+		return (aId, aType, "{\"displayOrder\":1,\"timeShowInSeconds\":1,\"startDate\":\"2015-01-01T00:00:00\",\"endDate\":\"" + aEnd + "T00:00:00\",\"marketingContents\":[" + aContents + "]}");
+	}
+
+	[Fact]
+	public void TheBannerKeepsTheItemsInTheirDateWindowWithTheLanguageAndAPictureThatDownloadsAndAnEmptyBannerIgnoresClicks()
+	{
+		ShopSession.Start();
+		ShopSession.Templates(
+			Marketing("shown", typeof(TMarketingMessage), "{\"language\":\"language_en\",\"displayText\":\"Shown\"}"),
+			Marketing("ended", typeof(TMarketingMessage), "{\"language\":\"language_en\",\"displayText\":\"Ended\"}", "2016-01-01"),
+			Marketing("french", typeof(TMarketingCharacter), "{\"language\":\"language_fr\",\"displayText\":\"Francais\"}"),
+			Marketing("unnamed", typeof(TMarketingVideo), "{\"language\":\"\"},{\"language\":\"language_en\",\"displayText\":\"Unnamed\"}"),
+			Marketing("missing", typeof(TMarketingInAppPurchase), "{\"language\":\"language_en\",\"displayBannerURL\":\"" + ShopSession.Cdn.Url + "images/missing.png\"}"));
+		MainMenu menu = MainMenuWithBanner();
+		List<string> clicked = new List<string>();
+		menu.m_MarketingBanner.OnBannerItemClick += aItem => clicked.Add(aItem.Id);
+		UILabel text = menu.GetComponentsInChildren<UILabel>(true)[0];
+		GameObject picture = menu.GetComponentsInChildren<UITexture>(true)[0].gameObject;
+
+		Assert.True(StandInEngine.RunUntil(() => text.gameObject.activeSelf, 100));
+		Assert.Equal(new[] { "/images/missing.png" }, ShopSession.Cdn.Images);
+		for (int i = 0; i < 90; i++)
+		{
+			StandInEngine.Step();
+			Assert.Equal(("Shown", false), (text.text, picture.activeSelf));
+		}
+		UICamera.Notify(menu.m_MarketingBanner.gameObject, "OnClick", null);
+		Assert.Equal(new[] { "shown" }, clicked);
+
+		ShopSession.Templates();
+		menu = MainMenuWithBanner();
+		StandInEngine.RunFrames(30);
+		UICamera.Notify(menu.m_MarketingBanner.gameObject, "OnClick", null);
 		Assert.Empty(StandInEngine.Errors);
 	}
 }
