@@ -4,13 +4,17 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using BelmeZa;
+using com.garrarel.prehistorik;
 using UnityEngine;
 
 /// <summary>
 /// Does Unity's part in starting the game: loads the first scene, "Starter" (the boot object with Starter and the
 /// values the scene gives it), and runs frames of the stand-in engine at 30 a second until Ctrl+C, or until HOST_FRAMES
 /// frames when that is set. The device's screen and touch: each level loaded and each screen shown prints once (a
-/// screen with its texts and buttons), and a line typed in names a button of a shown screen to tap.
+/// screen with its texts and buttons), and a line typed in names a button of a shown screen to tap. The debug scenes
+/// that the cheat console's "Start Debug Scene" loads are built here too; the editor's context menu item
+/// "ToggleCheatConsole" is typed in as such, the texts the debug GUI draws print as "[gui]", and a typed line presses
+/// its button ("label > button" for the button on that label's row).
 /// </summary>
 public static class Program
 {
@@ -27,10 +31,12 @@ public static class Program
 		new Thread(() => { string line; while ((line = Console.ReadLine()) != null) if (line.Trim().Length > 0) taps.Enqueue(line.Trim()); }) { IsBackground = true }.Start();
 
 		StandInEngine.SceneBuilders[FIRST_SCENE] = BuildFirstScene;
+		AddDebugScenes();
 		StandInEngine.SceneLoaded += aScene => Console.WriteLine("[scene] " + aScene + " loaded");
 		StandInEngine.LoadScene(FIRST_SCENE);
 		Stopwatch clock = Stopwatch.StartNew();
 		HashSet<string> shown = new HashSet<string>();
+		string gui = string.Empty;
 		for (int frame = 1; !quit && (maxFrames < 0 || frame <= maxFrames); frame++)
 		{
 			StandInEngine.Step();
@@ -38,6 +44,8 @@ public static class Program
 			while (taps.TryDequeue(out tap))
 				Tap(tap);
 			Show(shown);
+			if (string.Join(" | ", GUI.Drawn) != gui && (gui = string.Join(" | ", GUI.Drawn)).Length > 0)
+				Console.WriteLine("[gui] " + gui);
 			int wait = (int)(frame * StandInEngine.FrameDelta * 1000f - clock.ElapsedMilliseconds);
 			if (wait > 0)
 				Thread.Sleep(wait);
@@ -61,6 +69,58 @@ public static class Program
 		starter.m_UpdateButtonText = Texts("Update", "Mettre à jour");
 		starter.m_LoadTemplate = true;
 		boot.SetActive(true);
+	}
+
+	/// <summary>
+	/// The debug scenes listed in the cheat console (the ApplicationManager prefab's m_ListDebugSceneName), each with
+	/// the objects and inspector values that scene holds.
+	/// </summary>
+	public static void AddDebugScenes()
+	{
+		StandInEngine.SceneBuilders["CheatDebug"] = () => DebugScene<CheatDebug>();
+		StandInEngine.SceneBuilders["AnalyticsDebug"] = () =>
+		{
+			GameObject analytics = new GameObject("AnalyticsManager");
+			analytics.SetActive(false);
+			analytics.AddComponent<AnalyticsManager>().m_GameAnalytics = new RData("Analytics", "GameAnalytics", typeof(GameObject));
+			analytics.SetActive(true);
+			DebugScene<AnalyticsDebug>();
+		};
+		StandInEngine.SceneBuilders["DSPDebug"] = () => DebugScene<DSPDebug>();
+		StandInEngine.SceneBuilders["DSPDebugIxlevia"] = () => DebugScene<DSPDebugIxlevia>();
+		StandInEngine.SceneBuilders["LocalizationDebug"] = () => DebugScene<LocalizationDebug>();
+		StandInEngine.SceneBuilders["VODebug"] = () => DebugScene<VODebug>(aScene =>
+		{
+			aScene.m_DataVOToLoad = new RData("Sounds/VO", "GlobalVO", typeof(GameObject));
+			aScene.m_ListVo = new List<string> { "OreAdded" };
+		});
+		StandInEngine.SceneBuilders["RdataCacheDebug"] = () => DebugScene<RdataCacheDebug>(aScene =>
+		{
+			aScene.m_MonoRdataCacheDebug = aScene.gameObject.AddComponent<MonoRdataCacheDebug>();
+			aScene.m_DebugRdatas = new List<RData> { new RData("Prefabs", "CheatConsole", typeof(GameObject)), new RData("Prefabs", "LoadingAnimation", typeof(GameObject)) };
+		});
+		StandInEngine.SceneBuilders["NotificationDebug"] = () => DebugScene<NotificationDebug>();
+		StandInEngine.SceneBuilders["PopupDebug"] = () => DebugScene<PopupDebug>(aScene => aScene.m_ListGameObjectDeactivate = new List<GameObject>());
+		StandInEngine.SceneBuilders["NewsDebug"] = () => DebugScene<NewsDebug>(aScene => aScene.m_NewDisplay = new GameObject("News").AddComponent<UITexture>());
+		StandInEngine.SceneBuilders["RealShopDebug"] = () => DebugScene<RealShopDebug>(aScene => aScene.m_NewDisplay = new GameObject("RealShop").AddComponent<UITexture>());
+		StandInEngine.SceneBuilders["TouchUIDebug"] = () => DebugScene<TouchUIDebug>(aScene =>
+		{
+			aScene.m_ListGameObjectActivate = new List<GameObject> { new GameObject("TouchTrail") };
+			aScene.m_ListGameObjectDeactivate = new List<GameObject>();
+			aScene.m_ListGameObjectActivate[0].SetActive(false);
+		});
+	}
+
+	// The scene's starter object, with the ApplicationManager prefab that a scene started on its own launches.
+	private static void DebugScene<T>(Action<T> aValues = null) where T : SceneStarterBase
+	{
+		GameObject scene = new GameObject(typeof(T).Name);
+		scene.SetActive(false);
+		T starter = scene.AddComponent<T>();
+		starter.m_ApplicationManager = Resources.Load<GameObject>("ApplicationManager");
+		if (aValues != null)
+			aValues(starter);
+		scene.SetActive(true);
 	}
 
 	private static List<FirstLoadingContent> Texts(string aEnglish, string aFrench)
@@ -101,6 +161,17 @@ public static class Program
 
 	private static void Tap(string aButton)
 	{
+		if (aButton == "ToggleCheatConsole" && CheatModule.IsInstantiated)
+		{
+			CheatModule.Instance.ToggleCheatConsole();
+			return;
+		}
+		string[] row = aButton.Split(" > ");
+		if (GUI.Drawn.Exists(aText => aText.Trim() == row[row.Length - 1]))
+		{
+			GUI.Press(row[row.Length - 1], row.Length > 1 ? row[0] : null);
+			return;
+		}
 		foreach (UIScreen screen in ShownScreens())
 			foreach (UIButton button in screen.GetComponentsInChildren<UIButton>())
 				if (button.name == aButton)

@@ -87,7 +87,7 @@ public class CheatConsole : UnityBehaviour
 
 		lYpos += 60 * ScaleValue;
 
-		List<AbstractCheat> lCheatList = lActiveCheatSection.CheatList;
+		List<AbstractCheat> lCheatList = new List<AbstractCheat>(lActiveCheatSection.CheatList);
 		int lCheatCount = lCheatList.Count;
 
 		GUI.backgroundColor = Color.white;

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Runs the stand-in engine: one call of <see cref="Step"/> is one frame (pending Starts, FixedUpdate,
-	/// Update, coroutines, LateUpdate, end-of-frame coroutines, then the destroys asked for during the frame).
+	/// Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, then the destroys asked for during the frame).
 	/// Single thread and deterministic: game time moves by <see cref="FrameDelta"/> each frame.
 	/// </summary>
 	public static class StandInEngine
@@ -65,6 +65,9 @@ namespace UnityEngine
 			SendToAll("Update");
 			Coroutine.RunPhase(false);
 			SendToAll("LateUpdate");
+			GUI.BeginPass();
+			SendToAll("OnGUI");
+			GUI.EndPass();
 			Coroutine.RunPhase(true);
 			ProcessDestroys();
 		}
@@ -103,6 +106,8 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			LoadedScene = null;
 			Input.Reset();
+			GUI.BeginPass();
+			GUI.EndPass();
 		}
 
 		/// <summary>Loads a scene: destroys every root not kept by DontDestroyOnLoad, then builds the scene's objects.</summary>
@@ -358,7 +363,7 @@ namespace UnityEngine
 				Deactivate(comp);
 				DestroyComponent(comp);
 				if (comp.m_GameObject != null)
-					comp.m_GameObject.m_Components.Remove(comp);
+					comp.m_GameObject.m_Components.RemoveAll(aComp => ReferenceEquals(aComp, comp));
 			}
 			else
 			{

@@ -47,7 +47,7 @@ public class BootTests : IDisposable
 		get { return ServerConnectionsAcess.Instance.m_Servers[0].m_Server.m_CensusInfo[0]; }
 	}
 
-	private static string CdnFolder([CallerFilePath] string aThisFile = null)
+	internal static string CdnFolder([CallerFilePath] string aThisFile = null)
 	{
 		return Path.Combine(Path.GetDirectoryName(aThisFile), "..", "..", "cdn");
 	}
@@ -138,7 +138,7 @@ public class BootTests : IDisposable
 	}
 
 	/// <summary>Serves a folder's files over HTTP on a free loopback port.</summary>
-	private sealed class FolderServer : IDisposable
+	internal sealed class FolderServer : IDisposable
 	{
 		private readonly HttpListener m_Listener = new HttpListener();
 

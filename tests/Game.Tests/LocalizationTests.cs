@@ -21,7 +21,7 @@ public class LocalizationTests
 	/// Writes Localization/&lt;language&gt;/&lt;name&gt;.bytes under the resource root (a fresh one by default) as the
 	/// loader reads it: zlib over the AMF3 form of a LocalizationSection whose guids are sorted ordinally.
 	/// </summary>
-	private static string WriteSection(string aName, Dictionary<string, string> aStrings, string aLanguage = "en", string aRoot = null)
+	internal static string WriteSection(string aName, Dictionary<string, string> aStrings, string aLanguage = "en", string aRoot = null)
 	{
 		var guids = new List<byte>();
 		var strings = new List<byte>();

@@ -1,0 +1,245 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using BelmeZa;
+using com.garrarel.prehistorik;
+using com.garrarel.snowstorm.template;
+using com.garrarel.snowstorm.versioning.census;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The cheat console of a game booted with the shipped cdn/ (served on loopback): opened by the editor's context menu
+/// item, as the code has it, and driven by pressing its IMGUI buttons through the stand-in's GUI.Press.
+/// </summary>
+public class CheatTests : IDisposable
+{
+	private readonly BootTests.FolderServer m_Server = new BootTests.FolderServer(BootTests.CdnFolder());
+	private readonly string m_ShippedCdn;
+	private readonly string m_Language;
+
+	public CheatTests()
+	{
+		GameSession.FreshDevice("cheat-tests");
+		StandInEngine.SceneBuilders[Program.FIRST_SCENE] = Program.BuildFirstScene;
+		Program.AddDebugScenes();
+		typeof(AppVersionVerificator).GetField("m_AppVersionConfig", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		m_ShippedCdn = Cdn.m_CDNTemplate;
+		Cdn.m_CDNTemplate = m_Server.Url;
+		StandInEngine.LoadScene(Program.FIRST_SCENE);
+		Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "TitleScreen", 3000));
+		m_Language = Localizer.CurrentLanguage;
+		CheatModule.Instance.ToggleCheatConsole();
+	}
+
+	public void Dispose()
+	{
+		Localizer.SetLanguage(m_Language);
+		CheatModule.m_IsDisplayAiOdds = CheatModule.m_IsDisplayAiMoodChange = ConsolePlusScreen.ShowConsole = false;
+		GameSession.End();
+		Cdn.m_CDNTemplate = m_ShippedCdn;
+		CensusCache.Instance.Clear();
+		TemplateManager.Instance.TemplateCache.Clear();
+		m_Server.Dispose();
+	}
+
+	private static CensusInfo Cdn
+	{
+		get { return ServerConnectionsAcess.Instance.m_Servers[0].m_Server.m_CensusInfo[0]; }
+	}
+
+	// A frame in which the console's button (on the row of aRow, when given) is pressed.
+	private static void Press(string aButton, string aRow = null)
+	{
+		GUI.Press(aButton, aRow);
+		StandInEngine.Step();
+	}
+
+	private static void Open(ECheatSection aSection)
+	{
+		for (int i = 0; i < 20 && CheatModule.Instance.ActiveCheatSection.Section != aSection; i++)
+			Press(">>");
+		StandInEngine.Step();
+		Assert.Equal(aSection.ToString(), GUI.Drawn[0]);
+	}
+
+	private static string[] Rows()
+	{
+		return GUI.Drawn.Skip(3).Select(aText => aText.Trim()).ToArray();
+	}
+
+	[Fact]
+	public void TheEditorMenuItemOpensTheConsoleItsArrowsTurnThePagesBothWaysAndTheItemClosesIt()
+	{
+		StandInEngine.Step();
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<CheatConsole>());
+		Assert.Equal(new[] { "Application", " << ", " >> " }, GUI.Drawn.Take(3));
+		Assert.Equal(new[] { "Snapshot Memory Usage", "GO", "Restart App", "GO", "Remove Date Limitation", "OFF", "Force Logout", "GO", "Reset Server Connection", "GO", "Toggle Log Console", "OFF" }, Rows());
+
+		Press("<<");
+		StandInEngine.Step();
+		Assert.Equal("Tutorial", GUI.Drawn[0]);
+		Press(">>");
+		Press(">>");
+		StandInEngine.Step();
+		Assert.Equal(new[] { "Miscellaneous", "Add 1 Ore", "GO", "Log AI Odds", "OFF", "Log AI Mood Change", "OFF" }, GUI.Drawn.Take(1).Concat(Rows()));
+
+		CheatModule.Instance.ToggleCheatConsole();
+		StandInEngine.RunFrames(2);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<CheatConsole>());
+		Assert.Empty(GUI.Drawn);
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void LockAndUnlockCheatsActOnEveryCharacterReptoolAndDecorOfTheTemplatesAndAreSaved()
+	{
+		Open(ECheatSection.LockUnlock);
+		Press("GO", "Lock All Dinotrux");
+		Press("GO", "Unlock All Reptools");
+		Press("GO", "Lock All Decors");
+		Assert.Equal((false, true, false, false), (Unlocks.Instance.IsDinoUnlocked("TyRux"), Unlocks.Instance.IsReptoolUnlocked("Revvit"), Unlocks.Instance.IsPropUnlocked("Crane"), Unlocks.Instance.IsPropUnlocked("Tower")));
+		Press("GO", "Unlock All Dinotrux");
+		Press("GO", "Lock All Reptools");
+		Press("GO", "Unlock All Decors");
+
+		// What they changed is saved: the profiles read it back at the next start.
+		GameSession.End();
+		GameSession.Start();
+		Assert.Equal((true, false, true, true), (Unlocks.Instance.IsDinoUnlocked("TyRux"), Unlocks.Instance.IsReptoolUnlocked("Revvit"), Unlocks.Instance.IsPropUnlocked("Crane"), Unlocks.Instance.IsPropUnlocked("Tower")));
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void MiscellaneousCheatsAddOreSwitchTheAiLogsAndTheInAppPurchaseStore()
+	{
+		// The parent zone's purchase screen starts the store; it adds its cheat, on the debug store.
+		InAppPurchaseManager store = InAppPurchaseManager.Instance;
+		Open(ECheatSection.Miscellaneous);
+		Assert.Equal(new[] { "Add 1 Ore", "GO", "Log AI Odds", "OFF", "Log AI Mood Change", "OFF", "Force Debug In App Purchase", "ON" }, Rows());
+		Assert.IsType<InAppPurchaseDebug>(store.GetComponent<InAppPurchaseBase>());
+
+		Press("GO", "Add 1 Ore");
+		Press("OFF", "Log AI Odds");
+		Press("OFF", "Log AI Mood Change");
+		Press("ON", "Force Debug In App Purchase");
+		StandInEngine.Step();
+
+		Assert.Equal(11, PlayerProfile.Instance.GetCurrentOreQuantity());
+		Assert.True(CheatModule.m_IsDisplayAiOdds && CheatModule.m_IsDisplayAiMoodChange);
+		Assert.IsType<InAppPurchaseGoogle>(store.GetComponent<InAppPurchaseBase>());
+		Assert.Equal(new[] { "Add 1 Ore", "GO", "Log AI Odds", "ON", "Log AI Mood Change", "ON", "Force Debug In App Purchase", "OFF" }, Rows());
+
+		Press("ON", "Log AI Odds");
+		Press("ON", "Log AI Mood Change");
+		Press("OFF", "Force Debug In App Purchase");
+		StandInEngine.Step();
+		Assert.False(CheatModule.m_IsDisplayAiOdds || CheatModule.m_IsDisplayAiMoodChange);
+		Assert.IsType<InAppPurchaseDebug>(store.GetComponent<InAppPurchaseBase>());
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void ApplicationCheatsLiftTheDateLimitLogOutResetTheServerOnceShowTheLogAndSnapshotMemory()
+	{
+		DateTime later = new DateTime(2100, 1, 1);
+		PlayerProfile.Instance.SetIsLogged(true);
+
+		Press("OFF", "Remove Date Limitation");
+		Assert.True(TimeProfile.Instance.IsDatePassed(later));
+		Press("ON", "Remove Date Limitation");
+		Assert.False(TimeProfile.Instance.IsDatePassed(later));
+
+		Press("GO", "Force Logout");
+		Assert.False(PlayerProfile.Instance.GetIsLogged());
+
+		Press("OFF", "Toggle Log Console");
+		Assert.True(ConsolePlusScreen.ShowConsole);
+		Press("ON", "Toggle Log Console");
+		Assert.False(ConsolePlusScreen.ShowConsole);
+
+		Press("GO", "Snapshot Memory Usage");
+		Press("GO", "Snapshot Memory Usage");
+
+		// The reset takes its own entry away once done.
+		Press("GO", "Reset Server Connection");
+		StandInEngine.Step();
+		Assert.DoesNotContain("Reset Server Connection", Rows());
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void RestartAppRunsTheBootAgainAndTheLanguagesAreListedOnce()
+	{
+		Press("GO", "Restart App");
+		Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == Program.FIRST_SCENE, 100));
+		Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "TitleScreen", 3000));
+
+		CheatModule.Instance.ToggleCheatConsole();
+		Open(ECheatSection.GameLanguages);
+		Assert.Equal(new[] { "Set Language en", "GO", "Set Language fr", "GO" }, Rows());
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void SetLanguageSwitchesTheGamesTextsToThatLanguagesFiles()
+	{
+		string french = LocalizationTests.WriteSection("dino_parent", new Dictionary<string, string> { { "PARENT_POPUP_TITLE", "Réservé aux parents" } }, "fr");
+		foreach (string section in new[] { "dino_ui", "dino_characters", "dino_offline" })
+			LocalizationTests.WriteSection(section, new Dictionary<string, string>(), "fr", french);
+		StandInEngine.ResourceRoots.Add(french);
+		try
+		{
+			Open(ECheatSection.GameLanguages);
+			Press("GO", "Set Language fr");
+
+			Assert.Equal("fr", Localizer.CurrentLanguage);
+			Assert.Equal("Réservé aux parents", Localizer.GetString(LocalizationSection.dino_parent, "PARENT_POPUP_TITLE"));
+			Assert.Empty(StandInEngine.Errors);
+		}
+		finally
+		{
+			// Back to the language of the device, whose texts are in its downloaded bundle.
+			StandInEngine.ResourceRoots.Remove(french);
+			WWW bundle = ResourcesLoader.Instance.OpenBundle("lang_" + m_Language);
+			StandInEngine.RunUntil(() => bundle.isDone, 100);
+			Localizer.SetLanguage(m_Language);
+			ResourcesLoader.Instance.CloseBundle("lang_" + m_Language);
+		}
+	}
+
+	[Fact]
+	public void StartDebugSceneLoadsThatSceneWhoseCheatsOfEachKindWorkInTheConsole()
+	{
+		Open(ECheatSection.DebugScene);
+		Assert.Equal(9, Rows().Count(aText => aText.StartsWith("Start Debug Scene: ")));
+		Open(ECheatSection.DebugScene2);
+		Assert.Equal(new[] { "Start Debug Scene: NewsDebug", "GO", "Start Debug Scene: RealShopDebug", "GO", "Start Debug Scene: TouchUIDebug", "GO" }, Rows());
+		Open(ECheatSection.DebugScene);
+
+		Press("GO", "Start Debug Scene: CheatDebug");
+		Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "CheatDebug", 100));
+		StandInEngine.Step();
+		CheatModule.Instance.ToggleCheatConsole();
+		Open(ECheatSection.Application);
+		Assert.Contains("Application - CheatCallback", Rows());
+		Press("GO", "Application - CheatCallback");
+
+		Open(ECheatSection.User);
+		Assert.Equal(new[] { "User CheatInput", "10", "GO", "Application CheatNumericValue", "-", "50", "+" }, Rows());
+		Press("GO", "User CheatInput");
+		Press("+", "Application CheatNumericValue");
+		Press("+", "Application CheatNumericValue");
+		Press("-", "Application CheatNumericValue");
+		StandInEngine.Step();
+		Assert.Equal(new[] { "User CheatInput", "10", "GO", "Application CheatNumericValue", "-", "150", "+" }, Rows());
+
+		Open(ECheatSection.Miscellaneous);
+		Press("ON", "Miscellaneous CheatToggle");
+		StandInEngine.Step();
+		Assert.Equal("OFF", Rows().SkipWhile(aText => aText != "Miscellaneous CheatToggle").ElementAt(1));
+		Assert.Empty(StandInEngine.Errors);
+	}
+}
