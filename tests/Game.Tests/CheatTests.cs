@@ -242,4 +242,65 @@ public class CheatTests : IDisposable
 		Assert.Equal("OFF", Rows().SkipWhile(aText => aText != "Miscellaneous CheatToggle").ElementAt(1));
 		Assert.Empty(StandInEngine.Errors);
 	}
+
+	[Fact]
+	public void ADebugCameraTunesItsCameraFromTheConsoleAndTakesItsCheatsAwayWithIt()
+	{
+		GameObject view = new GameObject("Camera");
+		view.SetActive(false);
+		Camera camera = view.AddComponent<Camera>();
+		view.AddComponent<DebugCamera>();
+		view.SetActive(true);
+
+		Open(ECheatSection.DebugCamera);
+		Press("+", "Camera FOV");
+		Press("-", "Camera Pos - Y");
+		Assert.Equal((61f, -1f), (camera.fieldOfView, view.transform.position.y));
+
+		UnityEngine.Object.Destroy(view);
+		StandInEngine.RunFrames(2);
+		Assert.Empty(Rows());
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void ACheatAddedTwiceShowsOnceARemovedOneGoesAndADisplayTextRowShowsItsLatestText()
+	{
+		CheatDisplayText status = CheatDisplayText.Create("Rocks: 0");
+		CheatModule.Instance.AddCheat(ECheatSection.User, status);
+		CheatModule.Instance.AddCheat(ECheatSection.User, status);
+		CheatModule.Instance.RemoveCheat(CheatCallback.Create("Never added", () => { }));
+		Open(ECheatSection.User);
+		Assert.Equal(new[] { "Rocks: 0" }, Rows());
+
+		status.ChangeText("Rocks: 3");
+		StandInEngine.Step();
+		Assert.Equal(new[] { "Rocks: 3" }, Rows());
+		CheatModule.Instance.RemoveCheat(status);
+		StandInEngine.Step();
+		Assert.Empty(Rows());
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void TheConsoleOpensOnceNeverWithoutItsPrefabAndClearingTheAccountCheatsClosesIt()
+	{
+		CheatModule cheats = CheatModule.Instance;
+		cheats.ShowConsole();
+		StandInEngine.Step();
+		Assert.Single(GUI.Drawn, " >> ");
+
+		cheats.ClearAccountBoundCheats();
+		StandInEngine.RunFrames(2);
+		Assert.Empty(GUI.Drawn);
+
+		foreach (RData console in new[] { null, new RData("Prefabs", "NoSuchConsole", typeof(GameObject)) })
+		{
+			cheats.m_CheatScreenRData = console;
+			cheats.ToggleCheatConsole();
+			StandInEngine.Step();
+			Assert.Empty(GUI.Drawn);
+		}
+		Assert.Empty(StandInEngine.Errors);
+	}
 }
