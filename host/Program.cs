@@ -44,7 +44,8 @@ public static class Program
 			while (taps.TryDequeue(out tap))
 				Tap(tap);
 			Show(shown);
-			if (string.Join(" | ", GUI.Drawn) != gui && (gui = string.Join(" | ", GUI.Drawn)).Length > 0)
+			string drawn = string.Join(" | ", GUI.Drawn);
+			if (drawn != gui && (gui = drawn).Length > 0)
 				Console.WriteLine("[gui] " + gui);
 			int wait = (int)(frame * StandInEngine.FrameDelta * 1000f - clock.ElapsedMilliseconds);
 			if (wait > 0)
