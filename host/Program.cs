@@ -15,6 +15,7 @@ using UnityEngine;
 public static class Program
 {
 	public const string FIRST_SCENE = "Starter";
+	public const string TITLE_SCENE = "TitleScreen";
 
 	public static void Main()
 	{
@@ -27,6 +28,7 @@ public static class Program
 		new Thread(() => { string line; while ((line = Console.ReadLine()) != null) if (line.Trim().Length > 0) taps.Enqueue(line.Trim()); }) { IsBackground = true }.Start();
 
 		StandInEngine.SceneBuilders[FIRST_SCENE] = BuildFirstScene;
+		StandInEngine.SceneBuilders[TITLE_SCENE] = BuildTitleScene;
 		StandInEngine.SceneLoaded += aScene => Console.WriteLine("[scene] " + aScene + " loaded");
 		StandInEngine.LoadScene(FIRST_SCENE);
 		Stopwatch clock = Stopwatch.StartNew();
@@ -61,6 +63,14 @@ public static class Program
 		starter.m_UpdateButtonText = Texts("Update", "Mettre à jour");
 		starter.m_LoadTemplate = true;
 		boot.SetActive(true);
+	}
+
+	/// <summary>
+	/// The title scene: its controller, with the garage-interior level that Play opens.
+	/// </summary>
+	public static void BuildTitleScene()
+	{
+		new GameObject("TitleScreen").AddComponent<TitleScreen>().m_PlayScene = new RData(string.Empty, "GarageInterior", typeof(UnityEngine.Object));
 	}
 
 	private static List<FirstLoadingContent> Texts(string aEnglish, string aFrench)

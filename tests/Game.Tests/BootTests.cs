@@ -29,6 +29,7 @@ public class BootTests : IDisposable
 		StandInEngine.Reset();
 		StandInEngine.PersistentDataPath = Path.Combine(m_Root, "persistent");
 		StandInEngine.SceneBuilders[Program.FIRST_SCENE] = Program.BuildFirstScene;
+		StandInEngine.SceneBuilders[Program.TITLE_SCENE] = Program.BuildTitleScene;
 		// As in a new process, no versions data is loaded yet.
 		typeof(AppVersionVerificator).GetField("m_AppVersionConfig", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
@@ -42,18 +43,18 @@ public class BootTests : IDisposable
 		Directory.Delete(m_Root, true);
 	}
 
-	private static CensusInfo Cdn
+	internal static CensusInfo Cdn
 	{
 		get { return ServerConnectionsAcess.Instance.m_Servers[0].m_Server.m_CensusInfo[0]; }
 	}
 
-	private static string CdnFolder([CallerFilePath] string aThisFile = null)
+	internal static string CdnFolder([CallerFilePath] string aThisFile = null)
 	{
 		return Path.Combine(Path.GetDirectoryName(aThisFile), "..", "..", "cdn");
 	}
 
 	// The game's process ends: every object goes, and its saves let go of the profiles.
-	private static void Quit()
+	internal static void Quit()
 	{
 		StandInEngine.Reset();
 		foreach (string save in s_Saves)
@@ -138,7 +139,7 @@ public class BootTests : IDisposable
 	}
 
 	/// <summary>Serves a folder's files over HTTP on a free loopback port.</summary>
-	private sealed class FolderServer : IDisposable
+	internal sealed class FolderServer : IDisposable
 	{
 		private readonly HttpListener m_Listener = new HttpListener();
 

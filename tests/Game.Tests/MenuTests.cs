@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using BelmeZa;
+using com.garrarel.dinotrux.marketing;
+using com.garrarel.snowstorm.template;
+using com.garrarel.snowstorm.versioning.census;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The menus of the game booted to its title scene with the shipped cdn/ content (served on loopback): the title,
+/// the main menu, the options, the parent zone, the popups and the scene transitions, driven by taps on their
+/// buttons through NGUI's event entry.
+/// </summary>
+public class MenuTests : IDisposable
+{
+	private readonly string m_Root = Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid().ToString("N"));
+	private readonly string m_ShippedCdn = BootTests.Cdn.m_CDNTemplate;
+	private readonly BootTests.FolderServer m_Server = new BootTests.FolderServer(BootTests.CdnFolder());
+
+	public MenuTests()
+	{
+		StandInEngine.Reset();
+		StandInEngine.PersistentDataPath = Path.Combine(m_Root, "persistent");
+		StandInEngine.SceneBuilders[Program.FIRST_SCENE] = Program.BuildFirstScene;
+		StandInEngine.SceneBuilders[Program.TITLE_SCENE] = Program.BuildTitleScene;
+		typeof(AppVersionVerificator).GetField("m_AppVersionConfig", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		BootTests.Cdn.m_CDNTemplate = m_Server.Url;
+		Online(true);
+		Application.OpenedURLs.Clear();
+		Handheld.PlayedMovies.Clear();
+	}
+
+	public void Dispose()
+	{
+		BootTests.Quit();
+		Online(true);
+		m_Server.Dispose();
+		BootTests.Cdn.m_CDNTemplate = m_ShippedCdn;
+		CensusCache.Instance.Clear();
+		TemplateManager.Instance.TemplateCache.Clear();
+		Directory.Delete(m_Root, true);
+	}
+
+	private static void Online(bool aOnline)
+	{
+		Application.internetReachability = aOnline ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+	}
+
+	// Boots to the title scene and waits until its main menu is up, with the title listening to its Play.
+	private static MainMenu Title()
+	{
+		StandInEngine.LoadScene(Program.FIRST_SCENE);
+		MainMenu menu = null;
+		Assert.True(StandInEngine.RunUntil(() => (menu = Shown<MainMenu>()) != null && menu.OnPlayButtonClick.GetInvocationList().Length > 1, 3000));
+		return menu;
+	}
+
+	// The shown screen of that type, null when none is.
+	private static T Shown<T>() where T : UIScreen
+	{
+		return ScreenManager.IsInstantiated ? ScreenManager.Instance.GetComponentsInChildren<T>().FirstOrDefault(aScreen => ScreenManager.Instance.ContainsScreen(aScreen)) : null;
+	}
+
+	private static T WaitFor<T>() where T : UIScreen
+	{
+		T screen = null;
+		Assert.True(StandInEngine.RunUntil(() => (screen = Shown<T>()) != null, 30));
+		return screen;
+	}
+
+	// Taps the button of that name on the screen, then lets a frame run.
+	private static void Tap(Component aScreen, string aButton)
+	{
+		UICamera.Notify(GameSession.Child(aScreen, aButton), "OnClick", null);
+		StandInEngine.Step();
+	}
+
+	// A marketing item of the banner, shown in English from 2015 to 2099.
+	private static T Marketing<T>(string aId, int aOrder, string aMore) where T : TMarketingBase
+	{
+		return allalor.common.json.JSON.FromJson<T>("{\"id\":\"" + aId + "\",\"displayOrder\":" + aOrder + ",\"timeShowInSeconds\":1,\"startDate\":\"2015-01-01T00:00:00\",\"endDate\":\"2099-01-01T00:00:00\"," +
+			"\"marketingContents\":[{\"language\":\"language_en\",\"displayText\":\"" + aId + "\"}]," + aMore + "}");
+	}
+
+	private static T Popup<T>() where T : PopupScreen
+	{
+		return WaitFor<T>();
+	}
+
+	[Fact]
+	public void TheTitlePlaysTheIntroShowsTheMainMenuAndPlayOpensTheInteriorBehindTheLoadingScreen()
+	{
+		MainMenu menu = Title();
+		Assert.True(AudioController.IsPlaying("Music_MainMenu_Intro"));
+		Assert.False(LoadingTransitionManager.Instance.IsInLoading);
+		List<string> loads = new List<string>();
+		Action<string> loaded = aScene => loads.Add(aScene + " " + LoadingTransitionManager.Instance.State + " " + ScreenManager.Instance.ContainsScreen(EScreenMap.Value[EScreen.Loading].m_Screen));
+		StandInEngine.SceneLoaded += loaded;
+		try
+		{
+			Tap(menu, "Play");
+			Assert.True(StandInEngine.RunUntil(() => loads.Count > 0, 300));
+		}
+		finally
+		{
+			StandInEngine.SceneLoaded -= loaded;
+		}
+		Assert.Equal(new[] { "GarageInterior LOADING True" }, loads);
+		StandInEngine.Step();
+		Assert.Null(Shown<MainMenu>());
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void TheNextSceneHidesTheLoadingScreenInTwoPartsOrAtOnce()
+	{
+		Tap(Title(), "Play");
+		Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "GarageInterior", 300));
+		LoadingTransitionManager transition = LoadingTransitionManager.Instance;
+		Loading3dAnimation animation = Resources.FindObjectsOfTypeAll<Loading3dAnimation>().Single(aAnimation => aAnimation != null && aAnimation.gameObject.activeInHierarchy);
+
+		// The interior hides it as its controller does: the background first, then the rest.
+		Coroutine part1 = transition.HideLoadingTransitionPart1();
+		Assert.True(StandInEngine.RunUntil(() => transition.State == LoadingState.LOADING_OUT_WAITING, 120));
+		Assert.True(transition.IsInLoading);
+		Assert.False(animation.gameObject.activeSelf);
+		transition.HideLoadingTransitionPart2();
+		Assert.True(StandInEngine.RunUntil(() => transition.State == LoadingState.NO_LOADING, 120));
+		StandInEngine.Step();
+		Assert.False(transition.IsInLoading);
+		Assert.Null(Shown<LoadingUIScreen>());
+		Assert.True(animation == null);
+
+		// Back to the title: the title hides it at once when its menu is up.
+		transition.ChangeScene(new RData(string.Empty, Program.TITLE_SCENE, typeof(UnityEngine.Object)));
+		Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == Program.TITLE_SCENE, 300));
+		Assert.True(StandInEngine.RunUntil(() => Shown<MainMenu>() != null && transition.State == LoadingState.NO_LOADING && Shown<LoadingUIScreen>() == null, 300));
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void TheMainMenuOpensTheOptionsAndTheParentZoneAndBackClosesEach()
+	{
+		MainMenu menu = Title();
+		Tap(menu, "Options");
+		Tap(WaitFor<OptionMenu>(), "Back");
+		Assert.Null(Shown<OptionMenu>());
+
+		Tap(menu, "Parent");
+		ParentZoneScreen zone = WaitFor<ParentZoneScreen>();
+		Assert.True(zone.m_LoginButtonGO.GetComponent<UIButton>().isEnabled);
+		Assert.Null(Shown<NewsScreen>());
+		Tap(zone, "Back");
+		Assert.Null(Shown<ParentZoneScreen>());
+		Assert.NotNull(Shown<MainMenu>());
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void TheMainMenuVideoPlaysTheShippedVideoAndOfflineWaitsForARetryOnline()
+	{
+		MainMenu menu = Title();
+		Assert.True(menu.m_VideoGo.activeSelf);
+		Online(false);
+		Tap(menu, "Video");
+		InternetConnectionNotAvailablePopupScreen popup = Popup<InternetConnectionNotAvailablePopupScreen>();
+		Assert.Empty(Handheld.PlayedMovies);
+
+		Online(true);
+		Tap(popup, "Retry");
+		Assert.Equal(new[] { "http://127.0.0.1:8765/videos/main_menu.mp4" }, Handheld.PlayedMovies);
+		Assert.Null(Shown<InternetConnectionNotAvailablePopupScreen>());
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void ABannerOpensTheParentZoneOnItsNewsOrPlaysForItsCharacter()
+	{
+		Title();
+		TemplateManager.Instance.TemplateCache.Cache.Upsert(Marketing<TMarketingNews>("banner_news", -2, "\"news\":\"news_1\""), Marketing<TMarketingCharacter>("banner_character", -1, "\"character\":\"dino_tyrux\""));
+		StandInEngine.LoadScene(Program.TITLE_SCENE);
+		MainMenu menu = null;
+		Assert.True(StandInEngine.RunUntil(() => (menu = Shown<MainMenu>()) != null && menu.OnPlayButtonClick.GetInvocationList().Length > 1, 30));
+		GameObject banner = GameSession.Child(menu, "Banner");
+		Func<string, bool> centred = aText => menu.GetComponentsInChildren<UILabel>().Any(aLabel => aLabel.text == aText && aLabel.transform.localPosition == Vector3.zero);
+		Assert.True(StandInEngine.RunUntil(() => centred("banner_news"), 30));
+
+		UICamera.Notify(banner, "OnClick", null);
+		Assert.NotNull(WaitFor<NewsScreen>());
+		Assert.NotNull(Shown<ParentZoneScreen>());
+		Tap(Shown<ParentZoneScreen>(), "Back");
+
+		// The next item comes in once the first has been shown for its second.
+		Assert.True(StandInEngine.RunUntil(() => centred("banner_character"), 90));
+		UICamera.Notify(banner, "OnClick", null);
+		Assert.Equal("banner_character", MarketingInfo.Marketing.Id);
+		Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "GarageInterior", 300));
+		Assert.Empty(StandInEngine.Errors);
+	}
+}
