@@ -19,6 +19,7 @@ using UnityEngine;
 public static class Program
 {
 	public const string FIRST_SCENE = "Starter";
+	public const string TITLE_SCENE = "TitleScreen";
 
 	public static void Main()
 	{
@@ -32,6 +33,7 @@ public static class Program
 
 		StandInEngine.SceneBuilders[FIRST_SCENE] = BuildFirstScene;
 		AddDebugScenes();
+		StandInEngine.SceneBuilders[TITLE_SCENE] = BuildTitleScene;
 		StandInEngine.SceneLoaded += aScene => Console.WriteLine("[scene] " + aScene + " loaded");
 		StandInEngine.LoadScene(FIRST_SCENE);
 		Stopwatch clock = Stopwatch.StartNew();
@@ -122,6 +124,14 @@ public static class Program
 		if (aValues != null)
 			aValues(starter);
 		scene.SetActive(true);
+	}
+
+	/// <summary>
+	/// The title scene: its controller, with the garage-interior level that Play opens.
+	/// </summary>
+	public static void BuildTitleScene()
+	{
+		new GameObject("TitleScreen").AddComponent<TitleScreen>().m_PlayScene = new RData(string.Empty, "GarageInterior", typeof(UnityEngine.Object));
 	}
 
 	private static List<FirstLoadingContent> Texts(string aEnglish, string aFrench)

@@ -29,6 +29,7 @@ public class BootTests : IDisposable
 		StandInEngine.Reset();
 		StandInEngine.PersistentDataPath = Path.Combine(m_Root, "persistent");
 		StandInEngine.SceneBuilders[Program.FIRST_SCENE] = Program.BuildFirstScene;
+		StandInEngine.SceneBuilders[Program.TITLE_SCENE] = Program.BuildTitleScene;
 		// As in a new process, no versions data is loaded yet.
 		typeof(AppVersionVerificator).GetField("m_AppVersionConfig", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
@@ -42,7 +43,7 @@ public class BootTests : IDisposable
 		Directory.Delete(m_Root, true);
 	}
 
-	private static CensusInfo Cdn
+	internal static CensusInfo Cdn
 	{
 		get { return ServerConnectionsAcess.Instance.m_Servers[0].m_Server.m_CensusInfo[0]; }
 	}
@@ -53,7 +54,7 @@ public class BootTests : IDisposable
 	}
 
 	// The game's process ends: every object goes, and its saves let go of the profiles.
-	private static void Quit()
+	internal static void Quit()
 	{
 		StandInEngine.Reset();
 		foreach (string save in s_Saves)
