@@ -15,6 +15,7 @@ using UnityEngine;
 public static class Program
 {
 	public const string FIRST_SCENE = "Starter";
+	public const string GARAGE_INTERIOR_SCENE = "GarageInterior";
 
 	public static void Main()
 	{
@@ -27,6 +28,7 @@ public static class Program
 		new Thread(() => { string line; while ((line = Console.ReadLine()) != null) if (line.Trim().Length > 0) taps.Enqueue(line.Trim()); }) { IsBackground = true }.Start();
 
 		StandInEngine.SceneBuilders[FIRST_SCENE] = BuildFirstScene;
+		StandInEngine.SceneBuilders[GARAGE_INTERIOR_SCENE] = BuildGarageInterior;
 		StandInEngine.SceneLoaded += aScene => Console.WriteLine("[scene] " + aScene + " loaded");
 		StandInEngine.LoadScene(FIRST_SCENE);
 		Stopwatch clock = Stopwatch.StartNew();
@@ -61,6 +63,45 @@ public static class Program
 		starter.m_UpdateButtonText = Texts("Update", "Mettre à jour");
 		starter.m_LoadTemplate = true;
 		boot.SetActive(true);
+	}
+
+	/// <summary>
+	/// The garage interior: the main camera (its UI camera is on while a character is viewed) and the level controller
+	/// with the inspector values the scene gives it: the HUD flow, washing baby tortools, camera spots and ore giver
+	/// prefabs, the play area level, and the dino and reptool spawners (ActorLogic with its bundle loader) where the
+	/// characters stand.
+	/// </summary>
+	public static void BuildGarageInterior()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.transform.position = new Vector3(0f, 4f, -12f);
+		camera.AddComponent<Camera>();
+		UICamera characterTouch = camera.AddComponent<UICamera>();
+
+		GameObject level = new GameObject("GarageInteriorLevelController");
+		level.SetActive(false);
+		GarageInteriorLevelController controller = level.AddComponent<GarageInteriorLevelController>();
+		const string prefabs = "Prefabs/GarageInterior";
+		controller.m_HudFlow = new RData(prefabs, "GarageInsideHudFlow", typeof(GameObject));
+		controller.m_WashingBabyTortools = new RData(prefabs, "WashingBabyTortools", typeof(GameObject));
+		controller.m_CameraPositionRef = new RData(prefabs, "CameraPosition", typeof(GameObject));
+		controller.m_OreGiverRef = new RData(prefabs, "OreGiver", typeof(GameObject));
+		controller.m_GaragePlayAreaLevel = new RData(string.Empty, "GaragePlayArea", typeof(UnityEngine.Object));
+		controller.m_DinoLoader = Spawner("DinoSpawner", Vector3.zero);
+		controller.m_ReptoolLoader = Spawner("ReptoolSpawner", new Vector3(3f, 0f, 1f));
+		controller.m_MainCamera = camera.GetComponent<Camera>();
+		controller.m_MainCameraUICam = characterTouch;
+		level.SetActive(true);
+	}
+
+	private static ActorLogic Spawner(string aName, Vector3 aPosition)
+	{
+		GameObject spawner = new GameObject(aName);
+		spawner.transform.position = aPosition;
+		ActorLogic logic = spawner.AddComponent<ActorLogic>();
+		logic.m_ActorBundleLoader = spawner.AddComponent<ActorBundleLoader>();
+		return logic;
 	}
 
 	private static List<FirstLoadingContent> Texts(string aEnglish, string aFrench)

@@ -77,7 +77,7 @@ public class BootTests : IDisposable
 			Assert.Equal("Options", Localizer.GetString(LocalizationSection.dino_ui, "UI_OPTIONS_MENU_TITLE"));
 			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "AssetBundles", "ui_SD")));
 			Assert.Equal(10, PlayerProfile.Instance.GetCurrentOreQuantity());
-			Assert.Equal("TyRux", PlayerProfile.Instance.GetCurrentDino());
+			Assert.Equal("Tyrux", PlayerProfile.Instance.GetCurrentDino());
 			Assert.True(Unlocks.Instance.IsPropUnlocked("Crane"));
 
 			Quit();
@@ -138,7 +138,7 @@ public class BootTests : IDisposable
 	}
 
 	/// <summary>Serves a folder's files over HTTP on a free loopback port.</summary>
-	private sealed class FolderServer : IDisposable
+	internal sealed class FolderServer : IDisposable
 	{
 		private readonly HttpListener m_Listener = new HttpListener();
 
