@@ -135,4 +135,47 @@ public class GarageInsideTests
 			Assert.Empty(StandInEngine.Errors);
 		}
 	}
+
+	[Fact]
+	public void ThePlayAreaButtonTakesTheDinoOutAndComingBackOpensItsCareAtOnce()
+	{
+		using (Garage garage = new Garage())
+		{
+			garage.Enter();
+			GarageInsideInteraction care = Garage.Play("Tyrux");
+			ActorLogic dino = Garage.Level.m_DinoLoader;
+			Garage.Tap(care, "PlayArea");
+			StandInEngine.RunFrames(5);
+			Assert.True(dino.m_ActorBundleLoader.CurrentAnimator.GetBool("MoveBool"));
+			Assert.True(dino.transform.position.z > 0f);
+			Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "GaragePlayArea", Garage.MAX_FRAMES));
+
+			// The play area's way back: the flag, then the same scene change.
+			ChangeSceneInfo.IsChangeFromPlayArea = true;
+			garage.Enter();
+			Assert.Null(Garage.Screen<CharacterSelectionScreen>());
+			Assert.Equal("Tyrux", Garage.WaitForCare() != null ? Garage.Level.m_DinoLoader.CharacterName : null);
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	[Fact]
+	public void OptionsOpenOverTheChoiceAndCloseLeavesForTheTitle()
+	{
+		using (Garage garage = new Garage())
+		{
+			garage.Enter();
+			CharacterSelectionScreen choice = Garage.Screen<CharacterSelectionScreen>();
+			Garage.Tap(choice, "Option");
+			Assert.True(StandInEngine.RunUntil(() => Garage.Screen<OptionMenu>() != null, Garage.MAX_FRAMES));
+			Garage.Tap(Garage.Screen<OptionMenu>(), "Back");
+			StandInEngine.RunFrames(2);
+			Assert.Null(Garage.Screen<OptionMenu>());
+
+			Garage.Tap(choice, "Close");
+			Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "TitleScreen", Garage.MAX_FRAMES));
+			Assert.Null(Garage.Screen<CharacterSelectionScreen>());
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
 }
