@@ -39,6 +39,9 @@ public class GarageInsideHudFlow : MonoBehaviour
 
     private string m_SelectedCharacterName = string.Empty;
 
+    // The level asks for the repair button while the character loads, before its panel is shown; the panel gets it then.
+    private bool m_ShowRepairButton = true;
+
     /// <summary>
     /// Set while a screen is loading; the Open and Show methods ignore calls until the load
     /// coroutine clears it.
@@ -312,6 +315,8 @@ public class GarageInsideHudFlow : MonoBehaviour
         screenTyped.OnPlayAreaClick += OnPlayAreaClickInternal;
         screenTyped.OnStatusClick += OnStatusClick;
         yield return screenTyped.Init(aTypeDisplay);
+        if (aTypeDisplay == CharacterTypeDisplay.DINOTRUX)
+            screenTyped.ShowRepairButton(m_ShowRepairButton);
         m_IsShowing = false;
     }
 
@@ -447,6 +452,7 @@ public class GarageInsideHudFlow : MonoBehaviour
 
     public void ShowRepairButton(bool aShow)
     {
+        m_ShowRepairButton = aShow;
         if (m_CurrentScreenDisplay != null && m_CurrentScreenDisplay.Value is GarageInsideInteraction)
         {
             GarageInsideInteraction screenTyped = (GarageInsideInteraction)m_CurrentScreenDisplay.Value;

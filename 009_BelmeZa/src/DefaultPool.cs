@@ -72,15 +72,24 @@ namespace BelmeZa
 		}
 
 		/// <summary>
-		/// A zero scale (what PoolGroup passes when it is given none) keeps the copy's scale.
+		/// A zero scale (what PoolGroup passes when it is given none) keeps the copy's scale. Under a parent the position
+		/// and rotation are in the parent's space (the garage's ore giver puts an ore at zero under a mouth).
 		/// </summary>
 		public GameObject GetInstance(Vector3 aPosition, Quaternion aRotation, Vector3 aScale, Transform aParent = null)
 		{
 			GameObject lInstance = TakeInstance(aParent);
 			if (lInstance != null)
 			{
-				lInstance.transform.position = aPosition;
-				lInstance.transform.rotation = aRotation;
+				if (aParent != null)
+				{
+					lInstance.transform.localPosition = aPosition;
+					lInstance.transform.localRotation = aRotation;
+				}
+				else
+				{
+					lInstance.transform.position = aPosition;
+					lInstance.transform.rotation = aRotation;
+				}
 				if (aScale != Vector3.zero)
 				{
 					lInstance.transform.localScale = aScale;

@@ -135,8 +135,13 @@ namespace UnityEngine
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
 
-		// Silence.
-		public void GetOutputData(float[] samples, int channel) { Array.Clear(samples, 0, samples.Length); }
+		// Silence, or a microphone recording's steady level while it plays.
+		public void GetOutputData(float[] samples, int channel)
+		{
+			float level = isPlaying && clip != null && clip.m_MicrophoneLevel != null ? clip.m_MicrophoneLevel() : 0f;
+			for (int i = 0; i < samples.Length; i++)
+				samples[i] = level;
+		}
 	}
 
 	public class ParticleSystem : Component

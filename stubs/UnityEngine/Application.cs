@@ -145,13 +145,23 @@ namespace UnityEngine
 		public static void PlayFullScreenMovie(string path) { PlayedMovies.Add(path); }
 	}
 
-	/// <summary>No microphone by default (settable <see cref="devices"/>); recording gives a blank clip.</summary>
+	/// <summary>
+	/// No microphone by default (settable <see cref="devices"/>); a recording is a clip of what the device hears:
+	/// a steady signal of amplitude <see cref="InputLevel"/> (0, silence, by default) while a source plays it.
+	/// </summary>
 	public static class Microphone
 	{
 		public static string[] devices { get; set; } = new string[0];
+		public static float InputLevel;
 
-		public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency) { return new AudioClip(); }
+		public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency) { return new AudioClip { m_MicrophoneLevel = () => InputLevel }; }
 		public static void End(string deviceName) { }
 		public static int GetPosition(string deviceName) { return 1; }
+
+		internal static void Reset()
+		{
+			devices = new string[0];
+			InputLevel = 0f;
+		}
 	}
 }

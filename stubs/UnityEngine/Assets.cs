@@ -90,6 +90,8 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
+		// The level a microphone recording gives, read as it plays; null for any other clip (silence).
+		internal Func<float> m_MicrophoneLevel;
 	}
 
 	public class AnimationClip : Object

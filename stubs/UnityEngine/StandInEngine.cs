@@ -105,6 +105,7 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			LoadedScene = null;
 			Input.Reset();
+			Microphone.Reset();
 		}
 
 		/// <summary>Loads a scene: destroys every root not kept by DontDestroyOnLoad, then builds the scene's objects.</summary>

@@ -46,6 +46,7 @@ public sealed class Garage : IDisposable
 		foreach (string save in s_Saves)
 			ProfileManager.InstanceQuick.Unregister(save, true);
 		m_Server.Dispose();
+		StandInEngine.SceneBuilders.Remove(Program.GARAGE_INTERIOR_SCENE);
 		Cdn.m_CDNTemplate = m_ShippedCdn;
 		CensusCache.Instance.Clear();
 		TemplateManager.Instance.TemplateCache.Clear();
