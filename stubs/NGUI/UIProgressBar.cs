@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIProgressBar: keeps its value (0..1) and runs onChange when it changes.
+// Stand-in for NGUI's UIProgressBar: keeps its value (0..1), fills its foreground sprite to it, and runs onChange when it changes.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,6 +9,9 @@ public class UIProgressBar : MonoBehaviour
 	[SerializeField]
 	private float mValue = 1f;
 
+	[SerializeField]
+	protected UIWidget mFG;
+
 	public float value
 	{
 		get { return mValue; }
@@ -17,6 +20,7 @@ public class UIProgressBar : MonoBehaviour
 			float v = Mathf.Clamp01(value);
 			if (v == mValue) return;
 			mValue = v;
+			if (mFG is UIBasicSprite) ((UIBasicSprite)mFG).fillAmount = v;
 			EventDelegate.Execute(onChange);
 		}
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using BelmeZa;
 using com.garrarel.dinotrux.ai;
 using UnityEngine;
@@ -125,8 +126,8 @@ public class CaringTests
 			// The wash clip ends; the helpers turn at their clip's event and walk back to their start spots.
 			AnimationEnds(Dino, "WashEnd");
 			StandInEngine.Step();
-			WashingBabyTortool[] helpers = UnityEngine.Object.FindObjectOfType<WashingBabyTortoolsController>().GetComponentsInChildren<WashingBabyTortool>();
-			Assert.Equal(2, helpers.Length);
+			List<WashingBabyTortool> helpers = UnityEngine.Object.FindObjectOfType<WashingBabyTortoolsController>().m_BabyTortools;
+			Assert.Equal(2, helpers.Count);
 			Assert.False(ButtonsEnabled(care));
 			foreach (WashingBabyTortool helper in helpers)
 				UICamera.Notify(helper.gameObject, "OnTriggerMoveBackAnimEvent", null); // the clip's animation event
@@ -237,6 +238,127 @@ public class CaringTests
 				Assert.False(DinoAnimator.GetBool("IsHappyToHear"));
 				Assert.True(ButtonsEnabled(care));
 			}
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	private static GameObject Part(string aCollider)
+	{
+		return Dino.m_ActorBundleLoader.GetColliderByName(aCollider).gameObject;
+	}
+
+	private static int Count(EBodyPartType aPart)
+	{
+		return CharacterProfiles.Instance.GetCharacterBodyPartInteractionCount("Tyrux", aPart.ToString());
+	}
+
+	[Fact]
+	public void TheBodyAnswersItsTouchesAndCountsThemPerBodyPart()
+	{
+		using (Garage garage = new Garage())
+		{
+			garage.Enter();
+			GarageInsideInteraction care = Garage.Play("Tyrux");
+
+			// Touch (the head): its trigger, and the HUD waits for its clip to end.
+			UICamera.Notify(Part("Head"), "OnClick", null);
+			Assert.True(DinoAnimator.GetCurrentAnimatorStateInfo(0).IsName("HeadTouchTrigger"));
+			Assert.False(ButtonsEnabled(care));
+			AnimationEnds(Dino, "HeadTouch");
+			Assert.True(ButtonsEnabled(care));
+
+			// Rub (the back): the drag's speed fills the blend, which goes down once the rubbing stops.
+			GameObject back = Part("Back");
+			UICamera.Notify(back, "OnDragStart", null);
+			UICamera.Notify(back, "OnDragOver", back);
+			for (int i = 0; i < 10; i++)
+			{
+				UICamera.Notify(back, "OnDrag", new Vector2(200f, 0f));
+				StandInEngine.Step();
+			}
+			Assert.True(DinoAnimator.GetBool("IsRubbed"));
+			float rubbed = DinoAnimator.GetFloat("RubBlend");
+			Assert.True(rubbed > 0.2f);
+			UICamera.Notify(back, "OnDragEnd", null);
+			StandInEngine.RunFrames(15);
+			Assert.False(DinoAnimator.GetBool("IsRubbed"));
+			Assert.True(DinoAnimator.GetFloat("RubBlend") < rubbed);
+
+			// Drag (the tail): a quarter of the screen's width is the full blend, which goes back after the release.
+			GameObject tail = Part("Tail");
+			UICamera.Notify(tail, "OnPress", true);
+			UICamera.Notify(tail, "OnDrag", new Vector2(-Screen.width / 4f, 0f));
+			Assert.Equal((true, 1f), (DinoAnimator.GetBool("IsTailDragged"), DinoAnimator.GetFloat("TailDragBlend")));
+			UICamera.Notify(tail, "OnPress", false);
+			StandInEngine.RunFrames(16);
+			Assert.Equal((false, 0f), (DinoAnimator.GetBool("IsTailDragged"), DinoAnimator.GetFloat("TailDragBlend")));
+
+			// Touch-hold (the jaw): only a press held past the tap delay.
+			GameObject jaw = Part("Jaw");
+			UICamera.Notify(jaw, "OnPress", true);
+			StandInEngine.RunFrames(3);
+			Assert.False(DinoAnimator.GetBool("IsJawHeld"));
+			StandInEngine.RunFrames(5);
+			Assert.True(DinoAnimator.GetBool("IsJawHeld"));
+			UICamera.Notify(jaw, "OnPress", false);
+			StandInEngine.Step();
+			Assert.False(DinoAnimator.GetBool("IsJawHeld"));
+
+			// Texture animation (the treads): held, the treads' texture scrolls.
+			Material treads = Dino.m_ActorBundleLoader.DataMesh.m_MeshRenderer.materials[0];
+			UICamera.Notify(Part("Legs"), "OnPress", true);
+			StandInEngine.RunFrames(20);
+			UICamera.Notify(Part("Legs"), "OnPress", false);
+			float scrolled = treads.GetTextureOffset("_TreadTex").y;
+			Assert.True(scrolled > 0f);
+			StandInEngine.RunFrames(40);
+			float stopped = treads.GetTextureOffset("_TreadTex").y;
+			Assert.True(stopped > scrolled);
+			StandInEngine.RunFrames(5);
+			Assert.Equal(stopped, treads.GetTextureOffset("_TreadTex").y);
+
+			// Toggle (the tongue), default (the belly).
+			UICamera.Notify(Part("Tongue"), "OnClick", null);
+			Assert.True(DinoAnimator.GetBool("IsTongueOut"));
+			UICamera.Notify(Part("Tongue"), "OnClick", null);
+			Assert.False(DinoAnimator.GetBool("IsTongueOut"));
+			UICamera.Notify(GameSession.Child(Dino.m_ActorBundleLoader.DataMesh, "Belly"), "OnClick", null);
+			Assert.True(DinoAnimator.GetCurrentAnimatorStateInfo(0).IsName("BellyTrigger"));
+
+			Assert.Equal((1, 1, 0, 1, 1, 1), (Count(EBodyPartType.HEAD), Count(EBodyPartType.CORE), Count(EBodyPartType.TAIL), Count(EBodyPartType.JAW), Count(EBodyPartType.LEGS), Count(EBodyPartType.TONGUE)));
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	[Fact]
+	public void ATapTurnsTheDinoToItsNextAngleWithTheHudOffWhileAHoldDoesNot()
+	{
+		using (Garage garage = new Garage())
+		{
+			garage.Enter();
+			GarageInsideInteraction care = Garage.Play("Tyrux");
+			GameObject body = Part("Body");
+			UICamera.Notify(body, "OnPress", true);
+			StandInEngine.RunFrames(8);
+			UICamera.Notify(body, "OnPress", false);
+			StandInEngine.RunFrames(3);
+			Assert.False(Dino.Rotator.IsRotating);
+
+			UICamera.Notify(body, "OnPress", true);
+			StandInEngine.Step();
+			UICamera.Notify(body, "OnPress", false);
+			StandInEngine.RunFrames(2);
+			Assert.True(Dino.Rotator.IsRotating);
+			Assert.True(DinoAnimator.GetBool("RotateBool"));
+			Assert.False(ButtonsEnabled(care));
+
+			// A running interaction keeps the others off the body.
+			UICamera.Notify(Part("Head"), "OnClick", null);
+			Assert.False(DinoAnimator.GetCurrentAnimatorStateInfo(0).IsName("HeadTouchTrigger"));
+			Assert.True(StandInEngine.RunUntil(() => !Dino.Rotator.IsRotating, 60));
+			Assert.Equal(90f, Dino.transform.rotation.eulerAngles.y, 1);
+			Assert.True(ButtonsEnabled(care));
+			Assert.Equal(0, Count(EBodyPartType.HEAD));
 			Assert.Empty(StandInEngine.Errors);
 		}
 	}

@@ -108,6 +108,12 @@ public sealed class Garage : IDisposable
 
 public class GarageInsideTests
 {
+	// The body part displays the status screen made (copies of the loaded prefab).
+	private static BodyPartLevelDisplay[] BodyParts()
+	{
+		return Array.FindAll(Resources.FindObjectsOfTypeAll<BodyPartLevelDisplay>(), aDisplay => aDisplay.name.EndsWith("(Clone)"));
+	}
+
 	[Fact]
 	public void PlayingACharacterOpensItsCareAndBackReturnsToTheChoice()
 	{
@@ -176,6 +182,93 @@ public class GarageInsideTests
 			Garage.Tap(choice, "Close");
 			Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "TitleScreen", Garage.MAX_FRAMES));
 			Assert.Null(Garage.Screen<CharacterSelectionScreen>());
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	[Fact]
+	public void RockHitsLevelTheDinoUpTheMostCaredPartGetsThePointAndTheStatusScreenShowsIt()
+	{
+		using (Garage garage = new Garage())
+		{
+			garage.Enter();
+			GarageInsideInteraction care = Garage.Play("Tyrux");
+			StatusDisplay panel = care.m_StatusDisplay;
+			Assert.Equal(("0", 0f), (panel.m_LevelLabel.text, panel.m_LevelProgressBar.value));
+
+			// Care chooses the part: the jaw is held twice, the head touched once.
+			GameObject jaw = Garage.Level.m_DinoLoader.m_ActorBundleLoader.GetColliderByName("Jaw").gameObject;
+			for (int i = 0; i < 2; i++)
+			{
+				UICamera.Notify(jaw, "OnPress", true);
+				StandInEngine.RunFrames(8);
+				UICamera.Notify(jaw, "OnPress", false);
+				StandInEngine.Step();
+			}
+			UICamera.Notify(Garage.Level.m_DinoLoader.m_ActorBundleLoader.GetColliderByName("Head").gameObject, "OnClick", null);
+			Garage.Level.m_DinoLoader.m_ActorBundleLoader.CurrentAnimator.GetComponent<AnimEventListener>().AnimationEnd("HeadTouch");
+
+			// Rock hits, each worth the satisfied dino's double XP through the extra-XP effect: 60 passes the first 50.
+			int xp = TExperienceConfigHelper.GetExperienceDinoHitRock(ESatisfactionLevel.SATISFIED);
+			Assert.Equal(20, xp);
+			for (int i = 0; i < 3; i++)
+				new GameObject("FXExtraXP").AddComponent<FXEtraXPBehavior>().Init("Tyrux", xp);
+			StandInEngine.Step();
+			Assert.Equal(60, CharacterProfiles.Instance.GetCharacterXP("Tyrux"));
+			Assert.Equal(2, CharacterProfiles.Instance.GetCharacterBodyPartLevel("Tyrux", ((int)EBodyPartType.JAW).ToString()));
+			Assert.Equal(1, CharacterProfiles.Instance.GetCharacterBodyPartLevel("Tyrux", ((int)EBodyPartType.HEAD).ToString()));
+
+			// The panel's bar fills up, plays the level-up, then shows the new level's progress.
+			Assert.Equal(1f, panel.m_LevelProgressBar.value);
+			Assert.True(StandInEngine.RunUntil(() => panel.m_LevelLabel.text == "1", 300));
+			Assert.Equal(0.1f, panel.m_LevelProgressBar.value, 3);
+
+			// The status screen: one display per body part, the jaw at level 2.
+			UICamera.Notify(Garage.Button(panel, "Panel").gameObject, "OnClick", null);
+			GarageOutsideStatus status = null;
+			Assert.True(StandInEngine.RunUntil(() => (status = Garage.Screen<GarageOutsideStatus>()) != null && !Garage.Hud.m_IsShowing, Garage.MAX_FRAMES));
+			StandInEngine.RunFrames(2);
+			Assert.Equal("Ty Rux", status.m_NameLabel.text);
+			BodyPartLevelDisplay[] parts = BodyParts();
+			Assert.Equal(4, parts.Length);
+			Assert.Equal(new[] { false, false, false, true }, Array.ConvertAll(parts, p => p.m_Progress.m_ListLevelProgression[0].activeSelf));
+			Assert.Equal(status.m_PositionBodyPart[3].position, parts[3].m_Background.transform.position);
+
+			Garage.Tap(status, "Back");
+			Assert.NotNull(Garage.WaitForCare());
+			StandInEngine.Step();
+			Assert.Empty(BodyParts());
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	[Fact]
+	public void AnEmoteBubbleFollowsItsCharacterAndATimedOneGoesByItself()
+	{
+		using (Garage garage = new Garage())
+		{
+			garage.Enter();
+			Garage.Play("Tyrux");
+			ActorLogic dino = Garage.Level.m_DinoLoader;
+			EmoteDisplay bubble = UnityEngine.Object.FindObjectOfType<EmoteDisplay>();
+			UIRoot root = bubble.GetComponentInParent<UIRoot>();
+			Transform anchor = dino.m_ActorBundleLoader.DataMesh.GetComponent<EmoteViewer>().m_EmoteAnchor;
+
+			dino.ShowEmote("NO_SUCH_EMOTE");
+			Assert.False(bubble.m_Background.gameObject.activeSelf);
+			dino.ShowEmote("TEmote_LISTENING", 1f);
+			StandInEngine.RunFrames(10);
+			Assert.Equal((true, "EmoteListening", 1f), (bubble.m_Background.gameObject.activeSelf, bubble.m_Emote.spriteName, bubble.m_Background.alpha));
+			Vector3 shown = bubble.transform.localPosition;
+			Assert.Equal(UIScreenPosition.GetScreenPosition(root, anchor.position), shown);
+
+			dino.transform.position += new Vector3(2f, 0f, 0f);
+			StandInEngine.Step();
+			Assert.True(bubble.transform.localPosition.x > shown.x);
+			Assert.Equal(UIScreenPosition.GetScreenPosition(root, anchor.position), bubble.transform.localPosition);
+
+			StandInEngine.RunFrames(30);
+			Assert.Equal(0f, bubble.m_Background.alpha);
 			Assert.Empty(StandInEngine.Errors);
 		}
 	}
