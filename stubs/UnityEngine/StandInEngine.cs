@@ -360,8 +360,9 @@ namespace UnityEngine
 			{
 				Deactivate(comp);
 				DestroyComponent(comp);
+				// By reference: a destroyed component no longer equals itself.
 				if (comp.m_GameObject != null)
-					comp.m_GameObject.m_Components.Remove(comp);
+					comp.m_GameObject.m_Components.RemoveAll(c => ReferenceEquals(c, comp));
 			}
 			else
 			{

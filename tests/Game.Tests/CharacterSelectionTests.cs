@@ -45,6 +45,7 @@ public class CharacterSelectionTests
 			Assert.True(StandInEngine.RunUntil(() => Garage.Button(Choice, "MoreInfo").isEnabled, Garage.MAX_FRAMES));
 			Assert.Equal("Ty Rux", Choice.m_CharacterNameLabel.text);
 			Assert.True(tyrux.m_ActorBundleLoader.IsLoaded);
+			Assert.Equal(TemplateUtils.ToColor(tyrux.Actor.characterSelectionBgColor), Choice.m_ColorBg[0].color);
 
 			// The golden skin: only a signed-in player gets it, and the message says so.
 			Garage.Tap(Choice, "NextSkin");

@@ -272,4 +272,40 @@ public class GarageInsideTests
 			Assert.Empty(StandInEngine.Errors);
 		}
 	}
+
+	[Fact]
+	public void LoadingACharacterBuildsItsMeshSkinVoiceAndCareAndUnloadingTakesThemAway()
+	{
+		using (Garage garage = new Garage())
+		{
+			garage.Enter();
+			Garage.Play("Tyrux");
+			ActorLogic dino = Garage.Level.m_DinoLoader;
+			ActorBundleLoader loader = dino.m_ActorBundleLoader;
+			Material skin = Resources.Load<Material>("Character/Dinotrux/Tyrux/Materials/Body");
+			Material body = loader.DataMesh.m_MeshRenderer.materials[0];
+			Assert.True(loader.DataMesh.m_MeshRenderer.enabled);
+			Assert.NotSame(skin, body);
+			Assert.Equal("Body", body.name);
+			Assert.Same(Resources.Load<RuntimeAnimatorController>("Character/Dinotrux/Tyrux/Animations/GarageInteriorController"), loader.CurrentAnimator.runtimeAnimatorController);
+			Assert.True(AudioController.IsValidAudioID("VO_Tyrux_MoreInfo"));
+			Assert.NotNull(dino.FeedInteract);
+			Assert.NotNull(dino.WashInteract);
+			Assert.NotNull(dino.RepairInteract);
+			Assert.NotNull(dino.MicInteract);
+			Assert.Equal(new[] { 0f, 90f, 180f, 270f }, dino.Rotator.m_ValidAngles);
+			Assert.Equal(dino.TemplateActor.interactions.Count + 1, dino.GetInteractions().Count);
+			Assert.NotNull(Garage.Level.m_ReptoolLoader.GetComponentInChildren<ReptoolRepairBehavior>());
+
+			string despawned = null;
+			dino.OnActorDespawned += aName => despawned = aName;
+			Garage.Tap(Garage.Screen<GarageInsideInteraction>(), "Back");
+			StandInEngine.Step();
+			Assert.Equal("Tyrux", despawned);
+			Assert.Null(loader.DataMesh);
+			Assert.Empty(dino.GetComponents<BaseInteraction>());
+			Assert.Null(dino.GetComponent<CharacterRotator>());
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
 }
