@@ -151,9 +151,20 @@ public class GarageInsideTests
 			garage.Enter();
 			GarageInsideInteraction care = Garage.Play("Tyrux");
 			ActorLogic dino = Garage.Level.m_DinoLoader;
+			GameObject body = dino.m_ActorBundleLoader.GetColliderByName("Body").gameObject;
+			UICamera.Notify(body, "OnPress", true);
+			StandInEngine.Step();
+			UICamera.Notify(body, "OnPress", false);
+			Assert.True(StandInEngine.RunUntil(() => dino.Rotator.CurrentAngle == 90f && !dino.Rotator.IsRotating, Garage.MAX_FRAMES));
+
+			// Turned, the dino first faces the way out, then walks.
 			Garage.Tap(care, "PlayArea");
 			StandInEngine.RunFrames(5);
-			Assert.True(dino.m_ActorBundleLoader.CurrentAnimator.GetBool("MoveBool"));
+			Assert.True(dino.Rotator.IsRotating);
+			Assert.False(dino.m_ActorBundleLoader.CurrentAnimator.GetBool("MoveBool"));
+			Assert.True(StandInEngine.RunUntil(() => dino.m_ActorBundleLoader.CurrentAnimator.GetBool("MoveBool"), 60));
+			Assert.Equal(0f, dino.transform.rotation.eulerAngles.y, 1);
+			StandInEngine.RunFrames(5);
 			Assert.True(dino.transform.position.z > 0f);
 			Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "GaragePlayArea", Garage.MAX_FRAMES));
 
@@ -161,7 +172,9 @@ public class GarageInsideTests
 			ChangeSceneInfo.IsChangeFromPlayArea = true;
 			garage.Enter();
 			Assert.Null(Garage.Screen<CharacterSelectionScreen>());
-			Assert.Equal("Tyrux", Garage.WaitForCare() != null ? Garage.Level.m_DinoLoader.CharacterName : null);
+			Garage.WaitForCare();
+			Assert.Equal("Tyrux", Garage.Level.m_DinoLoader.CharacterName);
+			Assert.Null(Garage.Screen<CharacterSelectionScreen>());
 			Assert.Empty(StandInEngine.Errors);
 		}
 	}
