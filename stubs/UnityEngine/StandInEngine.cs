@@ -93,9 +93,11 @@ namespace UnityEngine
 		/// <summary>Destroys every object, clears the scene and sets time back to 0 (for tests).</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in s_SceneObjects.ToArray())
-				if (go.transform.parent == null)
-					DestroyNow(go);
+			// Objects that OnDestroy calls make while everything goes (a singleton asked for again) go too.
+			for (int pass = 0; pass < 10 && s_SceneObjects.Exists(go => !go.m_Destroyed); pass++)
+				foreach (GameObject go in s_SceneObjects.ToArray())
+					if (go.transform.parent == null)
+						DestroyNow(go);
 			s_SceneObjects.Clear();
 			s_PendingDestroy.Clear();
 			s_PendingStart.Clear();
@@ -108,6 +110,7 @@ namespace UnityEngine
 			Input.Reset();
 			GUI.BeginPass();
 			GUI.EndPass();
+			Microphone.Reset();
 		}
 
 		/// <summary>Loads a scene: destroys every root not kept by DontDestroyOnLoad, then builds the scene's objects.</summary>
@@ -362,6 +365,7 @@ namespace UnityEngine
 			{
 				Deactivate(comp);
 				DestroyComponent(comp);
+				// By reference: a destroyed component no longer equals itself.
 				if (comp.m_GameObject != null)
 					comp.m_GameObject.m_Components.RemoveAll(aComp => ReferenceEquals(aComp, comp));
 			}

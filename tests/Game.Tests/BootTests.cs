@@ -78,7 +78,7 @@ public class BootTests : IDisposable
 			Assert.Equal("Options", Localizer.GetString(LocalizationSection.dino_ui, "UI_OPTIONS_MENU_TITLE"));
 			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "AssetBundles", "ui_SD")));
 			Assert.Equal(10, PlayerProfile.Instance.GetCurrentOreQuantity());
-			Assert.Equal("TyRux", PlayerProfile.Instance.GetCurrentDino());
+			Assert.Equal("Tyrux", PlayerProfile.Instance.GetCurrentDino());
 			Assert.True(Unlocks.Instance.IsPropUnlocked("Crane"));
 
 			Quit();

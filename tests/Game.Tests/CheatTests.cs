@@ -100,7 +100,7 @@ public class CheatTests : IDisposable
 		Press("GO", "Lock All Dinotrux");
 		Press("GO", "Unlock All Reptools");
 		Press("GO", "Lock All Decors");
-		Assert.Equal((false, true, false, false), (Unlocks.Instance.IsDinoUnlocked("TyRux"), Unlocks.Instance.IsReptoolUnlocked("Revvit"), Unlocks.Instance.IsPropUnlocked("Crane"), Unlocks.Instance.IsPropUnlocked("Tower")));
+		Assert.Equal((false, true, false, false), (Unlocks.Instance.IsDinoUnlocked("Tyrux"), Unlocks.Instance.IsReptoolUnlocked("Revvit"), Unlocks.Instance.IsPropUnlocked("Crane"), Unlocks.Instance.IsPropUnlocked("Tower")));
 		Press("GO", "Unlock All Dinotrux");
 		Press("GO", "Lock All Reptools");
 		Press("GO", "Unlock All Decors");
@@ -108,7 +108,7 @@ public class CheatTests : IDisposable
 		// What they changed is saved: the profiles read it back at the next start.
 		GameSession.End();
 		GameSession.Start();
-		Assert.Equal((true, false, true, true), (Unlocks.Instance.IsDinoUnlocked("TyRux"), Unlocks.Instance.IsReptoolUnlocked("Revvit"), Unlocks.Instance.IsPropUnlocked("Crane"), Unlocks.Instance.IsPropUnlocked("Tower")));
+		Assert.Equal((true, false, true, true), (Unlocks.Instance.IsDinoUnlocked("Tyrux"), Unlocks.Instance.IsReptoolUnlocked("Revvit"), Unlocks.Instance.IsPropUnlocked("Crane"), Unlocks.Instance.IsPropUnlocked("Tower")));
 		Assert.Empty(StandInEngine.Errors);
 	}
 

@@ -181,7 +181,7 @@ public class MenuTests : MenuGame
 	public void ABannerOpensTheParentZoneOnItsNewsOrPlaysForItsCharacter()
 	{
 		Title();
-		TemplateManager.Instance.TemplateCache.Cache.Upsert(Marketing<TMarketingNews>("banner_news", -2, "\"news\":\"news_welcome\""), Marketing<TMarketingCharacter>("banner_character", -1, "\"character\":\"dino_tyrux\""));
+		TemplateManager.Instance.TemplateCache.Cache.Upsert(Marketing<TMarketingNews>("banner_news", -2, "\"news\":\"news_welcome\""), Marketing<TMarketingCharacter>("banner_character", -1, "\"character\":\"tyrux\""));
 		StandInEngine.LoadScene(Program.TITLE_SCENE);
 		MainMenu menu = null;
 		Assert.True(StandInEngine.RunUntil(() => (menu = Shown<MainMenu>()) != null && menu.OnPlayButtonClick.GetInvocationList().Length > 1, 30));
