@@ -3,7 +3,8 @@ using Ixlevia.DSP;
 
 /// <summary>
 /// DSP account-server settings of one server connection: the client credentials, the application
-/// it names and the environment it talks to.
+/// it names, the environment it talks to, the UAT server's address (scheme, host and port) and the
+/// geolocation service's address.
 /// </summary>
 [Serializable]
 public class DSPConnectionInfo
@@ -15,4 +16,5 @@ public class DSPConnectionInfo
 	public string m_ApplicationName;
 	public string m_ApplicationVersion;
 	public DspEnvionrment environment;
+	public string m_GeolocationUrl;
 }

@@ -14,7 +14,6 @@ using allalor.common.json;
 public class DSPManager : MonoSingleton<DSPManager>
 {
 	#region Variables
-	private const string URL_HTTPS = "https://";
 	private const string API_PART = "/api/v1/";
 	private const string REQUEST_SEPARATOR = "_";
 
@@ -139,7 +138,7 @@ public class DSPManager : MonoSingleton<DSPManager>
 	}
 	private string CreateRequestBaseUrl(string aHttpRequestServiceUrl)
 	{
-		string url = URL_HTTPS + CurrentBaseUrl + API_PART + aHttpRequestServiceUrl;
+		string url = CurrentBaseUrl + API_PART + aHttpRequestServiceUrl;
 
 		return url;
 	}
@@ -151,8 +150,7 @@ public class DSPManager : MonoSingleton<DSPManager>
 	}
 	/// <summary>
 	/// Builds the MAC Authorization header. aHttpRequestServiceUrl is signed exactly as passed, so
-	/// it must match the path form the server checks; callers pass it both with and without
-	/// API_PART.
+	/// it must be the request's path from API_PART on.
 	/// </summary>
 	private string CreateAuthorizationString(string aHttpRequestType, string aHttpRequestServiceUrl, string aNonceSuffix = "")
 	{
@@ -166,8 +164,8 @@ public class DSPManager : MonoSingleton<DSPManager>
 			mNonce,
 			aHttpRequestType,
 			aHttpRequestServiceUrl,
-			CurrentBaseUrl,
-			"443");
+			new Uri(CurrentBaseUrl).Host,
+			new Uri(CurrentBaseUrl).Port.ToString());
 		string authorizationString = string.Format("MAC id=\"{0}\",ts=\"{1}\",nonce=\"{2}\",mac=\"{3}\"",
 			CurrentClientId,
 			mTimeStamp,
@@ -206,9 +204,7 @@ public class DSPManager : MonoSingleton<DSPManager>
 
 			string url = "EventService/sessions";
 			string httpRequestType = "PUT";
-			// This request signs the service path without API_PART, unlike the session update,
-			// which uses the same endpoint and method.
-			string mAuthorization = CreateAuthorizationString(httpRequestType, url, string.Empty);
+			string mAuthorization = CreateAuthorizationString(httpRequestType, API_PART + url, string.Empty);
 			string urlRequest = CreateRequestBaseUrl(url);
 			HTTP.Request r = new HTTP.Request(httpRequestType, urlRequest);
 			r.headers.Set("Content-Type", "application/json");
@@ -338,7 +334,7 @@ public class DSPManager : MonoSingleton<DSPManager>
 		string httpRequestType = "POST";
 		// A random suffix is added to the nonce so that two sign-in attempts in the same second do
 		// not reuse a nonce.
-		string mAuthorization = CreateAuthorizationString(httpRequestType, url, REQUEST_SEPARATOR + UnityEngine.Random.value);
+		string mAuthorization = CreateAuthorizationString(httpRequestType, API_PART + url, REQUEST_SEPARATOR + UnityEngine.Random.value);
 		string urlRequest = CreateRequestBaseUrl(url);
 
 		Dictionary<string, string> headers = new Dictionary<string, string>();
@@ -696,7 +692,7 @@ public class DSPManager : MonoSingleton<DSPManager>
 	{
 		// Plain HTTP lookup with a longer timeout; a failure still starts a session, just without
 		// coordinates.
-		string urlFullRequest = "http://api.hostip.info/get_json.php?position=true";
+		string urlFullRequest = CurrentConnection.m_GeolocationUrl;
 			
 		HTTP.Request r = new HTTP.Request("GET", urlFullRequest);
 		r.timeout = 10f;

@@ -100,6 +100,7 @@ public class DSPManagerIxlevia : MonoSingleton<DSPManagerIxlevia>
 		dsp.clientId = lServerConnection.m_DSPInfo.m_ClientId;
 		dsp.clientSecret = lServerConnection.m_DSPInfo.m_ClientSecret;
 		dsp.environment = lServerConnection.m_DSPInfo.environment;
+		dsp.uatUrl = lServerConnection.m_DSPInfo.m_UatUrl;
 	}
 
 	private void DisplayLog(string aMessage)

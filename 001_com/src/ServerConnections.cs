@@ -110,6 +110,7 @@ public class ServerConnection
         lClone.m_DSPInfo.m_ClientId = this.m_DSPInfo.m_ClientId;
         lClone.m_DSPInfo.m_ClientSecret = this.m_DSPInfo.m_ClientSecret;
         lClone.m_DSPInfo.environment = this.m_DSPInfo.environment;
+        lClone.m_DSPInfo.m_GeolocationUrl = this.m_DSPInfo.m_GeolocationUrl;
 
         return lClone;
     }

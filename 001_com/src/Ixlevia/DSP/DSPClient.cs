@@ -126,12 +126,16 @@ public class DSPUser
 public class DSPClient : MonoBehaviour
 {
 	public const int COPPA_AGE = 13;
-	private const int port = 443;
+	private int port { get { return environment == DspEnvionrment.UAT ? new Uri(uatUrl).Port : 443; } }
 
 	private static readonly RandomNumberGenerator rng = RandomNumberGenerator.Create();
 
 	public string applicationId, applicationName, applicationVersion, clientId, clientSecret;
 	public DspEnvionrment environment;
+	/// <summary>
+	/// The UAT server's address (scheme, host and port), from the settings.
+	/// </summary>
+	public string uatUrl;
 
 	DSPUser user;
 
@@ -276,7 +280,7 @@ public class DSPClient : MonoBehaviour
 			case DspEnvionrment.Production:
 				return "dsp.example";
 			case DspEnvionrment.UAT:
-				return "uat-dsp.example";
+				return new Uri(uatUrl).Host;
 			default:
 				// Any other environment yields a null host, producing a URL without a host name.
 				return null;
@@ -285,7 +289,7 @@ public class DSPClient : MonoBehaviour
 	}
 
 	private string url(string service, string path) {
-		return string.Format("https://{0}:{1}/api/v1/{2}/{3}", host, port, service, path);
+		return string.Format("{0}://{1}:{2}/api/v1/{3}/{4}", environment == DspEnvionrment.UAT ? new Uri(uatUrl).Scheme : "https", host, port, service, path);
 	}
 
 	private IEnumerator doRequest(DspAuthentification auth, string method, string service, string path, Dictionary<string, object> data, Callback cb)
