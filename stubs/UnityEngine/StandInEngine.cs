@@ -90,9 +90,11 @@ namespace UnityEngine
 		/// <summary>Destroys every object, clears the scene and sets time back to 0 (for tests).</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in s_SceneObjects.ToArray())
-				if (go.transform.parent == null)
-					DestroyNow(go);
+			// Objects that OnDestroy messages make while everything goes (a manager asked for again) go as well.
+			for (int pass = 0; pass < 10 && s_SceneObjects.Count > 0; pass++)
+				foreach (GameObject go in s_SceneObjects.ToArray())
+					if (go.transform.parent == null)
+						DestroyNow(go);
 			s_SceneObjects.Clear();
 			s_PendingDestroy.Clear();
 			s_PendingStart.Clear();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -31,9 +32,14 @@ public class AccountTests : IDisposable
 	{
 		GameSession.FreshDevice("account-tests");
 		m_Shipped = Connection.m_DSPInfo;
-		Connection.m_DSPInfo = PointAt(m_Server.Url);
 		LoadTemplates(5);
 		Localizer.Load();
+	}
+
+	// The application's managers, as the boot makes them, with the account service at the address given.
+	private void StartGame(string aDspUrl = null)
+	{
+		Connection.m_DSPInfo = PointAt(aDspUrl ?? m_Server.Url);
 		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ApplicationManager"));
 		StandInEngine.RunFrames(3);
 	}
@@ -77,10 +83,13 @@ public class AccountTests : IDisposable
 
 	// ---- the device's screen: what shows, typing and tapping ----
 
+	// The screen or popup of that kind once it shows.
 	private static T Shown<T>() where T : Component
 	{
 		T shown = null;
-		Assert.True(StandInEngine.RunUntil(() => (shown = ScreenManager.Instance.GetComponentInChildren<T>()) != null, MAX_FRAMES), typeof(T).Name + " never showed");
+		Assert.True(StandInEngine.RunUntil(() => (shown = ScreenManager.Instance.GetComponentInChildren<T>()) != null, MAX_FRAMES), typeof(T).Name + " never showed " + string.Join("\n", StandInEngine.Errors));
+		// The player sees it on the next frame.
+		StandInEngine.Step();
 		return shown;
 	}
 
@@ -168,6 +177,7 @@ public class AccountTests : IDisposable
 	[Fact]
 	public void ALoginFromTheParentZoneMarksTheProfileLoggedInAndUnlocksTheLoggedInDecorAndSkin()
 	{
+		StartGame();
 		Registered("rexy", 30, "rexy@home.example");
 		ParentZoneScreen zone = OpenParentZone();
 		zone.OnDspButtonClick();
@@ -196,6 +206,7 @@ public class AccountTests : IDisposable
 	[Fact]
 	public void RegisteringFromTheLoginScreenMakesTheAccountAndGoesBackToTheLogin()
 	{
+		StartGame();
 		LoginScreen login = OpenLogin();
 
 		Register(login, "trexa", "30", "trexa@home.example");
@@ -211,6 +222,7 @@ public class AccountTests : IDisposable
 	[Fact]
 	public void AResetFromTheLoginScreenSendsTheMailToTheAccountsAddress()
 	{
+		StartGame();
 		Registered("rexy", 30, "rexy@home.example");
 		LoginScreen login = OpenLogin();
 		Tap(login, "ResetPassword");
@@ -226,6 +238,7 @@ public class AccountTests : IDisposable
 	[Fact]
 	public void TheSignedClientOpensASessionSignsInSendsAnEventReportsACrashAndLogsOut()
 	{
+		StartGame();
 		DSPManager dsp = DSPManager.Instance;
 		bool? done = null;
 		StatusCallback callback = (aSuccess, aMessage, aCode) => done = aSuccess;
@@ -252,6 +265,183 @@ public class AccountTests : IDisposable
 		Assert.Equal("ApplicationCrash", session.CloseReason);
 		Assert.Equal(new[] { "PoiEngagement" }, session.Events);
 		Assert.False(dsp.IsConnected);
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	// ---- the rules, branches and error paths they rest on ----
+
+	private static bool Red(UIInput aField)
+	{
+		return aField.GetComponent<UISprite>().color == Color.red;
+	}
+
+	[Fact]
+	public void EachFieldTurnsRedUntilItKeepsItsRuleAndAFormWithARedFieldSendsNothing()
+	{
+		StartGame();
+		LoginScreen login = OpenLogin();
+		login.m_UserName.value = "rex";
+		Assert.True(Red(login.m_UserName));
+		login.m_UserName.value = "rexy";
+		Assert.False(Red(login.m_UserName));
+		foreach ((string password, bool kept) in new[] { ("dinosaur", false), ("20162016", false), ("dino201", false), ("dino2016", true), ("2016dino", true) })
+		{
+			login.m_Password.value = password;
+			Assert.Equal(!kept, Red(login.m_Password));
+		}
+		login.m_Password.value = "dinosaur";
+		Tap(login, "Login");
+		Assert.False(login.m_LoadingGO[0].activeSelf);
+
+		Tap(login, "Register");
+		RegisterScreen register = Shown<RegisterScreen>();
+		foreach ((string age, bool kept) in new[] { ("0", false), ("200", false), ("ten", false), ("1", true), ("199", true) })
+		{
+			register.m_Age.value = age;
+			Assert.Equal(!kept, Red(register.m_Age));
+		}
+		register.m_Age.value = "12";
+		Assert.Equal(Text(LocalizationContent_UI.REGISTER_SCREEN_PARENT_EMAIL), register.m_Email.label.text);
+		register.m_Age.value = "13";
+		Assert.Equal(Text(LocalizationContent_UI.REGISTER_SCREEN_EMAIL), register.m_Email.label.text);
+		foreach ((string email, bool kept) in new[] { ("rexy@home", false), ("rexy.home.example", false), ("rexy@home.example", true) })
+		{
+			register.m_Email.value = email;
+			Assert.Equal(!kept, Red(register.m_Email));
+		}
+		register.m_UserName.value = "rexy";
+		register.m_Password.value = "dino2016";
+		register.m_PasswordConfirmation.value = "dino2017";
+		Assert.True(Red(register.m_PasswordConfirmation));
+		register.m_Password.value = "dinosaur";
+		register.m_PasswordConfirmation.value = "dinosaur";
+		Assert.True(Red(register.m_PasswordConfirmation));
+		Tap(register, "Join");
+		StandInEngine.RunFrames(10);
+
+		Assert.False(register.m_LoadingGO[0].activeSelf);
+		Assert.Null(ScreenManager.Instance.GetComponentInChildren<DefaultMessagePopupSceen>());
+		Assert.Empty(m_Server.Sessions);
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void AWrongPasswordIsRefusedAndALogOutEndsTheSessionAndShowsTheLoginButtonAgain()
+	{
+		StartGame();
+		Registered("rexy", 30, "rexy@home.example");
+		LoginScreen login = OpenLogin();
+
+		LogIn(login, "rexy", "dino2017");
+
+		Assert.Equal(Text(LocalizationContent_UI.POPUP_LOGIN_FAILED_TITLE), ClosePopup().title);
+		Assert.False(DSPManagerIxlevia.Instance.isLoggedIn);
+		Assert.False(PlayerProfile.Instance.GetIsLogged());
+		Assert.False(login.m_LoadingGO[0].activeSelf);
+
+		LogIn(login, "rexy", PASSWORD);
+		Assert.Equal(Text(LocalizationContent_UI.POPUP_LOGIN_SUCCESS_TITLE), ClosePopup().title);
+		DSPManagerEventType? shown = null;
+		DSPManagerIxlevia.Instance.OnDPSManagerEvent += aType => shown = aType;
+		Func<int> open = () => m_Server.Sessions.Values.Count(aSession => aSession.CloseReason == null);
+		Assert.True(StandInEngine.RunUntil(() => m_Server.Sessions.Count == 2, MAX_FRAMES));
+		int before = open();
+		DSPManagerIxlevia.Instance.LogOut();
+
+		Assert.Equal(DSPManagerEventType.ShowLoginButton, shown);
+		Assert.False(DSPManagerIxlevia.Instance.isLoggedIn);
+		Assert.True(StandInEngine.RunUntil(() => open() == before - 1, MAX_FRAMES));
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void ALoginThatTheServerNeverAnswersEndsOnTheTimeOutPopup()
+	{
+		TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+		silent.Start();
+		try
+		{
+			LoadTemplates(1);
+			StartGame("http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port);
+			LoginScreen login = OpenLogin();
+
+			LogIn(login, "rexy", PASSWORD);
+
+			Assert.True(login.m_LoadingGO[0].activeSelf);
+			Assert.Equal(Text(LocalizationContent_UI.POPUP_DSP_TIME_OUT_FROM_CLIENT_TITLE), ClosePopup().title);
+			Assert.False(login.m_LoadingGO[0].activeSelf);
+			Assert.False(PlayerProfile.Instance.GetIsLogged());
+			Assert.Empty(StandInEngine.Errors);
+		}
+		finally
+		{
+			silent.Stop();
+		}
+	}
+
+	[Fact]
+	public void AChildUnderThirteenRegistersThroughTheParentsConsentAndSignsInOnceTheParentAgrees()
+	{
+		StartGame();
+		LoginScreen login = OpenLogin();
+
+		Register(login, "kiddo", "9", "mum@home.example");
+
+		Assert.Equal(Text(LocalizationContent_UI.POPUP_REGISTER_SUCCESS_PARENT_TEXT), ClosePopup().text);
+		KeyValuePair<string, string> mail = m_Server.Mails.Single();
+		Assert.Equal("mum@home.example", mail.Key);
+		login = Shown<LoginScreen>();
+		LogIn(login, "kiddo", PASSWORD);
+		Assert.Equal(Text(LocalizationContent_UI.POPUP_LOGIN_FAILED_TITLE), ClosePopup().title);
+
+		new HttpClient().GetAsync(mail.Value.Split(' ').Last()).Result.EnsureSuccessStatusCode();
+		LogIn(login, "kiddo", PASSWORD);
+		Assert.Equal(Text(LocalizationContent_UI.POPUP_LOGIN_SUCCESS_TITLE), ClosePopup().title);
+
+		Register(OpenLogin(), "kiddo", "30", "kiddo@home.example");
+		Assert.Equal(Text(LocalizationContent_UI.POPUP_REGISTER_FAILED_USERNAME_ALREADY_TAKEN_TITLE), ClosePopup().title);
+		Assert.Single(m_Server.Mails);
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void AResetThatFindsNoAccountByTheEmailIsTriedAgainWithTheNameAndTheParentsEmail()
+	{
+		StartGame();
+		Registered("kiddo", 9, "mum@home.example");
+		Tap(OpenLogin(), "ResetPassword");
+		ResetPasswordScreen reset = Shown<ResetPasswordScreen>();
+
+		ResetPassword(reset, "kiddo", "mum@home.example");
+		Assert.Equal(Text(LocalizationContent_UI.POPUP_RESET_PASSWORD_FAILED_TITLE), ClosePopup().title);
+		Tap(reset, "ResetPassword");
+
+		Assert.Equal(Text(LocalizationContent_UI.POPUP_RESET_PASSWORD_SUCCESS_TITLE), ClosePopup().title);
+		Assert.Equal(new[] { "mum@home.example", "mum@home.example" }, m_Server.Mails.Select(aMail => aMail.Key));
+		Assert.Contains("new password", m_Server.Mails[1].Value);
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void TheSignedClientTellsAWrongPasswordAPendingApprovalAndATakenName()
+	{
+		StartGame();
+		DSPManager dsp = DSPManager.Instance;
+		(bool success, ResultCode code)? result = null;
+		StatusCallback callback = (aSuccess, aMessage, aCode) => result = (aSuccess, aCode);
+		Func<(bool, ResultCode)> Wait = () => { Assert.True(StandInEngine.RunUntil(() => result != null, MAX_FRAMES)); (bool, ResultCode) got = result.Value; result = null; return got; };
+
+		dsp.DSPGetCreateUser("papa", "papa@home.example", PASSWORD, callback);
+		Assert.Equal((true, ResultCode.No_Code), Wait());
+		dsp.DSPGetAccessToken("papa", PASSWORD, callback);
+		Assert.Equal((false, ResultCode.Pending_Approval), Wait());
+		dsp.DSPGetAccessToken("papa", "dino2017", callback);
+		Assert.Equal((false, ResultCode.Username_Password_Error), Wait());
+		dsp.DSPGetCreateUser("papa", "other@home.example", PASSWORD, callback);
+		Assert.Equal((false, ResultCode.No_Code), Wait());
+
+		Assert.False(dsp.IsConnected);
+		Assert.Single(m_Server.Mails);
 		Assert.Empty(StandInEngine.Errors);
 	}
 }
