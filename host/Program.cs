@@ -9,8 +9,9 @@ using UnityEngine;
 /// <summary>
 /// Does Unity's part in starting the game: loads the first scene, "Starter" (the boot object with Starter and the
 /// values the scene gives it), and runs frames of the stand-in engine at 30 a second until Ctrl+C, or until HOST_FRAMES
-/// frames when that is set. The device's screen and touch: each level loaded and each screen shown prints once (a
-/// screen with its texts and buttons), and a line typed in names a button of a shown screen to tap.
+/// frames when that is set. The device's screen, touch and keyboard: each level loaded and each screen shown prints
+/// once (a screen with its texts, buttons and input fields), a line typed in names a button of a shown screen to tap,
+/// and a line "Field=text" types the text into that input field.
 /// </summary>
 public static class Program
 {
@@ -90,7 +91,11 @@ public static class Program
 			List<string> buttons = new List<string>();
 			foreach (UIButton button in screen.GetComponentsInChildren<UIButton>())
 				buttons.Add(button.name);
-			string line = "[screen] " + screen.name + ": " + string.Join(" | ", texts) + (buttons.Count > 0 ? "  [tap: " + string.Join(", ", buttons) + "]" : string.Empty);
+			List<string> fields = new List<string>();
+			foreach (UIInput field in screen.GetComponentsInChildren<UIInput>())
+				fields.Add(field.name);
+			string line = "[screen] " + screen.name + ": " + string.Join(" | ", texts) + (buttons.Count > 0 ? "  [tap: " + string.Join(", ", buttons) + "]" : string.Empty)
+				+ (fields.Count > 0 ? "  [type: " + string.Join(", ", fields) + "]" : string.Empty);
 			now.Add(line);
 			if (!aShown.Contains(line))
 				Console.WriteLine(line);
@@ -101,6 +106,19 @@ public static class Program
 
 	private static void Tap(string aButton)
 	{
+		int typed = aButton.IndexOf('=');
+		if (typed > 0)
+		{
+			foreach (UIScreen screen in ShownScreens())
+				foreach (UIInput field in screen.GetComponentsInChildren<UIInput>())
+					if (field.name == aButton.Substring(0, typed))
+					{
+						field.value = aButton.Substring(typed + 1);
+						return;
+					}
+			Console.WriteLine("[keyboard] no field " + aButton.Substring(0, typed) + " on the screen");
+			return;
+		}
 		foreach (UIScreen screen in ShownScreens())
 			foreach (UIButton button in screen.GetComponentsInChildren<UIButton>())
 				if (button.name == aButton)
