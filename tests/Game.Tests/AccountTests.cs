@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -71,7 +70,8 @@ public class AccountTests : IDisposable
 		return port;
 	}
 
-	// The shipped account content (logged-in decor and skin) and language, and a global config with the client time-out given.
+	// The shipped account content (logged-in decor and skin) and language, and a global config with the client
+	// time-out given.
 	private static void LoadTemplates(float aTimeout, [CallerFilePath] string aThisFile = null)
 	{
 		string templates = Path.Combine(Path.GetDirectoryName(aThisFile), "..", "..", "cdn", "templates");
@@ -113,6 +113,14 @@ public class AccountTests : IDisposable
 		return Localizer.GetString(aContent);
 	}
 
+	// The parent opens the link of the service's last e-mail.
+	private void OpenMailLink()
+	{
+		using (HttpClient browser = new HttpClient())
+			browser.GetAsync(m_Server.Mails.Last().Value.Split(' ').Last()).Result.EnsureSuccessStatusCode();
+	}
+
+	// The parent zone (its view is the menus' part) with what its DSP button uses: the login button and the flow prefab.
 	private static ParentZoneScreen OpenParentZone()
 	{
 		GameObject zone = new GameObject("ParentalZone");
@@ -249,7 +257,7 @@ public class AccountTests : IDisposable
 		Assert.True(dsp.IsSessionOpen);
 		dsp.DSPGetCreateUser("papa", "papa@home.example", PASSWORD, callback);
 		Assert.True(Wait());
-		new HttpClient().GetAsync(m_Server.Mails.Single().Value.Split(' ').Last()).Result.EnsureSuccessStatusCode();
+		OpenMailLink();
 		dsp.DSPGetAccessToken("papa", PASSWORD, callback);
 		Assert.True(Wait());
 		string user = dsp.LoggedUserId;
@@ -388,13 +396,12 @@ public class AccountTests : IDisposable
 		Register(login, "kiddo", "9", "mum@home.example");
 
 		Assert.Equal(Text(LocalizationContent_UI.POPUP_REGISTER_SUCCESS_PARENT_TEXT), ClosePopup().text);
-		KeyValuePair<string, string> mail = m_Server.Mails.Single();
-		Assert.Equal("mum@home.example", mail.Key);
+		Assert.Equal("mum@home.example", m_Server.Mails.Single().Key);
 		login = Shown<LoginScreen>();
 		LogIn(login, "kiddo", PASSWORD);
 		Assert.Equal(Text(LocalizationContent_UI.POPUP_LOGIN_FAILED_TITLE), ClosePopup().title);
 
-		new HttpClient().GetAsync(mail.Value.Split(' ').Last()).Result.EnsureSuccessStatusCode();
+		OpenMailLink();
 		LogIn(login, "kiddo", PASSWORD);
 		Assert.Equal(Text(LocalizationContent_UI.POPUP_LOGIN_SUCCESS_TITLE), ClosePopup().title);
 
@@ -427,18 +434,18 @@ public class AccountTests : IDisposable
 	{
 		StartGame();
 		DSPManager dsp = DSPManager.Instance;
-		(bool success, ResultCode code)? result = null;
-		StatusCallback callback = (aSuccess, aMessage, aCode) => result = (aSuccess, aCode);
-		Func<(bool, ResultCode)> Wait = () => { Assert.True(StandInEngine.RunUntil(() => result != null, MAX_FRAMES)); (bool, ResultCode) got = result.Value; result = null; return got; };
+		(bool, string, ResultCode)? result = null;
+		StatusCallback callback = (aSuccess, aMessage, aCode) => result = (aSuccess, aMessage, aCode);
+		Func<(bool, string, ResultCode)> Wait = () => { Assert.True(StandInEngine.RunUntil(() => result != null, MAX_FRAMES)); var got = result.Value; result = null; return got; };
 
 		dsp.DSPGetCreateUser("papa", "papa@home.example", PASSWORD, callback);
-		Assert.Equal((true, ResultCode.No_Code), Wait());
+		Assert.Equal((true, Text(LocalizationContent_DSP.DSP_CREATE_ACCOUNT_CHECK_EMAIL), ResultCode.No_Code), Wait());
 		dsp.DSPGetAccessToken("papa", PASSWORD, callback);
-		Assert.Equal((false, ResultCode.Pending_Approval), Wait());
+		Assert.Equal((false, Text(LocalizationContent_DSP.DSP_LOGIN_FAILED_PENDING), ResultCode.Pending_Approval), Wait());
 		dsp.DSPGetAccessToken("papa", "dino2017", callback);
-		Assert.Equal((false, ResultCode.Username_Password_Error), Wait());
+		Assert.Equal((false, Text(LocalizationContent_DSP.DSP_LOGIN_FAILED_PASSWORD_ERROR), ResultCode.Username_Password_Error), Wait());
 		dsp.DSPGetCreateUser("papa", "other@home.example", PASSWORD, callback);
-		Assert.Equal((false, ResultCode.No_Code), Wait());
+		Assert.Equal((false, Text(LocalizationContent_DSP.DSP_CREATE_ACCOUNT_FAILED_USERNAME_TAKEN), ResultCode.No_Code), Wait());
 
 		Assert.False(dsp.IsConnected);
 		Assert.Single(m_Server.Mails);
