@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using BelmeZa;
+using com.garrarel.prehistorik;
 using UnityEngine;
 
 /// <summary>
@@ -11,11 +12,15 @@ using UnityEngine;
 /// values the scene gives it), and runs frames of the stand-in engine at 30 a second until Ctrl+C, or until HOST_FRAMES
 /// frames when that is set. The device's screen, touch and keyboard: each level loaded and each screen shown prints
 /// once (a screen with its texts, buttons and input fields), a line typed in names a button of a shown screen to tap,
-/// and a line "Field=text" types the text into that input field.
+/// and a line "Field=text" types the text into that input field. The debug scenes that the cheat console's "Start
+/// Debug Scene" loads are built here too; the editor's context menu item "ToggleCheatConsole" is typed in as such, the
+/// texts the debug GUI draws print as "[gui]", and a typed line presses its button ("label > button" for the button on
+/// that label's row).
 /// </summary>
 public static class Program
 {
 	public const string FIRST_SCENE = "Starter";
+	public const string TITLE_SCENE = "TitleScreen";
 
 	public static void Main()
 	{
@@ -28,10 +33,13 @@ public static class Program
 		new Thread(() => { string line; while ((line = Console.ReadLine()) != null) if (line.Trim().Length > 0) taps.Enqueue(line.Trim()); }) { IsBackground = true }.Start();
 
 		StandInEngine.SceneBuilders[FIRST_SCENE] = BuildFirstScene;
+		AddDebugScenes();
+		StandInEngine.SceneBuilders[TITLE_SCENE] = BuildTitleScene;
 		StandInEngine.SceneLoaded += aScene => Console.WriteLine("[scene] " + aScene + " loaded");
 		StandInEngine.LoadScene(FIRST_SCENE);
 		Stopwatch clock = Stopwatch.StartNew();
 		HashSet<string> shown = new HashSet<string>();
+		string gui = string.Empty;
 		for (int frame = 1; !quit && (maxFrames < 0 || frame <= maxFrames); frame++)
 		{
 			StandInEngine.Step();
@@ -39,6 +47,9 @@ public static class Program
 			while (taps.TryDequeue(out tap))
 				Tap(tap);
 			Show(shown);
+			string drawn = string.Join(" | ", GUI.Drawn);
+			if (drawn != gui && (gui = drawn).Length > 0)
+				Console.WriteLine("[gui] " + gui);
 			int wait = (int)(frame * StandInEngine.FrameDelta * 1000f - clock.ElapsedMilliseconds);
 			if (wait > 0)
 				Thread.Sleep(wait);
@@ -62,6 +73,66 @@ public static class Program
 		starter.m_UpdateButtonText = Texts("Update", "Mettre à jour");
 		starter.m_LoadTemplate = true;
 		boot.SetActive(true);
+	}
+
+	/// <summary>
+	/// The debug scenes listed in the cheat console (the ApplicationManager prefab's m_ListDebugSceneName), each with
+	/// the objects and inspector values that scene holds.
+	/// </summary>
+	public static void AddDebugScenes()
+	{
+		StandInEngine.SceneBuilders["CheatDebug"] = () => DebugScene<CheatDebug>();
+		StandInEngine.SceneBuilders["AnalyticsDebug"] = () =>
+		{
+			GameObject analytics = new GameObject("AnalyticsManager");
+			analytics.SetActive(false);
+			analytics.AddComponent<AnalyticsManager>().m_GameAnalytics = new RData("Analytics", "GameAnalytics", typeof(GameObject));
+			analytics.SetActive(true);
+			DebugScene<AnalyticsDebug>();
+		};
+		StandInEngine.SceneBuilders["DSPDebug"] = () => DebugScene<DSPDebug>();
+		StandInEngine.SceneBuilders["DSPDebugIxlevia"] = () => DebugScene<DSPDebugIxlevia>();
+		StandInEngine.SceneBuilders["LocalizationDebug"] = () => DebugScene<LocalizationDebug>();
+		StandInEngine.SceneBuilders["VODebug"] = () => DebugScene<VODebug>(aScene =>
+		{
+			aScene.m_DataVOToLoad = new RData("Sounds/VO", "GlobalVO", typeof(GameObject));
+			aScene.m_ListVo = new List<string> { "OreAdded" };
+		});
+		StandInEngine.SceneBuilders["RdataCacheDebug"] = () => DebugScene<RdataCacheDebug>(aScene =>
+		{
+			aScene.m_MonoRdataCacheDebug = aScene.gameObject.AddComponent<MonoRdataCacheDebug>();
+			aScene.m_DebugRdatas = new List<RData> { new RData("Prefabs", "CheatConsole", typeof(GameObject)), new RData("Prefabs", "LoadingAnimation", typeof(GameObject)) };
+		});
+		StandInEngine.SceneBuilders["NotificationDebug"] = () => DebugScene<NotificationDebug>();
+		StandInEngine.SceneBuilders["PopupDebug"] = () => DebugScene<PopupDebug>(aScene => aScene.m_ListGameObjectDeactivate = new List<GameObject>());
+		StandInEngine.SceneBuilders["NewsDebug"] = () => DebugScene<NewsDebug>(aScene => aScene.m_NewDisplay = new GameObject("News").AddComponent<UITexture>());
+		StandInEngine.SceneBuilders["RealShopDebug"] = () => DebugScene<RealShopDebug>(aScene => aScene.m_NewDisplay = new GameObject("RealShop").AddComponent<UITexture>());
+		StandInEngine.SceneBuilders["TouchUIDebug"] = () => DebugScene<TouchUIDebug>(aScene =>
+		{
+			aScene.m_ListGameObjectActivate = new List<GameObject> { new GameObject("TouchTrail") };
+			aScene.m_ListGameObjectDeactivate = new List<GameObject>();
+			aScene.m_ListGameObjectActivate[0].SetActive(false);
+		});
+	}
+
+	// The scene's starter object, with the ApplicationManager prefab that a scene started on its own launches.
+	private static void DebugScene<T>(Action<T> aValues = null) where T : SceneStarterBase
+	{
+		GameObject scene = new GameObject(typeof(T).Name);
+		scene.SetActive(false);
+		T starter = scene.AddComponent<T>();
+		starter.m_ApplicationManager = Resources.Load<GameObject>("ApplicationManager");
+		if (aValues != null)
+			aValues(starter);
+		scene.SetActive(true);
+	}
+
+	/// <summary>
+	/// The title scene: its controller, with the garage-interior level that Play opens.
+	/// </summary>
+	public static void BuildTitleScene()
+	{
+		new GameObject("TitleScreen").AddComponent<TitleScreen>().m_PlayScene = new RData(string.Empty, "GarageInterior", typeof(UnityEngine.Object));
 	}
 
 	private static List<FirstLoadingContent> Texts(string aEnglish, string aFrench)
@@ -108,7 +179,6 @@ public static class Program
 	{
 		int typed = aButton.IndexOf('=');
 		if (typed > 0)
-		{
 			foreach (UIScreen screen in ShownScreens())
 				foreach (UIInput field in screen.GetComponentsInChildren<UIInput>())
 					if (field.name == aButton.Substring(0, typed))
@@ -116,7 +186,15 @@ public static class Program
 						field.value = aButton.Substring(typed + 1);
 						return;
 					}
-			Console.WriteLine("[keyboard] no field " + aButton.Substring(0, typed) + " on the screen");
+		if (aButton == "ToggleCheatConsole" && CheatModule.IsInstantiated)
+		{
+			CheatModule.Instance.ToggleCheatConsole();
+			return;
+		}
+		string[] row = aButton.Split(" > ");
+		if (GUI.Drawn.Exists(aText => aText.Trim() == row[row.Length - 1]))
+		{
+			GUI.Press(row[row.Length - 1], row.Length > 1 ? row[0] : null);
 			return;
 		}
 		foreach (UIScreen screen in ShownScreens())

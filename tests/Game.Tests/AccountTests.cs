@@ -120,23 +120,18 @@ public class AccountTests : IDisposable
 			browser.GetAsync(m_Server.Mails.Last().Value.Split(' ').Last()).Result.EnsureSuccessStatusCode();
 	}
 
-	// The parent zone (its view is the menus' part) with what its DSP button uses: the login button and the flow prefab.
+	// The parent zone's view, shown through the screen map and initialised as the main menu does it.
 	private static ParentZoneScreen OpenParentZone()
 	{
-		GameObject zone = new GameObject("ParentalZone");
-		GameObject login = new GameObject("Login");
-		login.AddComponent<UIButton>();
-		login.transform.SetParent(zone.transform);
-		ParentZoneScreen screen = zone.AddComponent<ParentZoneScreen>();
-		screen.m_LoginButtonGO = login;
-		screen.m_DspFlowRef = new RData("Prefabs", "DspHudFlow", typeof(GameObject));
-		screen.Init();
-		return screen;
+		ScreenManager.Instance.ShowAndGetScreen(EScreenMap.Value[EScreen.ParentalZone].m_Screen);
+		ParentZoneScreen zone = Shown<ParentZoneScreen>();
+		zone.Init();
+		return zone;
 	}
 
 	private static LoginScreen OpenLogin()
 	{
-		OpenParentZone().OnDspButtonClick();
+		Tap(OpenParentZone(), "Account");
 		return Shown<LoginScreen>();
 	}
 
@@ -188,7 +183,7 @@ public class AccountTests : IDisposable
 		StartGame();
 		Registered("rexy", 30, "rexy@home.example");
 		ParentZoneScreen zone = OpenParentZone();
-		zone.OnDspButtonClick();
+		Tap(zone, "Account");
 		LoginScreen login = Shown<LoginScreen>();
 
 		LogIn(login, "rexy", PASSWORD);
@@ -397,6 +392,9 @@ public class AccountTests : IDisposable
 
 		Assert.Equal(Text(LocalizationContent_UI.POPUP_REGISTER_SUCCESS_PARENT_TEXT), ClosePopup().text);
 		Assert.Equal("mum@home.example", m_Server.Mails.Single().Key);
+		RegisterScreen again = Register(Shown<LoginScreen>(), "kiddo", "30", "kiddo@home.example");
+		Assert.Equal(Text(LocalizationContent_UI.POPUP_REGISTER_FAILED_USERNAME_ALREADY_TAKEN_TITLE), ClosePopup().title);
+		Tap(again, "Close");
 		login = Shown<LoginScreen>();
 		LogIn(login, "kiddo", PASSWORD);
 		Assert.Equal(Text(LocalizationContent_UI.POPUP_LOGIN_FAILED_TITLE), ClosePopup().title);
@@ -404,9 +402,7 @@ public class AccountTests : IDisposable
 		OpenMailLink();
 		LogIn(login, "kiddo", PASSWORD);
 		Assert.Equal(Text(LocalizationContent_UI.POPUP_LOGIN_SUCCESS_TITLE), ClosePopup().title);
-
-		Register(OpenLogin(), "kiddo", "30", "kiddo@home.example");
-		Assert.Equal(Text(LocalizationContent_UI.POPUP_REGISTER_FAILED_USERNAME_ALREADY_TAKEN_TITLE), ClosePopup().title);
+		Assert.True(PlayerProfile.Instance.GetIsLogged());
 		Assert.Single(m_Server.Mails);
 		Assert.Empty(StandInEngine.Errors);
 	}
