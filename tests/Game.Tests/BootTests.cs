@@ -59,6 +59,7 @@ public class BootTests : IDisposable
 		StandInEngine.Reset();
 		foreach (string save in s_Saves)
 			ProfileManager.InstanceQuick.Unregister(save, true);
+		LocalizationTests.ForgetLanguage();
 	}
 
 	private static bool BootToTitle()

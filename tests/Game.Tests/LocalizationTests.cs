@@ -79,7 +79,7 @@ public class LocalizationTests
 	}
 
 	// The application starts anew: no text loaded, no language chosen, the device in English.
-	private static void ForgetLanguage()
+	internal static void ForgetLanguage()
 	{
 		typeof(Localizer).GetField("m_IsLoaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		typeof(TGameLanguageHelper).GetField("m_SelectedGameLanguageShort", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);

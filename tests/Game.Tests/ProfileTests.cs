@@ -44,6 +44,7 @@ public static class GameSession
 		foreach (string save in s_Saves)
 			ProfileManager.InstanceQuick.Unregister(save, true);
 		StandInEngine.Reset();
+		LocalizationTests.ForgetLanguage();
 	}
 }
 
