@@ -141,7 +141,7 @@ public static class Program
 	/// The garage interior: the main camera (its UI camera is on while a character is viewed) and the level controller
 	/// with the inspector values the scene gives it: the HUD flow, washing baby tortools, camera spots and ore giver
 	/// prefabs, the play area level, and the dino and reptool spawners (ActorLogic with its bundle loader) where the
-	/// characters stand.
+	/// characters stand; and the tutorial's anchor beside the dino, where its guide stands and talks.
 	/// </summary>
 	public static void BuildGarageInterior()
 	{
@@ -165,6 +165,13 @@ public static class Program
 		controller.m_MainCamera = camera.GetComponent<Camera>();
 		controller.m_MainCameraUICam = characterTouch;
 		level.SetActive(true);
+
+		TutorialAnchor revvitSpot = new GameObject("TutorialRevvitAnchor").AddComponent<TutorialAnchor>();
+		revvitSpot.transform.position = new Vector3(-2.5f, 0f, 1f);
+		revvitSpot.m_Id = ETutorialAnchorId.GARAGE_INTERIOR_TYRUX_INTERACTION_ANCHOR;
+		revvitSpot.m_BubbleAnchor = new GameObject("Bubble");
+		revvitSpot.m_BubbleAnchor.transform.SetParent(revvitSpot.transform, false);
+		revvitSpot.m_BubbleAnchor.transform.localPosition = new Vector3(0f, 2.5f, 0f);
 	}
 
 	private static ActorLogic Spawner(string aName, Vector3 aPosition)

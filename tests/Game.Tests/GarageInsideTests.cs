@@ -10,7 +10,7 @@ using Xunit;
 
 /// <summary>
 /// The game booted against the shipped cdn/ (served on loopback) and taken to the garage interior, the scene the host's
-/// builder makes, the way the title's Play does.
+/// builder makes, the way the title's Play does; the tutorial is switched off (TutorialTests drive it).
 /// </summary>
 public sealed class Garage : IDisposable
 {
@@ -32,6 +32,7 @@ public sealed class Garage : IDisposable
 		m_Server = new BootTests.FolderServer(Path.Combine(Path.GetDirectoryName(aThisFile), "..", "..", "cdn"));
 		Cdn.m_CDNTemplate = m_Server.Url;
 		StandInEngine.LoadScene(Program.FIRST_SCENE);
+		TutorialTests.SwitchOff();
 		Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "TitleScreen", MAX_FRAMES));
 	}
 

@@ -49,10 +49,12 @@ public abstract class MenuGame : IDisposable
 		Application.internetReachability = aOnline ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
 	}
 
-	// Boots to the title scene and waits until its main menu is up, with the title listening to its Play.
+	// Boots to the title scene, with the tutorial switched off, and waits until its main menu is up, with the title
+	// listening to its Play.
 	protected static MainMenu Title()
 	{
 		StandInEngine.LoadScene(Program.FIRST_SCENE);
+		TutorialTests.SwitchOff();
 		MainMenu menu = null;
 		Assert.True(StandInEngine.RunUntil(() => (menu = Shown<MainMenu>()) != null && menu.OnPlayButtonClick.GetInvocationList().Length > 1, 3000));
 		return menu;
