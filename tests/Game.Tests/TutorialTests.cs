@@ -49,6 +49,11 @@ public class TutorialTests : MenuGame, IDisposable
 		Assert.True(StandInEngine.RunUntil(() => Manager.CurrentTutorialStepId == aStep && Step(aStep).IsStarted, aFrames), aStep + " (at " + Manager.CurrentTutorialStepId + ")");
 	}
 
+	private static ActorLogic Dino
+	{
+		get { return Garage.Level.m_DinoLoader; }
+	}
+
 	private static TutorialUI TutorialUI
 	{
 		get { return ScreenManager.Instance.GetComponentInChildren<TutorialUI>(); }
@@ -77,6 +82,30 @@ public class TutorialTests : MenuGame, IDisposable
 		UICamera.Notify(Garage.Card("Tyrux").m_ColliderTriggerGO[0], "OnClick", null);
 
 		AtStep("Step03");
+		GarageInsideInteraction care = Shown<GarageInsideInteraction>();
+		SelectionPartGlow glow = null;
+		Assert.True(StandInEngine.RunUntil(() => (glow = Dino.GetComponentInChildren<SelectionPartGlow>()) != null && glow.m_GlowingActive, 600));
+		foreach (Exception e in StandInEngine.Errors) Console.Error.WriteLine("DBG " + e);
+		Assert.Equal(EBodyPartType.HEAD, glow.m_CurrentGlowingBodyPart);
+		UICamera.Notify(Dino.m_ActorBundleLoader.GetColliderByName("Head").gameObject, "OnClick", null);
+		Dino.m_ActorBundleLoader.CurrentAnimator.GetComponent<AnimEventListener>().AnimationEnd("HeadTouch");
+
+		AtStep("Step04");
+		UIButton feed = Garage.Button(care, "Feed");
+		Assert.Equal((1, true, false), (PlayerProfile.Instance.GetCurrentOreQuantity(), Child(care, "Glow").activeSelf, feed.isEnabled));
+		Assert.True(StandInEngine.RunUntil(() => feed.isEnabled, 300));
+		Garage.Tap(care, "Feed");
+		StandInEngine.Step();
+		Dino.m_ActorBundleLoader.CurrentAnimator.GetComponent<AnimEventListener>().AnimationTrigger("EatTrigger");
+		StandInEngine.Step();
+		Dino.m_ActorBundleLoader.CurrentAnimator.GetComponent<AnimEventListener>().AnimationEnd("EatEnd");
+
+		AtStep("Step05");
+		Assert.Equal(0, PlayerProfile.Instance.GetCurrentOreQuantity());
+		UIButton outside = Garage.Button(care, "PlayArea");
+		Assert.True(StandInEngine.RunUntil(() => outside.isEnabled, 300));
+		Garage.Tap(care, "PlayArea");
+		AtStep("Step06");
 		foreach (Exception e in StandInEngine.Errors) Console.Error.WriteLine("DBG " + e);
 		Assert.Empty(StandInEngine.Errors);
 		Assert.Empty(StandInEngine.Errors);
