@@ -226,8 +226,7 @@ public class MenuTests : MenuGame
 		Assert.Null(Shown<ParentZoneScreen>());
 		Assert.NotNull(Shown<OptionMenu>());
 
-		// The reset reaches the tutorial manager, which the application does not hold yet (the tutorial's part): the
-		// game ends before the one it makes starts.
+		// The reset reaches the tutorial manager (switched off here: TutorialTests play the tutorial it restarts).
 		UICamera.Notify(GameSession.Child(options, "ResetTutorial"), "OnClick", null);
 		Assert.False(PlayerProfile.Instance.IsTutorialDone("Tutorial01"));
 		Assert.False(options.m_TutorialButton.isEnabled);

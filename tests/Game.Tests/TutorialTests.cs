@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using BelmeZa;
+using com.garrarel.prehistorik;
 using UnityEngine;
 using Xunit;
 
@@ -26,7 +28,7 @@ public class TutorialTests : MenuGame, IDisposable
 	/// Switches the tutorial off for a test of another part, as the cheat "Tutorial Enabled" does, once the boot has
 	/// made the manager.
 	/// </summary>
-	public static void SwitchOff()
+	internal static void SwitchOff()
 	{
 		Assert.True(StandInEngine.RunUntil(() => TutorialManager.IsInstantiated, 10));
 		TutorialManager.Instance.m_EnabledDebug = false;
@@ -108,6 +110,124 @@ public class TutorialTests : MenuGame, IDisposable
 		AtStep("Step06");
 		foreach (Exception e in StandInEngine.Errors) Console.Error.WriteLine("DBG " + e);
 		Assert.Empty(StandInEngine.Errors);
+	}
+
+	// Boots, with a device that may already have a save, until the title's main menu is up and listening to its Play.
+	private static MainMenu Boot()
+	{
+		StandInEngine.LoadScene(Program.FIRST_SCENE);
+		return Menu();
+	}
+
+	private static MainMenu Menu()
+	{
+		MainMenu menu = null;
+		Assert.True(StandInEngine.RunUntil(() => (menu = Shown<MainMenu>()) != null && menu.OnPlayButtonClick.GetInvocationList().Length > 1, 3000));
+		StandInEngine.RunFrames(5);
+		return menu;
+	}
+
+	// The cheat console at its tutorial page; a press runs a frame.
+	private static void Cheats()
+	{
+		CheatModule.Instance.ToggleCheatConsole();
+		StandInEngine.Step();
+		for (int i = 0; i < 20 && CheatModule.Instance.ActiveCheatSection.Section != ECheatSection.Tutorial; i++)
+			Press("<<");
+		StandInEngine.Step();
+	}
+
+	private static void Press(string aButton, string aRow = null)
+	{
+		GUI.Press(aButton, aRow);
+		StandInEngine.Step();
+	}
+
+	[Fact]
+	public void SkippedTheTutorialStaysDoneAtTheNextStartUntilTheOptionsResetItAndThenRunsAgain()
+	{
+		Boot();
+		AtStep("Step01");
+		Cheats();
+		Press("GO", "Skip All tutorials");
+		Assert.True(PlayerProfile.Instance.IsTutorialDone("Tutorial01"));
+
+		BootTests.Quit();
+		MainMenu menu = Boot();
+		StandInEngine.RunFrames(30);
+		Assert.False(Manager.IsTutorialActive());
+		Assert.True(Child(menu, "Options").activeSelf && Child(menu, "Parent").activeSelf);
+
+		Tap(menu, "Options");
+		OptionMenu options = WaitFor<OptionMenu>();
+		Tap(options, "ResetTutorial");
+		Assert.Null(Shown<OptionMenu>());
+		AtStep("Step01", 10);
+		Assert.False(Child(menu, "Options").activeSelf);
+
+		// The reset was saved: the next start runs the tutorial from its first step.
+		BootTests.Quit();
+		Boot();
+		AtStep("Step01");
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void TheCheatsShowTheStepStopTheTutorialWithoutDoneAndResetItOnlyWhenNoneRuns()
+	{
+		MainMenu menu = Boot();
+		AtStep("Step01");
+		Cheats();
+		Press("OFF", "Show tutorial Debug");
+		StandInEngine.Step();
+		Assert.Equal((true, "Tutorial01", "Step01"), (TutorialUI.m_TutorialDebug.activeSelf, TutorialUI.m_TutorialNameDebug.text, TutorialUI.m_TutorialStepNameDebug.text));
+
+		// Ignored while a tutorial runs: the title is not reloaded.
+		Press("GO", "Reset tutorial save (you need to restart the app)");
+		StandInEngine.RunFrames(30);
+		Assert.True(menu != null && Step("Step01").IsStarted);
+
+		// Switched off in the interior, the tutorial stops there, unfinished, and the game goes back to the title.
+		Tap(menu, "Play");
+		AtStep("Step02");
+		Cheats();
+		Press("ON", "Tutorial Enabled");
+		menu = Menu();
+		Assert.False(Manager.IsTutorialActive() || Step("Step02").IsStarted || PlayerProfile.Instance.IsTutorialDone("Tutorial01"));
+		Assert.True(Child(menu, "Options").activeSelf);
+		Assert.False(TutorialUI.m_TutorialDebug.activeSelf);
+
+		// With none running, the reset cheat reloads the title; switched on again, the tutorial starts from its first step.
+		Cheats();
+		Press("GO", "Reset tutorial save (you need to restart the app)");
+		Assert.True(StandInEngine.RunUntil(() => menu == null, 300));
+		menu = Menu();
+		Cheats();
+		Press("OFF", "Tutorial Enabled");
+		AtStep("Step01", 30);
+		Assert.False(Child(menu, "Options").activeSelf);
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
+	public void TheTestTutorialsSpeakInTheSideBubblesAndFinishOneAfterTheOther()
+	{
+		StandInEngine.LoadScene(Program.FIRST_SCENE);
+		Manager.m_TutorialsRData = new List<RData> { new RData("Tutorials", "TutorialTest1", typeof(GameObject)), new RData("Tutorials", "TutorialTest2", typeof(GameObject)) };
+		MainMenu menu = Menu();
+		Assert.Equal("TutorialTest1", Manager.CurrentTutorialId);
+		Assert.True(StandInEngine.RunUntil(() => TutorialUI.m_RevvitBubbleRight.gameObject.activeSelf, 30));
+		Assert.Equal(("TUTORIAL PLACEHOLDER\nClick on the play button.", false, false), (TutorialUI.m_RevvitBubbleRight.m_Message.text, TutorialUI.m_RevvitBubbleLeft.gameObject.activeSelf, Garage.Button(menu, "Options").isEnabled));
+		Assert.True(StandInEngine.RunUntil(() => !TutorialUI.m_RevvitBubbleRight.gameObject.activeSelf, 90));
+		Tap(menu, "Play");
+		Assert.True(PlayerProfile.Instance.IsTutorialDone("TutorialTest1"));
+
+		Assert.True(StandInEngine.RunUntil(() => Shown<CharacterSelectionScreen>() != null, 300));
+		Garage.Play("Tyrux");
+		Assert.True(StandInEngine.RunUntil(() => TutorialUI.m_RevvitBubbleLeft.gameObject.activeSelf, 300));
+		Assert.Equal("TUTORIAL PLACEHOLDER\nThis is my friend, Tyrux!", TutorialUI.m_RevvitBubbleLeft.m_Message.text);
+		Assert.True(StandInEngine.RunUntil(() => PlayerProfile.Instance.IsTutorialDone("TutorialTest2"), 90));
+		Assert.False(TutorialUI.m_RevvitBubbleLeft.gameObject.activeSelf);
 		Assert.Empty(StandInEngine.Errors);
 	}
 }
