@@ -22,6 +22,7 @@ public static class Program
 	public const string FIRST_SCENE = "Starter";
 	public const string TITLE_SCENE = "TitleScreen";
 	public const string GARAGE_INTERIOR_SCENE = "GarageInterior";
+	public const string GARAGE_PLAY_AREA_SCENE = "GaragePlayArea";
 
 	public static void Main()
 	{
@@ -37,6 +38,7 @@ public static class Program
 		AddDebugScenes();
 		StandInEngine.SceneBuilders[TITLE_SCENE] = BuildTitleScene;
 		StandInEngine.SceneBuilders[GARAGE_INTERIOR_SCENE] = BuildGarageInterior;
+		StandInEngine.SceneBuilders[GARAGE_PLAY_AREA_SCENE] = BuildGaragePlayArea;
 		StandInEngine.SceneLoaded += aScene => Console.WriteLine("[scene] " + aScene + " loaded");
 		StandInEngine.LoadScene(FIRST_SCENE);
 		Stopwatch clock = Stopwatch.StartNew();
@@ -173,7 +175,128 @@ public static class Program
 		spawner.transform.position = aPosition;
 		ActorLogic logic = spawner.AddComponent<ActorLogic>();
 		logic.m_ActorBundleLoader = spawner.AddComponent<ActorBundleLoader>();
+		logic.m_RivalNavmeshName = "Rival";
+		logic.m_GaragePathNavmeshName = "GaragePath";
 		return logic;
+	}
+
+	/// <summary>
+	/// The play area: the project's physics layers, the main camera (shake, dolly and pan), the drag spring joint that
+	/// holds what the finger carries, the floor with its pool hole and the kill zone under it, the pooled spawners of
+	/// rocks, rock effects, ore and effects, the rock cheats, and the level controller with the inspector values the
+	/// scene gives it: the HUD flow, the dino (with its way out), reptool and rival spawners, the decor, the time pass,
+	/// the pause spots and the volcano.
+	/// </summary>
+	public static void BuildGaragePlayArea()
+	{
+		string[] layers = { "Environment", "Rocks", "RocksNoActorInteraction", "ActorInteractionAndOreCollision", "PoolFloor" };
+		for (int i = 0; i < layers.Length; i++)
+			LayerMask.Layers[layers[i]] = 8 + i;
+
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.transform.position = new Vector3(0f, 6f, -14f);
+		camera.AddComponent<Camera>();
+		camera.AddComponent<UICamera>();
+		camera.AddComponent<Shaker>();
+		camera.AddComponent<HorizontalPanCamera>();
+		camera.AddComponent<DollyCamera>();
+
+		DragJoint drag = new GameObject("DragSpringJoint").AddComponent<DragJoint>();
+		drag.m_RootJoint = Child(drag, "Root").gameObject.AddComponent<SpringJoint>();
+		GameObject anchor = Child(drag, "Anchor").gameObject;
+		anchor.AddComponent<Rigidbody>().isKinematic = true;
+		drag.m_AnchorJoint = anchor.AddComponent<SpringJoint>();
+		drag.m_AnchorJointCollider = anchor.AddComponent<Collider>();
+		drag.m_AnchorJointCollider.enabled = false;
+
+		GameObject level = new GameObject("GaragePlayAreaLevelController");
+		level.SetActive(false);
+		GaragePlayAreaLevelController controller = level.AddComponent<GaragePlayAreaLevelController>();
+		controller.m_HudFlow = new RData("Prefabs/GaragePlayArea", "GarageOutsideHudFlow", typeof(GameObject));
+		controller.m_DinoSpawner = Spawner("DinoSpawner", new Vector3(-2f, 0f, 0f));
+		controller.m_ReptoolSpawner = Spawner("ReptoolSpawner", new Vector3(2f, 0f, 0f));
+		controller.m_RivalSpawner = Spawner("RivalSpawner", new Vector3(8f, 0f, 4f));
+		OutroBehavior outro = controller.m_DinoSpawner.gameObject.AddComponent<OutroBehavior>();
+		outro.m_OutroMoveTo = new GameObject("GarageDoor").transform;
+		outro.m_OutroMoveTo.position = new Vector3(-9f, 0f, -6f);
+		outro.m_GaragePathNavmeshLayerName = "GaragePath";
+		controller.m_DecorSpawner = new GameObject("Decor").AddComponent<DecorLogic>();
+		controller.m_DecorSpawner.m_IsActivateSelectionMode = true;
+		controller.m_TimePassHandler = level.AddComponent<TimePassHandler>();
+		controller.m_DinotruxPausePosition = Child(level, "DinotruxPause", new Vector3(-3f, 0f, -3f));
+		controller.m_ReptoolPausePosition = Child(level, "ReptoolPause", new Vector3(3f, 0f, -3f));
+		controller.m_RivalPausePosition = Child(level, "RivalPause", new Vector3(8f, 0f, 2f));
+		controller.m_VolcanoGameObject = Child(level, "Volcano", new Vector3(8f, 0f, 6f)).gameObject;
+		controller.m_VolcanoGameObject.SetActive(false);
+		controller.m_RockSpawner = Pool("RockSpawner", PoolGroupName.ROCK, new Vector3(0f, 4f, 0f));
+		Pool("RockFXSpawner", PoolGroupName.ROCK_FX, Vector3.zero);
+		controller.m_RivalOreSpawner = Pool("OreSpawner", PoolGroupName.ORE, new Vector3(7f, 1f, 5f));
+		controller.m_RivalOreSpawner.transform.rotation = Quaternion.Euler(0f, 200f, 0f);
+		Pool("FXSpawner", PoolGroupName.FX, Vector3.zero).m_FxTypeLimitation = FxTypeLimitation.PLAY_AREA;
+
+		FloorPlayArea floor = new GameObject("Floor").AddComponent<FloorPlayArea>();
+		floor.m_SizeFloor = new Vector2(24f, 14f);
+		floor.m_ForceLiquidOffsetY = -0.5f;
+		floor.m_DecorLogic = controller.m_DecorSpawner;
+		floor.m_FloorLeft = FloorPart(floor, "Left");
+		floor.m_FloorRight = FloorPart(floor, "Right");
+		floor.m_FloorTop = FloorPart(floor, "Top");
+		floor.m_FloorBottom = FloorPart(floor, "Bottom");
+		floor.m_FloorCenter = Child(floor, "Center");
+		floor.m_FloorCenterController = floor.m_FloorCenter.gameObject.AddComponent<FloorPlayAreaCenter>();
+		floor.m_FloorCenterController.m_NormalCollider = FloorPart(floor.m_FloorCenter, "Normal").gameObject;
+		floor.m_FloorCenterController.m_PoolCollider = Child(floor.m_FloorCenter, "Pool").gameObject;
+		floor.m_FloorCenterController.m_PoolCollider.AddComponent<Collider>().isTrigger = true;
+		floor.m_FloorCenterController.m_PoolSinkTrigger = floor.m_FloorCenterController.m_PoolCollider.AddComponent<LiquidPoolSinkRockTrigger>();
+		floor.m_FloorCenterController.m_NormalLayerName = "Environment";
+		floor.m_FloorCenterController.m_PoolActiveLayerName = "PoolFloor";
+		GameObject killZone = Child(floor, "KillZone", new Vector3(0f, -10f, 0f)).gameObject;
+		killZone.AddComponent<Collider>().isTrigger = true;
+		killZone.AddComponent<DestructOnContact>();
+
+		RockGameplayLevelCheats cheats = new GameObject("RockGameplayLevelCheats").AddComponent<RockGameplayLevelCheats>();
+		cheats.m_RoomRoot = floor.gameObject;
+		cheats.m_RockPhysicMat = new PhysicMaterial();
+		cheats.m_RoomPhysicMat = new PhysicMaterial();
+		cheats.m_Tyrux = controller.m_DinoSpawner.gameObject;
+		cheats.m_CheatSpawner = controller.m_RockSpawner;
+		cheats.m_RockAName = "RockBig";
+		cheats.m_RockBName = "RockSmall";
+		cheats.m_RockCName = "RockBig";
+		level.SetActive(true);
+	}
+
+	private static Transform Child(Component aParent, string aName, Vector3 aPosition = default(Vector3))
+	{
+		Transform child = new GameObject(aName).transform;
+		child.SetParent(aParent.transform, false);
+		child.localPosition = aPosition;
+		return child;
+	}
+
+	private static Transform Child(GameObject aParent, string aName, Vector3 aPosition)
+	{
+		return Child(aParent.transform, aName, aPosition);
+	}
+
+	// A floor collider the dino lands on.
+	private static Transform FloorPart(Component aFloor, string aName)
+	{
+		Transform part = Child(aFloor, aName);
+		part.gameObject.AddComponent<Collider>();
+		part.gameObject.tag = "FloorCollider";
+		part.gameObject.layer = LayerMask.NameToLayer("Environment");
+		return part;
+	}
+
+	private static ObjectSpawner Pool(string aName, PoolGroupName aGroup, Vector3 aPosition)
+	{
+		GameObject spawner = new GameObject(aName);
+		spawner.transform.position = aPosition;
+		ObjectSpawner pool = spawner.AddComponent<ObjectSpawner>();
+		pool.m_PoolGroupName = aGroup;
+		return pool;
 	}
 
 	private static List<FirstLoadingContent> Texts(string aEnglish, string aFrench)

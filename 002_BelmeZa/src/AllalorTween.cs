@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Plays named tweens. Each entry of m_Tweens moves one property of a target (this object when none): the alpha
 /// of its UIRect (the x of the values), its local position or its local scale, from m_From to m_To in m_Duration
-/// seconds after m_Delay. Play(name) starts every entry of that name; Play() those of the first entry's name.
+/// seconds after m_Delay. Play(name) starts every entry of that name; Play() those of the first entry's name. An
+/// entry's m_OnFinished handlers run when it gets to its end.
 /// </summary>
 public class AllalorTween : MonoBehaviour
 {
@@ -26,6 +27,7 @@ public class AllalorTween : MonoBehaviour
 		public Vector3 m_To;
 		public float m_Duration;
 		public float m_Delay;
+		public List<EventDelegate> m_OnFinished = new List<EventDelegate>();
 	}
 
 	public List<Tween> m_Tweens = new List<Tween>();
@@ -72,8 +74,8 @@ public class AllalorTween : MonoBehaviour
 			float elapsed = Time.time - playing.Value - tween.m_Delay;
 			float t = tween.m_Duration > 0f ? Mathf.Clamp01(elapsed / tween.m_Duration) : (elapsed >= 0f ? 1f : 0f);
 			Apply(tween, t);
-			if (t >= 1f)
-				m_Playing.Remove(playing);
+			if (t >= 1f && m_Playing.Remove(playing))
+				EventDelegate.Execute(tween.m_OnFinished);
 		}
 	}
 

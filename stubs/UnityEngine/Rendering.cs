@@ -89,21 +89,33 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		private Material[] m_Materials = { new Material() };
+		// The renderer whose own copy the first material is (an instance id, so a copied renderer makes its own).
+		private int m_MaterialOwner;
 
 		public bool enabled { get; set; } = true;
 
+		// As Unity, the first read gives this renderer its own copy of its material.
 		public Material material
 		{
-			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+			get
+			{
+				if (m_Materials.Length > 0 && m_Materials[0] != null && m_MaterialOwner != GetInstanceID())
+				{
+					m_Materials[0] = new Material(m_Materials[0]);
+					m_MaterialOwner = GetInstanceID();
+				}
+				return m_Materials.Length > 0 ? m_Materials[0] : null;
+			}
 			set
 			{
 				if (m_Materials.Length == 0)
 					m_Materials = new Material[1];
 				m_Materials[0] = value;
+				m_MaterialOwner = GetInstanceID();
 			}
 		}
 
-		public Material[] materials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value ?? new Material[0]; } }
+		public Material[] materials { get { return (Material[])m_Materials.Clone(); } set { m_Materials = value ?? new Material[0]; m_MaterialOwner = GetInstanceID(); } }
 
 		// A unit box at the object's place, scaled with it.
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }

@@ -127,6 +127,37 @@ namespace UnityEngine
 				SceneLoaded(name);
 		}
 
+		/// <summary>
+		/// Delivers what the physics engine sends on a contact (there is no simulation to find one): the message
+		/// (OnCollisionEnter/Exit with a Collision, OnTriggerEnter/Exit with the other Collider) goes to every script of
+		/// the active object with a method of that name taking the argument, disabled scripts included, as in Unity.
+		/// Exceptions go to Errors.
+		/// </summary>
+		public static void SendContact(GameObject go, string message, object arg)
+		{
+			if (go == null || !go.activeInHierarchy)
+				return;
+			foreach (Component c in go.m_Components.ToArray())
+			{
+				MonoBehaviour mb = c as MonoBehaviour;
+				for (Type t = mb == null || mb.m_Destroyed ? null : mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+				{
+					MethodInfo m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { arg.GetType() }, null);
+					if (m == null)
+						continue;
+					try
+					{
+						m.Invoke(mb, new[] { arg });
+					}
+					catch (Exception e)
+					{
+						Report(e);
+					}
+					break;
+				}
+			}
+		}
+
 		private static void WaitForRequests()
 		{
 			s_PendingRequests.RemoveAll(t => t.IsCompleted);

@@ -1,0 +1,248 @@
+using System;
+using System.Linq;
+using BelmeZa;
+using com.garrarel.dinotrux.character;
+using com.garrarel.snowstorm.template;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The game booted against the shipped cdn/ and taken out to the play area the way the player goes: title, Play,
+/// the interior's choice of Tyrux, then its Play Area button; the scene is the one the host's builder makes.
+/// </summary>
+public sealed class PlayArea : IDisposable
+{
+	private readonly Garage m_Garage = new Garage();
+
+	public PlayArea(Action aBeforeLeaving = null)
+	{
+		StandInEngine.SceneBuilders[Program.GARAGE_PLAY_AREA_SCENE] = Program.BuildGaragePlayArea;
+		m_Garage.Enter();
+		GarageInsideInteraction care = Garage.Play("Tyrux");
+		if (aBeforeLeaving != null)
+			aBeforeLeaving();
+		Garage.Tap(care, "PlayArea");
+		Assert.True(StandInEngine.RunUntil(() => Main != null && !Hud.m_IsShowing && Level.m_DinoSpawner.IsActorLoaded && Level.m_DecorSpawner.DecorType != EDecorType.Unknown
+			&& Level.m_RivalOreSpawner.IsInit && Rocks.IsInit, Garage.MAX_FRAMES), string.Join("\n", StandInEngine.Errors));
+		StandInEngine.Step();
+	}
+
+	public void Dispose()
+	{
+		StandInEngine.SceneBuilders.Remove(Program.GARAGE_PLAY_AREA_SCENE);
+		m_Garage.Dispose();
+	}
+
+	public static GaragePlayAreaLevelController Level { get { return GaragePlayAreaLevelController.Instance; } }
+
+	public static GarageOutsideHudFlow Hud { get { return GaragePlayAreaLevelController.IsInstantiated ? Level.GetComponentInChildren<GarageOutsideHudFlow>() : null; } }
+
+	public static GarageOutsideMainScreen Main { get { return ScreenManager.IsInstantiated ? Garage.Screen<GarageOutsideMainScreen>() : null; } }
+
+	public static ObjectSpawner Rocks { get { return Level.m_RockSpawner; } }
+
+	/// <summary>Taps a button of the main screen.</summary>
+	public static void Tap(string aButton)
+	{
+		Garage.Tap(Main, aButton);
+		StandInEngine.Step();
+	}
+
+	/// <summary>The rock button's rock.</summary>
+	public static RockHealth SpawnRock()
+	{
+		int before = RockManager.Instance.ExistingRocks.Count;
+		Tap("SpawnRock");
+		Assert.Equal(before + 1, RockManager.Instance.ExistingRocks.Count);
+		return RockManager.Instance.ExistingRocks.Last().GetComponent<RockHealth>();
+	}
+
+	/// <summary>A hit as the physics engine reports it to the object: straight along the normal at that speed.</summary>
+	public static void Hit(Component aHit, GameObject aBy, float aSpeed, Collider aOwnCollider = null)
+	{
+		StandInEngine.SendContact(aHit.gameObject, "OnCollisionEnter", new Collision { gameObject = aBy, relativeVelocity = new Vector3(0f, aSpeed, 0f),
+			contacts = new[] { new ContactPoint { normal = Vector3.up, thisCollider = aOwnCollider ?? aHit.GetComponentInChildren<Collider>(), otherCollider = aBy.GetComponentInChildren<Collider>() } } });
+	}
+
+	/// <summary>The ore lying in the play area.</summary>
+	public static Ore[] Ores()
+	{
+		return OreManager.Instance.ExistingOre.Select(aOre => aOre.GetComponentInChildren<Ore>()).ToArray();
+	}
+
+	public static bool Playing(EMusic aMusic)
+	{
+		return AudioController.IsPlaying(aMusic.ToString());
+	}
+}
+
+public class PlayAreaTests
+{
+	[Fact]
+	public void ThePlayAreaStartsWithTheChosenDinoReptoolAndDecorAndBackTakesTheDinoInside()
+	{
+		using (new PlayArea())
+		{
+			GaragePlayAreaLevelController level = PlayArea.Level;
+			Assert.Equal(("Tyrux", "Revvit", "Crane"), (level.m_DinoSpawner.CharacterName, level.m_ReptoolSpawner.CharacterName, level.m_DecorSpawner.Decor.Name));
+			Assert.NotNull(level.m_DinoSpawner.GetComponent<Actor>());
+			Assert.IsType<DecorDataMeshCollider>(level.m_DecorSpawner.GetComponentInChildren<DecorDataMeshBase>());
+			Assert.NotNull(Garage.Screen<EmoteScreen>());
+			Assert.True(PlayArea.Playing(EMusic.Music_General_Terrain));
+			Assert.True(level.m_TimePassHandler.IsTimePass);
+			Assert.True(PlayArea.Hud.IsInMainScreen);
+
+			Garage.Tap(PlayArea.Main, "Back");
+			Assert.True(level.m_DinoSpawner.GetComponent<OutroBehavior>().IsPlayingOutro);
+			Garage.WaitForCare();
+			Assert.Equal("GarageInterior", StandInEngine.LoadedScene);
+			Assert.Equal("Tyrux", Garage.Level.m_DinoLoader.CharacterName);
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	[Fact]
+	public void TheRockButtonSpawnsPooledRocksUpToTheMaximumAndIsOffPastIt()
+	{
+		using (new PlayArea())
+		{
+			Assert.True(Garage.Button(PlayArea.Main, "SpawnRock").isEnabled);
+			RockHealth[] rocks = { PlayArea.SpawnRock(), PlayArea.SpawnRock(), PlayArea.SpawnRock() };
+			Assert.All(rocks, aRock => Assert.Equal(("RockBig", PlayArea.Rocks.transform), (aRock.name, aRock.transform.parent)));
+			Assert.False(Garage.Button(PlayArea.Main, "SpawnRock").isEnabled);
+			UICamera.Notify(Garage.Button(PlayArea.Main, "SpawnRock").gameObject, "OnClick", null);
+			PlayArea.Main.OnSpawnRockButton();
+			Assert.Equal(3, RockManager.Instance.ExistingRocks.Count);
+
+			rocks[0].DestroyRock(false);
+			Assert.False(rocks[0].gameObject.activeSelf);
+			Assert.True(Garage.Button(PlayArea.Main, "SpawnRock").isEnabled);
+			Assert.Same(rocks[0], PlayArea.SpawnRock());
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	// The crack amount the rock's shader is given.
+	private static float Crack(RockHealth aRock)
+	{
+		return aRock.GetComponent<Renderer>().material.GetVector("_CrackSettings").w;
+	}
+
+	[Fact]
+	public void AHitRockCracksThenBreaksIntoFragmentsAndOreAndTheDinosJawHitGivesItExperience()
+	{
+		using (new PlayArea())
+		{
+			RockHealth rock = PlayArea.SpawnRock();
+			RockHealth other = PlayArea.SpawnRock();
+			GameObject ground = PlayArea.Level.m_DinoSpawner.gameObject;
+
+			// A throw against the ground: (speed 20 x mass 2) - threshold 5 = 35 damage of 100; under 75 % the first crack shows.
+			PlayArea.Hit(rock, ground, 20f);
+			Assert.Equal((0.3f, 0f), (Crack(rock), Crack(other)));
+			PlayArea.Hit(rock, ground, 20f);
+			Assert.Equal(0.7f, Crack(rock));
+			PlayArea.Hit(rock, ground, 20f);
+			StandInEngine.Step();
+			Assert.False(rock.gameObject.activeSelf);
+			Assert.Equal(new[] { "RockBig", "RockSmall", "RockSmall" }, RockManager.Instance.ExistingRocks.Select(aRock => aRock.name));
+			Assert.Equal(new[] { "OreSmall" }, PlayArea.Ores().Select(aOre => aOre.transform.parent.name));
+			Assert.True(RockManager.Instance.ExistingRocks.All(aRock => Crack(aRock.GetComponent<RockHealth>()) == 0f));
+
+			// The dino's jaw, turned on by its hit animation, breaks the rock at once and gives the jaw the credit.
+			ActorLogic dino = PlayArea.Level.m_DinoSpawner;
+			RockHealth fragment = RockManager.Instance.ExistingRocks[1].GetComponent<RockHealth>();
+			Collider jaw = dino.m_ActorBundleLoader.GetColliderByName("JawHit");
+			dino.GetComponent<NeedSystem>().CurrentBlackBoard.Add(EBlackboardInformation.STATE, "IsHittingRock");
+			dino.m_ActorBundleLoader.CurrentAnimator.GetComponent<AnimEventListener>().EnableCollider("JawHit");
+			Assert.True(jaw.gameObject.activeSelf);
+			int xp = TExperienceConfigHelper.GetExperienceDinoHitRock(dino.GetComponent<NeedSystem>().CurrentSatisfactionLevel);
+			PlayArea.Hit(jaw, fragment.gameObject, 0f, jaw);
+			Assert.False(fragment.gameObject.activeSelf);
+			Assert.Equal(1, CharacterProfiles.Instance.GetCharacterBodyPartInteractionCount("Tyrux", EBodyPartType.JAW.ToString()));
+			StandInEngine.RunFrames(10);
+			Assert.Equal(xp, CharacterProfiles.Instance.GetCharacterXP("Tyrux"));
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	[Fact]
+	public void OreTheDinoCollectsFliesToTheCounterAndAFragmentsNuggetCollectsItself()
+	{
+		using (new PlayArea())
+		{
+			int ore = PlayerProfile.Instance.GetCurrentOreQuantity();
+			PlayArea.SpawnRock().ExplodeRock();
+			StandInEngine.Step();
+			Ore small = PlayArea.Ores().Single();
+
+			// The dino's tree walks it to the ore and collects it.
+			BlackBoardProject board = PlayArea.Level.m_DinoSpawner.GetComponent<NeedSystem>().CurrentBlackBoard;
+			board.Add(EBlackboardInformation.FOCUS_ORE, new FocusRockInfo(small.gameObject, true));
+			new Focus(board).CollectFocusOre();
+			Assert.Equal(ore + 1, PlayerProfile.Instance.GetCurrentOreQuantity());
+			Assert.False(small.gameObject.activeInHierarchy);
+			Assert.Empty(PlayArea.Ores());
+			Assert.Contains(RockManager.Instance.GetPoolGroup(PoolGroupName.FX).GetComponentsInChildren<AutoDespawnFX>(), aFx => aFx.name.StartsWith("OreDeath"));
+
+			// Its effect grows on the ore's place, rises and fades, then goes.
+			GameObject feedback = PlayArea.Main.m_PlayingOreFeedback.Single();
+			StandInEngine.RunFrames(8);
+			float shown = feedback.transform.localPosition.y;
+			StandInEngine.RunFrames(10);
+			Assert.True(feedback.transform.localPosition.y > shown);
+			Assert.True(StandInEngine.RunUntil(() => PlayArea.Main.m_PlayingOreFeedback.Count == 0, 60));
+			Assert.True(feedback == null);
+
+			// The nugget a fragment drops is collected by itself after its delay.
+			RockManager.Instance.ExistingRocks[0].GetComponent<RockHealth>().DestroyRock(true);
+			StandInEngine.RunFrames(50);
+			Assert.Equal(ore + 1, PlayerProfile.Instance.GetCurrentOreQuantity());
+			StandInEngine.RunFrames(15);
+			Assert.Equal(ore + 2, PlayerProfile.Instance.GetCurrentOreQuantity());
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	[Fact]
+	public void TheRivalButtonRaisesTheVolcanoThrowsOreAndTheRivalWhoTakesItsChosenOreForNothingThenLeaves()
+	{
+		using (new PlayArea())
+		{
+			GaragePlayAreaLevelController level = PlayArea.Level;
+			PlayArea.Tap("SpawnRival");
+			Assert.True(PlayArea.Playing(EMusic.Music_General_Dstrucks));
+			Assert.True(level.m_VolcanoGameObject.activeSelf);
+			Assert.True(PlayArea.Main.m_RivalButton.m_GoToEnable[0].activeSelf);
+			Assert.True(StandInEngine.RunUntil(() => level.m_RivalSpawner.IsActorLoaded, 60));
+			Assert.Equal("DStructs", level.m_RivalSpawner.CharacterName);
+			Assert.NotNull(level.m_RivalSpawner.GetComponent<RivalActor>());
+			Ore[] thrown = PlayArea.Ores();
+			Assert.Equal(3, thrown.Length);
+			Assert.All(thrown, aOre => Assert.True(aOre.IsRivalFaceoffOre));
+			Assert.Contains(OreManager.Instance.SelectedOreFaceoff, thrown.Select(aOre => aOre.gameObject));
+			PlayArea.Tap("SpawnRival");
+			StandInEngine.RunFrames(40);
+			Assert.Equal(3, PlayArea.Ores().Length);
+
+			// The rival's tree takes the chosen ore: nothing for the player, and another ore is chosen.
+			int ore = PlayerProfile.Instance.GetCurrentOreQuantity();
+			StandInEngine.Step();
+			BlackBoardProject board = level.m_RivalSpawner.GetComponent<NeedSystem>().CurrentBlackBoard;
+			GameObject chosen = OreManager.Instance.SelectedOreFaceoff;
+			board.Add(EBlackboardInformation.ATTRIBUTED_ORE, chosen);
+			new Focus(board).CollectAttributedOre();
+			Assert.Equal(ore, PlayerProfile.Instance.GetCurrentOreQuantity());
+			Assert.Equal(2, PlayArea.Ores().Length);
+			Assert.Contains(OreManager.Instance.SelectedOreFaceoff, PlayArea.Ores().Select(aOre => aOre.gameObject));
+
+			// It leaves: the terrain music comes back and the siren slides away.
+			new RivalFunction(board).Despawn();
+			Assert.False(level.m_RivalSpawner.IsInit);
+			Assert.True(PlayArea.Playing(EMusic.Music_General_Terrain));
+			StandInEngine.RunFrames(15);
+			Assert.False(PlayArea.Main.m_RivalButton.m_GoToEnable[0].activeSelf);
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+}
