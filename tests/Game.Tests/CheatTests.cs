@@ -51,13 +51,13 @@ public class CheatTests : IDisposable
 	}
 
 	// A frame in which the console's button (on the row of aRow, when given) is pressed.
-	private static void Press(string aButton, string aRow = null)
+	internal static void Press(string aButton, string aRow = null)
 	{
 		GUI.Press(aButton, aRow);
 		StandInEngine.Step();
 	}
 
-	private static void Open(ECheatSection aSection)
+	internal static void Open(ECheatSection aSection)
 	{
 		for (int i = 0; i < 20 && CheatModule.Instance.ActiveCheatSection.Section != aSection; i++)
 			Press(">>");
@@ -65,7 +65,7 @@ public class CheatTests : IDisposable
 		Assert.Equal(aSection.ToString(), GUI.Drawn[0]);
 	}
 
-	private static string[] Rows()
+	internal static string[] Rows()
 	{
 		return GUI.Drawn.Skip(3).Select(aText => aText.Trim()).ToArray();
 	}

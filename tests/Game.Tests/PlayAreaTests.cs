@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using BelmeZa;
+using com.garrarel.prehistorik;
 using com.garrarel.dinotrux.character;
 using com.garrarel.snowstorm.template;
 using UnityEngine;
@@ -23,7 +24,7 @@ public sealed class PlayArea : IDisposable
 			aBeforeLeaving();
 		Garage.Tap(care, "PlayArea");
 		Assert.True(StandInEngine.RunUntil(() => Main != null && !Hud.m_IsShowing && Level.m_DinoSpawner.IsActorLoaded && Level.m_DecorSpawner.DecorType != EDecorType.Unknown
-			&& Level.m_RivalOreSpawner.IsInit && Rocks.IsInit, Garage.MAX_FRAMES), string.Join("\n", StandInEngine.Errors));
+			&& Level.m_RivalOreSpawner.IsInit && Rocks.IsInit && !LoadingTransitionManager.Instance.IsInLoading, Garage.MAX_FRAMES), string.Join("\n", StandInEngine.Errors));
 		StandInEngine.Step();
 	}
 
@@ -41,10 +42,10 @@ public sealed class PlayArea : IDisposable
 
 	public static ObjectSpawner Rocks { get { return Level.m_RockSpawner; } }
 
-	/// <summary>Taps a button of the main screen.</summary>
-	public static void Tap(string aButton)
+	/// <summary>Taps a button of the main screen (or of the screen given), and lets the frame end.</summary>
+	public static void Tap(string aButton, UIScreen aScreen = null)
 	{
-		Garage.Tap(Main, aButton);
+		Garage.Tap(aScreen ?? Main, aButton);
 		StandInEngine.Step();
 	}
 
@@ -60,7 +61,7 @@ public sealed class PlayArea : IDisposable
 	/// <summary>A hit as the physics engine reports it to the object: straight along the normal at that speed.</summary>
 	public static void Hit(Component aHit, GameObject aBy, float aSpeed, Collider aOwnCollider = null)
 	{
-		StandInEngine.SendContact(aHit.gameObject, "OnCollisionEnter", new Collision { gameObject = aBy, relativeVelocity = new Vector3(0f, aSpeed, 0f),
+		StandInEngine.SendContact(aHit.gameObject, "OnCollisionEnter", new Collision { gameObject = aBy, rigidbody = aBy.GetComponentInParent<Rigidbody>(), relativeVelocity = new Vector3(0f, aSpeed, 0f),
 			contacts = new[] { new ContactPoint { normal = Vector3.up, thisCollider = aOwnCollider ?? aHit.GetComponentInChildren<Collider>(), otherCollider = aBy.GetComponentInChildren<Collider>() } } });
 	}
 
@@ -68,6 +69,35 @@ public sealed class PlayArea : IDisposable
 	public static Ore[] Ores()
 	{
 		return OreManager.Instance.ExistingOre.Select(aOre => aOre.GetComponentInChildren<Ore>()).ToArray();
+	}
+
+	/// <summary>Waits for the item list of the decor screen and gives its entries in order.</summary>
+	public static ItemSelectionDataContent[] Items()
+	{
+		ItemSelectionScrollList list = null;
+		Assert.True(StandInEngine.RunUntil(() => !Hud.m_IsShowing && (list = Garage.Screen<ItemSelectionScrollList>()) != null && list.m_Scroll.IsInited
+			&& !list.GetComponentsInChildren<ContentItemSelectionScrollList>().Any(aRow => aRow.m_IconLoading.activeSelf), Garage.MAX_FRAMES));
+		return list.m_Scroll.Children.Select(aChild => (ItemSelectionDataContent)aChild.m_DataModel.m_InfoModel).ToArray();
+	}
+
+	/// <summary>Drags the list until the item's row is in the middle, and gives the row once its icon is loaded.</summary>
+	public static ContentItemSelectionScrollList Row(string aItem)
+	{
+		UIScrollList scroll = Garage.Screen<ItemSelectionScrollList>().m_Scroll;
+		int index = Array.FindIndex(Items(), aEntry => aEntry.m_UniqueName == aItem);
+		UICamera.Notify(scroll.gameObject, "OnPress", true);
+		UICamera.Notify(scroll.gameObject, "OnDrag", new Vector2((scroll.IndexCenter - index) * scroll.m_ItemSpacing, 0f));
+		UICamera.Notify(scroll.gameObject, "OnPress", false);
+		StandInEngine.Step();
+		Items();
+		return (ContentItemSelectionScrollList)scroll.Children[index].m_Model;
+	}
+
+	/// <summary>Taps the row of that item.</summary>
+	public static void Choose(string aItem)
+	{
+		UICamera.Notify(Row(aItem).gameObject, "OnClick", null);
+		StandInEngine.Step();
 	}
 
 	public static bool Playing(EMusic aMusic)
@@ -242,6 +272,187 @@ public class PlayAreaTests
 			Assert.True(PlayArea.Playing(EMusic.Music_General_Terrain));
 			StandInEngine.RunFrames(15);
 			Assert.False(PlayArea.Main.m_RivalButton.m_GoToEnable[0].activeSelf);
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	[Fact]
+	public void TappingTheDecorListsDecorsWithTheirLocksAndAChoiceIsSavedAndShownInItsPlace()
+	{
+		using (new PlayArea())
+		{
+			GaragePlayAreaLevelController level = PlayArea.Level;
+			Collider dinoTouch = level.m_DinoSpawner.m_ActorBundleLoader.GetColliderByName("InteractionStarter");
+			UICamera.Notify(level.m_DecorSpawner.GetComponentInChildren<DecorSelectionMesh>().m_ColliderClick, "OnClick", null);
+			ItemSelectionDataContent[] items = PlayArea.Items();
+			Assert.Equal(new[] { "", "Crane", "Tower", "Mixer", "Dumpster", "Crusher", "Pump", "Scaffolding" }, items.Select(aItem => aItem.m_UniqueName));
+			Assert.Equal(new[] { false, true, false, false, false, false, false, false }, items.Select(aItem => aItem.IsSelected));
+			Assert.Equal(new[] { true, true, true, true, true, true, false, false }, items.Select(aItem => aItem.m_IsUnlocked));
+			ContentItemSelectionScrollList crane = PlayArea.Row("Crane");
+			Assert.True(crane.m_FrameSelected.activeSelf && crane.m_Icon.mainTexture != null && !crane.m_IconLocked.activeSelf);
+			Assert.True(PlayArea.Row("Pump").m_IconLocked.activeSelf);
+			Assert.Null(UIEventListener.Get(dinoTouch.gameObject).onPress);
+
+			// A locked decor is not taken; an open one is saved, framed and put in the play area instead.
+			PlayArea.Choose("Pump");
+			Assert.Equal("Crane", PlayerProfile.Instance.GetCurrentDecorLeft());
+			string save = System.IO.Directory.GetFiles(StandInEngine.PersistentDataPath, "PlayerProfile*", System.IO.SearchOption.AllDirectories).Single();
+			DateTime saved = System.IO.File.GetLastWriteTimeUtc(save);
+			PlayArea.Choose("Mixer");
+			Assert.Equal("Mixer", PlayerProfile.Instance.GetCurrentDecorLeft());
+			Assert.True(System.IO.File.GetLastWriteTimeUtc(save) > saved);
+			Assert.Equal(new[] { false, false, false, true }, items.Take(4).Select(aItem => aItem.IsSelected));
+			Assert.True(PlayArea.Row("Mixer").m_FrameSelected.activeSelf);
+			Assert.True(StandInEngine.RunUntil(() => level.m_DecorSpawner.DecorType == EDecorType.Animation, 30));
+			Assert.Equal("Mixer", level.m_DecorSpawner.Decor.Name);
+			Assert.IsType<DecorDataMeshAnimation>(level.m_DecorSpawner.GetComponentInChildren<DecorDataMeshBase>());
+
+			// The reptool tab: no reptool takes Revvit away.
+			PlayArea.Tap("TabReptool", Garage.Screen<GarageOutsideDecorSelection>());
+			Assert.Equal(new[] { "", "Revvit" }, PlayArea.Items().Select(aItem => aItem.m_UniqueName));
+			PlayArea.Choose("");
+			Assert.Equal(string.Empty, PlayerProfile.Instance.GetCurrentReptool());
+			Assert.False(level.m_ReptoolSpawner.IsInit);
+
+			PlayArea.Tap("Close", Garage.Screen<GarageOutsideDecorSelection>());
+			Assert.True(StandInEngine.RunUntil(() => PlayArea.Main != null && !PlayArea.Hud.m_IsShowing, Garage.MAX_FRAMES));
+			Assert.Null(Garage.Screen<ItemSelectionScrollList>());
+			Assert.NotNull(UIEventListener.Get(dinoTouch.gameObject).onPress);
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	[Fact]
+	public void TheTutorialOffersOnlyItsDecorAndTheRightSlotIsSavedApart()
+	{
+		using (new PlayArea())
+		{
+			TutorialManager.Instance.m_TutorialItemSelection = true;
+			PlayArea.Tap("Decor");
+			Assert.Equal(new[] { "Crane" }, PlayArea.Items().Select(aItem => aItem.m_UniqueName));
+			ContentItemSelectionScrollList crane = PlayArea.Row("Crane");
+			Assert.True(crane.m_Glow.activeSelf);
+			GarageOutsideDecorSelection selection = Garage.Screen<GarageOutsideDecorSelection>();
+			Assert.False(Garage.Button(selection, "TabDecor").isEnabled);
+			Assert.False(Garage.Button(selection, "TabReptool").isEnabled);
+			TutorialManager.Instance.m_TutorialItemSelection = false;
+			StandInEngine.Step();
+			Assert.False(crane.m_Glow.activeSelf);
+			PlayArea.Tap("Close", selection);
+			Assert.True(StandInEngine.RunUntil(() => PlayArea.Main != null && !PlayArea.Hud.m_IsShowing, Garage.MAX_FRAMES));
+
+			// The right slot, which the HUD can open, is compared and saved on its own; the play area shows the left one.
+			string changed = null;
+			PlayArea.Hud.OnDecorRightChanged += aDecor => changed = aDecor;
+			PlayArea.Hud.ShowDecorSelectionRight();
+			Assert.True(PlayArea.Items().Single(aItem => aItem.IsSelected).m_UniqueName == "Tower");
+			PlayArea.Choose("Dumpster");
+			Assert.Equal(("Dumpster", "Crane", "Dumpster"), (PlayerProfile.Instance.GetCurrentDecorRight(), PlayerProfile.Instance.GetCurrentDecorLeft(), changed));
+			StandInEngine.RunFrames(5);
+			Assert.Equal("Crane", PlayArea.Level.m_DecorSpawner.Decor.Name);
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	[Fact]
+	public void HeldTheDinoHangsOnTheSpringFollowsTheFingerFallsWhenLetGoBreakingRocksAndLandsOnTheFloor()
+	{
+		using (new PlayArea())
+		{
+			ActorLogic dino = PlayArea.Level.m_DinoSpawner;
+			GameObject touch = dino.m_ActorBundleLoader.GetColliderByName("InteractionStarter").gameObject;
+			DragJoint spring = GameObject.Find("DragSpringJoint").GetComponent<DragJoint>();
+			Rigidbody body = dino.GetComponent<Rigidbody>();
+			NavMeshAgent agent = dino.GetComponent<NavMeshAgent>();
+
+			// A tap is no grab.
+			UICamera.Notify(touch, "OnPress", true);
+			StandInEngine.Step();
+			UICamera.Notify(touch, "OnPress", false);
+			StandInEngine.Step();
+			Assert.Null(spring.m_AnchorJoint.connectedBody);
+
+			// A hold past the tap-or-grab delay hangs it on the spring, out of the AI's hands.
+			UICamera.lastTouchPosition = new Vector2(300f, 300f);
+			UICamera.Notify(touch, "OnPress", true);
+			StandInEngine.RunFrames(12);
+			Assert.Same(body, spring.m_AnchorJoint.connectedBody);
+			Assert.True(dino.GetComponent<Actor>().IsPlayerInteracting);
+			Assert.False(agent.enabled || body.isKinematic || body.useGravity);
+			Vector3 held = spring.m_RootJoint.transform.position;
+			UICamera.lastTouchPosition = new Vector2(600f, 300f);
+			StandInEngine.Step();
+			Assert.True(spring.m_RootJoint.transform.position.x > held.x);
+
+			// Let go, it falls: a rock it falls on breaks, the floor lands it, and after the landing the AI has it again.
+			UICamera.Notify(touch, "OnPress", false);
+			StandInEngine.Step();
+			Assert.Null(spring.m_AnchorJoint.connectedBody);
+			Assert.True(body.useGravity);
+			RockHealth rock = PlayArea.SpawnRock();
+			StandInEngine.Step();
+			PlayArea.Hit(dino, rock.gameObject, 5f);
+			Assert.False(rock.gameObject.activeSelf);
+			Assert.Single(PlayArea.Ores());
+			PlayArea.Hit(dino, PlayArea.Level.GetComponent<GaragePlayAreaLevelController>().m_DinoSpawner.gameObject, 5f);
+			StandInEngine.Step();
+			Assert.False(body.isKinematic);
+			PlayArea.Hit(dino, GameObject.Find("Floor").GetComponent<FloorPlayArea>().m_FloorLeft.gameObject, 5f);
+			StandInEngine.Step();
+			Assert.True(body.isKinematic);
+			Assert.True(StandInEngine.RunUntil(() => agent.enabled, 60));
+			Assert.False(dino.GetComponent<Actor>().IsPlayerInteracting);
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	[Fact]
+	public void TheStatusPanelOpensTheDinosStatusAndBackReturnsToThePlayArea()
+	{
+		using (new PlayArea())
+		{
+			UICamera.Notify(Garage.Button(PlayArea.Main.m_StatusDisplay, "Panel").gameObject, "OnClick", null);
+			GarageOutsideStatus status = null;
+			Assert.True(StandInEngine.RunUntil(() => (status = Garage.Screen<GarageOutsideStatus>()) != null && !PlayArea.Hud.m_IsShowing, Garage.MAX_FRAMES));
+			StandInEngine.Step();
+			Assert.Null(PlayArea.Main);
+			Assert.Equal("Ty Rux", status.m_NameLabel.text);
+			PlayArea.Tap("Back", status);
+			Assert.True(StandInEngine.RunUntil(() => PlayArea.Main != null && !PlayArea.Hud.m_IsShowing, Garage.MAX_FRAMES));
+			Assert.True(PlayArea.Hud.IsInMainScreen);
+			Assert.Null(Garage.Screen<GarageOutsideStatus>());
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	[Fact]
+	public void ThePlayAreaCheatsGiveXpSpawnTheRivalAndRocksAndGoWithTheScene()
+	{
+		using (new PlayArea())
+		{
+			CheatModule.Instance.ToggleCheatConsole();
+			StandInEngine.Step();
+			CheatTests.Open(ECheatSection.Miscellaneous);
+			Assert.Equal(new[] { "Add 5 Xp", "Add 25 Xp", "Add 100 Xp", "Add 500 Xp", "Spawn DStructs" }, CheatTests.Rows().Where(aText => aText.StartsWith("Add ") && aText.EndsWith("Xp") || aText.StartsWith("Spawn ")));
+			CheatTests.Press("GO", "Add 25 Xp");
+			Assert.Equal(25, CharacterProfiles.Instance.GetCharacterXP("Tyrux"));
+			CheatTests.Press("GO", "Spawn DStructs");
+			Assert.True(StandInEngine.RunUntil(() => PlayArea.Level.m_RivalSpawner.IsActorLoaded, 60));
+
+			CheatTests.Open(ECheatSection.RockSpawn);
+			CheatTests.Press("GO", "Spawn Rock A (scale x2)");
+			Assert.Equal(new[] { "RockBig" }, RockManager.Instance.ExistingRocks.Select(aRock => aRock.name));
+			CheatTests.Press("GO", "Remove all rocks");
+			Assert.Empty(RockManager.Instance.ExistingRocks);
+			CheatTests.Open(ECheatSection.RockRoom);
+			Assert.Contains("Room - Size X", CheatTests.Rows());
+
+			PlayArea.Tap("Back");
+			Garage.WaitForCare();
+			CheatModule.Instance.ToggleCheatConsole();
+			StandInEngine.Step();
+			CheatTests.Open(ECheatSection.Miscellaneous);
+			Assert.DoesNotContain("Add 5 Xp", CheatTests.Rows());
 			Assert.Empty(StandInEngine.Errors);
 		}
 	}
