@@ -60,7 +60,8 @@ public class DecorBundleLoaderBase : MonoRdataCache
         }
 
         // Kept inactive while materials are swapped, then shown once complete.
-        m_DecorDataMesh.gameObject.SetActive(false);
+        if (m_DecorDataMesh != null)
+            m_DecorDataMesh.gameObject.SetActive(false);
 
         if (!RData.IsNullOrEmpty(rDataTexture))
         {
@@ -92,7 +93,8 @@ public class DecorBundleLoaderBase : MonoRdataCache
             }
         }
 
-        m_DecorDataMesh.gameObject.SetActive(true);
+        if (m_DecorDataMesh != null)
+            m_DecorDataMesh.gameObject.SetActive(true);
 
         // Cache entries are released after instancing; the copies made above stay in use.
         CleanCache();

@@ -128,7 +128,7 @@ public class DecorLogic : MonoBehaviour
                 DecorsManager.Instance.UnRegisterDecor(m_DecorBundleLoader.gameObject);
             }
 
-            m_DecorBundleLoader.OnDecorSelfDestroy -= OnDecorSelfDestroy;
+            m_DecorBundleLoader.OnDecorSelfDestroy -= OnDecorSelfDestroyInternal;
             m_DecorBundleLoader.OnDecorSelected -= OnDecorSelectedInternal;
             m_DecorBundleLoader.UnloadDecor();
 

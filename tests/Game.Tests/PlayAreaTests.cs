@@ -456,4 +456,65 @@ public class PlayAreaTests
 			Assert.Empty(StandInEngine.Errors);
 		}
 	}
+
+	[Fact]
+	public void TheAutomaticRivalComesOnlyWithTheOptionOnAndOnlyWhileTheHudShowsItsMainScreen()
+	{
+		using (new PlayArea())
+		{
+			GaragePlayAreaLevelController level = PlayArea.Level;
+			StandInEngine.RunFrames(45 * 30);
+			Assert.False(level.m_RivalSpawner.IsInit);
+
+			// The option, turned on in the options, is read again when a rival leaves: the next one comes by itself.
+			PlayerProfile.Instance.SetAutoDStruct(true);
+			PlayArea.Tap("SpawnRival");
+			Assert.True(StandInEngine.RunUntil(() => level.m_RivalSpawner.IsActorLoaded, 60));
+			StandInEngine.Step();
+			new RivalFunction(level.m_RivalSpawner.GetComponent<NeedSystem>().CurrentBlackBoard).Despawn();
+			PlayArea.Tap("Decor");
+			PlayArea.Items();
+			StandInEngine.RunFrames(41 * 30);
+			Assert.False(level.m_RivalSpawner.IsInit);
+			PlayArea.Tap("Close", Garage.Screen<GarageOutsideDecorSelection>());
+			Assert.True(StandInEngine.RunUntil(() => level.m_RivalSpawner.IsActorLoaded, 3 * 30));
+			Assert.True(PlayArea.Playing(EMusic.Music_General_Dstrucks));
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
+
+	[Fact]
+	public void WhatFallsOffThePlayAreaIsTakenByTheKillZoneAndAFastRockHurtsTheDino()
+	{
+		using (new PlayArea())
+		{
+			DestructOnContact killZone = UnityEngine.Object.FindObjectOfType<DestructOnContact>();
+			int ore = PlayerProfile.Instance.GetCurrentOreQuantity();
+			RockHealth rock = PlayArea.SpawnRock();
+			rock.ExplodeRock();
+			StandInEngine.Step();
+			Ore small = PlayArea.Ores().Single();
+
+			// A rock falling off goes back to its pool with nothing; ore falling off counts as collected.
+			RockHealth fragment = RockManager.Instance.ExistingRocks[0].GetComponent<RockHealth>();
+			StandInEngine.SendContact(killZone.gameObject, "OnTriggerEnter", fragment.GetComponent<Collider>());
+			Assert.False(fragment.gameObject.activeSelf);
+			Assert.Single(PlayArea.Ores());
+			StandInEngine.SendContact(killZone.gameObject, "OnTriggerEnter", small.GetComponent<Collider>());
+			Assert.Empty(PlayArea.Ores());
+			Assert.Equal(ore + 1, PlayerProfile.Instance.GetCurrentOreQuantity());
+
+			// A rock flying at more than 20 m/s hurts the dino; a slow one does not.
+			ActorLogic dino = PlayArea.Level.m_DinoSpawner;
+			RockHealth thrown = RockManager.Instance.ExistingRocks[0].GetComponent<RockHealth>();
+			thrown.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 10f);
+			PlayArea.Hit(dino, thrown.gameObject, 10f);
+			Assert.False(dino.GetComponent<NeedSystem>().CurrentBlackBoard.ContainsKey(EBlackboardInformation.HIT_BY_ROCK));
+			thrown.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 25f);
+			PlayArea.Hit(dino, thrown.gameObject, 25f);
+			Assert.True(dino.GetComponent<NeedSystem>().CurrentBlackBoard.ContainsKey(EBlackboardInformation.HIT_BY_ROCK));
+			Assert.True(dino.m_ActorBundleLoader.CurrentAnimator.GetCurrentAnimatorStateInfo(1).IsName("IsHurtTrigger"));
+			Assert.Empty(StandInEngine.Errors);
+		}
+	}
 }
