@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using BelmeZa;
 using com.garrarel.prehistorik;
-using com.garrarel.dinotrux.character;
-using com.garrarel.snowstorm.template;
 using UnityEngine;
 using Xunit;
 
@@ -15,14 +13,14 @@ public sealed class PlayArea : IDisposable
 {
 	private readonly Garage m_Garage = new Garage();
 
-	public PlayArea(Action aBeforeLeaving = null)
+	/// <param name="aInside">What the player does first on the interior's choice of characters.</param>
+	public PlayArea(Action aInside = null)
 	{
 		StandInEngine.SceneBuilders[Program.GARAGE_PLAY_AREA_SCENE] = Program.BuildGaragePlayArea;
 		m_Garage.Enter();
-		GarageInsideInteraction care = Garage.Play("Tyrux");
-		if (aBeforeLeaving != null)
-			aBeforeLeaving();
-		Garage.Tap(care, "PlayArea");
+		if (aInside != null)
+			aInside();
+		Garage.Tap(Garage.Play("Tyrux"), "PlayArea");
 		Assert.True(StandInEngine.RunUntil(() => Main != null && !Hud.m_IsShowing && Level.m_DinoSpawner.IsActorLoaded && Level.m_DecorSpawner.DecorType != EDecorType.Unknown
 			&& Level.m_RivalOreSpawner.IsInit && Rocks.IsInit && !LoadingTransitionManager.Instance.IsInLoading, Garage.MAX_FRAMES), string.Join("\n", StandInEngine.Errors));
 		StandInEngine.Step();
@@ -239,7 +237,11 @@ public class PlayAreaTests
 	{
 		using (new PlayArea())
 		{
+			// Left alone with the automatic rival option off, no rival comes.
 			GaragePlayAreaLevelController level = PlayArea.Level;
+			StandInEngine.RunFrames(45 * 30);
+			Assert.False(level.m_RivalSpawner.IsInit);
+
 			PlayArea.Tap("SpawnRival");
 			Assert.True(PlayArea.Playing(EMusic.Music_General_Dstrucks));
 			Assert.True(level.m_VolcanoGameObject.activeSelf);
@@ -458,18 +460,21 @@ public class PlayAreaTests
 	}
 
 	[Fact]
-	public void TheAutomaticRivalComesOnlyWithTheOptionOnAndOnlyWhileTheHudShowsItsMainScreen()
+	public void WithTheAutomaticRivalOptionOnTheRivalComesByItselfAgainAfterEachButNotWhileTheHudIsAway()
 	{
-		using (new PlayArea())
+		using (new PlayArea(() =>
+		{
+			PlayArea.Tap("Option", Garage.Screen<CharacterSelectionScreen>());
+			Assert.True(StandInEngine.RunUntil(() => Garage.Screen<OptionMenu>() != null, Garage.MAX_FRAMES));
+			UICamera.Notify(GameSession.Child(Garage.Screen<OptionMenu>(), "AutoDStruct"), "OnClick", null);
+			PlayArea.Tap("Back", Garage.Screen<OptionMenu>());
+		}))
 		{
 			GaragePlayAreaLevelController level = PlayArea.Level;
-			StandInEngine.RunFrames(45 * 30);
-			Assert.False(level.m_RivalSpawner.IsInit);
+			Assert.True(StandInEngine.RunUntil(() => level.m_RivalSpawner.IsActorLoaded, 41 * 30));
+			Assert.True(PlayArea.Playing(EMusic.Music_General_Dstrucks));
 
-			// The option, turned on in the options, is read again when a rival leaves: the next one comes by itself.
-			PlayerProfile.Instance.SetAutoDStruct(true);
-			PlayArea.Tap("SpawnRival");
-			Assert.True(StandInEngine.RunUntil(() => level.m_RivalSpawner.IsActorLoaded, 60));
+			// When it leaves the countdown starts again, but the rival waits while the decor choice is open.
 			StandInEngine.Step();
 			new RivalFunction(level.m_RivalSpawner.GetComponent<NeedSystem>().CurrentBlackBoard).Despawn();
 			PlayArea.Tap("Decor");
@@ -478,7 +483,6 @@ public class PlayAreaTests
 			Assert.False(level.m_RivalSpawner.IsInit);
 			PlayArea.Tap("Close", Garage.Screen<GarageOutsideDecorSelection>());
 			Assert.True(StandInEngine.RunUntil(() => level.m_RivalSpawner.IsActorLoaded, 3 * 30));
-			Assert.True(PlayArea.Playing(EMusic.Music_General_Dstrucks));
 			Assert.Empty(StandInEngine.Errors);
 		}
 	}
