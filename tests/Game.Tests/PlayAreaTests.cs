@@ -268,9 +268,8 @@ public class PlayAreaTests
 			Assert.Equal(2, PlayArea.Ores().Length);
 			Assert.Contains(OreManager.Instance.SelectedOreFaceoff, PlayArea.Ores().Select(aOre => aOre.gameObject));
 
-			// It leaves: the terrain music comes back and the siren slides away.
-			new RivalFunction(board).Despawn();
-			Assert.False(level.m_RivalSpawner.IsInit);
+			// After its stay its tree takes it away: the terrain music comes back and the siren slides away.
+			Assert.True(StandInEngine.RunUntil(() => !level.m_RivalSpawner.IsInit, 25 * 30));
 			Assert.True(PlayArea.Playing(EMusic.Music_General_Terrain));
 			StandInEngine.RunFrames(15);
 			Assert.False(PlayArea.Main.m_RivalButton.m_GoToEnable[0].activeSelf);
@@ -475,8 +474,7 @@ public class PlayAreaTests
 			Assert.True(PlayArea.Playing(EMusic.Music_General_Dstrucks));
 
 			// When it leaves the countdown starts again, but the rival waits while the decor choice is open.
-			StandInEngine.Step();
-			new RivalFunction(level.m_RivalSpawner.GetComponent<NeedSystem>().CurrentBlackBoard).Despawn();
+			Assert.True(StandInEngine.RunUntil(() => !level.m_RivalSpawner.IsInit, 25 * 30));
 			PlayArea.Tap("Decor");
 			PlayArea.Items();
 			StandInEngine.RunFrames(41 * 30);
