@@ -167,13 +167,16 @@ public static class Program
 		controller.m_MainCamera = camera.GetComponent<Camera>();
 		controller.m_MainCameraUICam = characterTouch;
 		level.SetActive(true);
+		TutorialSpot(ETutorialAnchorId.GARAGE_INTERIOR_TYRUX_INTERACTION_ANCHOR, new Vector3(-2.5f, 0f, 1f));
+	}
 
-		TutorialAnchor revvitSpot = new GameObject("TutorialRevvitAnchor").AddComponent<TutorialAnchor>();
-		revvitSpot.transform.position = new Vector3(-2.5f, 0f, 1f);
-		revvitSpot.m_Id = ETutorialAnchorId.GARAGE_INTERIOR_TYRUX_INTERACTION_ANCHOR;
-		revvitSpot.m_BubbleAnchor = new GameObject("Bubble");
-		revvitSpot.m_BubbleAnchor.transform.SetParent(revvitSpot.transform, false);
-		revvitSpot.m_BubbleAnchor.transform.localPosition = new Vector3(0f, 2.5f, 0f);
+	// A spot where the tutorial's guide stands and talks, with its speech bubble's anchor above it.
+	private static void TutorialSpot(ETutorialAnchorId aId, Vector3 aPosition)
+	{
+		TutorialAnchor spot = new GameObject(aId.ToString()).AddComponent<TutorialAnchor>();
+		spot.transform.position = aPosition;
+		spot.m_Id = aId;
+		spot.m_BubbleAnchor = Child(spot, "Bubble", new Vector3(0f, 2.5f, 0f)).gameObject;
 	}
 
 	private static ActorLogic Spawner(string aName, Vector3 aPosition)
@@ -192,7 +195,7 @@ public static class Program
 	/// holds what the finger carries, the floor with its pool hole and the kill zone under it, the pooled spawners of
 	/// rocks, rock effects, ore and effects, the rock cheats, and the level controller with the inspector values the
 	/// scene gives it: the HUD flow, the dino (with its way out), reptool and rival spawners, the decor, the time pass,
-	/// the pause spots and the volcano.
+	/// the pause spots and the volcano; and the tutorial's two spots where its guide stands and talks.
 	/// </summary>
 	public static void BuildGaragePlayArea()
 	{
@@ -272,6 +275,8 @@ public static class Program
 		cheats.m_RockBName = "RockSmall";
 		cheats.m_RockCName = "RockBig";
 		level.SetActive(true);
+		TutorialSpot(ETutorialAnchorId.GARAGE_EXTERIOR_REVVIT_ANCHOR, new Vector3(-5f, 0f, -3f));
+		TutorialSpot(ETutorialAnchorId.GARAGE_EXTERIOR_REVVIT_ANCHOR_2, new Vector3(5f, 0f, -4f));
 	}
 
 	private static Transform Child(Component aParent, string aName, Vector3 aPosition = default(Vector3))

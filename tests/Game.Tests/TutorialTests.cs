@@ -16,12 +16,14 @@ public class TutorialTests : MenuGame, IDisposable
 	public TutorialTests()
 	{
 		StandInEngine.SceneBuilders[Program.GARAGE_INTERIOR_SCENE] = Program.BuildGarageInterior;
+		StandInEngine.SceneBuilders[Program.GARAGE_PLAY_AREA_SCENE] = Program.BuildGaragePlayArea;
 	}
 
 	void IDisposable.Dispose()
 	{
 		Dispose();
 		StandInEngine.SceneBuilders.Remove(Program.GARAGE_INTERIOR_SCENE);
+		StandInEngine.SceneBuilders.Remove(Program.GARAGE_PLAY_AREA_SCENE);
 	}
 
 	/// <summary>
@@ -66,50 +68,125 @@ public class TutorialTests : MenuGame, IDisposable
 		return GameSession.Child(aScreen, aName);
 	}
 
+	// The guide's loader while it is loaded, null otherwise.
+	private static ActorBundleLoader Revvit()
+	{
+		return Resources.FindObjectsOfTypeAll<ActorBundleLoader>().FirstOrDefault(aLoader => aLoader.name == "RevvitSpawner(Clone)" && aLoader.IsLoaded);
+	}
+
+	private static void AnimationEvent(string aEnd, string aTrigger = null)
+	{
+		AnimEventListener listener = Dino.m_ActorBundleLoader.CurrentAnimator.GetComponent<AnimEventListener>();
+		if (aTrigger != null)
+			listener.AnimationTrigger(aTrigger);
+		StandInEngine.Step();
+		listener.AnimationEnd(aEnd);
+	}
+
 	[Fact]
 	public void AFreshPlayerIsLedThroughTheTutorialStepByStep()
 	{
-		StandInEngine.LoadScene(Program.FIRST_SCENE);
+		// The title: only Play, glowing.
+		MainMenu menu = Boot();
 		AtStep("Step01");
-		MainMenu menu = Shown<MainMenu>();
 		Assert.Equal((true, true, false, false, false), (Child(menu, "Play").activeSelf, Child(menu, "Glow").activeSelf, Child(menu, "Options").activeSelf, Child(menu, "Parent").activeSelf, Child(menu, "Banner").activeSelf));
-		Assert.True(StandInEngine.RunUntil(() => menu.OnPlayButtonClick.GetInvocationList().Length > 1, 30));
 		Tap(menu, "Play");
+
+		// The choice: the guide, on the overlay, talks behind the blocker, then only a character's card is there.
 		AtStep("Step02");
 		CharacterSelectionScreen choice = Shown<CharacterSelectionScreen>();
-		Assert.True(Manager.IsLoadingRevvit);
-		StandInEngine.Step();
-		Assert.Equal((false, false, true), (Child(choice, "MoreInfo").activeSelf, Child(choice, "NextSkin").activeSelf, TutorialUI.m_Blocker.gameObject.activeSelf));
+		Assert.True(StandInEngine.RunUntil(() => Revvit() != null, 30));
+		Assert.Same(TutorialUI.RevvitAnchor.transform, Revvit().transform.parent);
+		Assert.Equal((false, false, true, true), (Child(choice, "MoreInfo").activeSelf, Child(choice, "NextSkin").activeSelf, TutorialUI.m_Blocker.gameObject.activeSelf, TutorialUI.m_Bubble.activeSelf));
+		Assert.True(AudioController.IsPlaying(EVoiceOver.VO_Revvit_Tutorial_Step02.ToString()));
 		Assert.True(StandInEngine.RunUntil(() => !TutorialUI.m_Blocker.gameObject.activeSelf, 300));
 		UICamera.Notify(Garage.Card("Tyrux").m_ColliderTriggerGO[0], "OnClick", null);
 
+		// The care screen: the guide beside the dino; only the glowing head ends the step.
 		AtStep("Step03");
 		GarageInsideInteraction care = Shown<GarageInsideInteraction>();
 		SelectionPartGlow glow = null;
 		Assert.True(StandInEngine.RunUntil(() => (glow = Dino.GetComponentInChildren<SelectionPartGlow>()) != null && glow.m_GlowingActive, 600));
-		foreach (Exception e in StandInEngine.Errors) Console.Error.WriteLine("DBG " + e);
-		Assert.Equal(EBodyPartType.HEAD, glow.m_CurrentGlowingBodyPart);
+		Assert.Equal((EBodyPartType.HEAD, false, false), (glow.m_CurrentGlowingBodyPart, Child(care, "Back").activeSelf, Child(care, "BackgroundMic").activeSelf));
+		Assert.Equal(Manager.GetAnchor(ETutorialAnchorId.GARAGE_INTERIOR_TYRUX_INTERACTION_ANCHOR).transform, Revvit().transform.parent);
+		// Another part does nothing; the guide says one of its hints again 9 seconds on.
+		UICamera.Notify(Dino.m_ActorBundleLoader.GetColliderByName("Tail").gameObject, "OnClick", null);
+		Assert.True(StandInEngine.RunUntil(() => Enumerable.Range(1, 7).Any(aHint => AudioController.IsPlaying("VO_Revvit_Tutorial_Step03_Extra00" + aHint)), 400));
+		Assert.True(Step("Step03").IsStarted);
 		UICamera.Notify(Dino.m_ActorBundleLoader.GetColliderByName("Head").gameObject, "OnClick", null);
-		Dino.m_ActorBundleLoader.CurrentAnimator.GetComponent<AnimEventListener>().AnimationEnd("HeadTouch");
+		AnimationEvent("HeadTouch");
 
+		// Feed with the one ore it gives, once the guide has said so.
 		AtStep("Step04");
 		UIButton feed = Garage.Button(care, "Feed");
 		Assert.Equal((1, true, false), (PlayerProfile.Instance.GetCurrentOreQuantity(), Child(care, "Glow").activeSelf, feed.isEnabled));
 		Assert.True(StandInEngine.RunUntil(() => feed.isEnabled, 300));
 		Garage.Tap(care, "Feed");
 		StandInEngine.Step();
-		Dino.m_ActorBundleLoader.CurrentAnimator.GetComponent<AnimEventListener>().AnimationTrigger("EatTrigger");
-		StandInEngine.Step();
-		Dino.m_ActorBundleLoader.CurrentAnimator.GetComponent<AnimEventListener>().AnimationEnd("EatEnd");
+		AnimationEvent("EatEnd", "EatTrigger");
 
+		// Out, with no ore (the ore comes back after the step).
 		AtStep("Step05");
 		Assert.Equal(0, PlayerProfile.Instance.GetCurrentOreQuantity());
 		UIButton outside = Garage.Button(care, "PlayArea");
+		Assert.False(outside.isEnabled);
 		Assert.True(StandInEngine.RunUntil(() => outside.isEnabled, 300));
 		Garage.Tap(care, "PlayArea");
+
+		// The play area: the status glows while the guide talks, then a rock, the decor, the rival.
 		AtStep("Step06");
-		foreach (Exception e in StandInEngine.Errors) Console.Error.WriteLine("DBG " + e);
+		Assert.True(StandInEngine.RunUntil(() => PlayArea.Main != null && PlayArea.Main.m_StatusDisplay != null && PlayArea.Main.m_StatusDisplay.m_IconStatusGlow.activeSelf, 600));
+		Assert.Equal(10, PlayerProfile.Instance.GetCurrentOreQuantity());
+		GarageOutsideMainScreen outdoors = PlayArea.Main;
+		Assert.False(Child(outdoors, "Back").activeSelf || Child(outdoors, "Decor").activeSelf || Child(outdoors, "SpawnRock").activeSelf || Child(outdoors, "SpawnRival").activeSelf);
+		AtStep("Step07");
+		Assert.True(StandInEngine.RunUntil(() => Child(outdoors, "SpawnRock").activeSelf, 300));
+		PlayArea.SpawnRock();
+		AtStep("Step08");
+		PlayArea.Tap("Decor");
+		AtStep("Step09");
+		Assert.False(Garage.Button(Garage.Screen<GarageOutsideDecorSelection>(), "Close").isEnabled);
+		PlayArea.Choose("Crane");
+		AtStep("Step10");
+		Assert.True(StandInEngine.RunUntil(() => Garage.Button(Garage.Screen<GarageOutsideDecorSelection>(), "Close").isEnabled, 30));
+		PlayArea.Tap("Close", Garage.Screen<GarageOutsideDecorSelection>());
+		AtStep("Step11");
+		Assert.True(StandInEngine.RunUntil(() => Child(PlayArea.Main, "SpawnRival").activeSelf, 300));
+		PlayArea.Tap("SpawnRival");
+		// The step ends when the rival leaves, by itself.
+		AtStep("Step12");
+		Assert.True(StandInEngine.RunUntil(() => ActorManager.Instance.GetRivalActor() != null, 300));
+		AtStep("Step13");
+		Assert.Null(ActorManager.Instance.GetRivalActor());
+		Assert.True(StandInEngine.RunUntil(() => PlayArea.Main != null && Child(PlayArea.Main, "Back").activeSelf, 300));
+		PlayArea.Tap("Back");
+
+		// Back inside: wash and repair, in either order, then Back.
+		AtStep("Step14");
+		care = null;
+		Assert.True(StandInEngine.RunUntil(() => (care = Shown<GarageInsideInteraction>()) != null && Garage.Button(care, "Wash").isEnabled && Garage.Button(care, "Repair").isEnabled, 600));
+		Garage.Tap(care, "Repair");
+		StandInEngine.RunFrames(90);
+		Assert.True(Step("Step14").IsStarted);
+		Assert.True(StandInEngine.RunUntil(() => Garage.Button(care, "Wash").isEnabled, 600));
+		Garage.Tap(care, "Wash");
+		StandInEngine.RunFrames(40);
+		AnimationEvent("WashEnd");
+		foreach (WashingBabyTortool helper in UnityEngine.Object.FindObjectOfType<WashingBabyTortoolsController>().m_BabyTortools)
+			UICamera.Notify(helper.gameObject, "OnTriggerMoveBackAnimEvent", null);
+		AtStep("Step15", 600);
+		Assert.True(StandInEngine.RunUntil(() => Child(care, "Back").activeSelf, 300));
+		Tap(care, "Back");
+		Assert.True(PlayerProfile.Instance.IsTutorialDone("Tutorial01"));
+		Assert.False(Manager.IsTutorialActive());
+		Assert.Contains("TUTORIAL:Tutorial01:Step15:COMPLETE", GA.API.Design.Sent.Select(aEvent => aEvent.EventName));
 		Assert.Empty(StandInEngine.Errors);
+
+		// Done for good: the next start's menu is free.
+		BootTests.Quit();
+		menu = Boot();
+		Assert.True(Child(menu, "Options").activeSelf);
+		Assert.Null(Manager.CurrentTutorialId);
 	}
 
 	// Boots, with a device that may already have a save, until the title's main menu is up and listening to its Play.
@@ -177,6 +254,7 @@ public class TutorialTests : MenuGame, IDisposable
 	{
 		MainMenu menu = Boot();
 		AtStep("Step01");
+		// A toggle's button reads its state; a press flips it.
 		Cheats();
 		Press("OFF", "Show tutorial Debug");
 		StandInEngine.Step();
