@@ -28,10 +28,7 @@ namespace BelmeZa
 				{
 					Value = (T)aRoutine.Current;
 				}
-				else
-				{
-					yield return aRoutine.Current;
-				}
+				yield return aRoutine.Current;
 			}
 		}
 	}

@@ -103,7 +103,7 @@ public class CharacterSelectionTests
 			Assert.Equal("TyruxGold", Garage.Level.m_DinoLoader.ActorName);
 			Assert.Equal("TyruxGold", CharacterProfiles.Instance.GetCharacterSkin("Tyrux"));
 			Garage.Tap(care, "Back");
-			Assert.True(StandInEngine.RunUntil(() => Choice != null && !Garage.Hud.m_IsShowing, Garage.MAX_FRAMES));
+			Assert.True(StandInEngine.RunUntil(() => Choice != null && !Garage.Hud.m_IsShowing && Garage.Card("Tyrux") != null, Garage.MAX_FRAMES));
 			Assert.Equal("TyruxGold", Garage.Card("Tyrux").Actor.Name);
 			Assert.Empty(StandInEngine.Errors);
 		}

@@ -90,12 +90,13 @@ public sealed class Garage : IDisposable
 	/// <summary>The carousel's card of a character.</summary>
 	public static ContentCharacterSelectionScroll Card(string aCharacter)
 	{
-		return Array.Find(Screen<CharacterSelectionScreen>().GetComponentsInChildren<ContentCharacterSelectionScroll>(), aCard => aCard.Character.Name == aCharacter);
+		return Array.Find(Screen<CharacterSelectionScreen>().GetComponentsInChildren<ContentCharacterSelectionScroll>(), aCard => aCard.Character != null && aCard.Character.Name == aCharacter);
 	}
 
 	/// <summary>Taps a character's card, then waits until its care screen is open and its greeting is over.</summary>
 	public static GarageInsideInteraction Play(string aCharacter)
 	{
+		Assert.True(StandInEngine.RunUntil(() => Card(aCharacter) != null, MAX_FRAMES));
 		UICamera.Notify(Card(aCharacter).m_ColliderTriggerGO[0], "OnClick", null);
 		return WaitForCare();
 	}

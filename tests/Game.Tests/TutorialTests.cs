@@ -99,6 +99,7 @@ public class TutorialTests : MenuGame, IDisposable
 		Assert.Same(TutorialUI.RevvitAnchor.transform, Revvit().transform.parent);
 		Assert.Equal((false, false, true, true), (Child(choice, "MoreInfo").activeSelf, Child(choice, "NextSkin").activeSelf, TutorialUI.m_Blocker.gameObject.activeSelf, TutorialUI.m_Bubble.activeSelf));
 		Assert.True(AudioController.IsPlaying(EVoiceOver.VO_Revvit_Tutorial_Step02.ToString()));
+		Assert.Null(Garage.Card("Revvit"));
 		Assert.True(StandInEngine.RunUntil(() => !TutorialUI.m_Blocker.gameObject.activeSelf, 300));
 		UICamera.Notify(Garage.Card("Tyrux").m_ColliderTriggerGO[0], "OnClick", null);
 
