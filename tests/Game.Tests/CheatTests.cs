@@ -179,7 +179,8 @@ public class CheatTests : IDisposable
 
 		CheatModule.Instance.ToggleCheatConsole();
 		Open(ECheatSection.GameLanguages);
-		Assert.Equal(new[] { "Set Language en", "GO", "Set Language fr", "GO" }, Rows());
+		// The templates load in parallel, so the languages come in the order they arrived.
+		Assert.Equal(new[] { "GO", "GO", "Set Language en", "Set Language fr" }, Rows().OrderBy(aRow => aRow, StringComparer.Ordinal));
 		Assert.Empty(StandInEngine.Errors);
 	}
 
