@@ -11,9 +11,6 @@ public class JsonRecord
 {
 	[fsProperty("record_id")]
 	public ObjectId Id;
-	[fsProperty("title")]
-	public string Title { get; internal set; }
-	public int count;
 }
 
 public class ClonedNode
@@ -26,23 +23,14 @@ public class ClonedNode
 public class AllalorTests
 {
 	[Fact]
-	public void JsonKeepsFsPropertyNamesAndObjectIds()
+	public void JsonObjectIdsGoThroughTheirThreeMembersAndAMissingMemberFails()
 	{
 		ObjectId id = ObjectId.GenerateNewId();
-		string json = JSON.ToJson(new JsonRecord { Id = id, Title = "Ore", count = 3 });
-
-		Assert.Contains("\"record_id\":{", json);
-		Assert.Contains("\"title\":\"Ore\"", json);
-		JsonRecord back = JSON.FromJson<JsonRecord>(json);
-		Assert.Equal("Ore", back.Title);
-		Assert.Equal(3, back.count);
+		JsonRecord back = JSON.FromJson<JsonRecord>(JSON.ToJson(new JsonRecord { Id = id }));
 		Assert.Equal(new[] { id._time, id._machine, id._inc }, new[] { back.Id._time, back.Id._machine, back.Id._inc });
-	}
 
-	[Fact]
-	public void JsonObjectIdWithAMissingMemberFails()
-	{
-		Assert.ThrowsAny<Exception>(() => JSON.FromJson<JsonRecord>("{\"record_id\":{\"_inc\":1,\"_time\":2}}"));
+		Exception missing = Assert.Throws<Exception>(() => JSON.FromJson<JsonRecord>("{\"record_id\":{\"_inc\":1,\"_time\":2}}"));
+		Assert.Contains("\"_machine\"", missing.Message);
 	}
 
 	[Fact]

@@ -90,21 +90,6 @@ public class BootTests : IDisposable
 	}
 
 	[Fact]
-	public void BootEndsOnTheFailureScreenWithTheComputedCodeWhenNothingAnswers()
-	{
-		Cdn.m_CDNTemplate = "http://127.0.0.1:" + FolderServer.FreePort() + "/";
-		StandInEngine.LoadScene(Program.FIRST_SCENE);
-
-		FirstLoadingFailed failed = null;
-		Assert.True(StandInEngine.RunUntil(() => (failed = ScreenManager.Instance.GetComponentInChildren<FirstLoadingFailed>()) != null, MAX_FRAMES));
-		StandInEngine.RunFrames(2);
-
-		Assert.EndsWith("(" + (int)PreloaderErrorCodes.NO_TEMPLATE_AND_OFFLINE + ")", failed.m_Label.text);
-		Assert.NotEqual("TitleScreen", StandInEngine.LoadedScene);
-		Assert.Empty(StandInEngine.Errors);
-	}
-
-	[Fact]
 	public void ANewerAppVersionPromptsForTheUpdateAndTheBootGoesOnAfterItsButton()
 	{
 		string cdn = Path.Combine(m_Root, "cdn");

@@ -64,7 +64,7 @@ public class CharacterSelectionTests
 			Assert.Equal("TyruxDefault", tyrux.Actor.Name);
 
 			Assert.Null(TapCard("Tyrux"));
-			Assert.NotNull(Garage.WaitForCare());
+			Garage.WaitForCare();
 			Assert.Equal("TyruxDefault", Garage.Level.m_DinoLoader.ActorName);
 			Assert.Empty(StandInEngine.Errors);
 		}

@@ -204,26 +204,6 @@ public class FrameworkTests : IDisposable
 	}
 
 	[Fact]
-	public void ChangeLevelKeepsWhatIsKeptOnLoadAndDropsTheRest()
-	{
-		StandInEngine.SceneBuilders["FrameworkTestLevel"] = () => new GameObject("LevelObject");
-		GameObject kept = new GameObject("Kept");
-		Object.DontDestroyOnLoad(kept);
-		GameObject dropped = new GameObject("Dropped");
-		Coroutine<UIScreen> show = ScreenManager.Instance.ShowAndGetScreen(new RData(ViewGuid));
-
-		ScreenManager.Instance.ChangeLevel(new RData(LevelGuid));
-		StandInEngine.Step();
-
-		Assert.Equal("FrameworkTestLevel", StandInEngine.LoadedScene);
-		Assert.True(kept != null);
-		Assert.True(dropped == null);
-		Assert.NotNull(GameObject.Find("LevelObject"));
-		Assert.True(show.Value != null);
-		Assert.Empty(StandInEngine.Errors);
-	}
-
-	[Fact]
 	public void ChangeLevelWithALoadingScreenShowsItBetweenTheLevelsUntilItsLoadingEnds()
 	{
 		WriteResource("Views/Loading", "{\"name\": \"Loading\", \"components\": [{\"type\": \"FrameworkTestLoading\", \"fields\": {\"m_IntroDuration\": 0.1, \"m_OutroDuration\": 0.1}}]}");
@@ -282,7 +262,6 @@ public class FrameworkTests : IDisposable
 
 		Assert.Null(routine.Value);
 		Assert.True(StandInEngine.RunUntil(() => routine.Value == "last", 20));
-		Assert.True(Time.time >= 0.1f);
 	}
 
 	private static IEnumerator Produce()

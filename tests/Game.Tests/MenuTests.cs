@@ -87,13 +87,6 @@ public abstract class MenuGame : IDisposable
 /// </summary>
 public class MenuTests : MenuGame
 {
-	// A marketing item of the banner, shown in English from 2015 to 2099.
-	private static T Marketing<T>(string aId, int aOrder, string aMore) where T : TMarketingBase
-	{
-		return allalor.common.json.JSON.FromJson<T>("{\"id\":\"" + aId + "\",\"displayOrder\":" + aOrder + ",\"timeShowInSeconds\":1,\"startDate\":\"2015-01-01T00:00:00\",\"endDate\":\"2099-01-01T00:00:00\"," +
-			"\"marketingContents\":[{\"language\":\"language_en\",\"displayText\":\"" + aId + "\"}]," + aMore + "}");
-	}
-
 	[Fact]
 	public void TheTitlePlaysTheIntroShowsTheMainMenuAndPlayOpensTheInteriorBehindTheLoadingScreen()
 	{
@@ -146,23 +139,6 @@ public class MenuTests : MenuGame
 	}
 
 	[Fact]
-	public void TheMainMenuOpensTheOptionsAndTheParentZoneAndBackClosesEach()
-	{
-		MainMenu menu = Title();
-		Tap(menu, "Options");
-		Tap(WaitFor<OptionMenu>(), "Back");
-		Assert.Null(Shown<OptionMenu>());
-
-		Tap(menu, "Parent");
-		ParentZoneScreen zone = WaitFor<ParentZoneScreen>();
-		Assert.Null(Shown<NewsScreen>());
-		Tap(zone, "Back");
-		Assert.Null(Shown<ParentZoneScreen>());
-		Assert.NotNull(Shown<MainMenu>());
-		Assert.Empty(StandInEngine.Errors);
-	}
-
-	[Fact]
 	public void TheMainMenuVideoPlaysTheShippedVideoAndOfflineWaitsForARetryOnline()
 	{
 		MainMenu menu = Title();
@@ -180,26 +156,35 @@ public class MenuTests : MenuGame
 	}
 
 	[Fact]
-	public void ABannerOpensTheParentZoneOnItsNewsOrPlaysForItsCharacter()
+	public void TheBannerTurnsThroughTheShippedItemsAndOpensTheParentZoneOnItsNewsOrPurchaseOrPlaysItsVideoOnceInFocus()
 	{
-		Title();
-		TemplateManager.Instance.TemplateCache.Cache.Upsert(Marketing<TMarketingNews>("banner_news", -2, "\"news\":\"news_welcome\""), Marketing<TMarketingCharacter>("banner_character", -1, "\"character\":\"tyrux\""));
-		StandInEngine.LoadScene(Program.TITLE_SCENE);
-		MainMenu menu = null;
-		Assert.True(StandInEngine.RunUntil(() => (menu = Shown<MainMenu>()) != null && menu.OnPlayButtonClick.GetInvocationList().Length > 1, 30));
+		MainMenu menu = Title();
 		GameObject banner = GameSession.Child(menu, "Banner");
 		Func<string, bool> centred = aText => menu.GetComponentsInChildren<UILabel>().Any(aLabel => aLabel.text == aText && aLabel.transform.localPosition == Vector3.zero);
-		Assert.True(StandInEngine.RunUntil(() => centred("banner_news"), 30));
-
+		Assert.True(StandInEngine.RunUntil(() => centred("News from the garage!"), 300));
 		UICamera.Notify(banner, "OnClick", null);
-		Assert.NotNull(WaitFor<NewsScreen>());
-		Assert.NotNull(Shown<ParentZoneScreen>());
+		NewsScreen news = WaitFor<NewsScreen>();
+		StandInEngine.RunFrames(40);
+		Assert.Equal("news_welcome", ((com.garrarel.dinotrux.news.NewsContent)news.m_Scroll.Children[news.m_Scroll.IndexCenter].m_DataModel.m_InfoModel).urlLoadAtClick.Split('/').Last());
 		Tap(Shown<ParentZoneScreen>(), "Back");
 
-		// The next item comes in once the first has been shown for its second.
-		Assert.True(StandInEngine.RunUntil(() => centred("banner_character"), 90));
+		// The purchase item's picture downloads from the CDN; its screen opens on the product the item names.
+		UITexture picture = null;
+		Assert.True(StandInEngine.RunUntil(() => (picture = menu.GetComponentsInChildren<UITexture>().FirstOrDefault(aPicture => aPicture.transform.localPosition == Vector3.zero)) != null, 300));
+		Assert.NotNull(picture.mainTexture);
 		UICamera.Notify(banner, "OnClick", null);
-		Assert.Equal("banner_character", MarketingInfo.Marketing.Id);
+		InAppPurchaseScreen purchases = WaitFor<InAppPurchaseScreen>();
+		StandInEngine.RunFrames(40);
+		Assert.Equal("dinotrux_decor_pump", ((InAppPurchaseContentDisplay)purchases.m_Scroll.Children[purchases.m_Scroll.IndexCenter].m_DataModel.m_InfoModel).m_UniqueIdentifier);
+		Tap(Shown<ParentZoneScreen>(), "Back");
+
+		// The video item plays only once it is in focus, through the play path.
+		Assert.True(StandInEngine.RunUntil(() => menu.GetComponentsInChildren<UILabel>().Any(aLabel => aLabel.text == "Watch the trailer!"), 300));
+		UICamera.Notify(banner, "OnClick", null);
+		Assert.Null(MarketingInfo.Marketing);
+		Assert.True(StandInEngine.RunUntil(() => centred("Watch the trailer!"), 300));
+		UICamera.Notify(banner, "OnClick", null);
+		Assert.Equal("marketing_video", MarketingInfo.Marketing.Id);
 		Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "GarageInterior", 300));
 		Assert.Empty(StandInEngine.Errors);
 	}
@@ -208,11 +193,10 @@ public class MenuTests : MenuGame
 	private const string PRIVACY = "http://127.0.0.1:8765/legal/privacy.html";
 
 	[Fact]
-	public void TheOptionsSetTheAutomaticRivalOpenTheLinksAndTheParentZoneAndResetTheTutorial()
+	public void TheOptionsSetTheAutomaticRivalKeptAtTheNextStartOpenTheLinksAndTheParentZoneAndBackCloses()
 	{
 		Tap(Title(), "Options");
 		OptionMenu options = WaitFor<OptionMenu>();
-		PlayerProfile.Instance.AddTutorialDone("Tutorial01");
 		Assert.False(options.m_AutoDestruct.value);
 
 		Tap(options, "AutoDStruct");
@@ -226,18 +210,13 @@ public class MenuTests : MenuGame
 		Assert.Null(Shown<ParentZoneScreen>());
 		Assert.NotNull(Shown<OptionMenu>());
 
-		// The reset reaches the tutorial manager (switched off here: TutorialTests play the tutorial it restarts).
-		UICamera.Notify(GameSession.Child(options, "ResetTutorial"), "OnClick", null);
-		Assert.False(PlayerProfile.Instance.IsTutorialDone("Tutorial01"));
-		Assert.False(options.m_TutorialButton.isEnabled);
+		Tap(options, "Back");
 		Assert.Null(Shown<OptionMenu>());
-		Assert.True(TutorialManager.IsInstantiated);
 		Assert.Empty(StandInEngine.Errors);
 
 		BootTests.Quit();
 		Title();
 		Assert.True(PlayerProfile.Instance.GetAutoDStruct());
-		Assert.False(PlayerProfile.Instance.IsTutorialDone("Tutorial01"));
 	}
 
 	[Fact]
@@ -309,7 +288,7 @@ public class MenuTests : MenuGame
 		foreach (string button in new[] { "RealShop", "InAppPurchase", "News", "Account" })
 		{
 			Tap(zone, button);
-			Assert.NotNull(WaitFor<InternetConnectionNotAvailablePopupScreen>());
+			WaitFor<InternetConnectionNotAvailablePopupScreen>();
 		}
 		StandInEngine.Step();
 		Assert.Single(ScreenManager.Instance.GetComponentsInChildren<InternetConnectionNotAvailablePopupScreen>());
@@ -323,7 +302,7 @@ public class MenuTests : MenuGame
 		Tap(zone, "RealShop");
 		Online(true);
 		Tap(WaitFor<InternetConnectionNotAvailablePopupScreen>(), "Retry");
-		Assert.NotNull(WaitFor<RealShopScreen>());
+		WaitFor<RealShopScreen>();
 		Assert.Empty(StandInEngine.Errors);
 	}
 
@@ -355,13 +334,14 @@ public class MenuTests : MenuGame
 	}
 
 	[Fact]
-	public void TheFailureScreensRetryRunsTheBootAgain()
+	public void NothingAnsweringEndsOnTheFailureScreenWithItsCodeAndItsRetryRunsTheBootAgain()
 	{
 		BootTests.Cdn.m_CDNTemplate = "http://127.0.0.1:" + BootTests.FolderServer.FreePort() + "/";
 		StandInEngine.LoadScene(Program.FIRST_SCENE);
 		FirstLoadingFailed failed = null;
 		Assert.True(StandInEngine.RunUntil(() => (failed = Shown<FirstLoadingFailed>()) != null, 3000));
 		StandInEngine.RunFrames(2);
+		Assert.EndsWith("(" + (int)PreloaderErrorCodes.NO_TEMPLATE_AND_OFFLINE + ")", failed.m_Label.text);
 
 		BootTests.Cdn.m_CDNTemplate = m_Server.Url;
 		UICamera.Notify(GameSession.Child(failed, "Retry"), "OnClick", null);

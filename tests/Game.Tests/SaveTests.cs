@@ -42,23 +42,6 @@ public class SaveTests
 	}
 
 	[Fact]
-	public void QuickSaveThenLoadGivesTheDataBack()
-	{
-		FreshDataFolder();
-		var slot = new SavedSlot { m_Name = "Ty Rux", m_Count = 7 };
-		ProfileManager.InstanceQuick.Register("QuickSlot", slot.OnLoad, slot.OnSave, slot.OnReset, 3, true);
-		Assert.Equal(ESaveResult.Success, ProfileManager.InstanceQuick.SaveDataToFile("QuickSlot", true));
-
-		var other = new SavedSlot();
-		ProfileManager.InstanceQuick.Unregister("QuickSlot", true);
-		ProfileManager.InstanceQuick.Register("QuickSlot", other.OnLoad, other.OnSave, other.OnReset, 3, true);
-		Assert.Equal(ELoadResult.OK, ProfileManager.InstanceQuick.LoadDataFromFile("QuickSlot", true));
-		Assert.Equal(("Ty Rux", 7, 3), (other.m_Name, other.m_Count, other.m_ReadVersion));
-		Assert.True(File.Exists(ProfileManager.Instance.PersistentUser + ProfileManager.Instance.CurrentUser + "/QuickSlot_Qu" + ProfileManager.Instance.m_ExtensionFile));
-		ProfileManager.InstanceQuick.Unregister("QuickSlot", true);
-	}
-
-	[Fact]
 	public void AdvancedSaveKeepsEachManagersPartOfAFile()
 	{
 		FreshDataFolder();

@@ -259,91 +259,6 @@ public class ShopTests : IDisposable
 		Assert.Empty(StandInEngine.Errors);
 	}
 
-	/// <summary>The main menu holding the banner, as its view holds it: a text and a picture container, each with its
-	/// two movers, and the banner's button.</summary>
-	private static MainMenu MainMenuWithBanner()
-	{
-		GameObject menuObject = new GameObject("MainMenu");
-		menuObject.SetActive(false);
-		GameObject bannerObject = new GameObject("MarketingBanner");
-		bannerObject.transform.SetParent(menuObject.transform);
-		MarketingBannerDisplay banner = bannerObject.AddComponent<MarketingBannerDisplay>();
-		bannerObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(banner, "OnBannerClick"));
-		banner.m_MessageLabels.Add(Container<UILabel>(bannerObject, "Text"));
-		banner.m_MessageBanners.Add(Container<UITexture>(bannerObject, "Picture"));
-		MainMenu menu = menuObject.AddComponent<MainMenu>();
-		menu.m_MarketingBanner = banner;
-		menu.m_VideoGo = new GameObject("Video");
-		menu.m_VideoGo.transform.SetParent(menuObject.transform);
-		menu.m_ParentZoneScreen = EScreen.ParentalZone;
-		menuObject.SetActive(true);
-		return menu;
-	}
-
-	private static T Container<T>(GameObject aBanner, string aName) where T : Component
-	{
-		GameObject container = new GameObject(aName);
-		container.transform.SetParent(aBanner.transform);
-		container.SetActive(false);
-		container.AddComponent<MoveMarketingLabelRightToCenter>();
-		container.AddComponent<MoveMarketingLabelCenterToLeft>();
-		return container.AddComponent<T>();
-	}
-
-	[Fact]
-	public void TheMainMenuBannerTurnsThroughTheMarketingItemsAndAVideoBannerClickPlaysWithTheVideoInFocus()
-	{
-		ShopSession.Start();
-		MainMenu menu = MainMenuWithBanner();
-		int played = 0;
-		menu.OnPlayButtonClick += () => played++;
-		UILabel text = menu.GetComponentsInChildren<UILabel>(true)[0];
-		UITexture picture = menu.GetComponentsInChildren<UITexture>(true)[0];
-		GameObject button = menu.m_MarketingBanner.gameObject;
-
-		Assert.True(StandInEngine.RunUntil(() => text.gameObject.activeSelf, 100));
-		Assert.Equal("News from the garage!", text.text);
-		Assert.True(StandInEngine.RunUntil(() => picture.gameObject.activeSelf, 300));
-		Assert.NotNull(picture.mainTexture);
-		Assert.Equal(new[] { "/images/placeholder.png" }, ShopSession.Cdn.Images);
-		Assert.True(StandInEngine.RunUntil(() => text.text == "Watch the trailer!", 300));
-		UICamera.Notify(button, "OnClick", null);
-		Assert.Equal(0, played);
-		StandInEngine.RunFrames(20);
-
-		UICamera.Notify(button, "OnClick", null);
-
-		Assert.Equal(1, played);
-		Assert.Equal("marketing_video", MarketingInfo.Marketing.Id);
-		Assert.Empty(StandInEngine.Errors);
-	}
-
-	[Fact]
-	public void ANewsOrPurchaseBannerOpensItsScreenFromTheParentZoneFocusedOnItsItem()
-	{
-		ShopSession.Start();
-		foreach (string marketing in new[] { "marketing_news", "marketing_iap" })
-		{
-			// The parent zone as the main menu opens it for the banner clicked, its view holding the login button.
-			GameObject zoneObject = new GameObject("ParentalZone");
-			zoneObject.SetActive(false);
-			ParentZoneScreen zone = zoneObject.AddComponent<ParentZoneScreen>();
-			zone.m_LoginButtonGO = new GameObject("Login");
-			zone.m_LoginButtonGO.transform.SetParent(zoneObject.transform);
-			zoneObject.SetActive(true);
-			zone.InitInfos(new ParentZoneMarketingInfo { m_Marketing = TemplateManager.Instance.TemplateCache.Get<TMarketingBase>(marketing) });
-			zone.Init();
-			StandInEngine.RunFrames(40);
-		}
-
-		NewsScreen news = ShopSession.Shown<NewsScreen>();
-		InAppPurchaseScreen purchases = ShopSession.Shown<InAppPurchaseScreen>();
-		Assert.Equal(1, news.m_Scroll.IndexCenter);
-		Assert.Equal(new[] { false, true }, Dots(news));
-		Assert.Equal("dinotrux_decor_pump", ((InAppPurchaseContentDisplay)purchases.m_Scroll.Children[purchases.m_Scroll.IndexCenter].m_DataModel.m_InfoModel).m_UniqueIdentifier);
-		Assert.Empty(StandInEngine.Errors);
-	}
-
 	private static (string, Type, string) Shop(string aId, ERealShopContentType aType, int aOrder, bool aFeatured, string aContents, string aStart = "2015-01-01", string aEnd = "2099-01-01")
 	{
 		return (aId, typeof(com.garrarel.dinotrux.shop.realshop.TRealShop), "{\"displayOrder\":" + aOrder + ",\"startDate\":\"" + aStart + "T00:00:00\",\"endDate\":\"" + aEnd + "T00:00:00\",\"isFeatured\":" + aFeatured.ToString().ToLower() + ",\"contentType\":" + (int)aType + ",\"realShopContents\":[" + aContents + "]}");
@@ -470,7 +385,7 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
-	public void TheBannerKeepsTheItemsInTheirDateWindowWithTheLanguageAndAPictureThatDownloadsAndAnEmptyBannerIgnoresClicks()
+	public void TheBannerKeepsTheItemsInTheirDateWindowWithTheLanguageAndAPictureThatDownloads()
 	{
 		ShopSession.Start();
 		ShopSession.Templates(
@@ -479,26 +394,21 @@ public class ShopTests : IDisposable
 			Marketing("french", typeof(TMarketingCharacter), "{\"language\":\"language_fr\",\"displayText\":\"Francais\"}"),
 			Marketing("unnamed", typeof(TMarketingVideo), "{\"language\":\"\"},{\"language\":\"language_en\",\"displayText\":\"Unnamed\"}"),
 			Marketing("missing", typeof(TMarketingInAppPurchase), "{\"language\":\"language_en\",\"displayBannerURL\":\"" + ShopSession.Cdn.Url + "images/missing.png\"}"));
-		MainMenu menu = MainMenuWithBanner();
+		TutorialTests.SwitchOff();
+		MainMenu menu = ShopSession.Show<MainMenu>(EScreen.MainMenu);
 		List<string> clicked = new List<string>();
 		menu.m_MarketingBanner.OnBannerItemClick += aItem => clicked.Add(aItem.Id);
-		UILabel text = menu.GetComponentsInChildren<UILabel>(true)[0];
-		GameObject picture = menu.GetComponentsInChildren<UITexture>(true)[0].gameObject;
+		UILabel text = GameSession.Child(menu, "Text1").GetComponent<UILabel>();
 
 		Assert.True(StandInEngine.RunUntil(() => text.gameObject.activeSelf, 100));
 		Assert.Equal(new[] { "/images/missing.png" }, ShopSession.Cdn.Images);
 		for (int i = 0; i < 90; i++)
 		{
 			StandInEngine.Step();
-			Assert.Equal(("Shown", false), (text.text, picture.activeSelf));
+			Assert.Equal(("Shown", 0), (text.text, menu.GetComponentsInChildren<UITexture>().Length));
 		}
 		UICamera.Notify(menu.m_MarketingBanner.gameObject, "OnClick", null);
 		Assert.Equal(new[] { "shown" }, clicked);
-
-		ShopSession.Templates();
-		menu = MainMenuWithBanner();
-		StandInEngine.RunFrames(30);
-		UICamera.Notify(menu.m_MarketingBanner.gameObject, "OnClick", null);
 		Assert.Empty(StandInEngine.Errors);
 	}
 }

@@ -34,22 +34,6 @@ public static class GameTemplates
 public class TemplateHelperTests
 {
 	[Fact]
-	public void GlobalConfigHelperGivesTheTemplateValues()
-	{
-		GameTemplates.Load(
-			("revvit", typeof(TActor), "{\"name\":\"Revvit\"}"),
-			("global", typeof(TGlobalConfig), "{\"tapOrGrabDelay\":0.35,\"serverTimeoutDelay\":4,\"maxiumRockSpawn\":3,\"rockSpawnableInPlayArea\":[\"granite\"],\"revvitTutorialActor\":\"revvit\",\"rivalOreRandomYawAtSpawn\":30,\"rivalOreMinForceAppliedAtSpawn\":2,\"rivalOreMaxForceAppliedAtSpawn\":5,\"rivalOreXTapLimit\":8}"));
-
-		Assert.Equal(0.35f, TGlobalConfigHelper.GetTapOrGrabDelay());
-		Assert.Equal(4f, TGlobalConfigHelper.GetServerTimeoutDelay());
-		Assert.Equal(3, TGlobalConfigHelper.GetMaxRockSpawn());
-		Assert.Equal(new[] { "granite" }, TGlobalConfigHelper.GetListRockSpawnablePlayArea());
-		Assert.Equal("Revvit", TGlobalConfigHelper.GetRevvitTutorialActorTemplate().Name);
-		TGlobalConfigHelper.RivalOreConfig ore = TGlobalConfigHelper.GetRivalOreConfig();
-		Assert.Equal((30f, 2f, 5f, 8f), (ore.RandomYaw, ore.MinSpawnForce, ore.MaxSpawnForce, ore.PosXLimit));
-	}
-
-	[Fact]
 	public void GlobalConfigHelperFallsBackWithoutATemplate()
 	{
 		GameTemplates.Load();

@@ -239,6 +239,7 @@ public class TutorialTests : MenuGame, IDisposable
 		Tap(menu, "Options");
 		OptionMenu options = WaitFor<OptionMenu>();
 		Tap(options, "ResetTutorial");
+		Assert.False(options.m_TutorialButton.isEnabled);
 		Assert.Null(Shown<OptionMenu>());
 		AtStep("Step01", 10);
 		Assert.False(Child(menu, "Options").activeSelf);

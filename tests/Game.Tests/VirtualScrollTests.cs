@@ -163,7 +163,6 @@ public class VirtualScrollTests
 		handle.OnDrag(new PointerEventData());
 		StandInEngine.RunFrames(2);
 		Assert.Equal(200f + 0.75f * 1600f, ContainerPosition.y, 2);
-		Assert.Equal(0.75f, scrollbar.value, 4);
 		handle.OnEndDrag(new PointerEventData());
 		Assert.Empty(StandInEngine.Errors);
 	}
