@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text;
 using System.Threading.Tasks;
 using BelmeZa;
 using com.garrarel.snowstorm.template;
@@ -124,12 +126,20 @@ public class BootTests : IDisposable
 		}
 	}
 
-	/// <summary>Serves a folder's files over HTTP on a free loopback port.</summary>
+	/// <summary>Serves a folder's files over HTTP on a free loopback port, the JSON files naming it in place of the
+	/// shipped CDN's address, and keeps the paths asked for.</summary>
 	internal sealed class FolderServer : IDisposable
 	{
 		private readonly HttpListener m_Listener = new HttpListener();
+		private readonly List<string> m_Requests = new List<string>();
 
 		public readonly string Url = "http://127.0.0.1:" + FreePort() + "/";
+
+		/// <summary>The paths asked for under images/, in order.</summary>
+		public string[] Images
+		{
+			get { lock (m_Requests) return m_Requests.FindAll(aPath => aPath.StartsWith("/images/")).ToArray(); }
+		}
 
 		public FolderServer(string aFolder)
 		{
@@ -148,10 +158,12 @@ public class BootTests : IDisposable
 					{
 						return;
 					}
+					lock (m_Requests)
+						m_Requests.Add(context.Request.Url.LocalPath);
 					string file = Path.Combine(aFolder, context.Request.Url.LocalPath.TrimStart('/'));
 					if (File.Exists(file))
 					{
-						byte[] bytes = File.ReadAllBytes(file);
+						byte[] bytes = file.EndsWith(".json") ? Encoding.UTF8.GetBytes(File.ReadAllText(file).Replace(ShopSession.SHIPPED_CDN, Url)) : File.ReadAllBytes(file);
 						context.Response.ContentLength64 = bytes.Length;
 						if (context.Request.HttpMethod != "HEAD")
 							context.Response.OutputStream.Write(bytes, 0, bytes.Length);

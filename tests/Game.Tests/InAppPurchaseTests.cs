@@ -24,7 +24,7 @@ public class InAppPurchaseTests : IDisposable
 		ShopSession.Start();
 		// The first launch's grants: the tower decor is owned from the start.
 		TContentCreationConfigHelper.UnlockItems();
-		ZipFile.ExtractToDirectory(Path.Combine(ShopSession.CdnFolder(), "bundles", "V1", "lang_en"), m_Texts);
+		ZipFile.ExtractToDirectory(Path.Combine(BootTests.CdnFolder(), "bundles", "V1", "lang_en"), m_Texts);
 		StandInEngine.ResourceRoots.Add(m_Texts);
 		ForgetTexts();
 		Localizer.Load();

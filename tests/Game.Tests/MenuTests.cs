@@ -150,7 +150,7 @@ public class MenuTests : MenuGame
 
 		Online(true);
 		Tap(popup, "Retry");
-		Assert.Equal(new[] { "http://127.0.0.1:8765/videos/main_menu.mp4" }, Handheld.PlayedMovies);
+		Assert.Equal(new[] { m_Server.Url + "videos/main_menu.mp4" }, Handheld.PlayedMovies);
 		Assert.Null(Shown<InternetConnectionNotAvailablePopupScreen>());
 		Assert.Empty(StandInEngine.Errors);
 	}
@@ -189,8 +189,8 @@ public class MenuTests : MenuGame
 		Assert.Empty(StandInEngine.Errors);
 	}
 
-	private const string TERMS = "http://127.0.0.1:8765/legal/terms_of_use.html";
-	private const string PRIVACY = "http://127.0.0.1:8765/legal/privacy.html";
+	private string TERMS { get { return m_Server.Url + "legal/terms_of_use.html"; } }
+	private string PRIVACY { get { return m_Server.Url + "legal/privacy.html"; } }
 
 	[Fact]
 	public void TheOptionsSetTheAutomaticRivalKeptAtTheNextStartOpenTheLinksAndTheParentZoneAndBackCloses()

@@ -21,26 +21,21 @@ public static class ShopSession
 {
 	public const string SHIPPED_CDN = "http://127.0.0.1:8765/";
 
-	public static string CdnFolder([CallerFilePath] string aThisFile = null)
-	{
-		return Path.Combine(Path.GetDirectoryName(aThisFile), "..", "..", "cdn");
-	}
-
 	/// <summary>The CDN's content served on loopback for the session.</summary>
-	public static CdnServer Cdn;
+	internal static BootTests.FolderServer Cdn;
 
 	public static void Start()
 	{
 		GameSession.FreshDevice("shop-tests");
-		Cdn = new CdnServer(CdnFolder());
+		Cdn = new BootTests.FolderServer(BootTests.CdnFolder());
 		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ApplicationManager"));
 		StandInEngine.Step();
 		TimeProfile.Instance.SetServerTime(new DateTime(2016, 3, 1));
 		List<(string, Type, string)> templates = new List<(string, Type, string)>();
-		foreach (string line in File.ReadAllLines(Path.Combine(CdnFolder(), "census", "1", "census.json")).Where(aLine => aLine.Contains("\"TEMPLATE\"")))
+		foreach (string line in File.ReadAllLines(Path.Combine(BootTests.CdnFolder(), "census", "1", "census.json")).Where(aLine => aLine.Contains("\"TEMPLATE\"")))
 		{
 			CensusLine element = Newtonsoft.Json.JsonConvert.DeserializeObject<CensusLine>(line.TrimEnd(','));
-			string json = File.ReadAllText(Path.Combine(CdnFolder(), element.path)).Replace(SHIPPED_CDN, Cdn.Url);
+			string json = File.ReadAllText(Path.Combine(BootTests.CdnFolder(), element.path)).Replace(SHIPPED_CDN, Cdn.Url);
 			templates.Add((element.id, typeof(Template).Assembly.GetType(element.canonicalName), json));
 		}
 		GameTemplates.Load(templates.ToArray());
@@ -53,7 +48,7 @@ public static class ShopSession
 	{
 		List<(string, Type, string)> templates = new List<(string, Type, string)>();
 		foreach (string language in new[] { "language_en", "language_fr" })
-			templates.Add((language, typeof(com.garrarel.dinotrux.language.TGameLanguage), File.ReadAllText(Path.Combine(CdnFolder(), "templates", language + ".json"))));
+			templates.Add((language, typeof(com.garrarel.dinotrux.language.TGameLanguage), File.ReadAllText(Path.Combine(BootTests.CdnFolder(), "templates", language + ".json"))));
 		GameTemplates.Load(templates.Concat(aTemplates).ToArray());
 	}
 
@@ -84,59 +79,6 @@ public static class ShopSession
 		GameSession.End();
 		if (Cdn != null)
 			Cdn.Dispose();
-	}
-}
-
-/// <summary>Serves a folder's files on a free loopback port and keeps the paths asked for.</summary>
-public sealed class CdnServer : IDisposable
-{
-	private readonly HttpListener m_Listener = new HttpListener();
-
-	public readonly string Url;
-	private readonly List<string> m_Requests = new List<string>();
-
-	public CdnServer(string aFolder)
-	{
-		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-		probe.Stop();
-		m_Listener.Prefixes.Add(Url);
-		m_Listener.Start();
-		Task.Run(() =>
-		{
-			while (m_Listener.IsListening)
-			{
-				HttpListenerContext context;
-				try
-				{
-					context = m_Listener.GetContext();
-				}
-				catch (Exception)
-				{
-					return;
-				}
-				lock (m_Requests)
-					m_Requests.Add(context.Request.Url.LocalPath);
-				string file = Path.Combine(aFolder, context.Request.Url.LocalPath.TrimStart('/'));
-				if (File.Exists(file))
-					context.Response.OutputStream.Write(File.ReadAllBytes(file));
-				else
-					context.Response.StatusCode = 404;
-				context.Response.Close();
-			}
-		});
-	}
-
-	/// <summary>The paths asked for under images/, in order.</summary>
-	public string[] Images
-	{
-		get { lock (m_Requests) return m_Requests.Where(aPath => aPath.StartsWith("/images/")).ToArray(); }
-	}
-
-	public void Dispose()
-	{
-		m_Listener.Close();
 	}
 }
 
