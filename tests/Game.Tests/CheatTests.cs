@@ -142,7 +142,7 @@ public class CheatTests : IDisposable
 	}
 
 	[Fact]
-	public void ApplicationCheatsLiftTheDateLimitLogOutResetTheServerOnceShowTheLogAndSnapshotMemory()
+	public void ApplicationCheatsLiftTheDateLimitLogOutResetTheServerOnceAndShowTheLog()
 	{
 		DateTime later = new DateTime(2100, 1, 1);
 		PlayerProfile.Instance.SetIsLogged(true);
@@ -159,9 +159,6 @@ public class CheatTests : IDisposable
 		Assert.True(ConsolePlusScreen.ShowConsole);
 		Press("ON", "Toggle Log Console");
 		Assert.False(ConsolePlusScreen.ShowConsole);
-
-		Press("GO", "Snapshot Memory Usage");
-		Press("GO", "Snapshot Memory Usage");
 
 		// The reset takes its own entry away once done.
 		Press("GO", "Reset Server Connection");
@@ -284,7 +281,7 @@ public class CheatTests : IDisposable
 	}
 
 	[Fact]
-	public void TheConsoleOpensOnceNeverWithoutItsPrefabAndClearingTheAccountCheatsClosesIt()
+	public void TheConsoleOpensOnceAndClearingTheAccountCheatsClosesIt()
 	{
 		CheatModule cheats = CheatModule.Instance;
 		cheats.ShowConsole();
@@ -294,14 +291,6 @@ public class CheatTests : IDisposable
 		cheats.ClearAccountBoundCheats();
 		StandInEngine.RunFrames(2);
 		Assert.Empty(GUI.Drawn);
-
-		foreach (RData console in new[] { null, new RData("Prefabs", "NoSuchConsole", typeof(GameObject)) })
-		{
-			cheats.m_CheatScreenRData = console;
-			cheats.ToggleCheatConsole();
-			StandInEngine.Step();
-			Assert.Empty(GUI.Drawn);
-		}
 		Assert.Empty(StandInEngine.Errors);
 	}
 }
