@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's asset types (ScriptableObject, TextAsset, textures, materials, clips): plain value holders, no pixels or sound.
+// Stand-in for UnityEngine's asset types (ScriptableObject, TextAsset, textures, materials, clips): plain value holders, no pixels or sound
+// (the animator controller is in Animation.cs).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -94,12 +95,10 @@ namespace UnityEngine
 		internal Func<float> m_MicrophoneLevel;
 	}
 
+	/// <summary>A clip of the legacy Animation: its length in seconds.</summary>
 	public class AnimationClip : Object
 	{
-	}
-
-	public class RuntimeAnimatorController : Object
-	{
+		public float length { get; set; }
 	}
 
 	public class Shader : Object

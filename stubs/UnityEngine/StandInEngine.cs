@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Runs the stand-in engine: one call of <see cref="Step"/> is one frame (pending Starts, FixedUpdate,
-	/// Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines, then the destroys asked for during the frame).
+	/// Update, coroutines, animation, LateUpdate, OnGUI, end-of-frame coroutines, then the destroys asked for during the frame).
 	/// Single thread and deterministic: game time moves by <see cref="FrameDelta"/> each frame.
 	/// </summary>
 	public static class StandInEngine
@@ -64,6 +64,7 @@ namespace UnityEngine
 			SendToAll("FixedUpdate");
 			SendToAll("Update");
 			Coroutine.RunPhase(false);
+			Animate();
 			SendToAll("LateUpdate");
 			GUI.BeginPass();
 			SendToAll("OnGUI");
@@ -221,6 +222,26 @@ namespace UnityEngine
 					MonoBehaviour mb = c as MonoBehaviour;
 					if (mb != null && mb.m_Started && mb.m_OnEnableCalled && !mb.m_Destroyed && FindMessage(mb.GetType(), message) != null)
 						Send(mb, message);
+				}
+			}
+		}
+
+		// The enabled Animators and legacy Animations of the live objects move on by the frame's time (Animation.cs).
+		private static void Animate()
+		{
+			foreach (GameObject go in s_SceneObjects.ToArray())
+			{
+				if (!go.IsLive)
+					continue;
+				foreach (Component c in go.m_Components.ToArray())
+				{
+					Behaviour b = c as Behaviour;
+					if (b == null || !b.m_Enabled || b.m_Destroyed)
+						continue;
+					if (b is Animator)
+						((Animator)b).Step(s_DeltaTime);
+					else if (b is Animation)
+						((Animation)b).Step(s_DeltaTime);
 				}
 			}
 		}

@@ -170,8 +170,7 @@ public class AiTests
 		Assert.False(board.ContainsKey(EBlackboardInformation.WAITING));
 
 		// The clip's end event; then the tree pauses for its blackboard's $hungryPause (2 s) and starts over.
-		animator.GetComponent<AnimEventListener>().AnimationEnd("Hungry");
-		StandInEngine.Step();
+		Assert.True(StandInEngine.RunUntil(() => board.ContainsKey(EBlackboardInformation.START_WAITING_TIME), 30));
 		float pauseStart = (float)board.GetValue(EBlackboardInformation.START_WAITING_TIME);
 		StandInEngine.RunFrames(55);
 		Assert.Equal(pauseStart, (float)board.GetValue(EBlackboardInformation.START_WAITING_TIME));
@@ -199,8 +198,9 @@ public class AiTests
 
 		ActorLogic inside = Spawn("Tyrux", "TyruxDefault", ELevelType.GARAGE_INTERIOR);
 		inside.FeedInteract.TriggerFeedInteraction();
+		StandInEngine.Step();
 		Assert.Equal(20, state.GetCharacterNeed("Tyrux", ENeedType.EAT).currentValue);
-		Assert.True(AnimatorOf(inside).GetCurrentAnimatorStateInfo(0).IsName("EatTrigger"));
+		Assert.True(AnimatorOf(inside).GetCurrentAnimatorStateInfo(0).IsName("Eat"));
 
 		StandInEngine.LoadScene("GaragePlayArea");
 		PlayArea();
@@ -228,9 +228,7 @@ public class AiTests
 		// The reaction lasts until its clip ends, then the dino idles; the reptool staying is no new change.
 		StandInEngine.RunFrames(10);
 		Assert.True(animator.GetBool("IsHappy"));
-		animator.GetComponent<AnimEventListener>().AnimationEnd("Happy");
-		StandInEngine.RunFrames(3);
-		Assert.False(animator.GetBool("IsHappy"));
+		Assert.True(StandInEngine.RunUntil(() => !animator.GetBool("IsHappy"), 30));
 		Assert.Equal("IsIdle", NeedsOf(tyrux).CurrentBlackBoard.GetValue(EBlackboardInformation.STATE));
 		Assert.Empty(StandInEngine.Errors);
 	}

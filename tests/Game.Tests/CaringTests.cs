@@ -39,11 +39,6 @@ public class CaringTests
 		return Garage.Button(aCare, "Feed").isEnabled && Garage.Button(aCare, "Back").isEnabled;
 	}
 
-	private static void AnimationEnds(ActorLogic aCharacter, string aEvent)
-	{
-		aCharacter.m_ActorBundleLoader.CurrentAnimator.GetComponent<AnimEventListener>().AnimationEnd(aEvent);
-	}
-
 	[Fact]
 	public void FeedingSpendsAnOreLowersHungerAndTheBiteEatsTheGivenOre()
 	{
@@ -55,16 +50,15 @@ public class CaringTests
 			Garage.Tap(care, "Feed");
 			StandInEngine.Step();
 			Assert.Equal((9, "9", 30), (PlayerProfile.Instance.GetCurrentOreQuantity(), care.m_QuantityOreLabel.text, Need(ENeedType.EAT)));
-			Assert.True(DinoAnimator.GetCurrentAnimatorStateInfo(0).IsName("EatTrigger"));
+			Assert.True(DinoAnimator.GetCurrentAnimatorStateInfo(0).IsName("Eat"));
 			Assert.False(ButtonsEnabled(care));
 			Ore ore = UnityEngine.Object.FindObjectOfType<Ore>();
 			Assert.Equal(new Vector3(0f, 1.5f, 2f), ore.transform.position);
 
-			DinoAnimator.GetComponent<AnimEventListener>().AnimationTrigger("EatTrigger");
-			StandInEngine.Step();
-			Assert.False(ore.gameObject.activeInHierarchy);
-			AnimationEnds(Dino, "EatEnd");
-			Assert.True(ButtonsEnabled(care));
+			// The eat clip's bite, then its end.
+			Assert.True(StandInEngine.RunUntil(() => !ore.gameObject.activeInHierarchy, 30));
+			Assert.False(ButtonsEnabled(care));
+			Assert.True(StandInEngine.RunUntil(() => ButtonsEnabled(care), 30));
 			Assert.Empty(StandInEngine.Errors);
 		}
 	}
@@ -90,10 +84,9 @@ public class CaringTests
 			Assert.True(StandInEngine.RunUntil(() => Dino.Rotator.IsAtDefaultAngle && !Dino.Rotator.IsRotating, Garage.MAX_FRAMES));
 			StandInEngine.Step();
 			Assert.Equal(0, PlayerProfile.Instance.GetCurrentOreQuantity());
-			AnimationEnds(Dino, "EatEnd");
 
+			Assert.True(StandInEngine.RunUntil(() => Garage.Button(care, "Wash").isEnabled, 60));
 			Assert.False(Garage.Button(care, "Feed").isEnabled);
-			Assert.True(Garage.Button(care, "Wash").isEnabled);
 			care.OnFeedButton();
 			StandInEngine.Step();
 			Assert.False(Dino.FeedInteract.IsInteracting());
@@ -117,20 +110,15 @@ public class CaringTests
 			Garage.Tap(care, "Wash");
 			StandInEngine.RunFrames(3);
 			Assert.True(AudioController.IsPlaying(ESoundFX.PLACEHOLDER_WATER.ToString()));
-			Assert.True(DinoAnimator.GetCurrentAnimatorStateInfo(0).IsName("WashTrigger"));
+			Assert.True(DinoAnimator.GetCurrentAnimatorStateInfo(0).IsName("Wash"));
 			Assert.False(ButtonsEnabled(care));
 			StandInEngine.RunFrames(31);
 			Assert.Equal(20, Need(ENeedType.WASH));
 			Assert.Equal(Mathf.Log10(0.2f * 9f + 1f), body.GetFloat(ActorBundleLoader.DIRTY_TEXTURE_BLEND), 4);
 
 			// The wash clip ends; the helpers turn at their clip's event and walk back to their start spots.
-			AnimationEnds(Dino, "WashEnd");
-			StandInEngine.Step();
 			List<WashingBabyTortool> helpers = UnityEngine.Object.FindObjectOfType<WashingBabyTortoolsController>().m_BabyTortools;
 			Assert.Equal(2, helpers.Count);
-			Assert.False(ButtonsEnabled(care));
-			foreach (WashingBabyTortool helper in helpers)
-				UICamera.Notify(helper.gameObject, "OnTriggerMoveBackAnimEvent", null); // the clip's animation event
 			Assert.True(StandInEngine.RunUntil(() => ButtonsEnabled(care), Garage.MAX_FRAMES));
 			Assert.False(AudioController.IsPlaying(ESoundFX.PLACEHOLDER_WATER.ToString()));
 			Assert.All(helpers, h => Assert.False(h.m_Renderer.enabled));
@@ -262,10 +250,10 @@ public class CaringTests
 
 			// Touch (the head): its trigger, and the HUD waits for its clip to end.
 			UICamera.Notify(Part("Head"), "OnClick", null);
-			Assert.True(DinoAnimator.GetCurrentAnimatorStateInfo(0).IsName("HeadTouchTrigger"));
+			StandInEngine.Step();
+			Assert.True(DinoAnimator.GetCurrentAnimatorStateInfo(0).IsName("HeadTouch"));
 			Assert.False(ButtonsEnabled(care));
-			AnimationEnds(Dino, "HeadTouch");
-			Assert.True(ButtonsEnabled(care));
+			Assert.True(StandInEngine.RunUntil(() => ButtonsEnabled(care), 60));
 
 			// Rub (the back): the drag's speed fills the blend, which goes down once the rubbing stops.
 			GameObject back = Part("Back");
@@ -323,7 +311,8 @@ public class CaringTests
 			UICamera.Notify(Part("Tongue"), "OnClick", null);
 			Assert.False(DinoAnimator.GetBool("IsTongueOut"));
 			UICamera.Notify(GameSession.Child(Dino.m_ActorBundleLoader.DataMesh, "Belly"), "OnClick", null);
-			Assert.True(DinoAnimator.GetCurrentAnimatorStateInfo(0).IsName("BellyTrigger"));
+			StandInEngine.Step();
+			Assert.True(DinoAnimator.GetCurrentAnimatorStateInfo(0).IsName("Belly"));
 
 			Assert.Equal((1, 1, 0, 1, 1, 1), (Count(EBodyPartType.HEAD), Count(EBodyPartType.CORE), Count(EBodyPartType.TAIL), Count(EBodyPartType.JAW), Count(EBodyPartType.LEGS), Count(EBodyPartType.TONGUE)));
 			Assert.Empty(StandInEngine.Errors);
@@ -354,7 +343,8 @@ public class CaringTests
 
 			// A running interaction keeps the others off the body.
 			UICamera.Notify(Part("Head"), "OnClick", null);
-			Assert.False(DinoAnimator.GetCurrentAnimatorStateInfo(0).IsName("HeadTouchTrigger"));
+			StandInEngine.Step();
+			Assert.False(DinoAnimator.GetCurrentAnimatorStateInfo(0).IsName("HeadTouch"));
 			Assert.True(StandInEngine.RunUntil(() => !Dino.Rotator.IsRotating, 60));
 			Assert.Equal(90f, Dino.transform.rotation.eulerAngles.y, 1);
 			Assert.True(ButtonsEnabled(care));

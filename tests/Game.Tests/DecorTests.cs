@@ -125,8 +125,7 @@ public class DecorTests
 			Assert.Same(crusher.m_RockContainer.transform, leaving.transform.parent);
 			Assert.True(leaving.GetComponent<Rigidbody>().isKinematic);
 			Assert.Equal(35, Xp().Item1);
-			crusher.m_AnimEventListener.RockTrigger(string.Empty);
-			Assert.Same(pile, leaving.transform.parent);
+			Assert.True(StandInEngine.RunUntil(() => leaving.transform.parent == pile, 30));
 			Assert.False(leaving.GetComponent<Rigidbody>().isKinematic);
 			Assert.True(leaving.GetComponent<Collider>().enabled);
 			Assert.Empty(StandInEngine.Errors);
@@ -144,9 +143,9 @@ public class DecorTests
 			PlayArea.Hit(scaffolding, rock.gameObject, 5f);
 			Assert.Equal(EDecorType.Destructible, PlayArea.Level.m_DecorSpawner.DecorType);
 			PlayArea.Hit(scaffolding, rock.gameObject, 5f);
+			Assert.Equal(0, Xp().Item1);
+			Assert.True(StandInEngine.RunUntil(() => PlayerProfile.Instance.GetCurrentDecorLeft() == string.Empty, 60));
 			Assert.Equal(30, Xp().Item1);
-			StandInEngine.Step();
-			Assert.Equal(string.Empty, PlayerProfile.Instance.GetCurrentDecorLeft());
 			Assert.Null(PlayArea.Level.m_DecorSpawner.Decor);
 			Assert.Empty(PlayArea.Level.m_DecorSpawner.GetComponentsInChildren<DecorDataMeshBase>());
 			Assert.Empty(StandInEngine.Errors);

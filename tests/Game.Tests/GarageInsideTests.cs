@@ -221,7 +221,7 @@ public class GarageInsideTests
 				StandInEngine.Step();
 			}
 			UICamera.Notify(Garage.Level.m_DinoLoader.m_ActorBundleLoader.GetColliderByName("Head").gameObject, "OnClick", null);
-			Garage.Level.m_DinoLoader.m_ActorBundleLoader.CurrentAnimator.GetComponent<AnimEventListener>().AnimationEnd("HeadTouch");
+			Assert.True(StandInEngine.RunUntil(() => Garage.Button(care, "Back").isEnabled, 60));
 
 			// Rock hits, each worth the satisfied dino's double XP through the extra-XP effect: 60 passes the first 50.
 			int xp = TExperienceConfigHelper.GetExperienceDinoHitRock(ESatisfactionLevel.SATISFIED);

@@ -182,8 +182,7 @@ public class PlayAreaTests
 			RockHealth fragment = RockManager.Instance.ExistingRocks[1].GetComponent<RockHealth>();
 			Collider jaw = dino.m_ActorBundleLoader.GetColliderByName("JawHit");
 			dino.GetComponent<NeedSystem>().CurrentBlackBoard.Add(EBlackboardInformation.STATE, "IsHittingRock");
-			dino.m_ActorBundleLoader.CurrentAnimator.GetComponent<AnimEventListener>().EnableCollider("JawHit");
-			Assert.True(jaw.gameObject.activeSelf);
+			Assert.True(StandInEngine.RunUntil(() => jaw.gameObject.activeSelf, 30));
 			int xp = TExperienceConfigHelper.GetExperienceDinoHitRock(dino.GetComponent<NeedSystem>().CurrentSatisfactionLevel);
 			PlayArea.Hit(jaw, fragment.gameObject, 0f, jaw);
 			Assert.False(fragment.gameObject.activeSelf);
@@ -515,7 +514,8 @@ public class PlayAreaTests
 			thrown.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 25f);
 			PlayArea.Hit(dino, thrown.gameObject, 25f);
 			Assert.True(dino.GetComponent<NeedSystem>().CurrentBlackBoard.ContainsKey(EBlackboardInformation.HIT_BY_ROCK));
-			Assert.True(dino.m_ActorBundleLoader.CurrentAnimator.GetCurrentAnimatorStateInfo(1).IsName("IsHurtTrigger"));
+			StandInEngine.Step();
+			Assert.True(dino.m_ActorBundleLoader.CurrentAnimator.GetCurrentAnimatorStateInfo(1).IsName("Hurt"));
 			Assert.Empty(StandInEngine.Errors);
 		}
 	}

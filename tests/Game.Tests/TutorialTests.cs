@@ -74,15 +74,6 @@ public class TutorialTests : MenuGame, IDisposable
 		return Resources.FindObjectsOfTypeAll<ActorBundleLoader>().FirstOrDefault(aLoader => aLoader.name == "RevvitSpawner(Clone)" && aLoader.IsLoaded);
 	}
 
-	private static void AnimationEvent(string aEnd, string aTrigger = null)
-	{
-		AnimEventListener listener = Dino.m_ActorBundleLoader.CurrentAnimator.GetComponent<AnimEventListener>();
-		if (aTrigger != null)
-			listener.AnimationTrigger(aTrigger);
-		StandInEngine.Step();
-		listener.AnimationEnd(aEnd);
-	}
-
 	[Fact]
 	public void AFreshPlayerIsLedThroughTheTutorialStepByStep()
 	{
@@ -115,7 +106,6 @@ public class TutorialTests : MenuGame, IDisposable
 		Assert.True(StandInEngine.RunUntil(() => Enumerable.Range(1, 7).Any(aHint => AudioController.IsPlaying("VO_Revvit_Tutorial_Step03_Extra00" + aHint)), 400));
 		Assert.True(Step("Step03").IsStarted);
 		UICamera.Notify(Dino.m_ActorBundleLoader.GetColliderByName("Head").gameObject, "OnClick", null);
-		AnimationEvent("HeadTouch");
 
 		// Feed with the one ore it gives, once the guide has said so.
 		AtStep("Step04");
@@ -123,8 +113,6 @@ public class TutorialTests : MenuGame, IDisposable
 		Assert.Equal((1, true, false), (PlayerProfile.Instance.GetCurrentOreQuantity(), Child(care, "Glow").activeSelf, feed.isEnabled));
 		Assert.True(StandInEngine.RunUntil(() => feed.isEnabled, 300));
 		Garage.Tap(care, "Feed");
-		StandInEngine.Step();
-		AnimationEvent("EatEnd", "EatTrigger");
 
 		// Out, with no ore (the ore comes back after the step).
 		AtStep("Step05");
@@ -169,12 +157,8 @@ public class TutorialTests : MenuGame, IDisposable
 		Garage.Tap(care, "Repair");
 		StandInEngine.RunFrames(90);
 		Assert.True(Step("Step14").IsStarted);
-		Assert.True(StandInEngine.RunUntil(() => Garage.Button(care, "Wash").isEnabled, 600));
+		Assert.True(StandInEngine.RunUntil(() => !Dino.IsInteracting && Garage.Button(care, "Wash").isEnabled, 600));
 		Garage.Tap(care, "Wash");
-		StandInEngine.RunFrames(40);
-		AnimationEvent("WashEnd");
-		foreach (WashingBabyTortool helper in UnityEngine.Object.FindObjectOfType<WashingBabyTortoolsController>().m_BabyTortools)
-			UICamera.Notify(helper.gameObject, "OnTriggerMoveBackAnimEvent", null);
 		AtStep("Step15", 600);
 		Assert.True(StandInEngine.RunUntil(() => Child(care, "Back").activeSelf, 300));
 		Tap(care, "Back");
