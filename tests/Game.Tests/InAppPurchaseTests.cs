@@ -22,7 +22,7 @@ public class InAppPurchaseTests : IDisposable
 	public InAppPurchaseTests()
 	{
 		ShopSession.Start();
-		// The first launch's grants: the tower decor is owned from the start.
+		// The first launch's grants, which leave out what the store sells.
 		TContentCreationConfigHelper.UnlockItems();
 		ZipFile.ExtractToDirectory(Path.Combine(ShopSession.CdnFolder(), "bundles", "V1", "lang_en"), m_Texts);
 		StandInEngine.ResourceRoots.Add(m_Texts);
@@ -76,7 +76,8 @@ public class InAppPurchaseTests : IDisposable
 	{
 		InAppPurchaseScreen screen = ShowLoaded();
 
-		Assert.Equal(("Tower decor", "Owned", true, false, true), Shown(Row(screen, 0)));
+		Assert.Equal(("Tower decor", "$1.99", false, false, false), Shown(Row(screen, 0)));
+		Assert.False(Unlocks.Instance.IsPropUnlocked("Tower"));
 		Assert.Equal(("Pump decor", "$0.99", true, true, false), Shown(Row(screen, 1)));
 		Assert.Equal("-25%", Row(screen, 1).m_SaleLabel.text);
 		Assert.True(screen.m_RestorePurchaseGO.activeSelf);

@@ -288,7 +288,7 @@ public class PlayAreaTests
 			ItemSelectionDataContent[] items = PlayArea.Items();
 			Assert.Equal(new[] { "", "Crane", "Tower", "Mixer", "Dumpster", "Crusher", "Pump", "Scaffolding" }, items.Select(aItem => aItem.m_UniqueName));
 			Assert.Equal(new[] { false, true, false, false, false, false, false, false }, items.Select(aItem => aItem.IsSelected));
-			Assert.Equal(new[] { true, true, true, true, true, true, false, false }, items.Select(aItem => aItem.m_IsUnlocked));
+			Assert.Equal(new[] { true, true, false, true, true, true, false, false }, items.Select(aItem => aItem.m_IsUnlocked));
 			ContentItemSelectionScrollList crane = PlayArea.Row("Crane");
 			Assert.True(crane.m_FrameSelected.activeSelf && crane.m_Icon.mainTexture != null && !crane.m_IconLocked.activeSelf);
 			Assert.True(PlayArea.Row("Pump").m_IconLocked.activeSelf);
@@ -346,7 +346,7 @@ public class PlayAreaTests
 			string changed = null;
 			PlayArea.Hud.OnDecorRightChanged += aDecor => changed = aDecor;
 			PlayArea.Hud.ShowDecorSelectionRight();
-			Assert.True(PlayArea.Items().Single(aItem => aItem.IsSelected).m_UniqueName == "Tower");
+			Assert.True(PlayArea.Items().Single(aItem => aItem.IsSelected).m_UniqueName == "Mixer");
 			PlayArea.Choose("Dumpster");
 			Assert.Equal(("Dumpster", "Crane", "Dumpster"), (PlayerProfile.Instance.GetCurrentDecorRight(), PlayerProfile.Instance.GetCurrentDecorLeft(), changed));
 			StandInEngine.RunFrames(5);
