@@ -86,14 +86,7 @@ public static class Program
 	public static void AddDebugScenes()
 	{
 		StandInEngine.SceneBuilders["CheatDebug"] = () => DebugScene<CheatDebug>();
-		StandInEngine.SceneBuilders["AnalyticsDebug"] = () =>
-		{
-			GameObject analytics = new GameObject("AnalyticsManager");
-			analytics.SetActive(false);
-			analytics.AddComponent<AnalyticsManager>().m_GameAnalytics = new RData("Analytics", "GameAnalytics", typeof(GameObject));
-			analytics.SetActive(true);
-			DebugScene<AnalyticsDebug>();
-		};
+		StandInEngine.SceneBuilders["AnalyticsDebug"] = () => DebugScene<AnalyticsDebug>();
 		StandInEngine.SceneBuilders["DSPDebug"] = () => DebugScene<DSPDebug>();
 		StandInEngine.SceneBuilders["DSPDebugIxlevia"] = () => DebugScene<DSPDebugIxlevia>();
 		StandInEngine.SceneBuilders["LocalizationDebug"] = () => DebugScene<LocalizationDebug>();

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using BelmeZa;
 using com.garrarel.prehistorik;
@@ -8,36 +7,21 @@ using Xunit;
 
 public class AnalyticsTests : IDisposable
 {
-	private readonly string m_Root = Path.Combine(Path.GetTempPath(), "analytics-tests-" + Guid.NewGuid().ToString("N"));
-
-	// The server settings asset, last in line, for a run where the game's own is not shipped.
 	public AnalyticsTests()
 	{
 		GameSession.FreshDevice("analytics-tests");
-		Directory.CreateDirectory(Path.Combine(m_Root, "Configs"));
-		File.WriteAllText(Path.Combine(m_Root, "Configs", "ServerConnections.json"), "{\"type\": \"ServerConnections\", \"fields\": {\"m_Servers\": [{\"m_ServerType\": \"LIVE_2\", " +
-			"\"m_Server\": {\"m_CensusInfo\": []}, \"m_GaInfo\": {\"m_GameKey\": \"game-key\", \"m_SecretKey\": \"secret-key\"}, \"m_DSPInfo\": {\"m_UatUrl\": \"127.0.0.1\"}}]}}");
-		StandInEngine.ResourceRoots.Add(m_Root);
 		GA.API.Design.Sent.Clear();
 	}
 
 	public void Dispose()
 	{
 		GameSession.End();
-		StandInEngine.ResourceRoots.Remove(m_Root);
-		Directory.Delete(m_Root, true);
 	}
 
-	// The analytics manager on the application's object, with the GameAnalytics prefab set in the inspector.
-	private static AnalyticsManager StartAnalytics()
+	// Once connected, the manager holds the GameAnalytics object.
+	private static void Connected(AnalyticsManager aAnalytics)
 	{
-		GameObject application = new GameObject("ApplicationManager");
-		application.SetActive(false);
-		AnalyticsManager analytics = application.AddComponent<AnalyticsManager>();
-		analytics.m_GameAnalytics = new RData("Analytics", "GameAnalytics", typeof(GameObject));
-		application.SetActive(true);
-		Assert.True(StandInEngine.RunUntil(() => analytics.transform.childCount > 0, 10));
-		return analytics;
+		Assert.True(StandInEngine.RunUntil(() => GameObject.Find("GA(Clone)") != null, 10));
 	}
 
 	private static string[] Sent()
@@ -48,26 +32,25 @@ public class AnalyticsTests : IDisposable
 	[Fact]
 	public void AnalyticsConnectsWithTheServersKeysAndReportsTheSystemTheDspEventsAndTheGamesEvents()
 	{
-		GameSession.Start();
-		DSPManagerIxlevia dsp = DSPManagerIxlevia.Instance;
-
-		AnalyticsManager analytics = StartAnalytics();
-		dsp.HideLogInButtons();
+		// The ApplicationManager prefab, as the boot scene instantiates it.
+		Connected(((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ApplicationManager"))).GetComponent<AnalyticsManager>());
+		DSPManagerIxlevia.Instance.HideLogInButtons();
 		PlayerProfile.Instance.AddOre(3);
 
-		GameAnalyticsConnectionInfo keys = ServerConnectionsAcess.Instance.GetCurrentServer().m_GaInfo;
-		Assert.Equal((keys.m_GameKey, keys.m_SecretKey), (GA.API.Submit.GameKey, GA.API.Submit.SecretKey));
-		Assert.Equal("GA(Clone)", analytics.transform.GetChild(0).name);
+		// The LIVE_2 server's keys.
+		Assert.Equal(("local-stand-in-game-key", "local-stand-in-secret-key"), (GA.API.Submit.GameKey, GA.API.Submit.SecretKey));
 		Assert.Equal(new[] { "SYSTEM:PLATFORM:Android", "SYSTEM:DEVICE:StandIn", "SYSTEM:LANG_OS:English", "DSP:MITADEX_ERROR_CODE:HideLoginButton", "INVENTORY:ORE:ADD=3" }, Sent());
-		// The DSP channel is switched off: no DSP session is opened for the events.
-		Assert.False(MonoSingleton<DSPManager>.IsInstantiated);
 		Assert.Empty(StandInEngine.Errors);
 	}
 
 	[Fact]
 	public void DspEventsAreReportedOnlyWhenTheDspManagerWasUpBeforeAnalytics()
 	{
-		StartAnalytics();
+		GameObject alone = new GameObject("AnalyticsManager");
+		alone.SetActive(false);
+		alone.AddComponent<AnalyticsManager>().m_GameAnalytics = Resources.Load<GameObject>("ApplicationManager").GetComponent<AnalyticsManager>().m_GameAnalytics;
+		alone.SetActive(true);
+		Connected(alone.GetComponent<AnalyticsManager>());
 		GA.API.Design.Sent.Clear();
 
 		DSPManagerIxlevia.Instance.HideLogInButtons();

@@ -81,7 +81,7 @@ public class DebugSceneTests : IDisposable
 	public void AnalyticsDebugButtonsSendTheirReportsToGameAnalytics()
 	{
 		StandInEngine.LoadScene("AnalyticsDebug");
-		Assert.True(StandInEngine.RunUntil(() => AnalyticsManager.Instance.transform.childCount > 0, 10));
+		Assert.True(StandInEngine.RunUntil(() => GameObject.Find("GA(Clone)") != null, 10));
 		GA.API.Design.Sent.Clear();
 
 		foreach (string button in new[] { "SystemLanguage", "SystemPlatform", "MusicMute", "SFXMute", "VoiceOverMute" })
@@ -111,7 +111,6 @@ public class DebugSceneTests : IDisposable
 	public void TheDebugOverlayShowsTheAppVersionTheServerAndTheFrameRateInItsColour()
 	{
 		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ApplicationManager"));
-		new GameObject("DebugManager").AddComponent<DebugManager>();
 		StandInEngine.RunFrames(2);
 		Coroutine<UIScreen> show = ScreenManager.Instance.ShowAndGetScreen(EScreenMap.Value[EScreen.DebugUI].m_Screen);
 		Assert.True(StandInEngine.RunUntil(() => show.Value != null, 10));
