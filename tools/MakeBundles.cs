@@ -1,7 +1,9 @@
 #:project ../Game.csproj
 // Makes the CDN's asset bundles, cdn/bundles/V1/<name>, and their list, cdn/bundles/V1/bundles.json, from the folders of
 // tools/bundles/<name>: a bundle is a zip of the folder's files under their resource path; a Localization/<lang>/<section>.json
-// (string id to text) goes in as <section>.bytes, the zlib-compressed AMF3 LocalizationSection that the 014 driver reads.
+// (string id to text) goes in as <section>.bytes, the zlib-compressed AMF3 LocalizationSection that the 014 driver reads,
+// and the build's Resources get the same file (001_com/Resources/Localization), where a change of language finds its texts
+// once the boot has closed the language bundle.
 // Run from the repository root: dotnet run tools/MakeBundles.cs
 using System;
 using System.Collections.Generic;
@@ -28,6 +30,9 @@ foreach (string folder in Directory.GetDirectories(Path.Combine("tools", "bundle
 			{
 				path = Path.ChangeExtension(path, ".bytes");
 				bytes = Section(path.Split('/')[1], Path.GetFileNameWithoutExtension(path), MiniJSON.Json.Deserialize(File.ReadAllText(file)) as Dictionary<string, object>);
+				string shipped = Path.Combine("001_com", "Resources", path);
+				Directory.CreateDirectory(Path.GetDirectoryName(shipped));
+				File.WriteAllBytes(shipped, bytes);
 			}
 			ZipArchiveEntry entry = zip.CreateEntry(path);
 			entry.LastWriteTime = new DateTimeOffset(2000, 1, 1, 0, 0, 0, TimeSpan.Zero);

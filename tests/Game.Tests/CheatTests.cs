@@ -185,30 +185,14 @@ public class CheatTests : IDisposable
 	}
 
 	[Fact]
-	public void SetLanguageSwitchesTheGamesTextsToThatLanguagesFiles()
+	public void SetLanguageSwitchesTheGamesTextsToThatLanguagesShippedTexts()
 	{
-		string french = LocalizationTests.WriteSection("dino_parent", new Dictionary<string, string> { { "PARENT_POPUP_TITLE", "Réservé aux parents" } }, "fr");
-		foreach (string section in new[] { "dino_ui", "dino_characters", "dino_offline" })
-			LocalizationTests.WriteSection(section, new Dictionary<string, string>(), "fr", french);
-		StandInEngine.ResourceRoots.Add(french);
-		try
-		{
-			Open(ECheatSection.GameLanguages);
-			Press("GO", "Set Language fr");
+		Open(ECheatSection.GameLanguages);
+		Press("GO", "Set Language fr");
 
-			Assert.Equal("fr", Localizer.CurrentLanguage);
-			Assert.Equal("Réservé aux parents", Localizer.GetString(LocalizationSection.dino_parent, "PARENT_POPUP_TITLE"));
-			Assert.Empty(StandInEngine.Errors);
-		}
-		finally
-		{
-			// Back to the language of the device, whose texts are in its downloaded bundle.
-			StandInEngine.ResourceRoots.Remove(french);
-			WWW bundle = ResourcesLoader.Instance.OpenBundle("lang_" + m_Language);
-			StandInEngine.RunUntil(() => bundle.isDone, 100);
-			Localizer.SetLanguage(m_Language);
-			ResourcesLoader.Instance.CloseBundle("lang_" + m_Language);
-		}
+		Assert.Equal("fr", Localizer.CurrentLanguage);
+		Assert.Equal("Réservé aux parents", Localizer.GetString(LocalizationSection.dino_parent, "PARENT_POPUP_TITLE"));
+		Assert.Empty(StandInEngine.Errors);
 	}
 
 	[Fact]

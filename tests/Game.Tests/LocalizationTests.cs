@@ -45,7 +45,7 @@ public class LocalizationTests
 	public void LoadedSectionGivesItsStringsWithReplacementTags()
 	{
 		string root = WriteSection("dino_ui", new Dictionary<string, string> { { "wash", "Wash {name}!" }, { "feed", "Feed" }, { "repair", "Repair" } });
-		StandInEngine.ResourceRoots.Add(root);
+		StandInEngine.ResourceRoots.Insert(0, root);
 		LocalizationDriver driver = LocalizationDriver.Instance;
 		driver.Reset();
 		bool? loaded = null;
@@ -73,7 +73,7 @@ public class LocalizationTests
 		LocalizationDriver driver = LocalizationDriver.Instance;
 		driver.Reset();
 		bool? loaded = null;
-		driver.LoadSection("dino_offline", aSuccess => loaded = aSuccess);
+		driver.LoadSection("dino_missing", aSuccess => loaded = aSuccess);
 		Assert.False(loaded);
 		Assert.Empty(driver.LoadedSectionNames);
 	}
@@ -120,7 +120,7 @@ public class LocalizationTests
 		string root = WriteSection("dino_ui", new Dictionary<string, string> { { "UI_OPTIONS_MENU_TITLE", "Réglages" }, { "UI_LOGIN_USERNAME", "Nom" } }, "fr");
 		WriteSection("dino_ui", new Dictionary<string, string> { { "UI_OPTIONS_MENU_TITLE", "Settings" }, { "UI_LOGIN_USERNAME", "User name" } }, "en", root);
 		StandInEngine.Reset();
-		StandInEngine.ResourceRoots.Add(root);
+		StandInEngine.ResourceRoots.Insert(0, root);
 		ForgetLanguage();
 		LoadLanguages("language_en");
 		Application.systemLanguage = SystemLanguage.French;
@@ -182,7 +182,7 @@ public class LocalizationTests
 	public void TextsAreAMarkerBeforeLoadingTakeTheirParamsAndTheStarLanguageMasksThem()
 	{
 		string root = WriteSection("dino_ui", new Dictionary<string, string> { { "UI_ORE_COUNT", "{0} ore" } });
-		StandInEngine.ResourceRoots.Add(root);
+		StandInEngine.ResourceRoots.Insert(0, root);
 		ForgetLanguage();
 		LoadLanguages("language_en");
 		try
