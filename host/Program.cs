@@ -145,6 +145,7 @@ public static class Program
 		camera.transform.position = new Vector3(0f, 4f, -12f);
 		camera.AddComponent<Camera>();
 		UICamera characterTouch = camera.AddComponent<UICamera>();
+		camera.AddComponent<DebugCamera>();
 
 		GameObject level = new GameObject("GarageInteriorLevelController");
 		level.SetActive(false);
@@ -204,6 +205,7 @@ public static class Program
 		camera.AddComponent<Shaker>();
 		camera.AddComponent<HorizontalPanCamera>();
 		camera.AddComponent<DollyCamera>();
+		camera.AddComponent<DebugCamera>();
 
 		DragJoint drag = new GameObject("DragSpringJoint").AddComponent<DragJoint>();
 		drag.m_RootJoint = Child(drag, "Root").gameObject.AddComponent<SpringJoint>();

@@ -185,6 +185,7 @@ public class AccountTests : IDisposable
 		ParentZoneScreen zone = OpenParentZone();
 		Tap(zone, "Account");
 		LoginScreen login = Shown<LoginScreen>();
+		Assert.Equal(("User name", "Password"), (login.m_UserName.defaultText, login.m_Password.defaultText));
 
 		LogIn(login, "rexy", PASSWORD);
 

@@ -119,9 +119,13 @@ public class DecorTests
 			Assert.Equal(15, Xp().Item1);
 
 			DecorDataMeshRockAnimation crusher = (DecorDataMeshRockAnimation)Choose("Crusher", EDecorType.RockAnimation);
+			// While no rock goes in, the arrow that points at the crusher fades in; a rock going in fades it out.
+			Renderer arrow = crusher.GetComponent<DecorPointingArrow>().m_ArrowRenderer;
+			Assert.True(StandInEngine.RunUntil(() => arrow.material.color.a == 1f, 15 * 30));
 			Transform pile = leaving.transform.parent;
 			Enter(crusher, leaving);
 			StandInEngine.RunFrames(35);
+			Assert.Equal(0f, arrow.material.color.a);
 			Assert.Same(crusher.m_RockContainer.transform, leaving.transform.parent);
 			Assert.True(leaving.GetComponent<Rigidbody>().isKinematic);
 			Assert.Equal(35, Xp().Item1);

@@ -447,6 +447,8 @@ public class PlayAreaTests
 			Assert.Empty(RockManager.Instance.ExistingRocks);
 			CheatTests.Open(ECheatSection.RockRoom);
 			Assert.Contains("Room - Size X", CheatTests.Rows());
+			CheatTests.Open(ECheatSection.CameraPan);
+			Assert.Contains("Enable Camera panning", CheatTests.Rows());
 
 			PlayArea.Tap("Back");
 			Garage.WaitForCare();
