@@ -110,6 +110,60 @@ public static class Program
 			aScene.m_ListGameObjectDeactivate = new List<GameObject>();
 			aScene.m_ListGameObjectActivate[0].SetActive(false);
 		});
+		StandInEngine.SceneBuilders["GarageInsideDebug"] = () => DebugScene<GarageInsideDebug>(aScene =>
+		{
+			aScene.m_ListGameObjectActivate = aScene.m_ListGameObjectDeactivate = new List<GameObject>();
+			aScene.m_FlowToLoad = new RData("Prefabs/GarageInterior", "GarageInsideHudFlow", typeof(GameObject));
+		});
+		StandInEngine.SceneBuilders["GarageOutsideDebug"] = () => DebugScene<GarageOutsideDebug>(aScene =>
+		{
+			aScene.m_ListGameObjectActivate = aScene.m_ListGameObjectDeactivate = new List<GameObject>();
+			aScene.m_FlowToLoad = new RData("Prefabs/GaragePlayArea", "GarageOutsideHudFlow", typeof(GameObject));
+		});
+		StandInEngine.SceneBuilders["DecorDebug"] = () => DebugScene<DecorDebug>(DecorDebugScene);
+		StandInEngine.SceneBuilders["ParentalZoneUIDebug"] = () => DebugScene<ParentalZoneUIDebug>(aScene =>
+		{
+			aScene.m_ListGameObjectActivate = aScene.m_ListGameObjectDeactivate = new List<GameObject>();
+			aScene.m_UIToLoad = new RData("Screens", "ParentalZone", typeof(GameObject));
+		});
+		StandInEngine.SceneBuilders["RealShopUIDebug"] = () => DebugScene<RealShopUIDebug>(aScene =>
+		{
+			aScene.m_ListGameObjectActivate = aScene.m_ListGameObjectDeactivate = new List<GameObject>();
+			aScene.m_UIToLoad = new RData("Screens", "RealShop", typeof(GameObject));
+		});
+		StandInEngine.SceneBuilders["InAppPurchaseUIDebug"] = () => DebugScene<InAppPurchaseUIDebug>(aScene =>
+		{
+			aScene.m_ListGameObjectActivate = aScene.m_ListGameObjectDeactivate = new List<GameObject>();
+			aScene.m_UIToLoad = new RData("Screens", "InAppPurchaseScreen", typeof(GameObject));
+		});
+		StandInEngine.SceneBuilders["NewsUIDebug"] = () => DebugScene<NewsUIDebug>(aScene =>
+		{
+			aScene.m_ListGameObjectActivate = aScene.m_ListGameObjectDeactivate = new List<GameObject>();
+			aScene.m_UIToLoad = new RData("Screens", "News", typeof(GameObject));
+		});
+		StandInEngine.SceneBuilders["DspUIDebug"] = () => DebugScene<DspUIDebug>(aScene =>
+		{
+			aScene.m_ListGameObjectActivate = aScene.m_ListGameObjectDeactivate = new List<GameObject>();
+			aScene.m_FlowToLoad = new RData("Prefabs", "DspHudFlow", typeof(GameObject));
+		});
+		StandInEngine.SceneBuilders["CharacterSelectionUIDebug"] = () => DebugScene<CharacterSelectionUIDebug>(aScene =>
+		{
+			aScene.m_ListGameObjectActivate = aScene.m_ListGameObjectDeactivate = new List<GameObject>();
+			aScene.m_UIToLoad = new RData("Screens", "CharacterSelection", typeof(GameObject));
+			aScene.m_ScreenshotMask = new GameObject("ScreenshotMask");
+			aScene.m_ScreenshotMask.SetActive(false);
+		});
+		StandInEngine.SceneBuilders["ItemSelectionScrollDebug"] = () => DebugScene<ItemSelectionScrollDebug>(aScene =>
+		{
+			aScene.m_ListGameObjectDeactivate = new List<GameObject>();
+			aScene.m_UIScrollList = new RData("Screens", "ItemSelectionScrollList", typeof(GameObject));
+		});
+		StandInEngine.SceneBuilders["ActorBundleLoaderDebug"] = () => DebugScene<ActorBundleLoaderDebug>(ActorBundleLoaderDebugScene);
+		StandInEngine.SceneBuilders["OptionMenuDebug"] = () => DebugScene<OptionMenuDebug>(aScene =>
+		{
+			aScene.m_ListGameObjectActivate = aScene.m_ListGameObjectDeactivate = new List<GameObject>();
+			aScene.m_FlowToLoad = new RData("Screens", "Option", typeof(GameObject));
+		});
 	}
 
 	// The scene's starter object, with the ApplicationManager prefab that a scene started on its own launches.
@@ -122,6 +176,46 @@ public static class Program
 		if (aValues != null)
 			aValues(starter);
 		scene.SetActive(true);
+	}
+
+	// The decor debug scene: the main camera with its shake and the drag spring joint that the rocks look up, the
+	// decor's place and the pooled rocks it spawns. Its floor (m_Floor) is left out: only the editor's context menu item
+	// "Update Floor Position" reads it.
+	private static void DecorDebugScene(DecorDebug aScene)
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.transform.position = new Vector3(0f, 6f, -14f);
+		camera.AddComponent<Camera>();
+		camera.AddComponent<Shaker>();
+		DragJoint drag = new GameObject("DragSpringJoint").AddComponent<DragJoint>();
+		drag.m_RootJoint = Child(drag, "Root").gameObject.AddComponent<SpringJoint>();
+		drag.m_AnchorJoint = Child(drag, "Anchor").gameObject.AddComponent<SpringJoint>();
+		aScene.m_DecorLogic = new GameObject("Decor").AddComponent<DecorLogic>();
+		Pool("RockSpawner", PoolGroupName.ROCK, new Vector3(0f, 4f, 0f));
+	}
+
+	// The actor debug scene: the loader the actors load into, the voice-over it plays and the animator's parameters
+	// each level's buttons set.
+	private static void ActorBundleLoaderDebugScene(ActorBundleLoaderDebug aScene)
+	{
+		aScene.m_ActorBundleLoader = Child(aScene, "Actor").gameObject.AddComponent<ActorBundleLoader>();
+		aScene.m_TestDebugVO = "VO_Tyrux_MoreInfo";
+		aScene.m_ListAnimInterior = AnimButtons("HelloTrigger", "HeadTouchTrigger", "EatTrigger", "IsRubbed", "MoveBool");
+		aScene.m_ListAnimPlayArea = AnimButtons("IsPickedTrigger", "IsFallingTrigger", "IsLandingTrigger", "HasRockGrab",
+			"MoveBool");
+	}
+
+	// A trigger button for a name ending in "Trigger", else a bool's toggle.
+	private static List<ActorBundleLoaderDebugButton> AnimButtons(params string[] aParameters)
+	{
+		List<ActorBundleLoaderDebugButton> buttons = new List<ActorBundleLoaderDebugButton>();
+		foreach (string parameter in aParameters)
+		{
+			ActorBundleLoaderDebugButtonType type = parameter.EndsWith("Trigger") ? ActorBundleLoaderDebugButtonType.TRIGGER : ActorBundleLoaderDebugButtonType.BOOL;
+			buttons.Add(new ActorBundleLoaderDebugButton { m_TriggerName = parameter, m_Type = type });
+		}
+		return buttons;
 	}
 
 	/// <summary>

@@ -201,7 +201,9 @@ public class CheatTests : IDisposable
 		Open(ECheatSection.DebugScene);
 		Assert.Equal(9, Rows().Count(aText => aText.StartsWith("Start Debug Scene: ")));
 		Open(ECheatSection.DebugScene2);
-		Assert.Equal(new[] { "Start Debug Scene: NewsDebug", "GO", "Start Debug Scene: RealShopDebug", "GO", "Start Debug Scene: TouchUIDebug", "GO" }, Rows());
+		Assert.Equal(8, Rows().Count(aText => aText.StartsWith("Start Debug Scene: ")));
+		Open(ECheatSection.DebugScene3);
+		Assert.Equal(7, Rows().Count(aText => aText.StartsWith("Start Debug Scene: ")));
 		Open(ECheatSection.DebugScene);
 
 		Press("GO", "Start Debug Scene: CheatDebug");

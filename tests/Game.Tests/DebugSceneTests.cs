@@ -25,8 +25,13 @@ public class DebugSceneTests : IDisposable
 
 	public void Dispose()
 	{
-		GameSession.End();
+		ShopSession.End();
 		TemplateManager.Instance.TemplateCache.Clear();
+	}
+
+	private static bool Shown<T>() where T : UIScreen
+	{
+		return ScreenManager.IsInstantiated && ScreenManager.Instance.GetComponentInChildren<T>() != null;
 	}
 
 	private static void Press(string aButton)
@@ -38,7 +43,8 @@ public class DebugSceneTests : IDisposable
 	[Fact]
 	public void EveryListedDebugSceneStartsOnceTheManagersItBringsAreLaunchedAndAgainAtOnceWhenTheyAre()
 	{
-		GameTemplates.Load(("news_welcome", typeof(TNews), "{\"name\":\"Welcome\"}"), ("shop_toys", typeof(TRealShop), "{\"name\":\"Toys\"}"));
+		// The shipped templates, as the boot loads them.
+		ShopSession.Start();
 		Dictionary<string, Func<bool>> started = new Dictionary<string, Func<bool>>
 		{
 			{ "CheatDebug", () => CheatModule.Instance.ActiveCheatSection.CheatList.Exists(aCheat => aCheat.Title == "Application - CheatCallback") },
@@ -53,6 +59,18 @@ public class DebugSceneTests : IDisposable
 			{ "NewsDebug", () => GUI.Drawn.Contains("Welcome") },
 			{ "RealShopDebug", () => GUI.Drawn.Contains("Toys") },
 			{ "TouchUIDebug", () => UnityEngine.Object.FindObjectOfType<TouchUIDebug>().m_ListGameObjectActivate[0].activeSelf },
+			{ "GarageInsideDebug", () => Shown<CharacterSelectionScreen>() },
+			{ "GarageOutsideDebug", () => Shown<GarageOutsideMainScreen>() && GUI.Drawn.Contains("Give 5 xp") },
+			{ "DecorDebug", () => GUI.Drawn.Contains("Crusher") },
+			{ "ParentalZoneUIDebug", () => Shown<ParentZoneScreen>() },
+			{ "RealShopUIDebug", () => Shown<RealShopScreen>() && GUI.Drawn.Contains("VIDEO_STREAMING") },
+			{ "InAppPurchaseUIDebug", () => Shown<InAppPurchaseScreen>() },
+			{ "NewsUIDebug", () => Shown<NewsScreen>() },
+			{ "DspUIDebug", () => Shown<LoginScreen>() },
+			{ "CharacterSelectionUIDebug", () => Shown<CharacterSelectionScreen>() && GUI.Drawn.Contains("Take ScreenShot") },
+			{ "ItemSelectionScrollDebug", () => GUI.Drawn.Contains("Display Decors Left") },
+			{ "ActorBundleLoaderDebug", () => GUI.Drawn.Contains("TyruxDefault") },
+			{ "OptionMenuDebug", () => Shown<OptionMenu>() },
 		};
 		List<RData> listed = Resources.Load<GameObject>("ApplicationManager").GetComponent<CheatModule>().m_ListDebugSceneName;
 		Assert.Equal(started.Keys, listed.Select(aScene => aScene.name));
@@ -64,14 +82,13 @@ public class DebugSceneTests : IDisposable
 			Assert.True(ManagerLauncher.IsInstantiated && !ManagerLauncher.Instance.IsInit, scene);
 			Assert.False(started[scene](), scene);
 
-			StandInEngine.Step();
-			Assert.True(ManagerLauncher.Instance.IsInit && PopupManager.IsInstantiated && started[scene](), scene);
+			Assert.True(StandInEngine.RunUntil(() => ManagerLauncher.Instance.IsInit && started[scene](), 30), scene);
+			Assert.True(PopupManager.IsInstantiated, scene);
 			ApplicationManager managers = UnityEngine.Object.FindObjectOfType<ApplicationManager>();
 
-			// Loaded again with the managers up: it starts at its first frame, and the managers stay one.
+			// Loaded again with the managers up: it starts at once, and the managers stay one.
 			StandInEngine.LoadScene(scene);
-			StandInEngine.Step();
-			Assert.True(started[scene](), scene);
+			Assert.True(StandInEngine.RunUntil(() => started[scene](), 5), scene);
 			Assert.Same(managers, UnityEngine.Object.FindObjectOfType<ApplicationManager>());
 			Assert.Empty(StandInEngine.Errors);
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using BelmeZa;
 using OptimizedSerialization;
 using UnityEngine;
@@ -45,6 +46,9 @@ public static class GameSession
 			ProfileManager.InstanceQuick.Unregister(save, true);
 		StandInEngine.Reset();
 		LocalizationTests.ForgetLanguage();
+		// As in a new process, no scene waits for the managers' launch (a debug scene with its own OnDestroy keeps
+		// its handler).
+		typeof(ManagerLauncher).GetField("OnManagersLaunched", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 }
 
