@@ -182,30 +182,14 @@ public class CheatTests : IDisposable
 	}
 
 	[Fact]
-	public void SetLanguageSwitchesTheGamesTextsToThatLanguagesFiles()
+	public void SetLanguageSwitchesTheGamesTextsToThatLanguagesShippedTexts()
 	{
-		string french = LocalizationTests.WriteSection("dino_parent", new Dictionary<string, string> { { "PARENT_POPUP_TITLE", "Réservé aux parents" } }, "fr");
-		foreach (string section in new[] { "dino_ui", "dino_characters", "dino_offline" })
-			LocalizationTests.WriteSection(section, new Dictionary<string, string>(), "fr", french);
-		StandInEngine.ResourceRoots.Add(french);
-		try
-		{
-			Open(ECheatSection.GameLanguages);
-			Press("GO", "Set Language fr");
+		Open(ECheatSection.GameLanguages);
+		Press("GO", "Set Language fr");
 
-			Assert.Equal("fr", Localizer.CurrentLanguage);
-			Assert.Equal("Réservé aux parents", Localizer.GetString(LocalizationSection.dino_parent, "PARENT_POPUP_TITLE"));
-			Assert.Empty(StandInEngine.Errors);
-		}
-		finally
-		{
-			// Back to the language of the device, whose texts are in its downloaded bundle.
-			StandInEngine.ResourceRoots.Remove(french);
-			WWW bundle = ResourcesLoader.Instance.OpenBundle("lang_" + m_Language);
-			StandInEngine.RunUntil(() => bundle.isDone, 100);
-			Localizer.SetLanguage(m_Language);
-			ResourcesLoader.Instance.CloseBundle("lang_" + m_Language);
-		}
+		Assert.Equal("fr", Localizer.CurrentLanguage);
+		Assert.Equal("Réservé aux parents", Localizer.GetString(LocalizationSection.dino_parent, "PARENT_POPUP_TITLE"));
+		Assert.Empty(StandInEngine.Errors);
 	}
 
 	[Fact]
@@ -214,7 +198,9 @@ public class CheatTests : IDisposable
 		Open(ECheatSection.DebugScene);
 		Assert.Equal(9, Rows().Count(aText => aText.StartsWith("Start Debug Scene: ")));
 		Open(ECheatSection.DebugScene2);
-		Assert.Equal(new[] { "Start Debug Scene: NewsDebug", "GO", "Start Debug Scene: RealShopDebug", "GO", "Start Debug Scene: TouchUIDebug", "GO" }, Rows());
+		Assert.Equal(8, Rows().Count(aText => aText.StartsWith("Start Debug Scene: ")));
+		Open(ECheatSection.DebugScene3);
+		Assert.Equal(7, Rows().Count(aText => aText.StartsWith("Start Debug Scene: ")));
 		Open(ECheatSection.DebugScene);
 
 		Press("GO", "Start Debug Scene: CheatDebug");
