@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using BelmeZa;
 using com.garrarel.dinotrux.ai;
 using UnityEngine;
@@ -146,11 +147,17 @@ public class CaringTests
 			Assert.True(revvit.m_ReptoolRenderer.enabled);
 			Assert.True(DinoAnimator.GetBool("IsRepairing"));
 			Assert.False(ButtonsEnabled(care));
+			// The dino's repair clip starts and stops its sparks.
+			RepairFXHandler sparks = DinoAnimator.GetComponent<RepairFXHandler>();
+			Func<bool> sparking = () => (bool)typeof(RepairFXHandler).GetField("m_IsPlaying", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sparks);
+			StandInEngine.Step();
+			Assert.True(sparking());
 
 			// In, the repair itself (with its camera cut), out: a second each.
-			StandInEngine.RunFrames(31);
+			StandInEngine.RunFrames(30);
 			Assert.Equal(new Vector3(4f, 1f, -1f), camera.position);
 			StandInEngine.RunFrames(31);
+			Assert.False(sparking());
 			Assert.Equal(20, Need(ENeedType.REPAIR));
 			Assert.Equal(view, camera.position);
 			Assert.False(DinoAnimator.GetBool("IsRepairing"));
