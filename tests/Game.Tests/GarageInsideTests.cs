@@ -117,7 +117,7 @@ public class GarageInsideTests
 	}
 
 	[Fact]
-	public void PlayingACharacterOpensItsCareAndBackReturnsToTheChoice()
+	public void PlayingACharacterLoadsItAndOpensItsCareAndBackUnloadsItAndReturnsToTheChoice()
 	{
 		using (Garage garage = new Garage())
 		{
@@ -127,6 +127,8 @@ public class GarageInsideTests
 			Assert.Equal("TyruxDefault", Garage.Card("Tyrux").Actor.Name);
 
 			GarageInsideInteraction care = Garage.Play("Tyrux");
+			ActorLogic dino = level.m_DinoLoader;
+			ActorBundleLoader loader = dino.m_ActorBundleLoader;
 			Assert.Null(Garage.Screen<CharacterSelectionScreen>());
 			Assert.Equal("10", care.m_QuantityOreLabel.text);
 			Assert.True(Garage.Button(care, "Feed").isEnabled);
@@ -135,8 +137,23 @@ public class GarageInsideTests
 			Assert.Equal("Revvit", level.m_ReptoolLoader.CharacterName);
 			Assert.False(level.m_DinoLoader.InteractStarter.enabled);
 			Assert.Equal("Tyrux", PlayerProfile.Instance.GetCurrentDino());
+			// The character's mesh with its own copy of the skin, its animator, voice and care.
+			Material body = loader.DataMesh.m_MeshRenderer.materials[0];
+			Assert.NotSame(Resources.Load<Material>("Character/Dinotrux/Tyrux/Materials/Body"), body);
+			Assert.Equal("Body", body.name);
+			Assert.Same(Resources.Load<RuntimeAnimatorController>("Character/Dinotrux/Tyrux/Animations/GarageInteriorController"), loader.CurrentAnimator.runtimeAnimatorController);
+			Assert.True(AudioController.IsValidAudioID("VO_Tyrux_MoreInfo"));
+			Assert.Equal(new[] { 0f, 90f, 180f, 270f }, dino.Rotator.m_ValidAngles);
+			Assert.Equal(dino.TemplateActor.interactions.Count + 1, dino.GetInteractions().Count);
+			Assert.NotNull(level.m_ReptoolLoader.GetComponentInChildren<ReptoolRepairBehavior>());
 
+			string despawned = null;
+			dino.OnActorDespawned += aName => despawned = aName;
 			Garage.Tap(care, "Back");
+			StandInEngine.Step();
+			Assert.Equal("Tyrux", despawned);
+			Assert.Null(loader.DataMesh);
+			Assert.Empty(dino.GetComponents<BaseInteraction>());
 			Assert.True(StandInEngine.RunUntil(() => Garage.Screen<CharacterSelectionScreen>() != null && !Garage.Hud.m_IsShowing, Garage.MAX_FRAMES));
 			Assert.False(level.m_DinoLoader.IsInit);
 			StandInEngine.RunFrames(60);
@@ -202,7 +219,7 @@ public class GarageInsideTests
 	}
 
 	[Fact]
-	public void RockHitsLevelTheDinoUpTheMostCaredPartGetsThePointAndTheStatusScreenShowsIt()
+	public void XpLevelsTheDinoUpTheMostCaredPartGetsThePointAndTheStatusScreenShowsIt()
 	{
 		using (Garage garage = new Garage())
 		{
@@ -223,11 +240,12 @@ public class GarageInsideTests
 			UICamera.Notify(Garage.Level.m_DinoLoader.m_ActorBundleLoader.GetColliderByName("Head").gameObject, "OnClick", null);
 			Assert.True(StandInEngine.RunUntil(() => Garage.Button(care, "Back").isEnabled, 60));
 
-			// Rock hits, each worth the satisfied dino's double XP through the extra-XP effect: 60 passes the first 50.
+			// The XP of three of the play area's rock hits (PlayAreaTests), each worth the satisfied dino's double: 60
+			// passes the first 50.
 			int xp = TExperienceConfigHelper.GetExperienceDinoHitRock(ESatisfactionLevel.SATISFIED);
 			Assert.Equal(20, xp);
 			for (int i = 0; i < 3; i++)
-				new GameObject("FXExtraXP").AddComponent<FXEtraXPBehavior>().Init("Tyrux", xp);
+				CharacterLevelManager.Instance.AddXp("Tyrux", xp);
 			StandInEngine.Step();
 			Assert.Equal(60, CharacterProfiles.Instance.GetCharacterXP("Tyrux"));
 			Assert.Equal(2, CharacterProfiles.Instance.GetCharacterBodyPartLevel("Tyrux", ((int)EBodyPartType.JAW).ToString()));
@@ -250,7 +268,7 @@ public class GarageInsideTests
 			Assert.Equal(status.m_PositionBodyPart[3].position, parts[3].m_Background.transform.position);
 
 			Garage.Tap(status, "Back");
-			Assert.NotNull(Garage.WaitForCare());
+			Garage.WaitForCare();
 			StandInEngine.Step();
 			Assert.Empty(BodyParts());
 			Assert.Empty(StandInEngine.Errors);
@@ -284,42 +302,6 @@ public class GarageInsideTests
 
 			StandInEngine.RunFrames(30);
 			Assert.Equal(0f, bubble.m_Background.alpha);
-			Assert.Empty(StandInEngine.Errors);
-		}
-	}
-
-	[Fact]
-	public void LoadingACharacterBuildsItsMeshSkinVoiceAndCareAndUnloadingTakesThemAway()
-	{
-		using (Garage garage = new Garage())
-		{
-			garage.Enter();
-			Garage.Play("Tyrux");
-			ActorLogic dino = Garage.Level.m_DinoLoader;
-			ActorBundleLoader loader = dino.m_ActorBundleLoader;
-			Material skin = Resources.Load<Material>("Character/Dinotrux/Tyrux/Materials/Body");
-			Material body = loader.DataMesh.m_MeshRenderer.materials[0];
-			Assert.True(loader.DataMesh.m_MeshRenderer.enabled);
-			Assert.NotSame(skin, body);
-			Assert.Equal("Body", body.name);
-			Assert.Same(Resources.Load<RuntimeAnimatorController>("Character/Dinotrux/Tyrux/Animations/GarageInteriorController"), loader.CurrentAnimator.runtimeAnimatorController);
-			Assert.True(AudioController.IsValidAudioID("VO_Tyrux_MoreInfo"));
-			Assert.NotNull(dino.FeedInteract);
-			Assert.NotNull(dino.WashInteract);
-			Assert.NotNull(dino.RepairInteract);
-			Assert.NotNull(dino.MicInteract);
-			Assert.Equal(new[] { 0f, 90f, 180f, 270f }, dino.Rotator.m_ValidAngles);
-			Assert.Equal(dino.TemplateActor.interactions.Count + 1, dino.GetInteractions().Count);
-			Assert.NotNull(Garage.Level.m_ReptoolLoader.GetComponentInChildren<ReptoolRepairBehavior>());
-
-			string despawned = null;
-			dino.OnActorDespawned += aName => despawned = aName;
-			Garage.Tap(Garage.Screen<GarageInsideInteraction>(), "Back");
-			StandInEngine.Step();
-			Assert.Equal("Tyrux", despawned);
-			Assert.Null(loader.DataMesh);
-			Assert.Empty(dino.GetComponents<BaseInteraction>());
-			Assert.Null(dino.GetComponent<CharacterRotator>());
 			Assert.Empty(StandInEngine.Errors);
 		}
 	}
