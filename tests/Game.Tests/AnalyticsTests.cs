@@ -73,11 +73,13 @@ public class AnalyticsTests : IDisposable
 		AnalyticsUtils.ReportUnlockCharacterAccountCreation("Tyrux", "");
 		AnalyticsUtils.ReportUnlockDecorAccountCreation("Scaffolding");
 		AnalyticsUtils.ReportPlayVideo(null);
+		AnalyticsUtils.ReportMusicMuteStatusChange(true);
+		AnalyticsUtils.ReportSFXMuteStatusChange(false);
 
 		Assert.Equal(new[] {
 			"TUTORIAL:Tutorial01:Step03:START", "TUTORIAL:Tutorial01:Step03:COMPLETE", "SCREEN:MainMenu:TIME_SPENT_IN_SECONDS=12",
 			"CHARACTER:SELECT:Tyrux:Tyrux_Gold", "PROGRESSION:Tyrux:GENERAL_LEVEL:3", "PROGRESSION:Tyrux:HEAD:2",
 			"INVENTORY:CHARACTER:Tyrux:DEFAULT_SKIN:DSP_LOGIN_UNLOCK", "INVENTORY:CHARACTER:Tyrux::ACCOUNT_CREATION_UNLOCK",
-			"INVENTORY:DECOR:Scaffolding:ACCOUNT_CREATION_UNLOCK" }, Sent());
+			"INVENTORY:DECOR:Scaffolding:ACCOUNT_CREATION_UNLOCK", "SETTING:MUSIC:UNMUTE", "SETTING:SFX:MUTE" }, Sent());
 	}
 }

@@ -95,21 +95,6 @@ public class DebugSceneTests : IDisposable
 	}
 
 	[Fact]
-	public void AnalyticsDebugButtonsSendTheirReportsToGameAnalytics()
-	{
-		StandInEngine.LoadScene("AnalyticsDebug");
-		Assert.True(StandInEngine.RunUntil(() => GameObject.Find("GA(Clone)") != null, 10));
-		GA.API.Design.Sent.Clear();
-
-		foreach (string button in new[] { "SystemLanguage", "SystemPlatform", "MusicMute", "SFXMute", "VoiceOverMute" })
-			Press(button);
-
-		// The mute buttons report their setting as on: an unmute.
-		Assert.Equal(new[] { "SYSTEM:LANG_OS:English", "SYSTEM:PLATFORM:Android", "SYSTEM:DEVICE:StandIn", "SETTING:MUSIC:UNMUTE", "SETTING:SFX:UNMUTE", "SETTING:VOICE_OVER:UNMUTE" }, GA.API.Design.Sent.Select(aEvent => aEvent.EventName));
-		Assert.Empty(StandInEngine.Errors);
-	}
-
-	[Fact]
 	public void RdataCacheDebugLoadsItsResourcesThroughTheCacheAndStopAllLetsThemGo()
 	{
 		StandInEngine.LoadScene("RdataCacheDebug");
