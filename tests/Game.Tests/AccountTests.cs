@@ -39,7 +39,7 @@ public class AccountTests : IDisposable
 	private void StartGame(string aDspUrl = null)
 	{
 		Connection.m_DSPInfo = PointAt(aDspUrl ?? m_Server.Url);
-		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ApplicationManager"));
+		GameSession.Start();
 		StandInEngine.RunFrames(3);
 	}
 

@@ -33,7 +33,7 @@ public class AnalyticsTests : IDisposable
 	public void AnalyticsConnectsWithTheServersKeysAndReportsTheSystemTheDspEventsAndTheGamesEvents()
 	{
 		// The ApplicationManager prefab, as the boot scene instantiates it.
-		Connected(((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ApplicationManager"))).GetComponent<AnalyticsManager>());
+		Connected(GameSession.Start().GetComponent<AnalyticsManager>());
 		DSPManagerIxlevia.Instance.HideLogInButtons();
 		PlayerProfile.Instance.AddOre(3);
 

@@ -112,7 +112,7 @@ public class DebugSceneTests : IDisposable
 	[Fact]
 	public void TheDebugOverlayShowsTheAppVersionTheServerAndTheFrameRateInItsColour()
 	{
-		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ApplicationManager"));
+		GameSession.Start();
 		StandInEngine.RunFrames(2);
 		Coroutine<UIScreen> show = ScreenManager.Instance.ShowAndGetScreen(EScreenMap.Value[EScreen.DebugUI].m_Screen);
 		Assert.True(StandInEngine.RunUntil(() => show.Value != null, 10));

@@ -25,7 +25,7 @@ public class NotificationTests : IDisposable
 
 	private static void Launch()
 	{
-		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ApplicationManager"));
+		GameSession.Start();
 		StandInEngine.RunFrames(2);
 	}
 

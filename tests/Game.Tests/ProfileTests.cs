@@ -7,8 +7,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A run of the application: the ApplicationManager object holding the profiles, as the boot scene's prefab holds
-/// them (their Start registers and loads the saves), and its end, when the objects and the save registrations go.
+/// A run of the application: the ApplicationManager prefab as the boot scene instantiates it (the profiles' Start
+/// registers and loads the saves), and its end, when the objects and the save registrations go.
 /// </summary>
 public static class GameSession
 {
@@ -20,16 +20,9 @@ public static class GameSession
 		StandInEngine.PersistentDataPath = Path.Combine(Path.GetTempPath(), aName + "-" + Guid.NewGuid().ToString("N"));
 	}
 
-	public static GameObject Start(int aSecondBeforeSaving = 10)
+	public static GameObject Start()
 	{
-		GameObject application = new GameObject("ApplicationManager");
-		application.SetActive(false);
-		application.AddComponent<ApplicationManager>();
-		application.AddComponent<PlayerProfile>();
-		application.AddComponent<CharacterProfiles>();
-		application.AddComponent<Unlocks>();
-		application.AddComponent<TimeProfile>().m_SecondBeforeSaving = aSecondBeforeSaving;
-		application.SetActive(true);
+		GameObject application = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ApplicationManager"));
 		StandInEngine.Step();
 		return application;
 	}
@@ -169,7 +162,7 @@ public class ProfileTests : IDisposable
 	[Fact]
 	public void TheServerClockRunsOnSavesEveryFewSecondsAndOnlyAServerDateMarksItAsFromTheServer()
 	{
-		GameSession.Start(2);
+		GameSession.Start();
 		TimeProfile clock = TimeProfile.Instance;
 		DateTime server = new DateTime(2016, 3, 1, 12, 0, 0);
 		Assert.False(clock.IsTimeFromServerSetted);
@@ -178,13 +171,13 @@ public class ProfileTests : IDisposable
 
 		Assert.True(clock.IsTimeFromServerSetted);
 		Assert.False(clock.IsDatePassed(server));
-		Assert.True(StandInEngine.RunUntil(() => clock.IsDatePassed(server.AddSeconds(1.5)), 100));
+		Assert.True(StandInEngine.RunUntil(() => clock.IsDatePassed(server.AddSeconds(59.5)), 2000));
 
 		GameSession.End();
 		GameSession.Start();
 		Assert.False(TimeProfile.Instance.IsTimeFromServerSetted);
-		Assert.True(TimeProfile.Instance.IsDatePassed(server.AddSeconds(1.5)));
-		Assert.False(TimeProfile.Instance.IsDatePassed(server.AddSeconds(3)));
+		Assert.True(TimeProfile.Instance.IsDatePassed(server.AddSeconds(59.5)));
+		Assert.False(TimeProfile.Instance.IsDatePassed(server.AddSeconds(61)));
 	}
 
 	[Fact]

@@ -28,8 +28,7 @@ public static class ShopSession
 	{
 		GameSession.FreshDevice("shop-tests");
 		Cdn = new BootTests.FolderServer(BootTests.CdnFolder());
-		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ApplicationManager"));
-		StandInEngine.Step();
+		GameSession.Start();
 		TimeProfile.Instance.SetServerTime(new DateTime(2016, 3, 1));
 		List<(string, Type, string)> templates = new List<(string, Type, string)>();
 		foreach (string line in File.ReadAllLines(Path.Combine(BootTests.CdnFolder(), "census", "1", "census.json")).Where(aLine => aLine.Contains("\"TEMPLATE\"")))
