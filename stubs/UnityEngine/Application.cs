@@ -142,7 +142,11 @@ namespace UnityEngine
 		/// <summary>Movies asked for, in order (nothing is played).</summary>
 		public static readonly List<string> PlayedMovies = new List<string>();
 
-		public static void PlayFullScreenMovie(string path) { PlayedMovies.Add(path); }
+		public static void PlayFullScreenMovie(string path)
+		{
+			PlayedMovies.Add(path);
+			Debug.Log("Handheld.PlayFullScreenMovie: " + path);
+		}
 	}
 
 	/// <summary>
