@@ -2,6 +2,9 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using BelmeZa;
 using com.garrarel.prehistorik;
@@ -50,6 +53,7 @@ public static class Program
 			string tap;
 			while (taps.TryDequeue(out tap))
 				Tap(tap);
+			Finger();
 			Show(shown);
 			string drawn = string.Join(" | ", GUI.Drawn);
 			if (drawn != gui && (gui = drawn).Length > 0)
@@ -325,43 +329,68 @@ public static class Program
 		return ScreenManager.IsInstantiated ? ScreenManager.Instance.GetComponentsInChildren<UIScreen>() : new UIScreen[0];
 	}
 
-	// Prints each screen once when it shows: its texts, then the buttons to tap.
-	private static void Show(HashSet<string> aShown)
+	/// <summary>
+	/// Prints each screen (and each other UI object with controls) once when it shows: its texts, then the buttons to
+	/// tap, the fields to type in, the sliders to set and the toggles to flip; and each object of the scene that a finger
+	/// can touch when it appears and when it goes.
+	/// </summary>
+	public static void Show(HashSet<string> aShown)
 	{
 		HashSet<string> now = new HashSet<string>();
-		foreach (UIScreen screen in ShownScreens())
+		Dictionary<Component, string> buttons = Named(UnityEngine.Object.FindObjectsOfType<UIButton>(), ButtonText);
+		// Each control with its screen, else with the root of its UI object.
+		ILookup<Component, Component> controls = buttons.Keys.Concat(UnityEngine.Object.FindObjectsOfType<UIInput>()).Concat(UnityEngine.Object.FindObjectsOfType<UISlider>())
+			.Concat(UnityEngine.Object.FindObjectsOfType<UIToggle>()).ToLookup(aControl => (Component)aControl.GetComponentInParent<UIScreen>() ?? aControl.transform.root);
+		foreach (Component ui in ShownScreens().Cast<Component>().Union(controls.Select(aOwned => aOwned.Key)))
 		{
 			List<string> texts = new List<string>();
-			foreach (UILabel label in screen.GetComponentsInChildren<UILabel>())
+			foreach (UILabel label in ui.GetComponentsInChildren<UILabel>())
 				if (!string.IsNullOrEmpty(label.text))
 					texts.Add(label.text.Replace("\n", " "));
-			List<string> buttons = new List<string>();
-			foreach (UIButton button in screen.GetComponentsInChildren<UIButton>())
-				buttons.Add(button.name);
-			List<string> fields = new List<string>();
-			foreach (UIInput field in screen.GetComponentsInChildren<UIInput>())
-				fields.Add(field.name);
-			string line = "[screen] " + screen.name + ": " + string.Join(" | ", texts) + (buttons.Count > 0 ? "  [tap: " + string.Join(", ", buttons) + "]" : string.Empty)
-				+ (fields.Count > 0 ? "  [type: " + string.Join(", ", fields) + "]" : string.Empty);
+			string line = "[screen] " + ui.name + ": " + string.Join(" | ", texts) + Controls("tap", controls[ui].OfType<UIButton>().Select(aButton => buttons[aButton]))
+				+ Controls("type", controls[ui].OfType<UIInput>().Select(aField => aField.name))
+				+ Controls("slide", controls[ui].OfType<UISlider>().Select(aSlider => aSlider.name + "=" + aSlider.value.ToString("0.##", CultureInfo.InvariantCulture)))
+				+ Controls("toggle", controls[ui].OfType<UIToggle>().Select(aToggle => aToggle.name + (aToggle.value ? " on" : " off")));
 			now.Add(line);
 			if (!aShown.Contains(line))
 				Console.WriteLine(line);
 		}
+		foreach (string name in World(buttons).Values)
+			if (now.Add("[world] " + name) && !aShown.Contains("[world] " + name))
+				Console.WriteLine("[world] " + name);
+		foreach (string line in aShown)
+			if (line.StartsWith("[world] ") && !now.Contains(line))
+				Console.WriteLine(line + " gone");
 		aShown.Clear();
 		aShown.UnionWith(now);
 	}
 
-	private static void Tap(string aButton)
+	/// <summary>
+	/// A typed line: "Field=text" types into that field ("Slider=0.3" sets that slider), "ToggleCheatConsole" is the
+	/// editor's menu item, a text of the debug GUI presses its button, a button's or toggle's name taps it, and an
+	/// object's name touches it with a finger ("hold NAME" holds it past the tap-or-grab delay, "drag NAME DX DY" drags
+	/// it by that many pixels).
+	/// </summary>
+	public static void Tap(string aButton)
 	{
 		int typed = aButton.IndexOf('=');
+		float value;
 		if (typed > 0)
-			foreach (UIScreen screen in ShownScreens())
-				foreach (UIInput field in screen.GetComponentsInChildren<UIInput>())
-					if (field.name == aButton.Substring(0, typed))
-					{
-						field.value = aButton.Substring(typed + 1);
-						return;
-					}
+		{
+			string name = aButton.Substring(0, typed);
+			foreach (UIInput field in UnityEngine.Object.FindObjectsOfType<UIInput>())
+				if (field.name == name)
+				{
+					field.value = aButton.Substring(typed + 1);
+					return;
+				}
+			foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType<UISlider>())
+				if (slider.name == name && float.TryParse(aButton.Substring(typed + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+				{
+					slider.value = value;
+					return;
+				}
+		}
 		if (aButton == "ToggleCheatConsole" && CheatModule.IsInstantiated)
 		{
 			CheatModule.Instance.ToggleCheatConsole();
@@ -373,13 +402,130 @@ public static class Program
 			GUI.Press(row[row.Length - 1], row.Length > 1 ? row[0] : null);
 			return;
 		}
-		foreach (UIScreen screen in ShownScreens())
-			foreach (UIButton button in screen.GetComponentsInChildren<UIButton>())
-				if (button.name == aButton)
+		Dictionary<Component, string> buttons = Named(UnityEngine.Object.FindObjectsOfType<UIButton>(), ButtonText);
+		Dictionary<string, Component> touchable = new Dictionary<string, Component>();
+		foreach (KeyValuePair<Component, string> named in buttons.Concat(World(buttons)))
+			touchable[named.Value] = named.Key;
+		foreach (UIToggle toggle in UnityEngine.Object.FindObjectsOfType<UIToggle>())
+			touchable[toggle.name] = toggle;
+		string[] words = aButton.Split(' ');
+		float dy;
+		Component target;
+		if (aButton.StartsWith("hold ") && touchable.TryGetValue(aButton.Substring(5), out target))
+			Touch(target.gameObject, (int)(TGlobalConfigHelper.GetTapOrGrabDelay() / Mathf.Min(Time.fixedDeltaTime, StandInEngine.FrameDelta)) + 2, Vector2.zero);
+		else if (aButton.StartsWith("drag ") && words.Length > 3 && float.TryParse(words[words.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out value)
+			&& float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy) && touchable.TryGetValue(string.Join(" ", words, 1, words.Length - 3), out target))
+			Touch(target.gameObject, 0, new Vector2(value, dy));
+		else if (touchable.TryGetValue(aButton, out target) && target is Collider)
+			Touch(target.gameObject, 0, Vector2.zero);
+		else if (target != null)
+			UICamera.Notify(target.gameObject, "OnClick", null);
+		else
+			Console.WriteLine("[touch] nothing named " + aButton + " to touch");
+	}
+
+	// What the finger does, one step a frame.
+	private static readonly Queue<Action> s_Finger = new Queue<Action>();
+
+	/// <summary>
+	/// The finger's step of this frame (a touch that a typed line started goes on over the next frames).
+	/// </summary>
+	public static void Finger()
+	{
+		if (s_Finger.Count > 0)
+			s_Finger.Dequeue()();
+	}
+
+	// A finger on the object through NGUI's event entry: the press where the object is on the screen, held some frames,
+	// then the release and the click; or, with a move, the drag in five steps, then the release.
+	private static void Touch(GameObject aObject, int aFrames, Vector2 aMove)
+	{
+		const int steps = 5;
+		s_Finger.Enqueue(() =>
+		{
+			UICamera.lastWorldPosition = aObject.transform.position;
+			UICamera.lastHit = new RaycastHit { point = aObject.transform.position };
+			if (Camera.main != null)
+				UICamera.lastTouchPosition = Camera.main.WorldToScreenPoint(aObject.transform.position);
+			UICamera.Notify(aObject, "OnPress", true);
+		});
+		for (int i = 0; i < aFrames; i++)
+			s_Finger.Enqueue(() => { });
+		if (aMove != Vector2.zero)
+		{
+			s_Finger.Enqueue(() =>
+			{
+				UICamera.Notify(aObject, "OnDragStart", null);
+				UICamera.Notify(aObject, "OnDragOver", aObject);
+			});
+			for (int i = 0; i < steps; i++)
+				s_Finger.Enqueue(() =>
 				{
-					UICamera.Notify(button.gameObject, "OnClick", null);
-					return;
-				}
-		Console.WriteLine("[touch] no button " + aButton + " on the screen");
+					UICamera.lastTouchPosition += aMove * (1f / steps);
+					UICamera.Notify(aObject, "OnDrag", aMove * (1f / steps));
+				});
+		}
+		s_Finger.Enqueue(() =>
+		{
+			if (aMove != Vector2.zero)
+			{
+				UICamera.Notify(aObject, "OnDragOut", aObject);
+				UICamera.Notify(aObject, "OnDragEnd", null);
+			}
+			UICamera.Notify(aObject, "OnPress", false);
+			if (aMove == Vector2.zero)
+				UICamera.Notify(aObject, "OnClick", null);
+		});
+	}
+
+	private static string Controls(string aKind, IEnumerable<string> aNames)
+	{
+		string names = string.Join(", ", aNames);
+		return names.Length > 0 ? "  [" + aKind + ": " + names + "]" : string.Empty;
+	}
+
+	// The objects of the scene that a finger can touch, by name: the active colliders that a script listens on through
+	// NGUI (a UIEventListener with a handler, or an OnClick, OnPress or OnDrag message), the UI's buttons and toggles
+	// aside; each with its owner's name in front where a button has its name.
+	private static Dictionary<Component, string> World(Dictionary<Component, string> aButtons)
+	{
+		const BindingFlags messages = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		Dictionary<Component, string> world = Named(UnityEngine.Object.FindObjectsOfType<Collider>().Where(aCollider => aCollider.enabled && aCollider.GetComponent<UIButton>() == null
+			&& aCollider.GetComponent<UIToggle>() == null && aCollider.GetComponents<MonoBehaviour>().Any(aScript => aScript is UIEventListener
+				? typeof(UIEventListener).GetFields().Any(aHandler => aHandler.GetValue(aScript) != null)
+				: new[] { "OnClick", "OnPress", "OnDrag" }.Any(aMessage => aScript.GetType().GetMember(aMessage, MemberTypes.Method, messages).Length > 0))), WorldOwner);
+		foreach (Component item in world.Keys.ToList())
+			if (aButtons.Keys.Any(aButton => aButton.name == world[item]))
+				world[item] = WorldOwner(item);
+		return world;
+	}
+
+	// An object with its character's name (else its root's) in front.
+	private static string WorldOwner(Component aObject)
+	{
+		ActorLogic actor = aObject.GetComponentInParent<ActorLogic>();
+		return (actor != null && !string.IsNullOrEmpty(actor.CharacterName) ? actor.CharacterName : aObject.transform.root.name) + "/" + aObject.name;
+	}
+
+	// A button with its text after it.
+	private static string ButtonText(Component aButton)
+	{
+		UILabel label = aButton.GetComponentInChildren<UILabel>();
+		return aButton.name + "#" + (label != null ? label.text : string.Empty);
+	}
+
+	// Names the objects apart: each by its own name where it is alone, else by its longer name where that tells it
+	// apart, else with #1, #2... after it.
+	private static Dictionary<Component, string> Named<T>(IEnumerable<T> aObjects, Func<Component, string> aLonger) where T : Component
+	{
+		List<Component> all = aObjects.Cast<Component>().ToList();
+		Dictionary<Component, string> names = new Dictionary<Component, string>();
+		foreach (Component item in all)
+		{
+			List<Component> same = all.FindAll(aOther => aOther.name == item.name);
+			string longer = aLonger(item);
+			names[item] = same.Count == 1 ? item.name : same.Count(aOther => aLonger(aOther) == longer) == 1 ? longer : item.name + "#" + (same.IndexOf(item) + 1);
+		}
+		return names;
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's Object: compares equal to null once destroyed; destroy, find and instantiate.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -91,6 +92,16 @@ namespace UnityEngine
 		}
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+
+		/// <summary>The components of that type on the scene's active objects.</summary>
+		public static T[] FindObjectsOfType<T>() where T : Component
+		{
+			List<T> found = new List<T>();
+			foreach (GameObject go in StandInEngine.s_SceneObjects.ToArray())
+				if (go.activeInHierarchy)
+					found.AddRange(go.GetComponents<T>());
+			return found.ToArray();
+		}
 
 		public static Object Instantiate(Object original)
 		{

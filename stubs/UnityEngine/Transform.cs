@@ -98,7 +98,7 @@ namespace UnityEngine
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
 
-		internal Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
+		public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
 
 		public void SetParent(Transform parent) { SetParent(parent, true); }
 
