@@ -30,16 +30,22 @@ public static class ShopSession
 		Cdn = new BootTests.FolderServer(BootTests.CdnFolder());
 		GameSession.Start();
 		TimeProfile.Instance.SetServerTime(new DateTime(2016, 3, 1));
-		List<(string, Type, string)> templates = new List<(string, Type, string)>();
-		foreach (string line in File.ReadAllLines(Path.Combine(BootTests.CdnFolder(), "census", "1", "census.json")).Where(aLine => aLine.Contains("\"TEMPLATE\"")))
-		{
-			CensusLine element = Newtonsoft.Json.JsonConvert.DeserializeObject<CensusLine>(line.TrimEnd(','));
-			string json = File.ReadAllText(Path.Combine(BootTests.CdnFolder(), element.path)).Replace(SHIPPED_CDN, Cdn.Url);
-			templates.Add((element.id, typeof(Template).Assembly.GetType(element.canonicalName), json));
-		}
-		GameTemplates.Load(templates.ToArray());
+		GameTemplates.Load(Shipped(Cdn.Url).ToArray());
 		Application.OpenedURLs.Clear();
 		Handheld.PlayedMovies.Clear();
+	}
+
+	/// <summary>The TEMPLATE elements of the shipped census, their content addresses pointing at the given server.</summary>
+	public static List<(string id, Type type, string json)> Shipped(string aCdnUrl = SHIPPED_CDN)
+	{
+		List<(string, Type, string)> templates = new List<(string, Type, string)>();
+		foreach (string line in File.ReadAllLines(Path.Combine(BootTests.CdnFolder(), "census", "2", "census.json")).Where(aLine => aLine.Contains("\"TEMPLATE\"")))
+		{
+			CensusLine element = Newtonsoft.Json.JsonConvert.DeserializeObject<CensusLine>(line.TrimEnd(','));
+			string json = File.ReadAllText(Path.Combine(BootTests.CdnFolder(), element.path)).Replace(SHIPPED_CDN, aCdnUrl);
+			templates.Add((element.id, typeof(Template).Assembly.GetType(element.canonicalName), json));
+		}
+		return templates;
 	}
 
 	/// <summary>Puts only the shipped languages and the given templates in the template cache.</summary>
