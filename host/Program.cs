@@ -14,8 +14,10 @@ using UnityEngine;
 /// Does Unity's part in starting the game: loads the first scene, "Starter" (the boot object with Starter and the
 /// values the scene gives it), and runs frames of the stand-in engine at 30 a second until Ctrl+C, or until HOST_FRAMES
 /// frames when that is set. The device's screen, touch and keyboard: each level loaded and each screen shown prints
-/// once (a screen with its texts, buttons and input fields), a line typed in names a button of a shown screen to tap,
-/// and a line "Field=text" types the text into that input field. The debug scenes that the cheat console's "Start
+/// once (a screen, or another UI object with controls, with its texts, buttons, input fields, sliders and toggles), and
+/// so does each object of the scene that a finger can touch; a line typed in names a button or toggle to tap or an
+/// object to touch ("hold NAME", "drag NAME DX DY"), and a line "Field=text" types the text into that input field (or
+/// sets that slider). The debug scenes that the cheat console's "Start
 /// Debug Scene" loads are built here too; the editor's context menu item "ToggleCheatConsole" is typed in as such, the
 /// texts the debug GUI draws print as "[gui]", and a typed line presses its button ("label > button" for the button on
 /// that label's row).
