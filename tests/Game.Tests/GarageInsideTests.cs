@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using BelmeZa;
 using com.garrarel.snowstorm.template;
 using com.garrarel.snowstorm.versioning.census;
@@ -15,40 +14,32 @@ using Xunit;
 public sealed class Garage : IDisposable
 {
 	public const int MAX_FRAMES = 3000;
-	private static readonly string[] s_Saves = { "PlayerProfile", "CharacterProfiles", "Unlocks", "TimeProfile" };
 
 	private readonly string m_Root = Path.Combine(Path.GetTempPath(), "garage-tests-" + Guid.NewGuid().ToString("N"));
 	private readonly string m_ShippedCdn;
 	private readonly BootTests.FolderServer m_Server;
 
-	public Garage([CallerFilePath] string aThisFile = null)
+	public Garage()
 	{
-		m_ShippedCdn = Cdn.m_CDNTemplate;
+		m_ShippedCdn = BootTests.Cdn.m_CDNTemplate;
 		StandInEngine.Reset();
 		StandInEngine.PersistentDataPath = Path.Combine(m_Root, "persistent");
 		StandInEngine.SceneBuilders[Program.FIRST_SCENE] = Program.BuildFirstScene;
 		StandInEngine.SceneBuilders[Program.GARAGE_INTERIOR_SCENE] = Program.BuildGarageInterior;
 		typeof(AppVersionVerificator).GetField("m_AppVersionConfig", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		m_Server = new BootTests.FolderServer(Path.Combine(Path.GetDirectoryName(aThisFile), "..", "..", "cdn"));
-		Cdn.m_CDNTemplate = m_Server.Url;
+		m_Server = new BootTests.FolderServer(BootTests.CdnFolder());
+		BootTests.Cdn.m_CDNTemplate = m_Server.Url;
 		StandInEngine.LoadScene(Program.FIRST_SCENE);
 		TutorialTests.SwitchOff();
 		Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "TitleScreen", MAX_FRAMES));
 	}
 
-	private static CensusInfo Cdn
-	{
-		get { return ServerConnectionsAcess.Instance.m_Servers[0].m_Server.m_CensusInfo[0]; }
-	}
-
 	public void Dispose()
 	{
-		StandInEngine.Reset();
-		foreach (string save in s_Saves)
-			ProfileManager.InstanceQuick.Unregister(save, true);
+		BootTests.Quit();
 		m_Server.Dispose();
 		StandInEngine.SceneBuilders.Remove(Program.GARAGE_INTERIOR_SCENE);
-		Cdn.m_CDNTemplate = m_ShippedCdn;
+		BootTests.Cdn.m_CDNTemplate = m_ShippedCdn;
 		CensusCache.Instance.Clear();
 		TemplateManager.Instance.TemplateCache.Clear();
 		Directory.Delete(m_Root, true);
