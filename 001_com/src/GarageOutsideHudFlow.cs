@@ -218,7 +218,7 @@ public class GarageOutsideHudFlow : MonoBehaviour
         // Stored first so a main screen shown later gets the same state.
         m_IsRivalEnabled = aIsEnabled;
 
-        GarageOutsideMainScreen lScreenMain = ((GarageOutsideMainScreen)m_CurrentScreenDisplay.Value);
+        GarageOutsideMainScreen lScreenMain = m_CurrentScreenDisplay.Value as GarageOutsideMainScreen;
         if (lScreenMain != null)
         {
             lScreenMain.EnableRivalButton(aIsEnabled);

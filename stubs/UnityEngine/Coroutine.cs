@@ -187,9 +187,10 @@ namespace UnityEngine
 				m_Condition = () => op.isDone;
 				return true;
 			}
-			// null, a number or anything else: the next frame.
+			// null, a number or anything else: the next frame. What runs between two frames (a touch, a typed line, a
+			// test's call) belongs to the frame after, as Unity delivers input in that frame's Update: it goes on a frame later.
 			m_Wait = Wait.NextFrame;
-			m_WaitFrame = Time.frameCount;
+			m_WaitFrame = StandInEngine.s_InFrame ? Time.frameCount : Time.frameCount + 1;
 			return true;
 		}
 

@@ -25,6 +25,7 @@ namespace UnityEngine
 		internal static float s_DeltaTime;
 		internal static float s_Realtime;
 		internal static int s_FrameCount;
+		internal static bool s_InFrame;
 
 		/// <summary>Game seconds per frame (default 1/30 s).</summary>
 		public static float FrameDelta = 1f / 30f;
@@ -56,6 +57,7 @@ namespace UnityEngine
 		{
 			WaitForRequests();
 			s_FrameCount++;
+			s_InFrame = true;
 			s_DeltaTime = FrameDelta * Time.timeScale;
 			s_Time += s_DeltaTime;
 			s_Realtime += FrameDelta;
@@ -71,6 +73,7 @@ namespace UnityEngine
 			GUI.EndPass();
 			Coroutine.RunPhase(true);
 			ProcessDestroys();
+			s_InFrame = false;
 		}
 
 		public static void RunFrames(int n)

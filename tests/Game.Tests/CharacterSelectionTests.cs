@@ -119,7 +119,7 @@ public class CharacterSelectionTests
 			Garage.Tap(Choice, "MoreInfo");
 			CharacterMoreInfoScreen info = null;
 			Assert.True(StandInEngine.RunUntil(() => (info = Garage.Screen<CharacterMoreInfoScreen>()) != null, Garage.MAX_FRAMES));
-			StandInEngine.RunFrames(2);
+			StandInEngine.RunFrames(3);
 			Assert.Equal(("Ty Rux", "Jaws", "Revvit fixes him."), (info.m_CharacterName.text, info.m_Panel1Title.text, info.m_Panel3Text.text));
 			Assert.True(VoiceOverPlayer.Instance.IsVoPlaying("VO_Tyrux_MoreInfo"));
 			Assert.False(Choice.m_HudCamera.activeSelf);

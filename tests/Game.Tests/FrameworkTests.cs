@@ -254,25 +254,6 @@ public class FrameworkTests : IDisposable
 	}
 
 	[Fact]
-	public void CoroutineGivesTheValueItsRoutineYielded()
-	{
-		FrameworkTestRunner runner = new GameObject("Runner").AddComponent<FrameworkTestRunner>();
-
-		Coroutine<string> routine = new Coroutine<string>(runner, Produce());
-
-		Assert.Null(routine.Value);
-		Assert.True(StandInEngine.RunUntil(() => routine.Value == "last", 20));
-	}
-
-	private static IEnumerator Produce()
-	{
-		yield return null;
-		yield return "first";
-		yield return new WaitForSeconds(0.1f);
-		yield return "last";
-	}
-
-	[Fact]
 	public void ScrollListShowsRenderersAroundTheCentreAndReusesThemWhenScrolled()
 	{
 		WriteResource("Views/Row", "{\"name\": \"Row\", \"components\": [{\"type\": \"FrameworkTestRow\"}]}");

@@ -73,11 +73,11 @@ public abstract class MenuGame : IDisposable
 		return screen;
 	}
 
-	// Taps the button of that name on the screen, then lets a frame run.
+	// Taps the button of that name on the screen, then lets the frame that takes the touch and the next run.
 	protected static void Tap(Component aScreen, string aButton)
 	{
 		UICamera.Notify(GameSession.Child(aScreen, aButton), "OnClick", null);
-		StandInEngine.Step();
+		StandInEngine.RunFrames(2);
 	}
 }
 
@@ -253,7 +253,7 @@ public class MenuTests : MenuGame
 		RealShopScreen shop = WaitFor<RealShopScreen>();
 		Assert.True(ScreenManager.Instance.ContainsScreen(EScreenMap.Value[EScreen.RealShop].m_Screen));
 		shop.OnCloseButtonClick();
-		StandInEngine.Step();
+		StandInEngine.RunFrames(2);
 		Assert.Null(Shown<RealShopScreen>());
 
 		Tap(zone, "News");

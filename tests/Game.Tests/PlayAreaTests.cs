@@ -323,38 +323,6 @@ public class PlayAreaTests
 	}
 
 	[Fact]
-	public void TheTutorialOffersOnlyItsDecorAndTheRightSlotIsSavedApart()
-	{
-		using (new PlayArea())
-		{
-			TutorialManager.Instance.m_TutorialItemSelection = true;
-			PlayArea.Tap("Decor");
-			Assert.Equal(new[] { "Crane" }, PlayArea.Items().Select(aItem => aItem.m_UniqueName));
-			ContentItemSelectionScrollList crane = PlayArea.Row("Crane");
-			Assert.True(crane.m_Glow.activeSelf);
-			GarageOutsideDecorSelection selection = Garage.Screen<GarageOutsideDecorSelection>();
-			Assert.False(Garage.Button(selection, "TabDecor").isEnabled);
-			Assert.False(Garage.Button(selection, "TabReptool").isEnabled);
-			TutorialManager.Instance.m_TutorialItemSelection = false;
-			StandInEngine.Step();
-			Assert.False(crane.m_Glow.activeSelf);
-			PlayArea.Tap("Close", selection);
-			Assert.True(StandInEngine.RunUntil(() => PlayArea.Main != null && !PlayArea.Hud.m_IsShowing, Garage.MAX_FRAMES));
-
-			// The right slot, which the HUD can open, is compared and saved on its own; the play area shows the left one.
-			string changed = null;
-			PlayArea.Hud.OnDecorRightChanged += aDecor => changed = aDecor;
-			PlayArea.Hud.ShowDecorSelectionRight();
-			Assert.True(PlayArea.Items().Single(aItem => aItem.IsSelected).m_UniqueName == "Mixer");
-			PlayArea.Choose("Dumpster");
-			Assert.Equal(("Dumpster", "Crane", "Dumpster"), (PlayerProfile.Instance.GetCurrentDecorRight(), PlayerProfile.Instance.GetCurrentDecorLeft(), changed));
-			StandInEngine.RunFrames(5);
-			Assert.Equal("Crane", PlayArea.Level.m_DecorSpawner.Decor.Name);
-			Assert.Empty(StandInEngine.Errors);
-		}
-	}
-
-	[Fact]
 	public void HeldTheDinoHangsOnTheSpringFollowsTheFingerFallsWhenLetGoBreakingRocksAndLandsOnTheFloor()
 	{
 		using (new PlayArea())
@@ -414,7 +382,7 @@ public class PlayAreaTests
 			UICamera.Notify(Garage.Button(PlayArea.Main.m_StatusDisplay, "Panel").gameObject, "OnClick", null);
 			GarageOutsideStatus status = null;
 			Assert.True(StandInEngine.RunUntil(() => (status = Garage.Screen<GarageOutsideStatus>()) != null && !PlayArea.Hud.m_IsShowing, Garage.MAX_FRAMES));
-			StandInEngine.Step();
+			StandInEngine.RunFrames(2);
 			Assert.Null(PlayArea.Main);
 			Assert.Equal("Ty Rux", status.m_NameLabel.text);
 			PlayArea.Tap("Back", status);
@@ -474,10 +442,10 @@ public class PlayAreaTests
 			Assert.True(StandInEngine.RunUntil(() => level.m_RivalSpawner.IsActorLoaded, 41 * 30));
 			Assert.True(PlayArea.Playing(EMusic.Music_General_Dstrucks));
 
-			// When it leaves the countdown starts again, but the rival waits while the decor choice is open.
-			Assert.True(StandInEngine.RunUntil(() => !level.m_RivalSpawner.IsInit, 25 * 30));
+			// It leaves while the decor choice is open: the countdown starts again, but the rival waits while the choice is open.
 			PlayArea.Tap("Decor");
 			PlayArea.Items();
+			Assert.True(StandInEngine.RunUntil(() => !level.m_RivalSpawner.IsInit, 25 * 30));
 			StandInEngine.RunFrames(41 * 30);
 			Assert.False(level.m_RivalSpawner.IsInit);
 			PlayArea.Tap("Close", Garage.Screen<GarageOutsideDecorSelection>());

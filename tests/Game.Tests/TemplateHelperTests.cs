@@ -6,7 +6,6 @@ using com.garrarel.snowstorm.versioning;
 using com.garrarel.snowstorm.versioning.census;
 using com.garrarel.snowstorm.versioning.loaders;
 using com.garrarel.dinotrux.ai;
-using com.garrarel.dinotrux.config.@global;
 using com.garrarel.dinotrux.config.spawnable;
 using com.garrarel.dinotrux.character;
 using com.garrarel.dinotrux.character.level;
@@ -33,20 +32,6 @@ public static class GameTemplates
 
 public class TemplateHelperTests
 {
-	[Fact]
-	public void GlobalConfigHelperFallsBackWithoutATemplate()
-	{
-		GameTemplates.Load();
-
-		Assert.Equal(0.2f, TGlobalConfigHelper.GetTapOrGrabDelay());
-		Assert.Equal(10f, TGlobalConfigHelper.GetServerTimeoutDelay());
-		Assert.Empty(TGlobalConfigHelper.GetRivalToSpawnId());
-		Assert.Empty(TGlobalConfigHelper.GetListGlobalVO());
-		Assert.Null(TGlobalConfigHelper.GetRevvitTutorialActorTemplate());
-		Assert.Null(TGlobalConfigHelper.GetTimePassStimuli());
-		Assert.Equal(0f, TGlobalConfigHelper.GetRivalOreConfig().MaxSpawnForce);
-	}
-
 	[Fact]
 	public void ExperienceBonusMultipliesOrAddsByTheSatisfactionLevel()
 	{

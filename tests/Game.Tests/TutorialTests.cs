@@ -134,7 +134,11 @@ public class TutorialTests : MenuGame, IDisposable
 		AtStep("Step08");
 		PlayArea.Tap("Decor");
 		AtStep("Step09");
-		Assert.False(Garage.Button(Garage.Screen<GarageOutsideDecorSelection>(), "Close").isEnabled);
+		// The picker in its tutorial mode: the tutorial's decor alone, glowing, and neither tab nor Close.
+		Assert.Equal(new[] { "Crane" }, PlayArea.Items().Select(aItem => aItem.m_UniqueName));
+		Assert.True(PlayArea.Row("Crane").m_Glow.activeSelf);
+		GarageOutsideDecorSelection picker = Garage.Screen<GarageOutsideDecorSelection>();
+		Assert.False(Garage.Button(picker, "Close").isEnabled || Garage.Button(picker, "TabDecor").isEnabled || Garage.Button(picker, "TabReptool").isEnabled);
 		PlayArea.Choose("Crane");
 		AtStep("Step10");
 		Assert.True(StandInEngine.RunUntil(() => Garage.Button(Garage.Screen<GarageOutsideDecorSelection>(), "Close").isEnabled, 30));
