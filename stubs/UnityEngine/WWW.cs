@@ -10,7 +10,10 @@ namespace UnityEngine
 {
 	public sealed class WWW : IDisposable
 	{
-		private static readonly HttpClient s_Client = new HttpClient();
+		// No connection is kept for a later request: a server that closes the connection after each answer (the CDN
+		// stand-in, python's HTTP/1.0 http.server) would otherwise get the next request on a connection it has closed,
+		// which then fails at once ("The response ended prematurely") without reaching it.
+		private static readonly HttpClient s_Client = new HttpClient(new SocketsHttpHandler { PooledConnectionLifetime = TimeSpan.Zero });
 
 		private readonly string m_Url;
 		private volatile bool m_Done;
