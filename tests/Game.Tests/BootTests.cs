@@ -96,7 +96,7 @@ public class BootTests : IDisposable
 	{
 		string cdn = Path.Combine(m_Root, "cdn");
 		CopyFolder(CdnFolder(), cdn);
-		string versions = Path.Combine(cdn, "census", "2", "versions.json");
+		string versions = Path.Combine(cdn, "census", "3", "versions.json");
 		File.WriteAllText(versions, File.ReadAllText(versions).Replace("\"androidVersions\":[", "\"androidVersions\":[{\"major\":1,\"minor\":1,\"revision\":0,\"released\":true},"));
 		using (FolderServer server = new FolderServer(cdn))
 		{

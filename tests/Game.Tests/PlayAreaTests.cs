@@ -177,18 +177,30 @@ public class PlayAreaTests
 			Assert.Equal(new[] { "OreSmall" }, PlayArea.Ores().Select(aOre => aOre.transform.parent.name));
 			Assert.True(RockManager.Instance.ExistingRocks.All(aRock => Crack(aRock.GetComponent<RockHealth>()) == 0f));
 
-			// The dino's jaw, turned on by its hit animation, breaks the rock at once and gives the jaw the credit.
+			// A fragment held past the tap-or-grab delay, dragged and let go makes the dino want to hit rocks: its hit-rock
+			// mood swings the jaw, which breaks the rock at once, gives the jaw the credit and ends the mood.
 			ActorLogic dino = PlayArea.Level.m_DinoSpawner;
-			RockHealth fragment = RockManager.Instance.ExistingRocks[1].GetComponent<RockHealth>();
+			NeedSystem ai = dino.GetComponent<NeedSystem>();
+			GameObject fragment = RockManager.Instance.ExistingRocks[1];
 			Collider jaw = dino.m_ActorBundleLoader.GetColliderByName("JawHit");
-			dino.GetComponent<NeedSystem>().CurrentBlackBoard.Add(EBlackboardInformation.STATE, "IsHittingRock");
+			Assert.Equal(ENeedType.HANG_OUT, (ENeedType)ai.CurrentMoods.need);
+			UICamera.Notify(fragment, "OnPress", true);
+			Assert.True(StandInEngine.RunUntil(() => (ENeedType)ai.CurrentMoods.need == ENeedType.HIT_ROCK, 15));
+			for (int i = 0; i < 5; i++)
+			{
+				UICamera.lastTouchPosition += new Vector2(0f, 40f);
+				UICamera.Notify(fragment, "OnDrag", new Vector2(0f, 40f));
+				StandInEngine.Step();
+			}
+			UICamera.Notify(fragment, "OnPress", false);
 			Assert.True(StandInEngine.RunUntil(() => jaw.gameObject.activeSelf, 30));
-			int xp = TExperienceConfigHelper.GetExperienceDinoHitRock(dino.GetComponent<NeedSystem>().CurrentSatisfactionLevel);
-			PlayArea.Hit(jaw, fragment.gameObject, 0f, jaw);
-			Assert.False(fragment.gameObject.activeSelf);
+			int xp = TExperienceConfigHelper.GetExperienceDinoHitRock(ai.CurrentSatisfactionLevel);
+			PlayArea.Hit(jaw, fragment, 0f, jaw);
+			Assert.False(fragment.activeSelf);
 			Assert.Equal(1, CharacterProfiles.Instance.GetCharacterBodyPartInteractionCount("Tyrux", EBodyPartType.JAW.ToString()));
 			StandInEngine.RunFrames(10);
 			Assert.Equal(xp, CharacterProfiles.Instance.GetCharacterXP("Tyrux"));
+			Assert.Equal(ENeedType.HANG_OUT, (ENeedType)ai.CurrentMoods.need);
 			Assert.Empty(StandInEngine.Errors);
 		}
 	}

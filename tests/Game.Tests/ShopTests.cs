@@ -39,7 +39,7 @@ public static class ShopSession
 	public static List<(string id, Type type, string json)> Shipped(string aCdnUrl = SHIPPED_CDN)
 	{
 		List<(string, Type, string)> templates = new List<(string, Type, string)>();
-		foreach (string line in File.ReadAllLines(Path.Combine(BootTests.CdnFolder(), "census", "2", "census.json")).Where(aLine => aLine.Contains("\"TEMPLATE\"")))
+		foreach (string line in File.ReadAllLines(Path.Combine(BootTests.CdnFolder(), "census", "3", "census.json")).Where(aLine => aLine.Contains("\"TEMPLATE\"")))
 		{
 			CensusLine element = Newtonsoft.Json.JsonConvert.DeserializeObject<CensusLine>(line.TrimEnd(','));
 			string json = File.ReadAllText(Path.Combine(BootTests.CdnFolder(), element.path)).Replace(SHIPPED_CDN, aCdnUrl);
