@@ -302,7 +302,8 @@ public class Actor : MonoBehaviour
     {
         if (m_DizzyVfxPlaying)
         {
-            string lCurrentState = (string) m_NeedSystem.CurrentBlackBoard.GetValue(EBlackboardInformation.STATE);
+            BlackBoardProject lDizzyBlackBoard = m_NeedSystem.CurrentBlackBoard;
+            string lCurrentState = lDizzyBlackBoard != null ? (string) lDizzyBlackBoard.GetValue(EBlackboardInformation.STATE) : null;
 
             if (string.IsNullOrEmpty(lCurrentState) || lCurrentState != "IsDizzy")
             {
