@@ -72,10 +72,10 @@ public class AppVersionVerificator
             VersionInfo latestVersion = null;
 
             foreach( VersionInfo version in versions) {
-                // The first entry is taken unconditionally, even if unreleased; after that only
-                // released entries that compare higher replace it. So with no released entry the
-                // first entry is returned.
-                if ( latestVersion == null || ( version.released && IsVersionHigher( version, latestVersion ) ) ) {
+                // The first entry is taken as a start, even if unreleased; a released entry replaces
+                // an unreleased one, and otherwise only released entries that compare higher replace
+                // it. So with no released entry the first entry is returned.
+                if ( latestVersion == null || ( version.released && ( !latestVersion.released || IsVersionHigher( version, latestVersion ) ) ) ) {
                     latestVersion = version;
                 }
             }          

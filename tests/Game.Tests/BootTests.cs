@@ -116,6 +116,22 @@ public class BootTests : IDisposable
 		}
 	}
 
+	[Fact]
+	public void AnUnreleasedVersionListedFirstPromptsForNoUpdate()
+	{
+		string cdn = Path.Combine(m_Root, "cdn");
+		CopyFolder(CdnFolder(), cdn);
+		string versions = Path.Combine(cdn, "census", "3", "versions.json");
+		File.WriteAllText(versions, File.ReadAllText(versions).Replace("\"androidVersions\":[", "\"androidVersions\":[{\"major\":1,\"minor\":1,\"revision\":0,\"released\":false},"));
+		using (FolderServer server = new FolderServer(cdn))
+		{
+			Cdn.m_CDNTemplate = server.Url;
+			StandInEngine.LoadScene(Program.FIRST_SCENE);
+			Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "TitleScreen", MAX_FRAMES));
+			Assert.Null(ScreenManager.Instance.GetComponentInChildren<ConfirmMessagePopupSceen>());
+		}
+	}
+
 	private static void CopyFolder(string aFrom, string aTo)
 	{
 		foreach (string file in Directory.GetFiles(aFrom, "*", SearchOption.AllDirectories))
