@@ -22,9 +22,15 @@ public class ApplyDamageOnRockOnContact : MonoBehaviour
     /// Layer indices are looked up once per instance; hit rocks switch to the impulse layer and
     /// return to this layer on disable.
     /// </summary>
-    private int m_RocksLayer = LayerMask.NameToLayer( "Rocks" );
-    private int m_ApplyImpulseLayer = LayerMask.NameToLayer( "RocksNoActorInteraction" );
+    private int m_RocksLayer;
+    private int m_ApplyImpulseLayer;
     private List<RockHealth> m_HitRocks = new List<RockHealth>();
+
+    void Awake()
+    {
+        m_RocksLayer = LayerMask.NameToLayer( "Rocks" );
+        m_ApplyImpulseLayer = LayerMask.NameToLayer( "RocksNoActorInteraction" );
+    }
 
 	/// <summary>
 	/// Méthode permettant l'initialisation des données
