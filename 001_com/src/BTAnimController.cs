@@ -247,7 +247,7 @@ public class BTAnimController : MonoBehaviour
         {
             m_Animator.SetBool(aName, aValue);
             // We do not want to play Idle if other bool are setted
-            if (!string.IsNullOrEmpty(m_IdleBool))
+            if (!string.IsNullOrEmpty(m_IdleBool) && aName != m_IdleBool)
             {
                 m_Animator.SetBool(m_IdleBool, !aValue);
             }
