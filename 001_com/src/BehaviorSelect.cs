@@ -57,9 +57,8 @@ public class BehaviorSelect : BehaviorBaseWithChild
         }
 
 
-        // When every child fails, or there are no children, this still ends in SUCCESS rather than
-        // FAILURE.
-        m_Status = EBehaviorStatus.SUCCESS;
+        // When every child fails, or there are no children, this ends in FAILURE.
+        m_Status = EBehaviorStatus.FAILURE;
         return null;
     }
 
