@@ -190,7 +190,6 @@ public class CharacterLevelUtil
         {
             tResult = tCharacterLevelTemplate.characterLevelInfo[i];
 
-            tTotalNeededXp += tResult.xpToUnlockNextLevel;
             // If XP needed for next level is -1, we found the max level
             if (tResult.xpToUnlockNextLevel == -1)
             {
@@ -198,6 +197,11 @@ public class CharacterLevelUtil
             }
 
             tTotalNeededXp += tResult.xpToUnlockNextLevel;
+
+            if (tResult.level == aCurrentLevel)
+            {
+                return tTotalNeededXp;
+            }
         }
 
         return tTotalNeededXp;
