@@ -207,9 +207,12 @@ public class CheatConsole : UnityBehaviour
 				}
 				else
 				{
-					// Convert.ToSingle throws on text that is not a number, for example a lone
-					// "-".
-					lValue = System.Convert.ToSingle(lValueStr);
+					// Text that is not a number, for example a lone "-", keeps the current
+					// value.
+					if (!float.TryParse(lValueStr, out lValue))
+					{
+						lValue = lCheatNumericValue.DefaultValue;
+					}
 				}
 				// ExecuteChange is only called when the parsed value differs, so redrawing an
 				// unchanged field fires no callback.
