@@ -62,6 +62,12 @@ public class ContentCharacterSelectionScroll : ScrollableRenderer
 
 	private bool m_IsLoading = false;
 
+	private IEnumerator m_DisplayCoroutine;
+
+	private IEnumerator m_SelectionVOCoroutine;
+
+	private IEnumerator m_HideCoroutine;
+
 	public List<string> ListActors
 	{
 		get
@@ -192,7 +198,9 @@ public class ContentCharacterSelectionScroll : ScrollableRenderer
 
 			if (m_Info.m_State == ContentCharacterState.NORMAL && m_ActorBundleLoader != null && m_ActorBundleLoader.CurrentAnimator != null)
 			{
-				StartCoroutine(PlaySelectionVO());
+				StopTrackedCoroutine(ref m_SelectionVOCoroutine);
+				m_SelectionVOCoroutine = PlaySelectionVO();
+				StartCoroutine(m_SelectionVOCoroutine);
 			}
 		}
 	}
@@ -213,7 +221,17 @@ public class ContentCharacterSelectionScroll : ScrollableRenderer
 	
 	public void ActivateSelection()
 	{
-		StartCoroutine(DisplayCharacter());
+		m_DisplayCoroutine = DisplayCharacter();
+		StartCoroutine(m_DisplayCoroutine);
+	}
+
+	private void StopTrackedCoroutine(ref IEnumerator aCoroutine)
+	{
+		if (aCoroutine != null)
+		{
+			StopCoroutine(aCoroutine);
+			aCoroutine = null;
+		}
 	}
 
 	private IEnumerator DisplayCharacter()
@@ -258,11 +276,15 @@ public class ContentCharacterSelectionScroll : ScrollableRenderer
 	{
 		// Stops the display, skin-change and voice coroutines; an inactive object cannot run
 		// coroutines, so hiding finishes at once.
-		StopAllCoroutines();
+		StopTrackedCoroutine(ref m_DisplayCoroutine);
+		StopTrackedCoroutine(ref m_ChangeSkinCoroutine);
+		StopTrackedCoroutine(ref m_SelectionVOCoroutine);
+		StopTrackedCoroutine(ref m_HideCoroutine);
 
 		if (this.gameObject.activeInHierarchy)
 		{
-			StartCoroutine(HideCharacter());
+			m_HideCoroutine = HideCharacter();
+			StartCoroutine(m_HideCoroutine);
 		}
 		else
 		{
