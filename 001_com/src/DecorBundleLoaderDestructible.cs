@@ -17,12 +17,14 @@ public class DecorBundleLoaderDestructible : DecorBundleLoaderBase
     private DecorDataMeshDestructible m_DecorDataMeshTyped;
     private int m_QuantityTriggered;
     private bool m_CheckEndAnimation = false;
+    private bool m_DestroyTriggered = false;
 
     public override Coroutine LoadDecor(TDecor aDecor)
     {
         // The hit count is reset on each load so a reloaded decor needs the full number of hits
         // again.
         m_QuantityTriggered = 0;
+        m_DestroyTriggered = false;
 
         return StartCoroutine(LoadDecorColliderInternal(aDecor));
     }
@@ -130,8 +132,8 @@ public class DecorBundleLoaderDestructible : DecorBundleLoaderBase
         if (aVelocity >= m_DecorTyped.rockSpeedToTrigger)
         {
             m_QuantityTriggered++;
-            // >= lets extra hits reach this again after the threshold, which calls TriggerDestroy
-            // again.
+            // >= lets extra hits reach this again after the threshold, but TriggerDestroy acts
+            // only once per load.
             if (m_QuantityTriggered >= m_DecorTyped.quantityToTrigger)
             {
                 TriggerDestroy();
@@ -150,6 +152,11 @@ public class DecorBundleLoaderDestructible : DecorBundleLoaderBase
 
     private void TriggerDestroy()
     {
+        if (m_DestroyTriggered)
+        {
+            return;
+        }
+        m_DestroyTriggered = true;
         if (m_DecorDataMeshTyped.m_DecorArrow != null)
         {
             m_DecorDataMeshTyped.m_DecorArrow.SetActive(false);
