@@ -64,9 +64,8 @@ public class DecorBundleLoaderLiquidPool : DecorBundleLoaderBase
         }
 
         // Rocks still sinking are destroyed on unload. DestroyRock may raise OnRockDetroyed, which
-        // removes entries from this list, so this loop relies on that not happening while it
-        // iterates.
-        foreach (DecorBundleLiquidPoolRockInfo info in m_ListRockInPool)
+        // removes entries from this list, so this loop iterates over a copy of it.
+        foreach (DecorBundleLiquidPoolRockInfo info in m_ListRockInPool.ToArray())
         {
             info.m_RockHealthScript.DestroyRock(false, false);
         }

@@ -181,14 +181,19 @@ public class DecorTests
 			Assert.Empty(PlayArea.Ores());
 			Assert.Equal(10, Xp().Item1);
 
-			// The dino wades in: it slows down step by step, and gets its speed back out of it or when the pool goes.
+			// The dino wades in: it slows down step by step, and gets its speed back out of it or when the pool goes, with a rock
+			// still sinking in it.
 			NavMeshAgent agent = PlayArea.Level.m_DinoSpawner.GetComponent<NavMeshAgent>();
 			Enter(pump, PlayArea.Level.m_DinoSpawner);
 			StandInEngine.RunFrames(10);
 			Assert.Equal(1.5f, agent.speed);
+			RockHealth sinking = PlayArea.SpawnRock();
+			StandInEngine.Step();
+			Enter(floor.m_FloorCenterController.m_PoolSinkTrigger, sinking);
 			Choose("Crane", EDecorType.Collider);
 			StandInEngine.RunFrames(10);
 			Assert.Equal(3f, agent.speed);
+			Assert.False(sinking.gameObject.activeSelf);
 			Assert.False(floor.m_FloorCenterController.m_PoolCollider.activeSelf);
 			Assert.Empty(StandInEngine.Errors);
 		}
