@@ -99,11 +99,10 @@ public class Focus : BehaviorFunctionBase
 	public EBehaviorStatus IsFocusRockNearby(string maxdistance)
 	{
 		GameObject dinoGO = CurrentActor.gameObject;
-		// FOCUS_ROCK is read as a GameObject here, while the other rock nodes store a
-		// FocusRockInfo under this key.
+		// FOCUS_ROCK holds a FocusRockInfo, as the other rock nodes store it.
 		if (m_BlackBoard.ContainsKey(EBlackboardInformation.FOCUS_ROCK) && m_BlackBoard.GetValue(EBlackboardInformation.FOCUS_ROCK) != null)
 		{
-			GameObject rock = (GameObject)m_BlackBoard.GetValue(EBlackboardInformation.FOCUS_ROCK);
+			GameObject rock = ((FocusRockInfo)m_BlackBoard.GetValue(EBlackboardInformation.FOCUS_ROCK)).Rock;
 			if (Vector3.Distance(rock.transform.position, dinoGO.transform.position) <= float.Parse(maxdistance))
 			{
 				return EBehaviorStatus.SUCCESS;
@@ -138,9 +137,9 @@ public class Focus : BehaviorFunctionBase
 					}
 				if (rocksToFocus.Count > 0)
 				{
-					// The raw GameObject is stored here, while other rock nodes cast FOCUS_ROCK to
-					// FocusRockInfo.
-					m_BlackBoard.Add(EBlackboardInformation.FOCUS_ROCK, rocksToFocus[UnityEngine.Random.Range(0, rocksToFocus.Count)]);
+					// The chosen rock is wrapped in a FocusRockInfo, as the other rock nodes cast
+					// FOCUS_ROCK to FocusRockInfo.
+					m_BlackBoard.Add(EBlackboardInformation.FOCUS_ROCK, new FocusRockInfo(rocksToFocus[UnityEngine.Random.Range(0, rocksToFocus.Count)], false));
 					return EBehaviorStatus.SUCCESS;
 				}
 			}
@@ -1178,9 +1177,8 @@ public class Focus : BehaviorFunctionBase
 					}
 				if (decorsToFocus.Count > 0)
 				{
-					// This stores the chosen decor under FOCUS_ROCK, while the FOCUS_DECOR check
-					// above stays unset.
-					m_BlackBoard.Add(EBlackboardInformation.FOCUS_ROCK, decorsToFocus[UnityEngine.Random.Range(0, decorsToFocus.Count)]);
+					// This stores the chosen decor under FOCUS_DECOR, which the check above reads.
+					m_BlackBoard.Add(EBlackboardInformation.FOCUS_DECOR, decorsToFocus[UnityEngine.Random.Range(0, decorsToFocus.Count)]);
 					return EBehaviorStatus.SUCCESS;
 				}
 			}
@@ -1272,9 +1270,9 @@ public class Focus : BehaviorFunctionBase
 	{
 		GameObject dinoGO = CurrentActor.gameObject;
 		NavMeshAgent agent = dinoGO.GetComponent<NavMeshAgent>();
-		// Reads FOCUS_ROCK as a GameObject and counts arrival within 16 units once the path is
+		// Reads FOCUS_DECOR as a GameObject and counts arrival within 16 units once the path is
 		// complete.
-		GameObject focusRock = (GameObject)m_BlackBoard.GetValue(EBlackboardInformation.FOCUS_ROCK);
+		GameObject focusRock = (GameObject)m_BlackBoard.GetValue(EBlackboardInformation.FOCUS_DECOR);
 		if (focusRock == null)
 		{
 			return EBehaviorStatus.FAILURE;
