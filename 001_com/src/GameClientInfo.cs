@@ -77,9 +77,9 @@ public class GameClientInfo
             //Fetch asset bundle version
             var regexMatch = Regex.Match(aAssetBundlePath, REGEX_ASSET_BUNDLE_VERSION);
             string sVersion = regexMatch.Groups["Version"].Value;
-            // int.Parse throws when no /V<digits>/ segment is found; path and file name are
-            // already set by then.
-            m_AssetBundleVersion = int.Parse(sVersion);
+            // When no /V<digits>/ segment is found, the version falls back to -1.
+            int parsedVersion;
+            m_AssetBundleVersion = int.TryParse(sVersion, out parsedVersion) ? parsedVersion : -1;
         }
     }
 
