@@ -348,6 +348,7 @@ public class GarageInsideHudFlow : MonoBehaviour
     /// </summary>
     private void OnInteractionBackClick()
     {
+        m_IsShowing = true;
         StartCoroutine(ShowScreenMain());
         OnInteractionBack();
     }
@@ -377,6 +378,7 @@ public class GarageInsideHudFlow : MonoBehaviour
     /// </summary>
     private void OnStatusClick()
     {
+        m_IsShowing = true;
         StartCoroutine(ShowStatusScreen());
     }
 

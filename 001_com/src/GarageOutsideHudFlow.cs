@@ -177,6 +177,7 @@ public class GarageOutsideHudFlow : MonoBehaviour
     private void OnStatusClick()
     {
         // Starts the status screen without the m_IsShowing guard that OpenStatusScreen uses.
+        m_IsShowing = true;
         StartCoroutine(ShowStatusScreen());
     }
 
