@@ -33,7 +33,7 @@ public class GarageOutsideStatus : GarageOutsideStatusDisplayBase
     public void OnBackButton()
     {
         // Back is ignored until everything is loaded, since m_BodyPartLevelDisplayed is only set
-        // at the end of DisplayLevelBody.
+        // when DisplayLevelBody finishes.
         if (m_BodyPartLevelDisplayed)
         {
             OnBackClick();
@@ -81,12 +81,13 @@ public class GarageOutsideStatus : GarageOutsideStatusDisplayBase
         }
 
         TCharacterLevel lCharacterLevel = TCharacterLevelHelper.GetCharacterLevelByCharacterName(lCharacterName);
-        // With no level data the screen stops here; Back stays ignored and the background textures
+        // With no level data the screen stops here and the background textures
         // are not loaded.
         if (lCharacterLevel == null)
         {
             m_BodyPartLevelDisplayUI.Dispose();
 
+            m_BodyPartLevelDisplayed = true;
             yield break;
         }
 
@@ -107,6 +108,12 @@ public class GarageOutsideStatus : GarageOutsideStatusDisplayBase
         }
 
         m_BodyPartLevelDisplayUI.Dispose();
+
+        if (lActor == null)
+        {
+            m_BodyPartLevelDisplayed = true;
+            yield break;
+        }
 
         Color lColor = TemplateUtils.ToColor(lActor.characterSelectionBgColor);
         m_ColorBg.color = lColor;
