@@ -62,7 +62,7 @@ public class GaragePlayAreaLevelController : MonoSingleton<GaragePlayAreaLevelCo
 
         StartCoroutine(CreateHudFlow());
         StartCoroutine(LoadCurrentDino());
-        StartCoroutine(LoadCurrentReptool());
+        StartCoroutine("LoadCurrentReptool");
         StartCoroutine(LoadCurrentDecor());
 
         StartCoroutine(LoadEmoteScreen());
@@ -400,7 +400,7 @@ public class GaragePlayAreaLevelController : MonoSingleton<GaragePlayAreaLevelCo
     private void OnReptoolChanged(string aReptoolName)
     {
         UnloadReptool();
-        StartCoroutine(LoadCurrentReptool());
+        StartCoroutine("LoadCurrentReptool");
     }
 
     private void UnloadReptool()
