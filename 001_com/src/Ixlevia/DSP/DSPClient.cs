@@ -97,6 +97,7 @@ public class DSPUser
 		client.StartCoroutine(RefreshAsNeeded());
 		client.StartSession(delegate(HTTP.Response res) { 
 			sessionId = res.headers.Get("Location");
+			if (cb != null) cb(res);
 		});
 	}
 
@@ -105,20 +106,27 @@ public class DSPUser
 		while (LoggedIn) {
 			float expiration = 5;
 			if (tokenInfo.expiration > 0) {
-				// Waits until 600 seconds past the stored expiration; with no expiration it
+				// Waits until 600 seconds before the stored expiration; with no expiration it
 				// retries every 5 seconds.
-				expiration = tokenInfo.expiration - Util.Now() + 600;
+				expiration = tokenInfo.expiration - Util.Now() - 600;
 			}
 			yield return new WaitForSeconds(expiration);
 			// Re-checked after the wait so a logout during it stops the refresh.
 			if (!LoggedIn) yield break;
 
+			bool refreshDone = false;
 			client.RefreshAuthToken(tokenInfo.refreshToken, delegate(HTTP.Response res) {
 				if (res != null) {
 					Debug.Log("Token refresh response: " + res.status);
+					try {
+						tokenInfo = Ixlevia.DSP.TokenInfo.fromDict((Dictionary<string, object>)MiniJSON.Json.Deserialize(res.Text));
+					} catch (Exception ex) {
+						Debug.LogWarning("Token refresh failed: " + ex.Message);
+					}
 				}
-				tokenInfo = Ixlevia.DSP.TokenInfo.fromDict((Dictionary<string, object>)MiniJSON.Json.Deserialize(res.Text));
+				refreshDone = true;
 			});
+			while (!refreshDone) yield return null;
 		}
 	}
 }
