@@ -131,6 +131,12 @@ public class LoginScreen : UIScreen
 		SetActiveLoadingGo(false);
 	}
 
+	protected override void OnDestroy()
+	{
+		StopListenDSP();
+		base.OnDestroy();
+	}
+
 	private void SetActiveLoadingGo(bool aIsActive)
 	{
 		foreach(GameObject go in m_LoadingGO)

@@ -73,6 +73,12 @@ public class RegisterScreen : UIScreen
 		MonoSingleton<DSPManagerIxlevia>.Instance.OnDPSManagerEvent -= OnDSPEvent;
 		SetActiveLoadingGo(false);
 	}
+
+	protected override void OnDestroy()
+	{
+		StopListenDSP();
+		base.OnDestroy();
+	}
 	
 	private void OnDSPEvent(DSPManagerEventType aType)
 	{

@@ -118,6 +118,12 @@ public class ResetPasswordScreen : UIScreen
 		MonoSingleton<DSPManagerIxlevia>.Instance.OnDPSManagerEvent -= OnDSPEvent;
 		SetActiveLoadingGo(false);
 	}
+
+	protected override void OnDestroy()
+	{
+		StopListenDSP();
+		base.OnDestroy();
+	}
 	
 	private void OnDSPEvent(DSPManagerEventType aType)
 	{

@@ -359,6 +359,21 @@ public class AccountTests : IDisposable
 	}
 
 	[Fact]
+	public void ALoginScreenClosedBeforeTheAnswerShowsNoPopupAfterIt()
+	{
+		StartGame();
+		Registered("rexy", 30, "rexy@home.example");
+		LoginScreen login = OpenLogin();
+		LogIn(login, "rexy", PASSWORD);
+		Tap(login, "Close");
+
+		Assert.True(StandInEngine.RunUntil(() => DSPManagerIxlevia.Instance.isLoggedIn, MAX_FRAMES));
+		StandInEngine.RunFrames(10);
+		Assert.Null(ScreenManager.Instance.GetComponentInChildren<DefaultMessagePopupSceen>());
+		Assert.Empty(StandInEngine.Errors);
+	}
+
+	[Fact]
 	public void ALoginThatTheServerNeverAnswersEndsOnTheTimeOutPopup()
 	{
 		TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
