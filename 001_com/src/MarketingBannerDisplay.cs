@@ -99,9 +99,12 @@ public class MarketingBannerDisplay : MonoBehaviour
 
                         if (string.IsNullOrEmpty(banner.error))
                         {
-                            // Textures are keyed by URL, so two items sharing one banner URL would
-                            // throw on the second Add.
-                            m_MarketingBannerTexture.Add(marketingContent.displayBannerURL, banner.texture);
+                            // Textures are keyed by URL, so two items sharing one banner URL share
+                            // the first downloaded texture.
+                            if (!m_MarketingBannerTexture.ContainsKey(marketingContent.displayBannerURL))
+                            {
+                                m_MarketingBannerTexture.Add(marketingContent.displayBannerURL, banner.texture);
+                            }
                             m_MarketingItems.Add(marketingItem);
                         }
                         else
@@ -110,7 +113,7 @@ public class MarketingBannerDisplay : MonoBehaviour
                         }
                     }
                 }
-                else
+                else if (contentType == MarketingContentType.Text)
                 {
                     m_MarketingItems.Add(marketingItem);
                 }
