@@ -51,7 +51,7 @@ public class MicHandler : MonoBehaviour
         }
         else
         {
-            Microphone.End("Built-in Microphone");
+            Microphone.End(null);
 
             if (audio.clip != null)
             {
@@ -86,12 +86,17 @@ public class MicHandler : MonoBehaviour
     IEnumerator StartMicListener()
     {
         m_MicListenerIsStarting = true;
-        audio.clip = Microphone.Start("Built-in Microphone", true, m_RecDuration, FREQUENCY);
+        audio.clip = Microphone.Start(null, true, m_RecDuration, FREQUENCY);
 
         // Playback starts only after the device has written samples, so the first analysis does
         // not read silence.
-        while (Microphone.GetPosition("Built-in Microphone") <= 0)
+        while (Microphone.GetPosition(null) <= 0)
         {
+            if (!m_Rec || !Microphone.IsRecording(null))
+            {
+                m_MicListenerIsStarting = false;
+                yield break;
+            }
             yield return null;
         }
 

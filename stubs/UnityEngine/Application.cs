@@ -158,14 +158,18 @@ namespace UnityEngine
 		public static string[] devices { get; set; } = new string[0];
 		public static float InputLevel;
 
-		public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency) { return new AudioClip { m_MicrophoneLevel = () => InputLevel }; }
-		public static void End(string deviceName) { }
+		private static bool s_Recording;
+
+		public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency) { s_Recording = true; return new AudioClip { m_MicrophoneLevel = () => InputLevel }; }
+		public static void End(string deviceName) { s_Recording = false; }
+		public static bool IsRecording(string deviceName) { return s_Recording; }
 		public static int GetPosition(string deviceName) { return 1; }
 
 		internal static void Reset()
 		{
 			devices = new string[0];
 			InputLevel = 0f;
+			s_Recording = false;
 		}
 	}
 }
