@@ -114,9 +114,10 @@ public class NotificationManager : ScreenManagerExtention<NotificationManager>
         get { return m_CanDisplayNotification; }
         set {
             m_CanDisplayNotification = value;
-            // This event has no default handler, so setting the property with no subscriber throws
-            // before the current notification is hidden.
-            NotificationEnabled(value);
+            // This event has no default handler, so it is only raised when a subscriber exists.
+            if (NotificationEnabled != null) {
+                NotificationEnabled(value);
+            }
             
             if (!m_CanDisplayNotification) {
                 HideCurrentNotification();
@@ -234,7 +235,7 @@ public class NotificationManager : ScreenManagerExtention<NotificationManager>
     public void RemoveNotification(Guid aNotificationID)
     {
         // A match on screen is only stopped; queued entries are not searched in that case.
-        if (m_IsDisplayingNotification && aNotificationID == m_CurrentNotification.ID)
+        if (m_IsDisplayingNotification && m_CurrentNotification != null && aNotificationID == m_CurrentNotification.ID)
         {
             m_CurrentNotification.StopNotification();
         }
