@@ -88,6 +88,10 @@ public class ObjectSpawner : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
+        if (m_PoolGroup == null)
+        {
+            return;
+        }
         MonoSingleton<RockManager>.Instance.UnRegisterPoolGroup(m_PoolGroupName);
         m_PoolGroup.RemoveAllPools();
         m_PoolGroup.Clear();
