@@ -73,6 +73,7 @@ public class OreCollectedFX : MonoBehaviour {
 		//Execute Place holder action
 		m_Playing = false;
 		m_Moving = false;
+		m_StartAlpha = false;
 		OnFXDone(this.gameObject);
 	}
 }
