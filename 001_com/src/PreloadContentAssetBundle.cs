@@ -5,6 +5,7 @@ using System;
 public class PreloadContentAssetBundle : PreloaderContentBase
 {
     public bool m_IsOnline = false;
+    private bool m_HasAssetBundleError = false;
 
     public PreloadContentAssetBundle()
     {
@@ -38,6 +39,7 @@ public class PreloadContentAssetBundle : PreloaderContentBase
     {
         m_IsPreloaderStarted = true;
         m_IsPreloaderCompleted = false;
+        m_HasAssetBundleError = false;
 
         BelmeZa.ResourcesLoader.Instance.LoadConfig();
 
@@ -80,6 +82,10 @@ public class PreloadContentAssetBundle : PreloaderContentBase
         Debug.Log("PAL :: Start Asset Bundle Loading Completed" + UnityEngine.Time.frameCount);
 
         BelmeZa.ResourcesLoader.OnAssetBundleError -= HandleOnCheckForUpdatesError;
+        if (m_HasAssetBundleError)
+        {
+            yield break;
+        }
         BelmeZa.ResourcesLoader.OnAssetBundleError += HandleOnAssetBundleLoadError;
         // Download only when the check reported something to fetch.
         if (BelmeZa.ResourcesLoader.Instance.UpdateSize > 0)
@@ -92,7 +98,10 @@ public class PreloadContentAssetBundle : PreloaderContentBase
         // raising errors on this preloader.
         BelmeZa.ResourcesLoader.OnAssetBundleError -= HandleOnAssetBundleLoadError;
 
-        PreloadingCompleted();
+        if (!m_HasAssetBundleError)
+        {
+            PreloadingCompleted();
+        }
     }
 
     private BelmeZa.AssetBundleSettings CreateAssetbunbleConfiguration()
@@ -109,6 +118,7 @@ public class PreloadContentAssetBundle : PreloaderContentBase
     {
         string message = "ERROR :: HandleOnAssetBundleError :: " + arg1 + " on file : " + arg2 + ", error : " + arg3;
         Debug.LogError(message);
+        m_HasAssetBundleError = true;
 
         if (arg1.Equals(BelmeZa.ResourcesLoader.AssetBundleError.NotEnoughSpace))
         {
@@ -131,6 +141,7 @@ public class PreloadContentAssetBundle : PreloaderContentBase
     {
         string message = "ERROR :: HandleOnCheckForUpdatesError :: " + arg1 + " on file : " + arg2 + ", error : " + arg3;
         Debug.LogError(message);
+        m_HasAssetBundleError = true;
 
         if (arg1.Equals(BelmeZa.ResourcesLoader.AssetBundleError.NotEnoughSpace))
         {
