@@ -182,7 +182,7 @@ public class CensusVersionFinder
 			string text = aHttpResponse.Headers["DATE"];
 			if (!string.IsNullOrEmpty(text))
 			{
-				DateTime dateTime = DateTime.Parse(text);
+				DateTime dateTime = DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 				MonoSingleton<TimeProfile>.Instance.SetServerTime(dateTime);
 				Debug.Log("Set time :" + dateTime.ToUniversalTime().ToString());
 			}

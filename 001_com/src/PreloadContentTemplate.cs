@@ -6,6 +6,7 @@ using com.garrarel.snowstorm.versioning;
 using com.garrarel.snowstorm.versioning.census;
 using com.garrarel.snowstorm.versioning.loaders;
 using System.Linq;
+using System.Globalization;
 using allalor.common.patterns;
 
 using com.garrarel.snowstorm.versioning.unity.loaders;
@@ -234,8 +235,11 @@ public class PreloadContentTemplate : PreloaderContentBase
             bool	isFound	= aLoader.responseHeaders.TryGetValue("DATE", out dateTime);
             if(isFound && MonoSingleton<TimeProfile>.Instance.IsTimeFromServerSetted == false)
             {
-                DateTime time	= DateTime.Parse(dateTime);
-                MonoSingleton<TimeProfile>.Instance.SetServerTime(time);
+                DateTime time;
+                if (DateTime.TryParse(dateTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
+                {
+                    MonoSingleton<TimeProfile>.Instance.SetServerTime(time);
+                }
             }
         }
     }

@@ -117,6 +117,25 @@ public class BootTests : IDisposable
 	}
 
 	[Fact]
+	public void BootReachesTheTitleSceneOnADeviceWithAnotherCalendar()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+		try
+		{
+			using (FolderServer server = new FolderServer(CdnFolder()))
+			{
+				Cdn.m_CDNTemplate = server.Url;
+				Assert.True(BootToTitle());
+			}
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
 	public void AnUnreleasedVersionListedFirstPromptsForNoUpdate()
 	{
 		string cdn = Path.Combine(m_Root, "cdn");
