@@ -16,7 +16,7 @@ public class Preloader : UIScreen
 
 	public float m_MaxProgressionStep = 0.01f;
     private PreloaderContentBase m_PreloadContent;
-    private PreloaderErrorCodes m_ErrorCode;
+    private PreloaderErrorCodes m_ErrorCode = PreloaderErrorCodes.NONE;
 
 	public bool m_ForceTemplateVersion = false;
 

@@ -13,7 +13,7 @@ public class PreloaderFlow : MonoBehaviour
 
 	private PreloaderContentBase m_PreloadContent;
 
-	private PreloaderErrorCodes m_ErrorCode;
+	private PreloaderErrorCodes m_ErrorCode = PreloaderErrorCodes.NONE;
 
 	private bool m_IsOnline = true;
 
