@@ -119,6 +119,14 @@ public class RealShopScreen : UIScreen
 				realShopNormalScrollInfo = new RealShopNormalScrollInfo();
 				realShopNormalScrollInfo.m_ContentA = item2;
 				realShopNormalScrollInfo.m_RealShopContentType = aContentType;
+				if (marketing != null && marketing is TMarketingVideo)
+				{
+					TRealShop tRealShop3 = (TRealShop)TemplateManager.Instance.TemplateCache.Get(((TMarketingVideo)marketing).video);
+					if (tRealShop3.realShopContents.Contains(item2))
+					{
+						a_InitPos = num;
+					}
+				}
 				continue;
 			}
 			realShopNormalScrollInfo.m_ContentB = item2;

@@ -246,10 +246,13 @@ public class ShopTests : IDisposable
 		tyrux[0].filter = (int)ERealShopDinotruxFilter.DOZER;
 		Assert.Equal(new[] { "A", "B", "All" }, Texts(TRealShopHelper.GetRealShopContentOrdered(ERealShopContentType.SHOP, "en", tyrux).m_ListNormal));
 
-		// A video banner's item, handed on through MarketingInfo, puts its row in front.
-		MarketingInfo.Marketing = new TMarketingVideo { video = "b" };
-		shop.Init(ERealShopContentType.SHOP);
-		Assert.Equal(1, shop.m_Scroll.IndexCenter);
+		// A video banner's item, handed on through MarketingInfo, puts its row in front, first or second of the row.
+		foreach (string video in new[] { "a", "b" })
+		{
+			MarketingInfo.Marketing = new TMarketingVideo { video = video };
+			shop.Init(ERealShopContentType.SHOP);
+			Assert.Equal(1, shop.m_Scroll.IndexCenter);
+		}
 
 		shop.Init(ERealShopContentType.VIDEO_STREAMING);
 		Assert.Equal((true, false), (GameSession.Child(shop, "Empty").activeSelf, shop.m_Scroll.gameObject.activeSelf));
