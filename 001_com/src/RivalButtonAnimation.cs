@@ -25,6 +25,7 @@ public class RivalButtonAnimation : MonoBehaviour
 		if(!m_IsRivalEnabled)
 		{
 			m_IsRivalEnabled = true;
+			m_AnchorToMove.OnMoveCompleted -= OnMoveCompleted;
 			EnableGo(true);
 			m_AnchorToMove.MoveStartToTarget();
 		}
