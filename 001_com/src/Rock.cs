@@ -284,7 +284,7 @@ public class Rock : MonoBehaviour, IAttributed, BelmeZa.IPoolableObject
                 camToMouseHit.Normalize();
 
                 Ray hitToCamPos = new Ray(hitPoint, camToMouseHit);
-                if (Physics.Raycast(hitToCamPos, out raycastHit, hitDistance, m_EnvironmentLayerMask))
+                if (!Physics.Raycast(hitToCamPos, out raycastHit, hitDistance, m_EnvironmentLayerMask))
                 {
                     mouseInWorld = hitPoint;
                 }
@@ -352,7 +352,7 @@ public class Rock : MonoBehaviour, IAttributed, BelmeZa.IPoolableObject
                 camToMouseHit.Normalize();
 
                 Ray hitToCamPos = new Ray(hitPoint, camToMouseHit);
-                if (Physics.Raycast(hitToCamPos, out raycastHit, hitToCameraDistance, m_EnvironmentLayerMask))
+                if (!Physics.Raycast(hitToCamPos, out raycastHit, hitToCameraDistance, m_EnvironmentLayerMask))
                 {
                     mouseInWorld = hitPoint;
                     // The drag plane moves to the new depth, so following the cursor carries on
