@@ -337,6 +337,11 @@ public class RockFunction : BehaviorFunctionBase
 	{
 		FocusRockInfo lFocusRock = (FocusRockInfo)m_BlackBoard.GetValue(EBlackboardInformation.FOCUS_ROCK);
 		
+		if( lFocusRock == null || lFocusRock.Rock == null )
+		{
+			return EBehaviorStatus.FAILURE;
+		}
+		
 		// Exact comparison with zero, so any residual drift counts as moving.
 		if( lFocusRock.Rock.rigidbody.velocity != Vector3.zero )
 		{
@@ -348,6 +353,13 @@ public class RockFunction : BehaviorFunctionBase
 	
 	public EBehaviorStatus IsFocusRockNotMoving()
 	{
+		FocusRockInfo lFocusRock = (FocusRockInfo)m_BlackBoard.GetValue(EBlackboardInformation.FOCUS_ROCK);
+		
+		if( lFocusRock == null || lFocusRock.Rock == null )
+		{
+			return EBehaviorStatus.FAILURE;
+		}
+		
 		return Inverse(IsFocusRockMoving());
 	}
 	
