@@ -119,6 +119,10 @@ public abstract class ScreenManagerExtention<T> : MonoSingleton<T> where T : Mon
         {
             m_ScreenToRemove.Add(aPopup);
         }
+        else if (ScreenManager.Instance.ContainsScreen(aPopup))
+        {
+            ScreenManager.Instance.HideScreen(aPopup);
+        }
     }
     #endregion
 
