@@ -49,7 +49,7 @@ public class Shaker : UnityEngine.MonoBehaviour {
                 float angleZ = UnityEngine.Random.Range(-m_CurShakeData.m_RotAmplitude.z, m_CurShakeData.m_RotAmplitude.z) * easeRatio * pulseRatio;
                 if (m_CurShakeData.m_LocalShake) {
                     UnityEngine.Vector3 axisOffset;
-                    UnityEngine.Vector3 localPos = m_Transform.localPosition;
+                    UnityEngine.Vector3 localPos = m_InitPos;
                     // Offsets follow the start pose's own axes, not the parent's.
                     axisOffset = m_InitRot * UnityEngine.Vector3.right;
                     axisOffset *= offsetX;
@@ -68,7 +68,7 @@ public class Shaker : UnityEngine.MonoBehaviour {
                     m_Transform.Rotate(UnityEngine.Vector3.forward, angleZ, UnityEngine.Space.Self);
                     m_Transform.Rotate(UnityEngine.Vector3.up, angleY, UnityEngine.Space.Self);
                 } else {
-                    UnityEngine.Vector3 worldPos = m_Transform.position;
+                    UnityEngine.Vector3 worldPos = m_InitPos;
                     worldPos.x += offsetX;
                     worldPos.y += offsetY;
                     worldPos.z += offsetZ;
