@@ -33,8 +33,8 @@ public class State : BehaviorFunctionBase
 
 			// The timer uses real time, so it is not slowed by Time.timeScale. For example, with a
 			// start of 10.0 and a parameter of "1.5", it succeeds from 11.5 onward. float.Parse
-			// uses the current culture and throws on text it cannot read.
-			if(Time.realtimeSinceStartup - startFightTime >= float.Parse(timeInSeconds))
+			// uses the invariant culture and throws on text it cannot read.
+			if(Time.realtimeSinceStartup - startFightTime >= float.Parse(timeInSeconds, System.Globalization.CultureInfo.InvariantCulture))
 			{
 				// Both keys are cleared so the next call starts a new wait. WAITING and
 				// START_WAITING_TIME are shared with WaitSeconds on the same blackboard.

@@ -16,7 +16,7 @@ public class Wait : BehaviorFunctionBase
 		{
 			float startFightTime = (float) m_BlackBoard.GetValue(EBlackboardInformation.START_WAITING_TIME);
 			
-			if(Time.realtimeSinceStartup - startFightTime >= float.Parse(timeInSeconds))
+			if(Time.realtimeSinceStartup - startFightTime >= float.Parse(timeInSeconds, System.Globalization.CultureInfo.InvariantCulture))
 			{
 				m_BlackBoard.RemoveKey(EBlackboardInformation.WAITING);
 				m_BlackBoard.RemoveKey(EBlackboardInformation.START_WAITING_TIME);
