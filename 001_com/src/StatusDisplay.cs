@@ -212,6 +212,7 @@ public class StatusDisplay : MonoBehaviour
             MonoSingleton<CharacterStateManager>.Instance.OnNeedValueChanged -= OnStatusChanged;
         }
         TStatusIconConfigHelper.OnStatusChanged -= OnStatusChanged;
+        Hide();
     }
 
     public Vector3 GetBarScreenPosition()
