@@ -33,5 +33,9 @@ public class SwipePool : MonoBehaviour
 		{
 			poolGroup.ReleaseInstance(base.gameObject);
 		}
+		else
+		{
+			Object.Destroy(base.gameObject);
+		}
 	}
 }
