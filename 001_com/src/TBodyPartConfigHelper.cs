@@ -85,6 +85,10 @@ public static class TBodyPartConfigHelper {
     public static TBodyPartStat GetBodyPartStatByCharacterLevel(string aCharacter, EBodyPartType aBodyPartType, int aLevel)
     {
         TCharacterLevel characterLevel = TCharacterLevelHelper.GetCharacterLevelByCharacterName(aCharacter);
+        if (characterLevel == null)
+        {
+            return null;
+        }
         foreach (string bodyPartId in characterLevel.bodyParts)
         {
             TBodyPart bodyPart = GetBodyPartById(bodyPartId);
