@@ -83,9 +83,9 @@ public class TailBumpBehavior : BehaviorFunctionBase
 				}
 				else if(!MoveTyruxToSafePosition())
 				{
-					// The failure is written to Revvit's blackboard, but Revvit's branch checks
-					// Tyrux's blackboard for CANNOT_TAILBUMP.
-					revvit.BlackBoard.Add(EBlackboardInformation.CANNOT_TAILBUMP, true);
+					// The failure is written to Tyrux's blackboard, where Revvit's branch checks
+					// for CANNOT_TAILBUMP.
+					m_BlackBoard.Add(EBlackboardInformation.CANNOT_TAILBUMP, true);
 					return EBehaviorStatus.FAILURE;
 				}
 				return EBehaviorStatus.RUNNING;
