@@ -250,7 +250,7 @@ public class TrackRotator : MonoBehaviour
             return;
         }
 
-        Vector3 lCurForce = (Vector3)m_ForcedRotateEaseFct.Current;
+        Vector3 lCurForce = m_ForcedRotateEaseFct.Current != null ? (Vector3)m_ForcedRotateEaseFct.Current : Vector3.zero;
         m_ForcedRotateEaseFct = Interpolate.NewEase(Interpolate.Ease(Interpolate.EaseType.EaseOutSine), lCurForce, Vector3.zero, aEaseOutDuration);
         //remove the FX add the same way as trails in JUICE PFEMITTER
         m_FXSpawner.StopForceRotation();
