@@ -458,7 +458,7 @@ public class TutorialManager : MonoSingleton<TutorialManager>
         if (m_RevvitLoader != null)
         {
             StopAllCoroutines();
-            Destroy(m_RevvitLoader);
+            Destroy(m_RevvitLoader.gameObject);
             m_RevvitLoader = null;
             StartCoroutine(LoadRevvit());
         }
@@ -491,8 +491,11 @@ public class TutorialManager : MonoSingleton<TutorialManager>
         if (m_RevvitLoader == null && !m_IsLoadingRevvit)
             yield return StartCoroutine(LoadRevvit());
 
-        while (m_RevvitLoader == null || m_IsLoadingRevvit)
+        while (m_IsLoadingRevvit)
             yield return null;
+
+        if (m_RevvitLoader == null)
+            yield break;
         
         m_TutorialUI.m_Bubble.gameObject.SetActive(true);
         // Keeps following the anchor every frame until the manager's coroutines are stopped.
@@ -557,7 +560,8 @@ public class TutorialManager : MonoSingleton<TutorialManager>
             m_TutorialUI.m_Bubble.gameObject.SetActive(false);
             // This also ends the bubble repositioning and any voice-over coroutine on the manager.
             StopAllCoroutines();
-            Destroy(m_RevvitLoader);
+            m_IsLoadingRevvit = false;
+            Destroy(m_RevvitLoader.gameObject);
         }
     }
 
