@@ -13,13 +13,14 @@ public class TutorialTest1Step1 : TutorialStep
 	private bool m_PlayButtonClick;
 	
 	/// <summary>
-	/// Only the parental zone button is checked, yet StartStep also reads the play and option
-	/// buttons.
+	/// The parental zone, play and option buttons, which StartStep reads, must all be registered.
 	/// </summary>
 	public override bool CanStart()
 	{
 		TutorialButton lParentalZoneButton = TutorialManager.Instance.GetButton(ETutorialButtonId.MAIN_MENU_PARENTAL_ZONE);
-		if (lParentalZoneButton != null)
+		TutorialButton lPlayButton = TutorialManager.Instance.GetButton(ETutorialButtonId.MAIN_MENU_ENTER_GAME);
+		TutorialButton lOptionButton = TutorialManager.Instance.GetButton(ETutorialButtonId.MAIN_MENU_OPTION);
+		if (lParentalZoneButton != null && lPlayButton != null && lOptionButton != null)
 		{
 			return true;
 		}
