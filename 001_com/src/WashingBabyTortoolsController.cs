@@ -35,6 +35,11 @@ public class WashingBabyTortoolsController : MonoBehaviour
 			return; 
 		}
 		m_ActorLogic = aActor; 
+		if (!m_BabyTortools.Exists(lBB => lBB.CanWashCharacter(m_ActorLogic.CharacterName)))
+		{
+			OnWashDone(); 
+			return; 
+		}
 		m_ActorLogic.WashInteract.PrepareForWash(); 
 		foreach(WashingBabyTortool lBB in m_BabyTortools)
 		{
@@ -71,8 +76,8 @@ public class WashingBabyTortoolsController : MonoBehaviour
 		--m_BabyWashCount; 
 		if (m_BabyWashCount == 0)
 		{
-			// If no helper could wash this character the count stays zero and OnWashDone is never
-			// raised.
+			// If no helper could wash this character WashCharacter raises OnWashDone directly and
+			// never prepares the actor.
 			OnWashDone(); 
 		}
 	}
