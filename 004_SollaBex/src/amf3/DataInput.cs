@@ -50,9 +50,8 @@ namespace SollaBex.amf3
 
 		public void readBytes( byte[] bytes, int offset )
 		{
-			// The count is the stream length minus offset, not the array room, so a long stream or
-			// a stream already part read can ask for more than the array holds.
-			buffer.Read( bytes, offset, (int)( buffer.BaseStream.Length - offset ) );
+			// The count is the array room after offset, so the read never asks for more than the array holds.
+			buffer.Read( bytes, offset, bytes.Length - offset );
 		}
 
 		public void readBytes( byte[] bytes, int offset, int length )
@@ -113,8 +112,8 @@ namespace SollaBex.amf3
 
 		public string readUTF( )
 		{
-			// The length is a signed 16-bit prefix, so prefixes above 32767 read as negative.
-			int length = buffer.ReadInt16();
+			// The length is an unsigned 16-bit prefix, so it is in 0 to 65535.
+			int length = readUnsignedShort();
 			return readUTFBytes( length );
 		}
 
