@@ -98,9 +98,9 @@ namespace SollaBex.amf3
 		{
 			byte[] bytes = AMF3.CHARSET.GetBytes( value );
 
-			// Convert.ToInt16 throws OverflowException when the UTF-8 form is longer than 32767
+			// Convert.ToUInt16 throws OverflowException when the UTF-8 form is longer than 65535
 			// bytes.
-			buffer.Write( Convert.ToInt16( bytes.Length ) );
+			buffer.Write( unchecked( (short) Convert.ToUInt16( bytes.Length ) ) );
 			buffer.Write( bytes );
 		}
 
