@@ -305,6 +305,21 @@ namespace SollaBex.amf3
 				}
 				result = o as object;
 			}
+			else
+			{
+				Dictionary<string,object> m = new Dictionary<string,object>();
+				storeReference(m);
+				while (key != "")
+				{
+					m.Add(key, deserializer.deserialize(this,typeof(object)));
+					key = readString(typeof(string));
+				}
+				for (int i=0; i<handle; i++)
+				{
+					m.Add(i.ToString(), deserializer.deserialize(this,typeof(object)));
+				}
+				result = m as object;
+			}
 			amf3_mode--;
 			return result;
 		}
@@ -338,11 +353,11 @@ namespace SollaBex.amf3
 		{
 			int handle = readAMF3Integer();
 			
-			buf.ReadByte();
-			
 			if ((handle & 1) == 0) {
 				return (List<int>)getReference(handle>>1);
 			}
+			
+			buf.ReadByte();
 			
 			int len = handle>>1;
 			List<int> result = new List<int>(len);
@@ -359,11 +374,11 @@ namespace SollaBex.amf3
 		{
 			int handle = readAMF3Integer();
 			
-			buf.ReadByte();
-			
 			if ((handle & 1) == 0) {
 				return (List<long>)getReference(handle>>1);
 			}
+			
+			buf.ReadByte();
 			
 			int len = handle>>1;
 			List<long> result = new List<long>(len);
@@ -383,11 +398,11 @@ namespace SollaBex.amf3
 		{
 			int handle = readAMF3Integer();
 			
-			buf.ReadByte();
-			
 			if ((handle & 1) == 0) {
 				return (List<double>)getReference(handle>>1);
 			}
+			
+			buf.ReadByte();
 			
 			int len = handle>>1;
 			List<double> result = new List<double>(len);
@@ -404,11 +419,11 @@ namespace SollaBex.amf3
 		{
 			int handle = readAMF3Integer();
 			
-			buf.ReadByte();
-			
 			if ((handle & 1) == 0) {
 				return (System.Collections.IList)getReference(handle >> 1);
 			}
+			
+			buf.ReadByte();
 			
 			int len = handle >> 1;            
 			string className = readString(typeof(string));           
@@ -527,7 +542,8 @@ namespace SollaBex.amf3
 				{
 					throw new Exception(string.Format("Class must implement the IExternalizable interface: {0}",className));
 				}
-				refStorage.classReferences.Add(new ClassReference(className,1,null));
+				if (inlineClass)
+					refStorage.classReferences.Add(new ClassReference(className,1,null));
 				storeReference(refId,instance);
 				((IExternalizable)instance).readExternal(new DataInput(this,deserializer));
 				break;
@@ -573,7 +589,8 @@ namespace SollaBex.amf3
 					{
 						throw new Exception(string.Format("Class must implement the IExternalizable interface: {0}",className));
 					}
-					refStorage.classReferences.Add(new ClassReference(className,3,null));
+					if (inlineClass)
+						refStorage.classReferences.Add(new ClassReference(className,3,null));
 					storeReference(refId,instance);
 					((IExternalizable)instance).readExternal(new DataInput(this,deserializer));
 					break;
@@ -639,6 +656,7 @@ namespace SollaBex.amf3
 					object v = deserializer.deserialize(this,typeof(object));
 					d.Add(k,v);
 				}
+				amf3_mode--;
 				return d;
 		}
 	 
