@@ -421,11 +421,11 @@ namespace SollaBex.amf3
                 // Elements of any other type are skipped, so fewer values than the written count
                 // can follow.
                 if (obj is float)
-                    bufWritter.Write((float)obj);
+                    bufWritter.Write((double)(float)obj);
                 else if (obj is double)
                     bufWritter.Write((double)obj);
                 else if (obj is decimal)
-                    bufWritter.Write((decimal)obj);
+                    bufWritter.Write((double)(decimal)obj);
             }
             --amf3_mode;
         }
@@ -810,7 +810,8 @@ namespace SollaBex.amf3
 
         public void writeXML(string xml)
         {
-            this.bufWritter.Write((byte)0x0F);
+            writeAMF3();
+            this.bufWritter.Write((byte)0x0B);
             this.putString(xml);
         }
 
