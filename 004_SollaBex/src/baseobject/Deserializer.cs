@@ -51,8 +51,8 @@ namespace SollaBex.baseobject
                     }
                     else
                     {
-                        // Reads a second string from the input when no property matches the first.
-                        ret = input.readString(target);
+                        // Returns the read string when no property matches it.
+                        ret = enumValue;
                     }
                 }
                 else
