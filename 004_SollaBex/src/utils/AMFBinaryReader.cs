@@ -25,9 +25,16 @@ namespace SollaBex.utils
 	
 		public int ReadEncodedint ()
 		{
-			// Uses the base 7-bit format with the low group first, which is different from the
-			// AMF3 integer layout.
-			return this.Read7BitEncodedInt ();
+			// Reads the AMF3 29-bit variable-length integer: 7-bit groups with the high group first,
+			// and a fourth byte, when present, carries 8 bits.
+			int result = 0;
+			for (int i = 0; i < 3; i++) {
+				byte b = this.ReadByte ();
+				result = (result << 7) | (b & 0x7F);
+				if ((b & 0x80) == 0)
+					return result;
+			}
+			return (result << 8) | this.ReadByte ();
 		}
 	
 		public override Int16 ReadInt16 ()
