@@ -105,7 +105,19 @@ namespace SollaBex.utils
 						{
 							if (asmName != null)
 							{
-								asmList.Add(Assembly.Load(asmName));
+								try
+								{
+									asmList.Add(Assembly.Load(asmName));
+								}
+								catch (System.IO.FileNotFoundException)
+								{
+								}
+								catch (System.IO.FileLoadException)
+								{
+								}
+								catch (BadImageFormatException)
+								{
+								}
 							}
 						}
 
