@@ -154,9 +154,9 @@ namespace BelmeZa
 		/// <param name="aObject"></param>
 		public static void Destroy(this Object aObject)
 		{
-			// Application.isEditor is also true in play mode inside the editor, so there
-			// destruction is immediate rather than deferred to the end of the frame.
-			if (Application.isEditor)
+			// Outside play mode destruction is immediate; in play mode, including inside the
+			// editor, it is deferred to the end of the frame.
+			if (!Application.isPlaying)
 				Object.DestroyImmediate(aObject);
 			else
 				Object.Destroy(aObject);
