@@ -40,7 +40,12 @@ namespace BelmeZa
 
         public void Unregister(RegistrationInfo aInfoRegistration)
         {
-            Unregister(aInfoRegistration.m_Path, aInfoRegistration.m_File, aInfoRegistration.m_ManagerId, aInfoRegistration.m_UserFolder);
+            string lNameFile = aInfoRegistration.m_File;
+            if (lNameFile.EndsWith(SUFFIX_ADVANCED, StringComparison.Ordinal))
+            {
+                lNameFile = lNameFile.Substring(0, lNameFile.Length - SUFFIX_ADVANCED.Length);
+            }
+            Unregister(aInfoRegistration.m_Path, lNameFile, aInfoRegistration.m_ManagerId, aInfoRegistration.m_UserFolder);
         }
 
         /// <summary>
