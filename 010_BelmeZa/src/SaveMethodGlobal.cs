@@ -273,8 +273,8 @@ namespace BelmeZa
         /// <summary>
         /// Splits each key back into directory and name, then rebuilds it. For "/Options_Qu": the
         /// directory comes out as "/" (or "\" and then "/"), GetPath keeps "/", and "/" +
-        /// "Options_Qu" matches the key again. A key whose name contains a dot would lose its
-        /// extension and fail that lookup.
+        /// "Options_Qu" matches the key again. A key whose name contains a dot keeps its full
+        /// name and matches as well.
         /// </summary>
         public ELoadResult LoadGlobalFiles()
         {
@@ -283,7 +283,7 @@ namespace BelmeZa
                 var subpath = Path.GetDirectoryName(filePathKey);
                 // Stops at the first file that does not load. Files after it in key order are not
                 // attempted.
-                var loadResult = LoadDataFromFileInternal(GetPath(subpath), Path.GetFileNameWithoutExtension(filePathKey), false);
+                var loadResult = LoadDataFromFileInternal(GetPath(subpath), Path.GetFileName(filePathKey), false);
                 if (loadResult != ELoadResult.Success)
                 {
                     return loadResult;
@@ -297,7 +297,7 @@ namespace BelmeZa
             foreach (string filePathKey in m_DicDatasUser.Keys)
             {
                 var subpath = Path.GetDirectoryName(filePathKey);
-                var loadResult = LoadDataFromFileInternal(GetPath(subpath), Path.GetFileNameWithoutExtension(filePathKey), true);
+                var loadResult = LoadDataFromFileInternal(GetPath(subpath), Path.GetFileName(filePathKey), true);
                 if (loadResult != ELoadResult.Success)
                 {
                     return loadResult;
@@ -367,7 +367,7 @@ namespace BelmeZa
             {
                 var subpath = Path.GetDirectoryName(lPair.Key);
                 // The first failing file ends the loop, so later files are left unsaved.
-                var saveResult = SaveDataToFileInternal(GetPath(subpath), Path.GetFileNameWithoutExtension(lPair.Key), false);
+                var saveResult = SaveDataToFileInternal(GetPath(subpath), Path.GetFileName(lPair.Key), false);
                 if (saveResult != ESaveResult.Success)
                 {
                     return saveResult;
@@ -381,7 +381,7 @@ namespace BelmeZa
             foreach (KeyValuePair<string, List<RegistrationInfo>> lPair in m_DicDatasUser)
             {
                 var subpath = Path.GetDirectoryName(lPair.Key);
-                var saveResult = SaveDataToFileInternal(GetPath(subpath), Path.GetFileNameWithoutExtension(lPair.Key), true);
+                var saveResult = SaveDataToFileInternal(GetPath(subpath), Path.GetFileName(lPair.Key), true);
                 if (saveResult != ESaveResult.Success)
                 {
                     return saveResult;
