@@ -155,10 +155,10 @@ namespace BelmeZa
         /// <param name="aTranslation">The translation amount.</param>
         public virtual void Translate(Vector3 aTranslation)
         {
-            // Translate works in world space, but the clamp result is assigned as the local
-            // position, so the clamp behaviour receives the world position of the container.
+            // The container is moved and the clamp behaviour receives its local position, which
+            // is then assigned back as the local position.
             m_ContainerTransform.Translate(aTranslation);
-            LocalPosition = m_ClampBehaviour.Clamp(m_ContainerTransform.transform.position);
+            LocalPosition = m_ClampBehaviour.Clamp(m_ContainerTransform.localPosition);
 
             if (PositionChanged != null)
             {
@@ -174,7 +174,7 @@ namespace BelmeZa
             // This performs the same move and clamp as Translate but raises no PositionChanged
             // event, for callers that update dependent views themselves.
             m_ContainerTransform.Translate(aTranslation);
-            LocalPosition = m_ClampBehaviour.Clamp(m_ContainerTransform.transform.position);
+            LocalPosition = m_ClampBehaviour.Clamp(m_ContainerTransform.localPosition);
         } 
         /// <summary>
         /// Stops the moving.
@@ -300,9 +300,16 @@ namespace BelmeZa
         {
             get
             {
-                // Unlike Height, this uses the configured max bounds rather than the item extents,
-                // so it returns the same value as MaxWidth.
-                return MaxRight - MaxLeft;
+                // Like Height, this uses the item extents rather than the configured max bounds.
+                if (m_Children.Count == 0)
+                {
+                    return 0.0f;
+                }
+                if (m_InvalidSize)
+                {
+                    RecalculateSize();
+                }
+                return m_Width;
             }
         }
 
