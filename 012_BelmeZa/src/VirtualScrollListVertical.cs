@@ -17,9 +17,9 @@ namespace BelmeZa
                     break;
 
                 case VirtualScrollListEnum.EFillDirection.BottomToTop:
-                    // Both fill directions place the first item below zero; only the end the
-                    // container snaps to differs.
-                    m_ItemList[0].SetY(-m_ItemList[0].HalfHeight);
+                    // Bottom-to-top places the first item above zero and snaps the container to
+                    // the bottom end.
+                    m_ItemList[0].SetY(m_ItemList[0].HalfHeight);
                     m_ScrollBehaviour.ScrollTo(true, VirtualScrollListEnum.EScrollTo.Bottom);
                     break;
 
