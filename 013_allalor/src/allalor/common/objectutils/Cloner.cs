@@ -1,6 +1,8 @@
 using System;
 using System.Reflection;
 using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using allalor.common.utils;
 
 namespace allalor.common.objectutils
@@ -10,6 +12,14 @@ namespace allalor.common.objectutils
   /// </summary>
   public static class Cloner
   {
+    [ThreadStatic]
+    private static Dictionary<object, object> clonedObjects;
+
+    private sealed class ReferenceComparer : IEqualityComparer<object>
+    {
+      public new bool Equals(object x, object y) { return ReferenceEquals(x, y); }
+      public int GetHashCode(object obj) { return RuntimeHelpers.GetHashCode(obj); }
+    }
     /// <summary>
     /// Only public instance members are cloned by default. Private fields keep whatever the
     /// constructor sets unless other flags are passed.
@@ -132,37 +142,59 @@ namespace allalor.common.objectutils
     {
       Type t = obj.GetType();
 
-      // Passing true allows a non-public parameterless constructor. A type with no parameterless
-      // constructor at all throws.
-      object newObj = Activator.CreateInstance(t, true);
-
-      FieldInfo[] fields = t.GetFields(bindingAttr);
-
-      foreach( FieldInfo field in fields)
+      bool isRoot = clonedObjects == null;
+      if( isRoot )
       {
-        // Fields for which IsTransient() holds keep the value the constructor gave them.
-        if( field.IsTransient() )
-        {
-          continue;
-        }
-        object fieldObject = field.GetValue(obj);
-        field.SetValue(newObj,CloneImpl(fieldObject, bindingAttr));
+        clonedObjects = new Dictionary<object, object>(new ReferenceComparer());
       }
-
-      PropertyInfo[] props = t.GetProperties(bindingAttr);
-
-      foreach( PropertyInfo prop in props )
+      try
       {
-        // Only properties that can be both read and written are cloned. They run after the fields,
-        // so a setter overrides any field value copied for the same data.
-        if( !prop.CanWrite || !prop.CanRead || prop.IsTransient() || prop.IsMultidimensional() )
+        object existing;
+        if( clonedObjects.TryGetValue(obj, out existing) )
         {
-          continue;
+          return existing;
         }
-        object propObject = prop.GetGetMethod().Invoke( obj, null );
-        prop.SetValue(newObj, CloneImpl(propObject, bindingAttr), null );
+
+        // Passing true allows a non-public parameterless constructor. A type with no parameterless
+        // constructor at all throws.
+        object newObj = Activator.CreateInstance(t, true);
+        clonedObjects[obj] = newObj;
+
+        FieldInfo[] fields = t.GetFields(bindingAttr);
+
+        foreach( FieldInfo field in fields)
+        {
+          // Fields for which IsTransient() holds keep the value the constructor gave them.
+          if( field.IsTransient() )
+          {
+            continue;
+          }
+          object fieldObject = field.GetValue(obj);
+          field.SetValue(newObj,CloneImpl(fieldObject, bindingAttr));
+        }
+
+        PropertyInfo[] props = t.GetProperties(bindingAttr);
+
+        foreach( PropertyInfo prop in props )
+        {
+          // Only properties that can be both read and written are cloned. They run after the fields,
+          // so a setter overrides any field value copied for the same data.
+          if( !prop.CanWrite || !prop.CanRead || prop.GetGetMethod() == null || prop.IsTransient() || prop.IsMultidimensional() )
+          {
+            continue;
+          }
+          object propObject = prop.GetGetMethod().Invoke( obj, null );
+          prop.SetValue(newObj, CloneImpl(propObject, bindingAttr), null );
+        }
+        return newObj;
       }
-      return newObj;
+      finally
+      {
+        if( isRoot )
+        {
+          clonedObjects = null;
+        }
+      }
     }
   }
 }
