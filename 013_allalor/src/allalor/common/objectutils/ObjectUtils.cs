@@ -95,7 +95,7 @@ namespace allalor.common.objectutils
         }
         else if (member.MemberType == MemberTypes.Property) {
           PropertyInfo property = (PropertyInfo)member;
-          if (property.CanRead) {
+          if (property.CanRead && property.GetIndexParameters ().Length == 0 && property.GetGetMethod () != null) {
             // The getter is invoked with no arguments.
             object fromValue = property.GetGetMethod ().Invoke (from, null);
             bank.Add (property.Name, fromValue);
