@@ -41,6 +41,7 @@ namespace allalor.localization.driver
 
         private readonly HashSet<AbstractReplacementTag> _replacementTags = new HashSet<AbstractReplacementTag>();
         private readonly Dictionary<string, StringSection> _loadedSectionsByName = new Dictionary<string, StringSection>();
+        private readonly List<string> _loadedFileNames = new List<string>();
 
         private string _currentLanguage = DefaultLanguage;
 
@@ -128,7 +129,8 @@ namespace allalor.localization.driver
         /// </summary>
         private void ReloadSectionsForLanguageChange(string previousLanguage)
         {
-            var loadedSectionNames = LoadedSectionNames.ToArray();
+            // In single file mode the files are loaded again: a section there has no file of its own.
+            var loadedSectionNames = Config.SingleFileMode ? _loadedFileNames.ToArray() : LoadedSectionNames.ToArray();
 
             foreach (var keyValuePair in _loadedSectionsByName)
             {
@@ -151,7 +153,7 @@ namespace allalor.localization.driver
             {
                 // The loader is expected to end up calling AddSection, which puts the reloaded
                 // section back into _loadedSectionsByName under its name.
-                LoadSection(name, success =>
+                Load(name, success =>
                 {
                     if (!success)
                     {
@@ -191,6 +193,7 @@ namespace allalor.localization.driver
             }
 
             _loadedSectionsByName.Clear();
+            _loadedFileNames.Clear();
         }
 
         /// <summary>
@@ -438,6 +441,10 @@ namespace allalor.localization.driver
             }
 
             Load(fileName, onLoadComplete);
+            if (!_loadedFileNames.Contains(fileName))
+            {
+                _loadedFileNames.Add(fileName);
+            }
         }
 
         private void Load(string sectionOrFileName, Action<bool> onLoadComplete)
