@@ -242,14 +242,13 @@ namespace allalor.localization.driver
 
         protected StringSection GetSection(string sectionName)
         {
-            // Only the requested name is lowercased. A section whose stored name has uppercase
-            // letters can never be found here.
+            // The requested name is lowercased and compared to stored names ignoring case.
             sectionName = sectionName.ToLower();
 
             // This is a linear search, and the first match wins if two sections share a name.
             foreach (StringSection section in m_SectionList)
             {
-                if (section.SectionData.sectionName == sectionName)
+                if (string.Equals(section.SectionData.sectionName, sectionName, StringComparison.OrdinalIgnoreCase))
                 {
                     return section;
                 }
