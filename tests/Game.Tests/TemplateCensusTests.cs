@@ -86,12 +86,14 @@ public class TemplateCensusTests
 		Assert.Equal(new[] { "rock_01", "rock_02" }, TemplateManager.Instance.TemplateCache.GetByType<TestRockTemplate>().Select(t => t.Id).OrderBy(i => i));
 	}
 
-	[Fact]
-	public void TemplateOfAnUnknownClassFailsItsItem()
+	[Theory]
+	[InlineData("NoSuchClass", "{\"id\":\"x\"}")]
+	[InlineData("TestRockTemplate", "{\"id\":\"x\",\"hardn")]
+	public void TemplateOfAnUnknownClassOrThatDoesNotParseFailsItsItem(string aClass, string aJson)
 	{
 		MemoryJsonLoader loader = new MemoryJsonLoader();
-		CensusItem unknown = JsonItem("{\"id\":\"x\",\"path\":\"x.json\",\"version\":1,\"canonicalName\":\"NoSuchClass\",\"type\":\"TEMPLATE\"}");
-		loader.Files["x.json"] = "{\"id\":\"x\"}";
+		CensusItem unknown = JsonItem("{\"id\":\"x\",\"path\":\"x.json\",\"version\":1,\"canonicalName\":\"" + aClass + "\",\"type\":\"TEMPLATE\"}");
+		loader.Files["x.json"] = aJson;
 		CensusItemLoader<Template>.ILoadingState done = null;
 
 		new TemplateLoader(1).Load(new[] { unknown }, loader, state => done = state, (item, template) => { });

@@ -113,17 +113,25 @@ namespace com.garrarel.snowstorm.versioning.loaders
 					return;
 				}
 
+				TLoadedItem loadedItem;
 				try
 				{
-					// Only a failed cast is caught; a deserialization error escapes the callback.
-					TLoadedItem loadedItem = (TLoadedItem)JSON.FromJson(json, itemType);
-					itemLoadComplete(loadedItem);
+					// A failed cast or a deserialization error counts as a failure.
+					loadedItem = (TLoadedItem)JSON.FromJson(json, itemType);
 				}
 				catch (InvalidCastException)
 				{
 					Log.Error("Failed to cast loaded template for census item '{0}' from '{1}' to '{2}'.", item, itemType, typeof(TLoadedItem));
 					itemLoadComplete(default(TLoadedItem));
+					return;
 				}
+				catch (Exception e)
+				{
+					Log.Error("Failed to deserialize census item '{0}' as '{1}': {2}", item, itemType, e.Message);
+					itemLoadComplete(default(TLoadedItem));
+					return;
+				}
+				itemLoadComplete(loadedItem);
 			});
 		}
 
