@@ -96,13 +96,13 @@ namespace com.garrarel.snowstorm.versioning.unity {
       int min = 1;
       int max = currentVersion;
       while (min <= max) {
-        int middle = (min + max) / 2;
+        int middle = max;
         string localPath = UrlToCachePath(fileName, middle);
         if (DoesFileExist(localPath)) {
           cachedVersion = middle;
           break;
         }
-        min = middle + 1;
+        max = middle - 1;
       }
       // Zero means no cached version was found. At most one older file is removed per call.
       if (cachedVersion != 0) {
@@ -161,9 +161,14 @@ namespace com.garrarel.snowstorm.versioning.unity {
           fs.Write(fileContent, 0, fileContent.Length);
         }
       } catch (Exception e) {
-        // Write failures are logged and swallowed. A partly written file may remain, and
-        // HasFileCached will then report it as cached.
+        // Write failures are logged, any partly written file is removed so HasFileCached does not
+        // report it as cached, and the exception is passed on to the caller.
         Log.Error("Caught exception when caching content for '{0}'. Exception = '{1}'.", fileName, e);
+        try {
+          if (File.Exists(localPath)) File.Delete(localPath);
+        } catch (Exception) {
+        }
+        throw;
       }
     }
     /// <summary>
