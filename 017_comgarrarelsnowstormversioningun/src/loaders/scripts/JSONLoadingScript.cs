@@ -18,13 +18,17 @@ namespace com.garrarel.snowstorm.versioning.unity.loaders.scripts {
     /// </summary>
     protected Queue<Action> updateLoopQueue = new Queue<Action>();
 
+    private readonly object updateLoopQueueLock = new object();
+
     public ushort RetryCount { get; internal set; }
 
     public float RetryDelay { get; internal set; }
 
     protected void QueueToUpdateLoop(Action action) {
       if (action == null) throw new ArgumentNullException("action");
-      updateLoopQueue.Enqueue(action);
+      lock (updateLoopQueueLock) {
+        updateLoopQueue.Enqueue(action);
+      }
     }
 
     /// <summary>
@@ -32,17 +36,23 @@ namespace com.garrarel.snowstorm.versioning.unity.loaders.scripts {
     /// </summary>
     void Update() {
       // Actions queued while the queue is draining also run in this same frame.
-      while (updateLoopQueue.Count > 0) {
-        Action queAction = updateLoopQueue.Dequeue();
+      while (true) {
+        Action queAction;
+        lock (updateLoopQueueLock) {
+          if (updateLoopQueue.Count == 0) break;
+          queAction = updateLoopQueue.Dequeue();
+        }
         queAction();
       }
     }
 
     void OnDestroy() {
-      updateLoopQueue.Clear();
-      // After destruction the queue is null, so any later LocalLoad or WebLoad on this script
-      // throws.
-      updateLoopQueue = null;
+      lock (updateLoopQueueLock) {
+        updateLoopQueue.Clear();
+        // After destruction the queue is null, so any later LocalLoad or WebLoad on this script
+        // throws.
+        updateLoopQueue = null;
+      }
     }
 
 
