@@ -1,260 +1,156 @@
-using System;
-using BelmeZa;
 using UnityEngine;
-
+using UnityEngine.UI;
+using System;
 namespace BelmeZa
 {
     /// <summary>
-    /// Interface for the Virtual Scroll List Config.
+    /// Abstract representation of a virtual scroll list configuration
     /// </summary>
     public interface IVirtualScrollListConfig
     {
-        #region PROPERTIES
-
         /// <summary>
-        /// Gets a value indicating whether this instance auto hide scrollbar.
+        /// get a scroll list component
         /// </summary>
-        /// <value><c>true</c> if this instance auto hide scrollbar; otherwise, <c>false</c>.</value>
-        bool AutoHideScrollbar { get; }
-
+        T ScrollList<T>() where T : class, IVirtualScrollListController;
         /// <summary>
-        /// Gets a value indicating whether this instance auto scale handle.
+        /// get the view port component
         /// </summary>
-        /// <value><c>true</c> if this instance auto scale handle; otherwise, <c>false</c>.</value>
-        bool AutoScaleHandle { get; }
-
+        T ViewPort<T>() where T : class, IScrollListViewport;
         /// <summary>
-        /// Gets the camera.
+        /// get the item container component
         /// </summary>
-        /// <value>The camera.</value>
+        T ItemContainer<T>() where T : class, IVirtualScrollListItemContainer;
+        /// <summary>
+        /// get the scrollbar componenet
+        /// </summary>
+        T Scrollbar<T>() where T : class, IVirtualScrollbar;
+        /// <summary>
+        /// get the mouse wheel controller component
+        /// </summary>
+        T MouseWheelController<T>() where T : class, IMouseWheelController;
+        /// <summary>
+        /// get the sccoll controller component
+        /// </summary>
+        T Scroller<T>() where T : class, IVirtualScrollerController;
+        /// <summary>
+        /// Camera related to the rendering of the list
+        /// </summary>
         Camera Camera { get; }
-
         /// <summary>
-        /// Gets the canvas scale.
+        /// Main List game object
         /// </summary>
-        /// <value>The canvas scale.</value>
-        [Obsolete("Renamed to 'Scale'.")]
-        Vector3 CanvasScale { get; }
-
-        /// <summary>
-        /// Gets the scale.
-        /// </summary>
-        /// <value>The canvas scale.</value>
-        Vector3 Scale { get; }
-
-        /// <summary>
-        /// 
-        /// Fill direction for disposition of scroll list item.
-        /// 
-        /// @Warning changing Fill direction at runtime may break display
-        /// </summary>
-        /// <value>The direction.</value>
-        VirtualScrollListEnum.EFillDirection FillDirection { get; }
-
-        /// <summary>
-        /// 
-        /// Gets the game object.
-        /// 
-        /// Game object holding the config.
-        /// </summary>
-        /// <value>The game object.</value>
         GameObject gameObject { get; }
-
         /// <summary>
-        /// 
-        /// Gets the maximum display count.
-        /// 
-        /// Display count is used for instance pool :
-        ///   It contain display count + 1 items
+        /// List Mask game object
         /// </summary>
-        /// <value>The maximum display count.</value>
-        int MaxDisplayCount { get; }
-
-        /// <summary>
-        /// Gets the minimum size of the handle.
-        /// </summary>
-        /// <value>The minimum size of the handle.</value>
-        float MinHandleSize { get; }
-
-        /// <summary>
-        /// Gets the scroll speed.
-        /// </summary>
-        /// <value>The scroll speed.</value>
-        float ScrollSpeed { get; }
-
-        /// <summary>
-        /// Gets the mouse wheel sensitivity.
-        /// </summary>
-        /// <value>The mouse wheel sensitivity.</value>
-        float MouseWheelSensitivity { get; }
-
-        /// <summary>
-        /// 
-        /// Gets the transform of the mask.
-        /// 
-        /// PArent for the container :
-        ///   Container will share the position of the mask and it
-        ///   won't matter scroll list positioning, from center or whatever it will be
-        ///   always attached to mask position.
-        /// </summary>
-        /// <value>The mask transform.</value>
-        Transform MaskTransform { get; }
-        
-        /// <summary>
-        /// 
-        /// Gets the mask..
-        /// 
-        /// PArent for the container :
-        ///   Container will share the position of the mask and it
-        ///   won't matter scroll list positioning, from center or whatever it will be
-        ///   always attached to mask position.
-        /// </summary>
-        /// <value>The arent container.</value>
         GameObject Mask { get; }
-
         /// <summary>
-        /// Gets the size of the OOB.
+        /// Scale factor of the canvas (replace by Scale)
         /// </summary>
-        /// <value>The size of the OOB.</value>
+        [Obsolete("Use 'Scale' instead")]
+        Vector3 CanvasScale { get; }
+        /// <summary>
+        /// Scale factor of the canvas)
+        /// </summary>
+        Vector3 Scale { get; }
+        /// <summary>
+        /// Canvas associated to the rendered list
+        /// </summary>
+        Canvas Canvas { get; }
+        /// <summary>
+        /// Canvas scaler associated to the rendered list
+        /// </summary>
+        CanvasScaler CanvasScaler { get; }
+        /// <summary>
+        /// Multiplier to control the speed before and after the drag in the list
+        /// </summary>
+        Vector2 ScrollMultiplier { get; }
+        /// <summary>
+        /// Should we hide the scrollbar when there is no need for it
+        /// </summary>
+        bool AutoHideScrollbar { get; }
+        /// <summary>
+        /// Should the scrollbar be scaled based on the content length
+        /// </summary>
+        bool AutoScaleHandle { get; }
+        /// <summary>
+        /// If auto scale handle, the maximum size the scroll bar could
+        /// </summary>
+        float MinHandleSize { get; }
+        /// <summary>
+        /// Maxinum number of items which could be displayed at the same times (so how many do we need to render simotelounsly)
+        /// </summary>
+        int MaxDisplayCount { get; }
+        /// <summary>
+        /// in which direction are we going to fill the space first
+        /// </summary>
+        VirtualScrollListEnum.EFillDirection FillDirection { get; }
+        /// <summary>
+        /// space between items
+        /// </summary>
+        float PaddingBetweenItems { get; }
+        /// <summary>
+        /// space from the top side
+        /// </summary>
+        float PaddingTop { get; }
+        /// <summary>
+        /// space form the bottom side
+        /// </summary>
+        float PaddingBottom { get; }
+        /// <summary>
+        /// space from the left
+        /// </summary>
+        float PaddingLeft { get; }
+        /// <summary>
+        /// space from the right
+        /// </summary>
+        float PaddingRight { get; }
+        /// <summary>
+        /// How many tolerance do we allow the scroller to go out of bound before snapping back
+        /// </summary>
         [Obsolete("OutOfBoundsTolerance is handle on the clamp behaviour", true)]
         float OutOfBoundsTolerance { get; }
-
         /// <summary>
-        /// Gets the padding between items.
+        /// How fast the virtual scroller should slow down after its been release form being dragged
         /// </summary>
-        /// <value>Padding.</value>
-        float PaddingBetweenItems { get; }
-
+        [Obsolete("MomentumDecay is handle on the drag behaviour", true)]
+        float MomentumDecay { get; }
         /// <summary>
-        /// Gets the padding bottom.
+        /// How fast the virtual scroller should scroll after its been release form being dragged
         /// </summary>
-        /// <value>The padding bottom.</value>
-        float PaddingBottom { get; }
-
+        [Obsolete("MomentumVelocity is handle on the drag behaviour", true)]
+        float MomentumVelocity { get; }
         /// <summary>
-        /// Gets the padding left.
+        /// Scroll speed when using the scroller to animate the scroll.
         /// </summary>
-        /// <value>The padding left.</value>
-        float PaddingLeft { get; }
-
+        float ScrollSpeed { get; }
         /// <summary>
-        /// Gets the padding right.
+        /// Sensitivity of the mouse wheel behaviour
         /// </summary>
-        /// <value>The padding right.</value>
-        float PaddingRight { get; }
-
+        float MouseWheelSensitivity { get; }
         /// <summary>
-        /// Gets the padding top.
+        /// Masl transform, because in some system it will be easier to use the transform of the mask instead of the mask game object
         /// </summary>
-        /// <value>The padding top.</value>
-        float PaddingTop { get; }
-
+        Transform MaskTransform { get; }
         /// <summary>
-        /// Gets the scroll multiplier.
-        /// 
-        /// Use to adapt Finger scroll/drag according to scale, resolution,...
+        /// If we a scroll bar we do not want to use the mouse wheel behaviour
         /// </summary>
-        /// <value>The scroll multiplier.</value>
-        Vector2 ScrollMultiplier { get; }
-
-        /// <summary>
-        /// 
-        /// Gets a value indicating whether this instance use scrollbar.
-        /// </summary>
-        /// <value><c>true</c> if this instance use scrollbar; otherwise, <c>false</c>.</value>
         bool UseScrollbar { get; }
-
         /// <summary>
-        /// 
-        /// Gets a value indicating whether this instance use mouse wheel.
+        /// Should the list controller have a mouse wheel behaviour
         /// </summary>
-        /// <value><c>true</c> if this instance use mouse wheel; otherwise, <c>false</c>.</value>
         bool UseMouseWheel { get; }
-
-        #endregion
-
-        #region METHODS
-
-        #region OPTIONAL BEHAVIOURS
-
         /// <summary>
-        /// Gets all scroll list components.
-        /// 
-        /// BEWARE - KIND OF HEAVY BECAUSE CREATE AN ARRAY
+        /// Get all the behaviour registered in the virtual scroll list
         /// </summary>
-        /// <returns>The all scroll list components.</returns>
         IVirtualScrollListComponent[] GetAllScrollListComponents();
-
         /// <summary>
-        /// 
-        /// Gets the optional behaviour singleton.
-        /// 
-        /// Cheap
+        /// Get a scroll list behaviour inheriting from IVirtualScrollListComponent
         /// </summary>
-        /// <typeparam name="T">Optional behaviour type.</typeparam>
         T GetBehaviour<T>() where T : class, IVirtualScrollListComponent;
-
         /// <summary>
-        /// Adds the behaviour.
+        /// Add a custom behaviour to the scroll list
         /// </summary>
-        /// <typeparam name="T">Behaviour type.</typeparam>
         void AddBehaviour<T>() where T : MonoBehaviour;
-        #endregion
-
-        #region FUNCTIONALITIES
-        /// <summary>
-        /// Gets the viewport singleton.
-        /// 
-        /// Cheap
-        /// </summary>
-        /// <typeparam name="T">Viewport type.</typeparam>
-        T ViewPort<T>() where T : class, IScrollListViewport;
-
-        /// <summary>
-        /// 
-        /// Gets the scroller singleton.
-        /// 
-        /// Cheap
-        /// </summary>
-        /// <typeparam name="T">Scroller type.</typeparam>
-        T Scroller<T>() where T : class, IVirtualScrollerController;
-
-        /// <summary>
-        /// 
-        /// Gets the scroll list singleton.
-        /// 
-        /// Cheap
-        /// </summary>
-        /// <typeparam name="T">Scroll list type.</typeparam>
-        T ScrollList<T>() where T : class, IVirtualScrollListController;
-
-        /// <summary>
-        /// 
-        /// Gets the scrollbar singleton.
-        /// 
-        /// Cheap
-        /// </summary>
-        /// <typeparam name="T">Scrollbar type.</typeparam>
-        T Scrollbar<T>() where T : class, IVirtualScrollbar;
-
-        /// <summary>
-        /// 
-        /// Gets the mouse wheel controller singleton.
-        /// 
-        /// Cheap
-        /// </summary>
-        /// <typeparam name="T">Mouse wheel controller type.</typeparam>
-        T MouseWheelController<T>() where T : class, IMouseWheelController;
-
-        /// <summary>
-        /// 
-        /// Gets the item container.
-        /// 
-        /// Cheep
-        /// </summary>
-        /// <typeparam name="T">VirtualScrollItemContainer type.</typeparam>
-        T ItemContainer<T>() where T : class, IVirtualScrollListItemContainer;
-        #endregion
-        #endregion
     }
 }

@@ -1,228 +1,145 @@
 using System;
-using BelmeZa;
 using UnityEngine;
-
 namespace BelmeZa
 {
     /// <summary>
-    /// Virtual scroll list item container interface.
-    /// Inherits from IVirtualScrollListComponent.
+    /// Behaviour that is responsible to hold the size, position of all items, this container should not directly manipulate the item renderer but communicate the coordinate
+    /// to the itemRendererrcontainer
     /// </summary>
     public interface IVirtualScrollListItemContainer : IVirtualScrollListComponent
     {
         /// <summary>
-        /// Occurs when bound changed.
+        /// Minimum top position: greater value are going to be caped with this value
+        /// </summary>
+        float Top { get; }
+        /// <summary>
+        /// Minimum bottom position: smaller value are going to be caped with this value
+        /// </summary>
+        float Bottom { get; }
+        /// <summary>
+        /// Minimum right position: smaller value are going to be caped with this value
+        /// </summary>
+        float Right { get; }
+        /// <summary>
+        /// Minimum left position: smaller value are going to be caped with this value
+        /// </summary>
+        float Left { get; }
+        /// <summary>
+        /// Current top position
+        /// </summary>
+        float CurrentTop { get; }
+        /// <summary>
+        /// Current bottom position
+        /// </summary>
+        float CurrentBottom { get; }
+        /// <summary>
+        /// Current right position
+        /// </summary>
+        float CurrentRight { get; }
+        /// <summary>
+        /// Current left position
+        /// </summary>
+        float CurrentLeft { get; }
+        /// <summary>
+        /// Max top position: greater value are going to be caped with this value
+        /// </summary>
+        float MaxTop { get; }
+        /// <summary>
+        /// Max botton position: smaller value are going to be caped with this value
+        /// </summary>
+        float MaxBottom { get; }
+        /// <summary>
+        /// Max right position: grater value are going to be caped with this value
+        /// </summary>
+        float MaxRight { get; }
+        /// <summary>
+        /// Max left position: smaller value are going to be caped with this value
+        /// </summary>
+        float MaxLeft { get; }
+        /// <summary>
+        /// Item container bounding box height
+        /// </summary>
+        float Height { get; }
+        /// <summary>
+        /// Item container bounding box width
+        /// </summary>
+        float Width { get; }
+        /// <summary>
+        /// Max bounding box height before being clamped
+        /// </summary>
+        float MaxHeight { get; }
+        /// <summary>
+        /// Max bounding box width before being clamped
+        /// </summary>
+        float MaxWidth { get; }
+        /// <summary>
+        ///  Item at the top of the first index
+        /// </summary>
+        IVirtualScrollItemInfo FirstItem { get; }
+        /// <summary>
+        /// Item at the bottom
+        /// </summary>
+        IVirtualScrollItemInfo LastItem { get; }
+        /// <summary>
+        ///  true local position of the transform
+        /// </summary>
+        Vector3 LocalPosition { get; }
+        /// <summary>
+        /// Raised when the bound change
         /// </summary>
         event Action BoundChanged;
-
         /// <summary>
-        /// Occurs when position changed.
+        /// Raised when the position change
         /// </summary>
         event Action PositionChanged;
         /// <summary>
-        /// Notify consumer that they should based request to consumer
+        /// Request the process to stop
         /// </summary>
         event Action StopMovingRequested;
-
         /// <summary>
-        /// Gets the height.
-        /// </summary>
-        /// <value>The height.</value>
-        float Height { get; }
-
-        /// <summary>
-        /// Gets the width.
-        /// </summary>
-        /// <value>The width.</value>
-        float Width { get; }
-
-        /// <summary>
-        /// 
-        /// Gets the game object.
-        /// </summary>
-        /// <value>The game object.</value>
-        GameObject gameObject { get; }
-
-        /// <summary>
-        /// Gets the maximum height.
-        /// </summary>
-        /// <value>The height of the max.</value>
-        float MaxHeight { get; }
-
-        /// <summary>
-        /// Gets the maximum width.
-        /// </summary>
-        /// <value>The width of the max.</value>
-        float MaxWidth { get; }
-
-        /// <summary>
-        /// Gets the bottom.
-        /// </summary>
-        /// <value>The bottom.</value>
-        float Bottom { get; }
-
-        /// <summary>
-        /// Gets the current bottom.
-        /// </summary>
-        /// <value>The current bottom.</value>
-        float CurrentBottom { get; }
-
-        /// <summary>
-        /// Gets the current left.
-        /// </summary>
-        /// <value>The current left.</value>
-        float CurrentLeft { get; }
-
-        /// <summary>
-        /// Gets the current right.
-        /// </summary>
-        /// <value>The current right.</value>
-        float CurrentRight { get; }
-
-        /// <summary>
-        /// Gets the current top.
-        /// </summary>
-        /// <value>The current top.</value>
-        float CurrentTop { get; }
-
-        /// <summary>
-        /// Gets the first item.
-        /// </summary>
-        /// <value>The first item.</value>
-        IVirtualScrollItemInfo FirstItem { get; }
-
-        /// <summary>
-        /// Gets the left.
-        /// </summary>
-        /// <value>The left.</value>
-        float Left { get; }
-
-        /// <summary>
-        /// Gets the local position.
-        /// </summary>
-        /// <value>The local position.</value>
-        Vector3 LocalPosition { get; }
-
-        /// <summary>
-        /// Gets the last item.
-        /// </summary>
-        /// <value>The last item.</value>
-        IVirtualScrollItemInfo LastItem { get; }
-
-        /// <summary>
-        /// Gets the maximum bottom.
-        /// </summary>
-        /// <value>The maximum bottom.</value>
-        float MaxBottom { get; }
-
-        /// <summary>
-        /// Gets the maximum left.
-        /// </summary>
-        /// <value>The maximum left.</value>
-        float MaxLeft { get; }
-
-        /// <summary>
-        /// Gets the maximum right.
-        /// </summary>
-        /// <value>The maximum right.</value>
-        float MaxRight { get; }
-
-        /// <summary>
-        /// Gets the maximum top.
-        /// </summary>
-        /// <value>The maximum top.</value>
-        float MaxTop { get; }
-
-        /// <summary>
-        /// Gets the right.
-        /// </summary>
-        /// <value>The right.</value>
-        float Right { get; }
-
-        /// <summary>
-        /// Gets the top.
-        /// </summary>
-        /// <value>The top.</value>
-        float Top { get; }
-
-        /// <summary>
-        /// 
-        /// Initializes with configuration
-        /// </summary>
-        /// <param name="aConfig">Config.</param>
-        void Init(IVirtualScrollListConfig aConfig);
-
-        /// <summary>
-        /// Translate the specified container position.
-        /// </summary>
-        /// <param name="aTranslation">The translation amount.</param>
-        void Translate(Vector3 aTranslation);
-
-        /// <summary>
-        /// Only facade call!
-        /// </summary>
-        /// <param name="aTranslation">The translation amount.</param>
-        void TranslateWithoutEvent(Vector3 aTranslation);
-
-        /// <summary>
-        /// Stops the moving.
+        /// Request the container to stop the move and be in the same state as the start
         /// </summary>
         void StopMoving();
-
         /// <summary>
-        /// Translate to the specified container position.
+        /// translate with event
         /// </summary>
-        /// <param name="aPosition">Position.</param>
         void TranslateTo(Vector3 aPosition);
-
         /// <summary>
-        /// Only facade call!
+        /// translate with event
         /// </summary>
-        /// <param name="aPosition">The position we want to be.</param>
+        void Translate(Vector3 aTranslation);
+        /// <summary>
+        /// translate without event
+        /// </summary>
         void TranslateToWithoutEvent(Vector3 aPosition);
-
         /// <summary>
-        /// 
-        /// Add a child.
-        /// 
-        /// Tell to scroll item container that item has to be calculated..
+        /// translate without event
         /// </summary>
-        /// <param name="aChild">Child.</param>
+        void TranslateWithoutEvent(Vector3 aTranslation);
+        /// <summary>
+        /// Add a child
+        /// </summary>
         void AddChild(IVirtualScrollItemInfo aChild);
-
         /// <summary>
-        /// 
-        /// Remove child.
-        /// 
-        /// Tell to scroll item container that item has to be recalculated.
+        /// remove a child
         /// </summary>
-        /// <param name="aChild">Child.</param>
         void RemoveChild(IVirtualScrollItemInfo aChild);
-
         /// <summary>
-        /// 
-        /// Invalidate the size of scroll items.
-        /// 
-        /// Recalculate bounds.
+        /// Invalid the container size
         /// </summary>
         void InvalidateSize();
-
         /// <summary>
-        /// 
-        /// Invalidate the extent items.
-        /// 
-        /// This recalculate minimum and maximum position of the items displayed.
+        /// Invalid the extend of the child
         /// </summary>
         void InvalidateExtentItems();
-
         /// <summary>
-        /// 
-        /// Set the bounds that configure the maximum display area.
+        /// Set the maximum possible bound
         /// </summary>
-        /// <param name="aMaxTop">Max top.</param>
-        /// <param name="aMaxBottom">Max bottom.</param>
-        /// <param name="aMaxLeft">Max left.</param>
-        /// <param name="aMaxRight">Max right.</param>
         void SetMaxBounds(float aMaxTop, float aMaxBottom, float aMaxLeft, float aMaxRight);
+        /// <summary>
+        /// Lower-case name matches Component.gameObject, so a MonoBehaviour satisfies this member
+        /// with no extra code.
+        /// </summary>
+        GameObject gameObject { get; }
     }
 }
