@@ -24,46 +24,46 @@ public class TouchScreen : BelmeZa.UIScreen
 	private void Update()
 	{
 		// Touches are matched across frames by fingerId.
-		List<TouchInfo> list = TouchPositions();
-		foreach (TouchInfo item in m_ListTouch)
+		List<TouchInfo> currentTouches = TouchPositions();
+		foreach (TouchInfo previousTouch in m_ListTouch)
 		{
-			bool flag = false;
-			foreach (TouchInfo item2 in list)
+			bool stillDown = false;
+			foreach (TouchInfo currentTouch in currentTouches)
 			{
-				if (item2.m_UniqueIndex == item.m_UniqueIndex)
+				if (currentTouch.m_UniqueIndex == previousTouch.m_UniqueIndex)
 				{
-					flag = true;
+					stillDown = true;
 					break;
 				}
 			}
 			// A finger gone since last frame releases its trail and moves the icon to its last
 			// known position.
-			if (!flag)
+			if (!stillDown)
 			{
-				DestroyOldTrail(item);
-				m_TouchIcon.transform.localPosition = TouchToScreenPosition(item.m_Position);
+				DestroyOldTrail(previousTouch);
+				m_TouchIcon.transform.localPosition = TouchToScreenPosition(previousTouch.m_Position);
 				ActivateAnimation();
 			}
 		}
-		foreach (TouchInfo item3 in list)
+		foreach (TouchInfo currentTouch in currentTouches)
 		{
-			bool flag2 = false;
-			foreach (TouchInfo item4 in m_ListTouch)
+			bool wasDown = false;
+			foreach (TouchInfo previousTouch in m_ListTouch)
 			{
-				if (item3.m_UniqueIndex == item4.m_UniqueIndex)
+				if (currentTouch.m_UniqueIndex == previousTouch.m_UniqueIndex)
 				{
 					// A finger still down keeps the trail it had in the previous frame.
-					item3.m_TrailGo = item4.m_TrailGo;
-					flag2 = true;
+					currentTouch.m_TrailGo = previousTouch.m_TrailGo;
+					wasDown = true;
 					break;
 				}
 			}
-			if (!flag2)
+			if (!wasDown)
 			{
-				CreateNewTrail(item3);
+				CreateNewTrail(currentTouch);
 			}
 		}
-		m_ListTouch = list;
+		m_ListTouch = currentTouches;
 		SetPosition();
 	}
 
@@ -71,10 +71,10 @@ public class TouchScreen : BelmeZa.UIScreen
 	{
 		if (aTouchInfo.m_TrailGo != null)
 		{
-			SwipePool component = aTouchInfo.m_TrailGo.GetComponent<SwipePool>();
-			if (component != null)
+			SwipePool swipePool = aTouchInfo.m_TrailGo.GetComponent<SwipePool>();
+			if (swipePool != null)
 			{
-				component.TryDispose();
+				swipePool.TryDispose();
 				aTouchInfo.m_TrailGo = null;
 			}
 		}
@@ -87,12 +87,12 @@ public class TouchScreen : BelmeZa.UIScreen
 
 	private void SetPosition()
 	{
-		foreach (TouchInfo item in m_ListTouch)
+		foreach (TouchInfo touch in m_ListTouch)
 		{
-			Vector3 vector = TouchToScreenPosition(item.m_Position);
-			if (item.m_TrailGo != null)
+			Vector3 screenPosition = TouchToScreenPosition(touch.m_Position);
+			if (touch.m_TrailGo != null)
 			{
-				item.m_TrailGo.transform.localPosition = vector;
+				touch.m_TrailGo.transform.localPosition = screenPosition;
 			}
 		}
 	}
@@ -101,34 +101,34 @@ public class TouchScreen : BelmeZa.UIScreen
 	{
 		// Clamps to the screen, maps to 0..1, then centres on m_ScreenSize. Example: on a
 		// 1920-wide screen, x 480 with width 1000 gives 0.25*1000-500 = -250.
-		float num = Mathf.Min(Mathf.Max(0f, aVector2.x), Screen.width) / Screen.width;
-		float num2 = Mathf.Min(Mathf.Max(0f, aVector2.y), Screen.height) / Screen.height;
-		return new Vector3(m_ScreenSize.width * num - m_ScreenSize.width / 2, m_ScreenSize.height * num2 - m_ScreenSize.height / 2, -10f);
+		float xRatio = Mathf.Min(Mathf.Max(0f, aVector2.x), Screen.width) / Screen.width;
+		float yRatio = Mathf.Min(Mathf.Max(0f, aVector2.y), Screen.height) / Screen.height;
+		return new Vector3(m_ScreenSize.width * xRatio - m_ScreenSize.width / 2, m_ScreenSize.height * yRatio - m_ScreenSize.height / 2, -10f);
 	}
 
 	private void ActivateAnimation()
 	{
-		AutoAlphaUI component = m_TouchIcon.GetComponent<AutoAlphaUI>();
-		if (component != null)
+		AutoAlphaUI autoAlpha = m_TouchIcon.GetComponent<AutoAlphaUI>();
+		if (autoAlpha != null)
 		{
-			component.PlayStartToTarget(aStopAtEnd: false);
-			component.StopNextStartValue();
+			autoAlpha.PlayStartToTarget(aStopAtEnd: false);
+			autoAlpha.StopNextStartValue();
 		}
-		AutoScaleUI component2 = m_TouchIcon.GetComponent<AutoScaleUI>();
-		if (component2 != null)
+		AutoScaleUI autoScale = m_TouchIcon.GetComponent<AutoScaleUI>();
+		if (autoScale != null)
 		{
-			component2.StartScale();
+			autoScale.StartScale();
 		}
 	}
 
 	private List<TouchInfo> TouchPositions()
 	{
-		List<TouchInfo> list = new List<TouchInfo>();
+		List<TouchInfo> result = new List<TouchInfo>();
 		Touch[] touches = Input.touches;
 		foreach (Touch touch in touches)
 		{
-			list.Add(new TouchInfo(touch.position, touch.fingerId));
+			result.Add(new TouchInfo(touch.position, touch.fingerId));
 		}
-		return list;
+		return result;
 	}
 }
