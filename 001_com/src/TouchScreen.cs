@@ -124,8 +124,7 @@ public class TouchScreen : BelmeZa.UIScreen
 	private List<TouchInfo> TouchPositions()
 	{
 		List<TouchInfo> result = new List<TouchInfo>();
-		Touch[] touches = Input.touches;
-		foreach (Touch touch in touches)
+		foreach (Touch touch in Input.touches)
 		{
 			result.Add(new TouchInfo(touch.position, touch.fingerId));
 		}
