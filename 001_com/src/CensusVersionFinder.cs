@@ -92,20 +92,20 @@ public class CensusVersionFinder
 	private void CheckIsAvailableCensusVersion(int aVersion)
 	{
 		HttpWebResponse httpWebResponse = null;
-		string cDNTemplate = m_ServerConnection.m_Server.m_CensusInfo[m_IndexToLoad].m_CDNTemplate;
+		string cdnTemplate = m_ServerConnection.m_Server.m_CensusInfo[m_IndexToLoad].m_CDNTemplate;
 		string census = BuildCensusPath(aVersion);
-		string text = cDNTemplate + census;
-		bool flag = false;
+		string url = cdnTemplate + census;
+		bool versionFound = false;
 		// The timestamp query makes every probe URL different, so a cache cannot answer with an
 		// earlier result.
-		HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Uri.EscapeUriString(text) + TimeSpanWWW());
+		HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Uri.EscapeUriString(url) + TimeSpanWWW());
 		httpWebRequest.Timeout = 2000;
 		httpWebRequest.Method = "HEAD";
-		int num = 0;
-		float realtimeSinceStartup = Time.realtimeSinceStartup;
+		int retries = 0;
+		float startTime = Time.realtimeSinceStartup;
 		// Only timeouts are retried, up to 3. Any other WebException counts as the version being
 		// absent, and a third timeout sets m_Error, which ends the search.
-		while (num < 3 && !flag)
+		while (retries < 3 && !versionFound)
 		{
 			try
 			{
@@ -113,19 +113,19 @@ public class CensusVersionFinder
 			}
 			catch (WebException ex)
 			{
-				Debug.LogError("CheckIsAvailableCensusVersion exception (" + text + ") : " + ex.Message);
+				Debug.LogError("CheckIsAvailableCensusVersion exception (" + url + ") : " + ex.Message);
 				if (ex.Status == WebExceptionStatus.Timeout)
 				{
-					flag = false;
-					num++;
-					if (num == 3)
+					versionFound = false;
+					retries++;
+					if (retries == 3)
 					{
 						m_Error = true;
 					}
 				}
 				else
 				{
-					flag = false;
+					versionFound = false;
 					break;
 				}
 			}
@@ -136,14 +136,14 @@ public class CensusVersionFinder
 				if (httpWebResponse != null)
 				{
 					CheckForServerTime(httpWebResponse);
-					flag = true;
+					versionFound = true;
 					httpWebResponse.Close();
 				}
 			}
 		}
-		float num2 = Time.realtimeSinceStartup - realtimeSinceStartup;
-		Debug.Log("It took " + num2 + " for file " + text);
-		OnTestCensusVersionResult(flag);
+		float elapsed = Time.realtimeSinceStartup - startTime;
+		Debug.Log("It took " + elapsed + " for file " + url);
+		OnTestCensusVersionResult(versionFound);
 	}
 
 	private void OnTestCensusVersionResult(bool aVersionFound)
@@ -179,10 +179,10 @@ public class CensusVersionFinder
 	{
 		if (aHttpResponse != null && aHttpResponse.Headers != null)
 		{
-			string text = aHttpResponse.Headers["DATE"];
-			if (!string.IsNullOrEmpty(text))
+			string dateHeader = aHttpResponse.Headers["DATE"];
+			if (!string.IsNullOrEmpty(dateHeader))
 			{
-				DateTime dateTime = DateTime.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+				DateTime dateTime = DateTime.Parse(dateHeader, System.Globalization.CultureInfo.InvariantCulture);
 				MonoSingleton<TimeProfile>.Instance.SetServerTime(dateTime);
 				Debug.Log("Set time :" + dateTime.ToUniversalTime().ToString());
 			}
@@ -200,9 +200,9 @@ public class CensusVersionFinder
 		HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Uri.EscapeUriString("https://google.com") + TimeSpanWWW());
 		httpWebRequest.Timeout = 2000;
 		httpWebRequest.Method = "HEAD";
-		int num = 0;
-		bool flag = false;
-		while (num < 3 && !flag)
+		int retries = 0;
+		bool gotResponse = false;
+		while (retries < 3 && !gotResponse)
 		{
 			try
 			{
@@ -213,16 +213,16 @@ public class CensusVersionFinder
 				Debug.LogError("RequestServerTime exception (https://google.com) : " + ex.Message);
 				if (ex.Status == WebExceptionStatus.Timeout)
 				{
-					flag = false;
-					num++;
-					if (num == 3)
+					gotResponse = false;
+					retries++;
+					if (retries == 3)
 					{
 						m_Error = true;
 					}
 				}
 				else
 				{
-					flag = false;
+					gotResponse = false;
 					break;
 				}
 			}
@@ -231,12 +231,12 @@ public class CensusVersionFinder
 				if (httpWebResponse != null)
 				{
 					CheckForServerTime(httpWebResponse);
-					flag = true;
+					gotResponse = true;
 					httpWebResponse.Close();
 				}
 			}
 		}
 		ServicePointManager.ServerCertificateValidationCallback = null;
-		return flag;
+		return gotResponse;
 	}
 }
