@@ -105,7 +105,7 @@ public class CensusVersionFinder
 		float startTime = Time.realtimeSinceStartup;
 		// Only timeouts are retried, up to 3. Any other WebException counts as the version being
 		// absent, and a third timeout sets m_Error, which ends the search.
-		while (retries < 3 && !versionFound)
+		while (retries < MAX_RETRY && !versionFound)
 		{
 			try
 			{
@@ -118,7 +118,7 @@ public class CensusVersionFinder
 				{
 					versionFound = false;
 					retries++;
-					if (retries == 3)
+					if (retries == MAX_RETRY)
 					{
 						m_Error = true;
 					}
@@ -202,7 +202,7 @@ public class CensusVersionFinder
 		httpWebRequest.Method = "HEAD";
 		int retries = 0;
 		bool gotResponse = false;
-		while (retries < 3 && !gotResponse)
+		while (retries < MAX_RETRY && !gotResponse)
 		{
 			try
 			{
@@ -215,7 +215,7 @@ public class CensusVersionFinder
 				{
 					gotResponse = false;
 					retries++;
-					if (retries == 3)
+					if (retries == MAX_RETRY)
 					{
 						m_Error = true;
 					}
