@@ -32,7 +32,7 @@ public class CensusVersionFinder
 	public CensusVersion FindBestCensusVersion(ServerConnection aServerConnection, int aIndex, int aMinCensus)
 	{
 		// This callback applies to every request in the process until it is reset to null below.
-		ServicePointManager.ServerCertificateValidationCallback = AcceptAllCertifications;
+		ServicePointManager.ServerCertificateValidationCallback = AcceptValidCertificates;
 		m_ServerConnection = aServerConnection;
 		m_IndexToLoad = aIndex;
 		m_CurrentBestVersion = aMinCensus;
@@ -63,7 +63,7 @@ public class CensusVersionFinder
 		return censusVersion;
 	}
 
-	public bool AcceptAllCertifications(object sender, X509Certificate certification, X509Chain chain, SslPolicyErrors sslPolicyErrors)
+	public bool AcceptValidCertificates(object sender, X509Certificate certification, X509Chain chain, SslPolicyErrors sslPolicyErrors)
 	{
 		// Accepts a certificate only when there are no policy errors.
 		return sslPolicyErrors == SslPolicyErrors.None;
@@ -195,7 +195,7 @@ public class CensusVersionFinder
 	/// </summary>
 	public bool RequestServerTime()
 	{
-		ServicePointManager.ServerCertificateValidationCallback = AcceptAllCertifications;
+		ServicePointManager.ServerCertificateValidationCallback = AcceptValidCertificates;
 		HttpWebResponse httpWebResponse = null;
 		HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(Uri.EscapeUriString("https://google.com") + TimeSpanWWW());
 		httpWebRequest.Timeout = 2000;
