@@ -93,8 +93,7 @@ public class CensusVersionFinder
 	{
 		HttpWebResponse httpWebResponse = null;
 		string cdnTemplate = m_ServerConnection.m_Server.m_CensusInfo[m_IndexToLoad].m_CDNTemplate;
-		string census = BuildCensusPath(aVersion);
-		string url = cdnTemplate + census;
+		string url = cdnTemplate + BuildCensusPath(aVersion);
 		bool versionFound = false;
 		// The timestamp query makes every probe URL different, so a cache cannot answer with an
 		// earlier result.
