@@ -74,82 +74,82 @@ public class RealShopScreen : UIScreen
 
 	private void SetActiveEmpty(bool aIsEmpty)
 	{
-		foreach (GameObject item in m_HideAtEmpty)
+		foreach (GameObject hiddenWhenEmpty in m_HideAtEmpty)
 		{
-			item.SetActive(!aIsEmpty);
+			hiddenWhenEmpty.SetActive(!aIsEmpty);
 		}
-		foreach (GameObject item2 in m_ShowAtEmpty)
+		foreach (GameObject shownWhenEmpty in m_ShowAtEmpty)
 		{
-			item2.SetActive(aIsEmpty);
+			shownWhenEmpty.SetActive(aIsEmpty);
 		}
 	}
 
 	private void DisplayScrollList(ERealShopContentType aContentType, RealShopContentInfo aContentInfo)
 	{
 		SetActiveEmpty(aIsEmpty: false);
-		int a_InitPos = 0;
-		// num counts rows, not items: one row per featured item and one row per pair of normal
+		int initRow = 0;
+		// row counts rows, not items: one row per featured item and one row per pair of normal
 		// items.
-		int num = 0;
-		List<DataModelScroll> list = new List<DataModelScroll>();
+		int row = 0;
+		List<DataModelScroll> rowModels = new List<DataModelScroll>();
 		TMarketingBase marketing = MarketingInfo.Marketing;
-		foreach (RealShopContent item in aContentInfo.m_ListFeatured)
+		foreach (RealShopContent featuredContent in aContentInfo.m_ListFeatured)
 		{
 			RealShopFeaturedScrollInfo realShopFeaturedScrollInfo = new RealShopFeaturedScrollInfo();
-			realShopFeaturedScrollInfo.m_Content = item;
+			realShopFeaturedScrollInfo.m_Content = featuredContent;
 			realShopFeaturedScrollInfo.m_RealShopContentType = aContentType;
-			list.Add(new DataModelScroll(GetFeaturedModel(aContentType), realShopFeaturedScrollInfo));
+			rowModels.Add(new DataModelScroll(GetFeaturedModel(aContentType), realShopFeaturedScrollInfo));
 			// When the current marketing is a video, the list starts at the last row holding
 			// content of that TRealShop. Otherwise it starts at row 0.
 			if (marketing != null && marketing is TMarketingVideo)
 			{
-				TRealShop tRealShop = (TRealShop)TemplateManager.Instance.TemplateCache.Get(((TMarketingVideo)marketing).video);
-				if (tRealShop.realShopContents.Contains(item))
+				TRealShop videoShop = (TRealShop)TemplateManager.Instance.TemplateCache.Get(((TMarketingVideo)marketing).video);
+				if (videoShop.realShopContents.Contains(featuredContent))
 				{
-					a_InitPos = num;
+					initRow = row;
 				}
 			}
-			num++;
+			row++;
 		}
 		RealShopNormalScrollInfo realShopNormalScrollInfo = null;
-		foreach (RealShopContent item2 in aContentInfo.m_ListNormal)
+		foreach (RealShopContent normalContent in aContentInfo.m_ListNormal)
 		{
 			if (realShopNormalScrollInfo == null)
 			{
 				realShopNormalScrollInfo = new RealShopNormalScrollInfo();
-				realShopNormalScrollInfo.m_ContentA = item2;
+				realShopNormalScrollInfo.m_ContentA = normalContent;
 				realShopNormalScrollInfo.m_RealShopContentType = aContentType;
 				if (marketing != null && marketing is TMarketingVideo)
 				{
-					TRealShop tRealShop3 = (TRealShop)TemplateManager.Instance.TemplateCache.Get(((TMarketingVideo)marketing).video);
-					if (tRealShop3.realShopContents.Contains(item2))
+					TRealShop videoShop = (TRealShop)TemplateManager.Instance.TemplateCache.Get(((TMarketingVideo)marketing).video);
+					if (videoShop.realShopContents.Contains(normalContent))
 					{
-						a_InitPos = num;
+						initRow = row;
 					}
 				}
 				continue;
 			}
-			realShopNormalScrollInfo.m_ContentB = item2;
-			list.Add(new DataModelScroll(GetNormalModel(aContentType), realShopNormalScrollInfo));
+			realShopNormalScrollInfo.m_ContentB = normalContent;
+			rowModels.Add(new DataModelScroll(GetNormalModel(aContentType), realShopNormalScrollInfo));
 			if (marketing != null && marketing is TMarketingVideo)
 			{
-				TRealShop tRealShop2 = (TRealShop)TemplateManager.Instance.TemplateCache.Get(((TMarketingVideo)marketing).video);
-				if (tRealShop2.realShopContents.Contains(item2))
+				TRealShop videoShop = (TRealShop)TemplateManager.Instance.TemplateCache.Get(((TMarketingVideo)marketing).video);
+				if (videoShop.realShopContents.Contains(normalContent))
 				{
-					a_InitPos = num;
+					initRow = row;
 				}
 			}
-			num++;
+			row++;
 			realShopNormalScrollInfo = null;
 		}
 		// An odd count leaves one pending item, which becomes a row with only A set. Example: 5
 		// normal items give 3 rows.
 		if (realShopNormalScrollInfo != null)
 		{
-			list.Add(new DataModelScroll(GetNormalModel(aContentType), realShopNormalScrollInfo));
+			rowModels.Add(new DataModelScroll(GetNormalModel(aContentType), realShopNormalScrollInfo));
 			realShopNormalScrollInfo = null;
 		}
-		m_Scroll.InitScrollList(a_InitPos, m_QuantityToDisplay, list);
+		m_Scroll.InitScrollList(initRow, m_QuantityToDisplay, rowModels);
 	}
 
 	private RData GetNormalModel(ERealShopContentType aContentType)
