@@ -50,8 +50,7 @@ public class RealShopScreen : UIScreen
 
 	public void Init(ERealShopContentType aContentType, List<RealShopDinotruxFilter> aDinotruxFilter = null)
 	{
-		RealShopContentInfo realShopContentOrdered = TRealShopHelper.GetRealShopContentOrdered(aContentType, TGameLanguageHelper.SelectedGameLanguage, aDinotruxFilter);
-		InitInternal(aContentType, realShopContentOrdered);
+		InitInternal(aContentType, TRealShopHelper.GetRealShopContentOrdered(aContentType, TGameLanguageHelper.SelectedGameLanguage, aDinotruxFilter));
 	}
 
 	private void InitInternal(ERealShopContentType aContentType, RealShopContentInfo a_ContentInfo)
