@@ -130,22 +130,22 @@ public class ApplyDamageOnRockOnContact : MonoBehaviour
 
 		// The amount of experience depends on the creature's current satisfaction level.
 		int experienceGain = TExperienceConfigHelper.GetExperienceDinoHitRock( m_NeedSystem.CurrentSatisfactionLevel );
-		GameObject fxETapiocaPtr = SpawnVFX("PropsExtraXp", aContactPoint.thisCollider.transform.position, aContactPoint.thisCollider.transform.rotation);
+		GameObject extraXpFx = SpawnVFX("PropsExtraXp", aContactPoint.thisCollider.transform.position, aContactPoint.thisCollider.transform.rotation);
 
-		if(fxETapiocaPtr != null) 
+		if(extraXpFx != null) 
 		{
-			AutoDespawnFX autodespawnScript = fxETapiocaPtr.GetComponent<AutoDespawnFX> ();
+			AutoDespawnFX autodespawnScript = extraXpFx.GetComponent<AutoDespawnFX> ();
 			if ( autodespawnScript != null )
 			{
-				FXEtraXPBehavior etraXPFx = fxETapiocaPtr.GetComponent<FXEtraXPBehavior> ();
+				FXEtraXPBehavior extraXpBehavior = extraXpFx.GetComponent<FXEtraXPBehavior> ();
 				// The behaviour is added once to a pooled effect and reused on later spawns.
-				if(etraXPFx == null) 
+				if(extraXpBehavior == null) 
 				{
-						etraXPFx = fxETapiocaPtr.AddComponent<FXEtraXPBehavior> ();
-						etraXPFx.m_ParticleSystem = autodespawnScript.m_ParticleSys;
-						etraXPFx.m_TimeToPause = 0.2f;
+						extraXpBehavior = extraXpFx.AddComponent<FXEtraXPBehavior> ();
+						extraXpBehavior.m_ParticleSystem = autodespawnScript.m_ParticleSys;
+						extraXpBehavior.m_TimeToPause = 0.2f;
 				}
-				etraXPFx.Init (PlayerProfile.Instance.GetCurrentDino(), experienceGain);
+				extraXpBehavior.Init (PlayerProfile.Instance.GetCurrentDino(), experienceGain);
 			}           
 		}
 	}
@@ -179,14 +179,14 @@ public class ApplyDamageOnRockOnContact : MonoBehaviour
         // Set a non-null default value to avoid any NRE later
         EBodyPartType result = EBodyPartType.NONE;
 
-        foreach ( AnimationBoolBodyPartAssociation variableName in templateAnimBoolBodyParts.animationBoolBodyPartAssociation)
+        foreach ( AnimationBoolBodyPartAssociation association in templateAnimBoolBodyParts.animationBoolBodyPartAssociation)
         {
-            TAnimationBool animBool = (TAnimationBool)Singleton<TemplateManager>.Instance.TemplateCache.Get( variableName.animationBool );
+            TAnimationBool animBool = (TAnimationBool)Singleton<TemplateManager>.Instance.TemplateCache.Get( association.animationBool );
 
             // When several entries match, the last one wins.
             if ( animBool.valueName == state)
             {
-                result = (EBodyPartType)variableName.bodyPart;
+                result = (EBodyPartType)association.bodyPart;
             }
         }
         return result;
