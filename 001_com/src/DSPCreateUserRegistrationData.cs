@@ -16,19 +16,19 @@ public class DSPCreateUserRegistrationData
 	/// </summary>
 	static public DSPCreateUserRegistrationData CreateTestUserRegistrationData()
 	{
-		DSPCreateUserRegistrationData rDPSCreateUserRegistrationData = new DSPCreateUserRegistrationData();
-		rDPSCreateUserRegistrationData.user = DSPUser.CreateTestUser();
-		rDPSCreateUserRegistrationData.identity = DSPIdentity.CreateTestIdentity();
-		return rDPSCreateUserRegistrationData;
+		DSPCreateUserRegistrationData rDSPCreateUserRegistrationData = new DSPCreateUserRegistrationData();
+		rDSPCreateUserRegistrationData.user = DSPUser.CreateTestUser();
+		rDSPCreateUserRegistrationData.identity = DSPIdentity.CreateTestIdentity();
+		return rDSPCreateUserRegistrationData;
 	}
 
 	static public DSPCreateUserRegistrationData CreateUserRegistrationData(string aUsername, string aEmail, string aPassword)
 	{
-		DSPCreateUserRegistrationData rDPSCreateUserRegistrationData = new DSPCreateUserRegistrationData();
+		DSPCreateUserRegistrationData rDSPCreateUserRegistrationData = new DSPCreateUserRegistrationData();
 		// The language code comes from the current localizer language. The username and password
 		// go to the identity, and the email goes to the user.
-		rDPSCreateUserRegistrationData.user = DSPUser.CreateUser(aEmail, Localizer.CurrentLanguage);
-		rDPSCreateUserRegistrationData.identity = DSPIdentity.CreateIdentity(aUsername, aPassword);
-		return rDPSCreateUserRegistrationData;
+		rDSPCreateUserRegistrationData.user = DSPUser.CreateUser(aEmail, Localizer.CurrentLanguage);
+		rDSPCreateUserRegistrationData.identity = DSPIdentity.CreateIdentity(aUsername, aPassword);
+		return rDSPCreateUserRegistrationData;
 	}
 }
