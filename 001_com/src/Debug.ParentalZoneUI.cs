@@ -109,12 +109,12 @@ public class ParentalZoneUIDebug : SceneStarterBase
     }
 
     /// <summary>
-    /// The start row is the number 50 written directly, which equals START_Y.
+    /// Moves the next button back to the start position (START_X, START_Y).
     /// </summary>
     void ResetPosition()
     {
         m_PositionX = START_X;
-        m_PositionY = 50;
+        m_PositionY = START_Y;
     }
 
     void SetNextPosition()
@@ -123,7 +123,7 @@ public class ParentalZoneUIDebug : SceneStarterBase
         if (m_PositionY > MAX_Y)
         {
             m_PositionX += BETWEEN_X;
-            m_PositionY = 50;
+            m_PositionY = START_Y;
         }
 
         if (m_PositionX > MAX_X)
