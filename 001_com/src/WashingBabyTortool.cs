@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using BelmeZa;
 
-using g = Logger;
-
 /// <summary>
 /// Helper creature that appears at a start point, washes one character, then turns and walks back
 /// and hides again; driven by a state machine plus animation events.
@@ -180,12 +178,12 @@ public class WashingBabyTortool : MonoBehaviour
 		// the controller's count is not decremented for it.
 		if (!IsCurrentState(States.Idle))
 		{
-			g.Log.Warn("Trying to wash while the baby tortool is not idling"); 
+			Logger.Log.Warn("Trying to wash while the baby tortool is not idling"); 
 			return; 
 		}
 		if (string.IsNullOrEmpty(aTCharacterName))
 		{
-			g.Log.Warn("aTCharacterName is null or empty"); 
+			Logger.Log.Warn("aTCharacterName is null or empty"); 
 			// OnWashEnd is still raised on failure so a listener counting outstanding washes does
 			// not wait forever.
 			OnWashEnd(); 
@@ -194,7 +192,7 @@ public class WashingBabyTortool : MonoBehaviour
 		m_WashLocator = GetWashLocator (aTCharacterName); 
 		if(m_WashLocator == null )
 		{
-			g.Log.Warn("Could not find the washLocators associated with this character : " + aTCharacterName); 
+			Logger.Log.Warn("Could not find the washLocators associated with this character : " + aTCharacterName); 
 			OnWashEnd(); 
 			return; 
 		}

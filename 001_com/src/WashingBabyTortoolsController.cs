@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using g = Logger;
-
 /// <summary>
 /// Sends every helper that has a locator for a character, starts the character's wash when the
 /// first one arrives, and reports done once all have returned.
@@ -31,7 +29,7 @@ public class WashingBabyTortoolsController : MonoBehaviour
 		// A non-zero count means helpers are still out; a new wash would mix their counts.
 		if (m_BabyWashCount != 0)
 		{
-			g.Log.Warn("Cannot wash char, at least one baby tortool is still washing."); 
+			Logger.Log.Warn("Cannot wash char, at least one baby tortool is still washing."); 
 			return; 
 		}
 		m_ActorLogic = aActor; 
