@@ -5,7 +5,6 @@ using log4net;
 using log4net.Core;
 
 using UO = UnityEngine.Object;
-using L4NLEV = log4net.Core.Level;
 
 namespace BelmeZa
 {
@@ -76,7 +75,7 @@ namespace BelmeZa
         {
             // Passes the message object unchanged; rendering happens later in log4net, and only if
             // the level is enabled at runtime.
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Debug, aMessage, null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Debug, aMessage, null);
         }
 
         /// <exclude/>
@@ -84,7 +83,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void Debug(object aMessage, Exception aException)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Debug, aMessage, aException);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Debug, aMessage, aException);
         }
 
         /// <exclude/>
@@ -96,7 +95,7 @@ namespace BelmeZa
             // paid even when Debug is disabled in configuration. A null format throws
             // ArgumentNullException. A placeholder index beyond the supplied arguments, such as
             // "{1}" with one argument, throws FormatException in the caller's frame.
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Debug, string.Format(aFormat, aArgs), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Debug, string.Format(aFormat, aArgs), null);
         }
 
         /// <exclude/>
@@ -105,7 +104,7 @@ namespace BelmeZa
         public void DebugFormat(string aFormat, object aArg0)
         {
             // Fixed-arity overloads avoid allocating a params array for one to three arguments.
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Debug, string.Format(aFormat, aArg0), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Debug, string.Format(aFormat, aArg0), null);
         }
 
         /// <exclude/>
@@ -113,7 +112,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void DebugFormat(string aFormat, object aArg0, object aArg1)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Debug, string.Format(aFormat, aArg0, aArg1), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Debug, string.Format(aFormat, aArg0, aArg1), null);
         }
 
         /// <exclude/>
@@ -121,7 +120,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void DebugFormat(string aFormat, object aArg0, object aArg1, object aArg2)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Debug, string.Format(aFormat, aArg0, aArg1, aArg2), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Debug, string.Format(aFormat, aArg0, aArg1, aArg2), null);
         }
 
         /// <exclude/>
@@ -131,7 +130,7 @@ namespace BelmeZa
         {
             // aProvider controls culture-sensitive formatting, for example a decimal separator of
             // "1.5" versus "1,5".
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Debug, string.Format(aProvider, aFormat, aArgs), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Debug, string.Format(aProvider, aFormat, aArgs), null);
         }
 
         /// <exclude/>
@@ -142,7 +141,7 @@ namespace BelmeZa
             // Wraps the message together with the Unity object so the context travels inside the
             // event's message object. aContext may be a destroyed Unity object, which the wrapper
             // receives as is.
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Debug, new LogMessageWithContext(aMessage, aContext), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Debug, new LogMessageWithContext(aMessage, aContext), null);
         }
 
         /// <exclude/>
@@ -152,7 +151,7 @@ namespace BelmeZa
         {
             // The exception goes to log4net separately from the wrapped message, so appenders
             // render it in their usual exception slot.
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Debug, new LogMessageWithContext(aMessage, aContext), aException);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Debug, new LogMessageWithContext(aMessage, aContext), aException);
         }
 
         /// <exclude/>
@@ -170,7 +169,7 @@ namespace BelmeZa
         {
             // Same shape as the Debug methods; only the level and the set of enabling symbols
             // differ.
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Info, aMessage, null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Info, aMessage, null);
         }
 
         /// <exclude/>
@@ -179,7 +178,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void Info(object aMessage, Exception aException)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Info, aMessage, aException);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Info, aMessage, aException);
         }
 
         /// <exclude/>
@@ -188,7 +187,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void InfoFormat(string aFormat, params object[] aArgs)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Info, string.Format(aFormat, aArgs), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Info, string.Format(aFormat, aArgs), null);
         }
 
         /// <exclude/>
@@ -197,7 +196,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void InfoFormat(string aFormat, object aArg0)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Info, string.Format(aFormat, aArg0), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Info, string.Format(aFormat, aArg0), null);
         }
 
         /// <exclude/>
@@ -206,7 +205,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void InfoFormat(string aFormat, object aArg0, object aArg1)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Info, string.Format(aFormat, aArg0, aArg1), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Info, string.Format(aFormat, aArg0, aArg1), null);
         }
 
         /// <exclude/>
@@ -215,7 +214,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void InfoFormat(string aFormat, object aArg0, object aArg1, object aArg2)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Info, string.Format(aFormat, aArg0, aArg1, aArg2), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Info, string.Format(aFormat, aArg0, aArg1, aArg2), null);
         }
 
         /// <exclude/>
@@ -224,7 +223,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void InfoFormat(IFormatProvider aProvider, string aFormat, params object[] aArgs)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Info, string.Format(aProvider, aFormat, aArgs), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Info, string.Format(aProvider, aFormat, aArgs), null);
         }
 
         /// <exclude/>
@@ -233,7 +232,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void Info(object aMessage, UO aContext)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Info, new LogMessageWithContext(aMessage, aContext), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Info, new LogMessageWithContext(aMessage, aContext), null);
         }
 
         /// <exclude/>
@@ -242,7 +241,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void Info(object aMessage, UO aContext, Exception aException)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Info, new LogMessageWithContext(aMessage, aContext), aException);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Info, new LogMessageWithContext(aMessage, aContext), aException);
         }
 
         /// <exclude/>
@@ -260,7 +259,7 @@ namespace BelmeZa
         public void Warn(object aMessage)
         {
             // Warn is kept by LOG_WARN and by every more verbose symbol.
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Warn, aMessage, null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Warn, aMessage, null);
         }
 
         /// <exclude/>
@@ -270,7 +269,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void Warn(object aMessage, Exception aException)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Warn, aMessage, aException);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Warn, aMessage, aException);
         }
 
         /// <exclude/>
@@ -280,7 +279,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void WarnFormat(string aFormat, params object[] aArgs)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Warn, string.Format(aFormat, aArgs), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Warn, string.Format(aFormat, aArgs), null);
         }
 
         /// <exclude/>
@@ -290,7 +289,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void WarnFormat(string aFormat, object aArg0)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Warn, string.Format(aFormat, aArg0), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Warn, string.Format(aFormat, aArg0), null);
         }
 
         /// <exclude/>
@@ -300,7 +299,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void WarnFormat(string aFormat, object aArg0, object aArg1)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Warn, string.Format(aFormat, aArg0, aArg1), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Warn, string.Format(aFormat, aArg0, aArg1), null);
         }
 
         /// <exclude/>
@@ -310,7 +309,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void WarnFormat(string aFormat, object aArg0, object aArg1, object aArg2)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Warn, string.Format(aFormat, aArg0, aArg1, aArg2), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Warn, string.Format(aFormat, aArg0, aArg1, aArg2), null);
         }
 
         /// <exclude/>
@@ -320,7 +319,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void WarnFormat(IFormatProvider aProvider, string aFormat, params object[] aArgs)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Warn, string.Format(aProvider, aFormat, aArgs), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Warn, string.Format(aProvider, aFormat, aArgs), null);
         }
 
         /// <exclude/>
@@ -330,7 +329,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void Warn(object aMessage, UO aContext)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Warn, new LogMessageWithContext(aMessage, aContext), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Warn, new LogMessageWithContext(aMessage, aContext), null);
         }
 
         /// <exclude/>
@@ -340,7 +339,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void Warn(object aMessage, UO aContext, Exception aException)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Warn, new LogMessageWithContext(aMessage, aContext), aException);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Warn, new LogMessageWithContext(aMessage, aContext), aException);
         }
 
         /// <exclude/>
@@ -359,7 +358,7 @@ namespace BelmeZa
         public void Error(object aMessage)
         {
             // Error is kept by LOG_ERROR and by every more verbose symbol.
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Error, aMessage, null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Error, aMessage, null);
         }
 
         /// <exclude/>
@@ -370,7 +369,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void Error(object aMessage, Exception aException)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Error, aMessage, aException);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Error, aMessage, aException);
         }
 
         /// <exclude/>
@@ -381,7 +380,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void ErrorFormat(string aFormat, params object[] aArgs)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Error, string.Format(aFormat, aArgs), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Error, string.Format(aFormat, aArgs), null);
         }
 
         /// <exclude/>
@@ -392,7 +391,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void ErrorFormat(string aFormat, object aArg0)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Error, string.Format(aFormat, aArg0), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Error, string.Format(aFormat, aArg0), null);
         }
 
         /// <exclude/>
@@ -403,7 +402,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void ErrorFormat(string aFormat, object aArg0, object aArg1)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Error, string.Format(aFormat, aArg0, aArg1), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Error, string.Format(aFormat, aArg0, aArg1), null);
         }
 
         /// <exclude/>
@@ -414,7 +413,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void ErrorFormat(string aFormat, object aArg0, object aArg1, object aArg2)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Error, string.Format(aFormat, aArg0, aArg1, aArg2), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Error, string.Format(aFormat, aArg0, aArg1, aArg2), null);
         }
 
         /// <exclude/>
@@ -425,7 +424,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void ErrorFormat(IFormatProvider aProvider, string aFormat, params object[] aArgs)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Error, string.Format(aProvider, aFormat, aArgs), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Error, string.Format(aProvider, aFormat, aArgs), null);
         }
 
         /// <exclude/>
@@ -436,7 +435,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void Error(object aMessage, UO aContext)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Error, new LogMessageWithContext(aMessage, aContext), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Error, new LogMessageWithContext(aMessage, aContext), null);
         }
 
         /// <exclude/>
@@ -447,7 +446,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void Error(object aMessage, UO aContext, Exception aException)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Error, new LogMessageWithContext(aMessage, aContext), aException);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Error, new LogMessageWithContext(aMessage, aContext), aException);
         }
 
         /// <exclude/>
@@ -468,7 +467,7 @@ namespace BelmeZa
         {
             // Fatal is kept by every level symbol. It is stripped only when no LOG_* symbol is
             // defined at all.
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Fatal, aMessage, null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Fatal, aMessage, null);
         }
 
         /// <exclude/>
@@ -480,7 +479,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void Fatal(object aMessage, Exception aException)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Fatal, aMessage, aException);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Fatal, aMessage, aException);
         }
 
         /// <exclude/>
@@ -492,7 +491,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void FatalFormat(string aFormat, params object[] aArgs)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Fatal, string.Format(aFormat, aArgs), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Fatal, string.Format(aFormat, aArgs), null);
         }
 
         /// <exclude/>
@@ -504,7 +503,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void FatalFormat(string aFormat, object aArg0)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Fatal, string.Format(aFormat, aArg0), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Fatal, string.Format(aFormat, aArg0), null);
         }
 
         /// <exclude/>
@@ -516,7 +515,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void FatalFormat(string aFormat, object aArg0, object aArg1)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Fatal, string.Format(aFormat, aArg0, aArg1), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Fatal, string.Format(aFormat, aArg0, aArg1), null);
         }
 
         /// <exclude/>
@@ -528,7 +527,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void FatalFormat(string aFormat, object aArg0, object aArg1, object aArg2)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Fatal, string.Format(aFormat, aArg0, aArg1, aArg2), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Fatal, string.Format(aFormat, aArg0, aArg1, aArg2), null);
         }
 
         /// <exclude/>
@@ -540,7 +539,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void FatalFormat(IFormatProvider aProvider, string aFormat, params object[] aArgs)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Fatal, string.Format(aProvider, aFormat, aArgs), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Fatal, string.Format(aProvider, aFormat, aArgs), null);
         }
 
         /// <exclude/>
@@ -552,7 +551,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void Fatal(object aMessage, UO aContext)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Fatal, new LogMessageWithContext(aMessage, aContext), null);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Fatal, new LogMessageWithContext(aMessage, aContext), null);
         }
 
         /// <exclude/>
@@ -564,7 +563,7 @@ namespace BelmeZa
         [Conditional("LOG_ALL")]
         public void Fatal(object aMessage, UO aContext, Exception aException)
         {
-            mLogger.Log(mCallerStackBoundaryDeclaringType, L4NLEV.Fatal, new LogMessageWithContext(aMessage, aContext), aException);
+            mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Fatal, new LogMessageWithContext(aMessage, aContext), aException);
         }
 
         /// <exclude/>
