@@ -1,6 +1,6 @@
 using log4net.Core;
 
-using UO = UnityEngine.Object;
+using Object = UnityEngine.Object;
 
 namespace BelmeZa
 {
@@ -10,7 +10,7 @@ namespace BelmeZa
     /// </summary>
     public class LogMessageWithContext : IFixingRequired
     {
-        public LogMessageWithContext(object aMessage, UO aContext)
+        public LogMessageWithContext(object aMessage, Object aContext)
         {
             Message = aMessage;
             Context = aContext;
@@ -18,7 +18,7 @@ namespace BelmeZa
 
         public object Message { get; private set; }
 
-        public UO Context { get; private set; }
+        public Object Context { get; private set; }
 
         public object GetFixedObject()
         {

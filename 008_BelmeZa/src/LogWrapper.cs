@@ -4,7 +4,7 @@ using AllalorTools.Reflection;
 using log4net;
 using log4net.Core;
 
-using UO = UnityEngine.Object;
+using Object = UnityEngine.Object;
 
 namespace BelmeZa
 {
@@ -136,7 +136,7 @@ namespace BelmeZa
         /// <exclude/>
         [Conditional("LOG_DEBUG")]
         [Conditional("LOG_ALL")]
-        public void Debug(object aMessage, UO aContext)
+        public void Debug(object aMessage, Object aContext)
         {
             // Wraps the message together with the Unity object so the context travels inside the
             // event's message object. aContext may be a destroyed Unity object, which the wrapper
@@ -147,7 +147,7 @@ namespace BelmeZa
         /// <exclude/>
         [Conditional("LOG_DEBUG")]
         [Conditional("LOG_ALL")]
-        public void Debug(object aMessage, UO aContext, Exception aException)
+        public void Debug(object aMessage, Object aContext, Exception aException)
         {
             // The exception goes to log4net separately from the wrapped message, so appenders
             // render it in their usual exception slot.
@@ -230,7 +230,7 @@ namespace BelmeZa
         [Conditional("LOG_INFO")]
         [Conditional("LOG_DEBUG")]
         [Conditional("LOG_ALL")]
-        public void Info(object aMessage, UO aContext)
+        public void Info(object aMessage, Object aContext)
         {
             mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Info, new LogMessageWithContext(aMessage, aContext), null);
         }
@@ -239,7 +239,7 @@ namespace BelmeZa
         [Conditional("LOG_INFO")]
         [Conditional("LOG_DEBUG")]
         [Conditional("LOG_ALL")]
-        public void Info(object aMessage, UO aContext, Exception aException)
+        public void Info(object aMessage, Object aContext, Exception aException)
         {
             mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Info, new LogMessageWithContext(aMessage, aContext), aException);
         }
@@ -327,7 +327,7 @@ namespace BelmeZa
         [Conditional("LOG_INFO")]
         [Conditional("LOG_DEBUG")]
         [Conditional("LOG_ALL")]
-        public void Warn(object aMessage, UO aContext)
+        public void Warn(object aMessage, Object aContext)
         {
             mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Warn, new LogMessageWithContext(aMessage, aContext), null);
         }
@@ -337,7 +337,7 @@ namespace BelmeZa
         [Conditional("LOG_INFO")]
         [Conditional("LOG_DEBUG")]
         [Conditional("LOG_ALL")]
-        public void Warn(object aMessage, UO aContext, Exception aException)
+        public void Warn(object aMessage, Object aContext, Exception aException)
         {
             mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Warn, new LogMessageWithContext(aMessage, aContext), aException);
         }
@@ -433,7 +433,7 @@ namespace BelmeZa
         [Conditional("LOG_INFO")]
         [Conditional("LOG_DEBUG")]
         [Conditional("LOG_ALL")]
-        public void Error(object aMessage, UO aContext)
+        public void Error(object aMessage, Object aContext)
         {
             mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Error, new LogMessageWithContext(aMessage, aContext), null);
         }
@@ -444,7 +444,7 @@ namespace BelmeZa
         [Conditional("LOG_INFO")]
         [Conditional("LOG_DEBUG")]
         [Conditional("LOG_ALL")]
-        public void Error(object aMessage, UO aContext, Exception aException)
+        public void Error(object aMessage, Object aContext, Exception aException)
         {
             mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Error, new LogMessageWithContext(aMessage, aContext), aException);
         }
@@ -549,7 +549,7 @@ namespace BelmeZa
         [Conditional("LOG_INFO")]
         [Conditional("LOG_DEBUG")]
         [Conditional("LOG_ALL")]
-        public void Fatal(object aMessage, UO aContext)
+        public void Fatal(object aMessage, Object aContext)
         {
             mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Fatal, new LogMessageWithContext(aMessage, aContext), null);
         }
@@ -561,7 +561,7 @@ namespace BelmeZa
         [Conditional("LOG_INFO")]
         [Conditional("LOG_DEBUG")]
         [Conditional("LOG_ALL")]
-        public void Fatal(object aMessage, UO aContext, Exception aException)
+        public void Fatal(object aMessage, Object aContext, Exception aException)
         {
             mLogger.Log(mCallerStackBoundaryDeclaringType, Level.Fatal, new LogMessageWithContext(aMessage, aContext), aException);
         }

@@ -1,6 +1,6 @@
 using BelmeZa;
 
-using UO = UnityEngine.Object;
+using Object = UnityEngine.Object;
 
 namespace Logger
 {
@@ -17,7 +17,7 @@ namespace Logger
             s_Log.Debug(aMessage);
         }
 
-        public static void Info(object aMessage, UO aContext)
+        public static void Info(object aMessage, Object aContext)
         {
             s_Log.Info(aMessage, aContext);
         }
