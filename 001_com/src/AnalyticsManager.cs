@@ -41,7 +41,7 @@ public class AnalyticsManager : MonoSingleton<AnalyticsManager>
         //register DSP for reporting error code
         if (MonoSingleton<DSPManagerIxlevia>.IsInstantiated)
         {
-            MonoSingleton<DSPManagerIxlevia>.Instance.OnDPSManagerEvent += OnDSPManagerEvent;
+            MonoSingleton<DSPManagerIxlevia>.Instance.OnDSPManagerEvent += OnDSPManagerEvent;
         }
     }
 

@@ -28,11 +28,11 @@ public class DSPDebugIxlevia : SceneStarterBase
     {
         // Subscribe before enabling the buttons so the events from the first call are already
         // logged.
-        BelmeZa.MonoSingleton<DSPManagerIxlevia>.Instance.OnDPSManagerEvent += OnDPSManagerEvent;
+        BelmeZa.MonoSingleton<DSPManagerIxlevia>.Instance.OnDSPManagerEvent += OnDSPManagerEvent;
         m_IsReady = true;
 	}
 
-    private void OnDPSManagerEvent(DSPManagerEventType aType)
+    private void OnDSPManagerEvent(DSPManagerEventType aType)
     {
         Debug.Log("PAL :: OnDPSManagerEvent :: " + aType);
     }

@@ -1,5 +1,5 @@
 /// <summary>
-/// Outcomes that DSPManagerIxlevia reports to the account screens through OnDPSManagerEvent.
+/// Outcomes that DSPManagerIxlevia reports to the account screens through OnDSPManagerEvent.
 /// </summary>
 public enum DSPManagerEventType
 {

@@ -20,7 +20,7 @@ public class DSPManagerIxlevia : MonoSingleton<DSPManagerIxlevia>
 	 *  - Log out
 	 * */
 
-	public System.Action<DSPManagerEventType> OnDPSManagerEvent = (DSPManagerEventType a) => { };
+	public System.Action<DSPManagerEventType> OnDSPManagerEvent = (DSPManagerEventType a) => { };
 
 	private DSPClient dsp;
 	private bool overCOPPAAgeResetAttempted;
@@ -199,7 +199,7 @@ public class DSPManagerIxlevia : MonoSingleton<DSPManagerIxlevia>
 			// A failed login clears the client user so LoggedIn stays false.
 			dsp.Logout(null);
 
-			OnDPSManagerEvent(DSPManagerEventType.LogInFailure);
+			OnDSPManagerEvent(DSPManagerEventType.LogInFailure);
 			
 		} 
 		else 
@@ -217,7 +217,7 @@ public class DSPManagerIxlevia : MonoSingleton<DSPManagerIxlevia>
 				PlayerPrefs.SetString("DSPTokenInfo", lJsonValue);
 			}
 
-			OnDPSManagerEvent(DSPManagerEventType.LogInSuccess);
+			OnDSPManagerEvent(DSPManagerEventType.LogInSuccess);
 
 			this.HideLogInButtons();
 		}
@@ -241,7 +241,7 @@ public class DSPManagerIxlevia : MonoSingleton<DSPManagerIxlevia>
 				DisplayLog(this.name + " [RESUME SESSION ERROR (" + response.status + "): " + err + "]");
 			}
 
-			OnDPSManagerEvent(DSPManagerEventType.LogInFailure);
+			OnDSPManagerEvent(DSPManagerEventType.LogInFailure);
 		} 
 		else 
 		{
@@ -266,19 +266,19 @@ public class DSPManagerIxlevia : MonoSingleton<DSPManagerIxlevia>
 			if (!this.overCOPPAAgeResetAttempted)
 			{
 				overCOPPAAgeResetAttempted = true;
-				OnDPSManagerEvent(DSPManagerEventType.PasswordResetFailureCoppaAtempted);
+				OnDSPManagerEvent(DSPManagerEventType.PasswordResetFailureCoppaAtempted);
 			}
 			else
 			{
 				overCOPPAAgeResetAttempted = false;
-				OnDPSManagerEvent(DSPManagerEventType.PasswordResetFailure);
+				OnDSPManagerEvent(DSPManagerEventType.PasswordResetFailure);
 			}
 		} 
 		else 
 		{
 			DisplayLog(this.name + " [PASSWORD RESET] Success!");
 			overCOPPAAgeResetAttempted = false;
-			OnDPSManagerEvent(DSPManagerEventType.PasswordResetSuccess);
+			OnDSPManagerEvent(DSPManagerEventType.PasswordResetSuccess);
 		}
 	}
 
@@ -297,27 +297,27 @@ public class DSPManagerIxlevia : MonoSingleton<DSPManagerIxlevia>
 			// Status 409 is reported separately so the screen can ask for another username.
 			if (response.status == USERNAME_ALREADY_USE_ERROR)
 			{
-				OnDPSManagerEvent(DSPManagerEventType.RegistrationFailureUsernameAlreadyUsed);
+				OnDSPManagerEvent(DSPManagerEventType.RegistrationFailureUsernameAlreadyUsed);
 			}
 			else
 			{
-				OnDPSManagerEvent(DSPManagerEventType.RegistrationFailureGeneral);
+				OnDSPManagerEvent(DSPManagerEventType.RegistrationFailureGeneral);
 			}
 		} 
 		else 
 		{
 			DisplayLog(this.name + " [REGISTRATION] Success!");
-			OnDPSManagerEvent(DSPManagerEventType.RegistrationSuccess);
+			OnDSPManagerEvent(DSPManagerEventType.RegistrationSuccess);
 		}
 	}
 
 	public void HideLogInButtons()
 	{
-		OnDPSManagerEvent(DSPManagerEventType.HideLoginButton);
+		OnDSPManagerEvent(DSPManagerEventType.HideLoginButton);
 	}
 
 	public void HideLogOutButtons()
 	{
-		OnDPSManagerEvent(DSPManagerEventType.ShowLoginButton);
+		OnDSPManagerEvent(DSPManagerEventType.ShowLoginButton);
 	}
 }

@@ -44,7 +44,7 @@ public class LoginScreen : UIScreen
 			SetActiveLoadingGo(true);
 			// The subscription lasts only for this request and is removed in StopListenDSP on
 			// every ending.
-			MonoSingleton<DSPManagerIxlevia>.Instance.OnDPSManagerEvent += OnDSPEvent;
+			MonoSingleton<DSPManagerIxlevia>.Instance.OnDSPManagerEvent += OnDSPEvent;
 			MonoSingleton<DSPManagerIxlevia>.Instance.LogIn(m_UserName.value, m_Password.value);
 			m_TimeoutCouroutine = TimeOutDspCall();
 			StartCoroutine(m_TimeoutCouroutine);
@@ -127,7 +127,7 @@ public class LoginScreen : UIScreen
 			StopCoroutine(m_TimeoutCouroutine);
 			m_TimeoutCouroutine = null;
 		}
-		MonoSingleton<DSPManagerIxlevia>.Instance.OnDPSManagerEvent -= OnDSPEvent;
+		MonoSingleton<DSPManagerIxlevia>.Instance.OnDSPManagerEvent -= OnDSPEvent;
 		SetActiveLoadingGo(false);
 	}
 

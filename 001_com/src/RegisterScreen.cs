@@ -47,7 +47,7 @@ public class RegisterScreen : UIScreen
 			// ValidateAll already passed, so the parse succeeds here and the age lies between 1
 			// and 199.
 			int.TryParse(m_Age.value, out intAge);
-			MonoSingleton<DSPManagerIxlevia>.Instance.OnDPSManagerEvent += OnDSPEvent;
+			MonoSingleton<DSPManagerIxlevia>.Instance.OnDSPManagerEvent += OnDSPEvent;
 			MonoSingleton<DSPManagerIxlevia>.Instance.Register(m_UserName.value, m_Password.value, m_PasswordConfirmation.value, intAge, m_Email.value);
 			m_TimeoutCouroutine = TimeOutDspCall();
 			StartCoroutine(m_TimeoutCouroutine);
@@ -70,7 +70,7 @@ public class RegisterScreen : UIScreen
 			m_TimeoutCouroutine = null;
 		}
 
-		MonoSingleton<DSPManagerIxlevia>.Instance.OnDPSManagerEvent -= OnDSPEvent;
+		MonoSingleton<DSPManagerIxlevia>.Instance.OnDSPManagerEvent -= OnDSPEvent;
 		SetActiveLoadingGo(false);
 	}
 

@@ -29,7 +29,7 @@ public class ResetPasswordScreen : UIScreen
 		if(ValidateAll() && m_TimeoutCouroutine == null)
 		{
 			SetActiveLoadingGo(true);
-			MonoSingleton<DSPManagerIxlevia>.Instance.OnDPSManagerEvent += OnDSPEvent;
+			MonoSingleton<DSPManagerIxlevia>.Instance.OnDSPManagerEvent += OnDSPEvent;
 			MonoSingleton<DSPManagerIxlevia>.Instance.ResetPassword(m_UserName.value, m_Email.value);
 			m_TimeoutCouroutine = TimeOutDspCall();
 			StartCoroutine(m_TimeoutCouroutine);
@@ -115,7 +115,7 @@ public class ResetPasswordScreen : UIScreen
 			m_TimeoutCouroutine = null;
 		}
 
-		MonoSingleton<DSPManagerIxlevia>.Instance.OnDPSManagerEvent -= OnDSPEvent;
+		MonoSingleton<DSPManagerIxlevia>.Instance.OnDSPManagerEvent -= OnDSPEvent;
 		SetActiveLoadingGo(false);
 	}
 

@@ -168,10 +168,10 @@ public class AccountTests : IDisposable
 		DSPManagerIxlevia dsp = DSPManagerIxlevia.Instance;
 		DSPManagerEventType? result = null;
 		Action<DSPManagerEventType> listen = aType => result = aType;
-		dsp.OnDPSManagerEvent += listen;
+		dsp.OnDSPManagerEvent += listen;
 		dsp.Register(aUser, PASSWORD, PASSWORD, aAge, aEmail);
 		Assert.True(StandInEngine.RunUntil(() => result != null, MAX_FRAMES));
-		dsp.OnDPSManagerEvent -= listen;
+		dsp.OnDSPManagerEvent -= listen;
 		Assert.Equal(DSPManagerEventType.RegistrationSuccess, result);
 	}
 
@@ -346,7 +346,7 @@ public class AccountTests : IDisposable
 		LogIn(login, "rexy", PASSWORD);
 		Assert.Equal(Text(LocalizationContent_UI.POPUP_LOGIN_SUCCESS_TITLE), ClosePopup().title);
 		DSPManagerEventType? shown = null;
-		DSPManagerIxlevia.Instance.OnDPSManagerEvent += aType => shown = aType;
+		DSPManagerIxlevia.Instance.OnDSPManagerEvent += aType => shown = aType;
 		Func<int> open = () => m_Server.Sessions.Values.Count(aSession => aSession.CloseReason == null);
 		Assert.True(StandInEngine.RunUntil(() => m_Server.Sessions.Count == 2, MAX_FRAMES));
 		int before = open();
