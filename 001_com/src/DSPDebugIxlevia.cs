@@ -34,7 +34,7 @@ public class DSPDebugIxlevia : SceneStarterBase
 
     private void OnDSPManagerEvent(DSPManagerEventType aType)
     {
-        Debug.Log("PAL :: OnDPSManagerEvent :: " + aType);
+        Debug.Log("PAL :: OnDSPManagerEvent :: " + aType);
     }
 
     void OnGUI()
