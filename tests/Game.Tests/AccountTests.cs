@@ -175,7 +175,7 @@ public class AccountTests : IDisposable
 		Assert.Equal(DSPManagerEventType.RegistrationSuccess, result);
 	}
 
-	// ---- one test a job ----
+	// ---- the account's main flows, one test each: logging in, registering, resetting the password, the signed client's session ----
 
 	[Fact]
 	public void ALoginFromTheParentZoneMarksTheProfileLoggedInAndUnlocksTheLoggedInDecorAndSkin()

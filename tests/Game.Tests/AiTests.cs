@@ -7,8 +7,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The characters' AI (needs, moods, behaviour trees, reactions, dirt and repair): its jobs in the play area and the
-/// garage the program builds, its rules on actors loaded by the game's ActorLogic, all with the shipped templates.
+/// The characters' AI (needs, moods, behaviour trees, reactions, dirt and repair): what it does in the play area and the
+/// garage the program builds, and its rules on actors loaded by the game's ActorLogic, all with the shipped templates.
 /// </summary>
 public class AiTests : IDisposable
 {
