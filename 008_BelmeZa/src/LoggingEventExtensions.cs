@@ -21,9 +21,9 @@ namespace BelmeZa
                 ret = true;
                 // Once ret is false it stays false, but the loop still visits the remaining
                 // entries.
-                foreach (var imp in (IEnumerable<KeyValuePair<string, object>>)aLogEvt.Properties)
+                foreach (var property in (IEnumerable<KeyValuePair<string, object>>)aLogEvt.Properties)
                 {
-                    object x = imp.Value;
+                    object x = property.Value;
                     ret = ret && x is IFixingRequired;
                 }
             }
