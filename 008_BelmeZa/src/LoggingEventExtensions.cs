@@ -23,8 +23,7 @@ namespace BelmeZa
                 // entries.
                 foreach (var property in (IEnumerable<KeyValuePair<string, object>>)aLogEvt.Properties)
                 {
-                    object x = property.Value;
-                    ret = ret && x is IFixingRequired;
+                    ret = ret && property.Value is IFixingRequired;
                 }
             }
             return ret;
