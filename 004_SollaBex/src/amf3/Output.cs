@@ -101,7 +101,7 @@ namespace SollaBex.amf3
             if (amf3_mode == 0)
             {
                 // AMF3 marker
-                bufWritter.Write((byte)0x11);
+                bufWritter.Write(AMF3.TYPE_AMF3_OBJECT);
             }
         }
 
@@ -113,7 +113,7 @@ namespace SollaBex.amf3
         {
             writeAMF3();
             // true = 3, false = 2
-            bufWritter.Write(bol ? (byte)(3 & 0xFF) : (byte)(2 & 0xFF));
+            bufWritter.Write(bol ? AMF3.TYPE_BOOLEAN_TRUE : AMF3.TYPE_BOOLEAN_FALSE);
         }
 
         /// <summary>
@@ -122,7 +122,7 @@ namespace SollaBex.amf3
         public void writeNull()
         {
             writeAMF3();
-            bufWritter.Write((byte)1);
+            bufWritter.Write(AMF3.TYPE_NULL);
         }
 
         /// <remarks>
@@ -136,7 +136,7 @@ namespace SollaBex.amf3
             long value = valueParam;
 
             // Encoding integer value
-            if (value >= -268435456 && value <= 268435455)
+            if (value >= AMF3.MIN_INTEGER_VALUE && value <= AMF3.MAX_INTEGER_VALUE)
             {
                 // Masking keeps the low 29 bits, so a negative value becomes its 29-bit two's
                 // complement, e.g. -1 becomes 0x1FFFFFFF and takes four bytes.
@@ -238,9 +238,9 @@ namespace SollaBex.amf3
             double dnum = Convert.ToDouble(num);
             // Numbers outside the 29-bit signed integer range always go out as an 8-byte double,
             // even whole ones.
-            if (dnum < -268435456 || dnum > 268435455)
+            if (dnum < AMF3.MIN_INTEGER_VALUE || dnum > AMF3.MAX_INTEGER_VALUE)
             {
-                bufWritter.Write((byte)0x05);
+                bufWritter.Write(AMF3.TYPE_NUMBER);
                 bufWritter.Write(dnum);
                 return;
             }
@@ -249,12 +249,12 @@ namespace SollaBex.amf3
             bool integer = (num is long || num is int || num is short || num is byte || num is uint || dnum % 1 == 0);
             if (!integer)
             {
-                bufWritter.Write((byte)0x05);
+                bufWritter.Write(AMF3.TYPE_NUMBER);
                 bufWritter.Write(dnum);
             }
             else
             {
-                bufWritter.Write((byte)0x04);
+                bufWritter.Write(AMF3.TYPE_INTEGER);
                 // Convert.ToInt32 rounds the value; it is integral here, so nothing is lost.
                 putInteger(Convert.ToInt32(num));
             }
@@ -267,7 +267,7 @@ namespace SollaBex.amf3
         public void writeString(string aString)
         {
             writeAMF3();
-            bufWritter.Write((byte)0x06);
+            bufWritter.Write(AMF3.TYPE_STRING);
 
             if ("".Equals(aString))
             {
@@ -288,7 +288,7 @@ namespace SollaBex.amf3
         public void writeDate(DateTime date)
         {
             writeAMF3();
-            bufWritter.Write((byte)0x08);
+            bufWritter.Write(AMF3.TYPE_DATE);
 
             // Dates share the object reference table with arrays and objects, so one index
             // sequence covers all of them.
@@ -349,7 +349,7 @@ namespace SollaBex.amf3
 
         public void writeVectorInt(IList array, Serializer serializer)
         {
-            bufWritter.Write((byte)0x0D);
+            bufWritter.Write(AMF3.TYPE_VECTOR_INT);
 
             if (hasReference(array))
             {
@@ -377,7 +377,7 @@ namespace SollaBex.amf3
 
         public void writeVectorUInt(IList array, Serializer serializer)
         {
-            bufWritter.Write((byte)0x0E);
+            bufWritter.Write(AMF3.TYPE_VECTOR_UINT);
 
             if (hasReference(array))
             {
@@ -401,7 +401,7 @@ namespace SollaBex.amf3
 
         public void writeVectorNumber(IList array, Serializer serializer)
         {
-            bufWritter.Write((byte)0x0F);
+            bufWritter.Write(AMF3.TYPE_VECTOR_NUMBER);
 
             if (hasReference(array))
             {
@@ -432,7 +432,7 @@ namespace SollaBex.amf3
 
         public void writeVectorObject(IList array, Serializer serializer)
         {
-            bufWritter.Write((byte)0x10);
+            bufWritter.Write(AMF3.TYPE_VECTOR_OBJECT);
 
             if (hasReference(array))
             {
@@ -470,7 +470,7 @@ namespace SollaBex.amf3
         public void writeArray(Array array, Serializer serializer)
         {
             writeAMF3();
-            bufWritter.Write((byte)0x09);
+            bufWritter.Write(AMF3.TYPE_ARRAY);
 
             if (hasReference(array))
             {
@@ -503,7 +503,7 @@ namespace SollaBex.amf3
         public void writeByteArray(byte[] byteArray, Serializer serializer)
         {
             writeAMF3();
-            bufWritter.Write((byte)0x0C);
+            bufWritter.Write(AMF3.TYPE_BYTEARRAY);
 
             if (hasReference(byteArray))
             {
@@ -534,7 +534,7 @@ namespace SollaBex.amf3
         public void writeArray(Object[] array, Serializer serializer)
         {
             writeAMF3();
-            bufWritter.Write((byte)0x09);
+            bufWritter.Write(AMF3.TYPE_ARRAY);
 
             if (hasReference(array))
             {
@@ -565,7 +565,7 @@ namespace SollaBex.amf3
         {
             writeAMF3();
             // 0x11 is also the value of the AMF3 marker byte written by writeAMF3.
-            bufWritter.Write((byte)0x11);
+            bufWritter.Write(AMF3.TYPE_DICTIONARY);
 
             if (hasReference(dict))
             {
@@ -602,11 +602,11 @@ namespace SollaBex.amf3
             writeAMF3();
             if (aObject == null)
             {
-                bufWritter.Write((byte)1);
+                bufWritter.Write(AMF3.TYPE_NULL);
                 return;
             }
 
-            bufWritter.Write((byte)0x0A);
+            bufWritter.Write(AMF3.TYPE_OBJECT);
 
             if (hasReference(aObject))
             {
@@ -811,7 +811,7 @@ namespace SollaBex.amf3
         public void writeXML(string xml)
         {
             writeAMF3();
-            this.bufWritter.Write((byte)0x0B);
+            this.bufWritter.Write(AMF3.TYPE_XML);
             this.putString(xml);
         }
 
