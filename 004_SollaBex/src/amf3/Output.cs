@@ -617,7 +617,6 @@ namespace SollaBex.amf3
             // The object is stored before its members, so cycles back to it resolve to references.
             storeReference(aObject);
 
-            int tmp; // temporary variable used to compute handle values
             string className = getClassName(aObject);
 
             // Handle IExternalizable
@@ -625,8 +624,7 @@ namespace SollaBex.amf3
             {
                 // Header 7 means inline object, inline class and externalizable; the object's data
                 // follows as written by writeExternal.
-                tmp = 0x07;
-                putInteger(tmp);
+                putInteger(0x07);
                 putString(className);
                 refStorage.classStorage.storeClassReference(new ClassReference(className, 1, new List<string>()));
 
@@ -661,8 +659,7 @@ namespace SollaBex.amf3
                     clsRef.type = 0;
                     // Inline class header: member count from bit 4, dynamic type in bits 2-3, and
                     // the low bits 11; e.g. 3 members gives 0x33.
-                    tmp = ((clsRef.attributeNames.Count << 4) | (clsRef.type << 2) | 0x02 | 0x01);
-                    putInteger(tmp);
+                    putInteger((clsRef.attributeNames.Count << 4) | (clsRef.type << 2) | 0x02 | 0x01);
                     putString(className);
 
                     // The member names go out in the same order in which their values are written
