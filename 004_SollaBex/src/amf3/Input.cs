@@ -95,76 +95,76 @@ namespace SollaBex.amf3
 		public byte readDataType(byte dataType)
 		{
 			byte type;
-			if (currentDataType == 5 || currentDataType == 6){
-				type = 1;
-			} else if (currentDataType == 0){
-				type = 3;
-			} else if (currentDataType == 1){
-				type = 2;
-			} else if (currentDataType == 2 || currentDataType == 12){
-				type = 4;
-			} else if (currentDataType == 16 || currentDataType == 3){
-				type = 9;
-			} else if (currentDataType == 8){
-				type = 7;
-			} else if (currentDataType == 10){
-				type = 6;
-			} else if (currentDataType == 11){
-				type = 5;
-			} else if (currentDataType == 15){
-				type = 8;
-			} else if (currentDataType == 7){
-				type = 17;
-			} else if (currentDataType == 13 || currentDataType == 4 || currentDataType == 14){
+			if (currentDataType == AMF.TYPE_NULL || currentDataType == AMF.TYPE_UNDEFINED){
+				type = DataTypes.CORE_NULL;
+			} else if (currentDataType == AMF.TYPE_NUMBER){
+				type = DataTypes.CORE_NUMBER;
+			} else if (currentDataType == AMF.TYPE_BOOLEAN){
+				type = DataTypes.CORE_BOOLEAN;
+			} else if (currentDataType == AMF.TYPE_STRING || currentDataType == AMF.TYPE_LONG_STRING){
+				type = DataTypes.CORE_STRING;
+			} else if (currentDataType == AMF.TYPE_CLASS_OBJECT || currentDataType == AMF.TYPE_OBJECT){
+				type = DataTypes.CORE_OBJECT;
+			} else if (currentDataType == AMF.TYPE_MIXED_ARRAY){
+				type = DataTypes.CORE_MAP;
+			} else if (currentDataType == AMF.TYPE_ARRAY){
+				type = DataTypes.CORE_ARRAY;
+			} else if (currentDataType == AMF.TYPE_DATE){
+				type = DataTypes.CORE_DATE;
+			} else if (currentDataType == AMF.TYPE_XML){
+				type = DataTypes.CORE_XML;
+			} else if (currentDataType == AMF.TYPE_REFERENCE){
+				type = DataTypes.OPT_REFERENCE;
+			} else if (currentDataType == AMF.TYPE_UNSUPPORTED || currentDataType == AMF.TYPE_MOVIECLIP || currentDataType == AMF.TYPE_RECORDSET){
 				type = (byte)(currentDataType + 48);
-			} else if (currentDataType == 9){
-				type = 0;
+			} else if (currentDataType == AMF.TYPE_END_OF_OBJECT){
+				type = DataTypes.CORE_SKIP;
 			} else {
-				type = 0;
+				type = DataTypes.CORE_SKIP;
 			}
 			return type;
 		}
 		
 		public byte readDataType()
 		{
-			byte type = 0;
+			byte type = DataTypes.CORE_SKIP;
 			if (buf != null) {
 				currentDataType = buf.ReadByte();
 				if (amf3_mode == 0) {
 					return readDataType(currentDataType);
 				} else {
-					if (currentDataType == 0 || currentDataType == 1){
-						type = 1;
-					} else if (currentDataType == 4){
-						type = 112;
-					} else if (currentDataType == 5){
-						type = 3;
-					} else if (currentDataType == 3 || currentDataType == 2){
-						type = 2;
-					} else if (currentDataType == 6){
-						type = 4;
-					} else if (currentDataType == 11 || currentDataType == 7){
-						type = 8;
-					} else if (currentDataType == 10){
-						type = 9;
-					} else if (currentDataType == 9){
-						type = 6;
-					} else if (currentDataType == 8){
-						type = 5;
-					} else if (currentDataType == 12){
-						type = 16;
-					} else if (currentDataType == 13){
-						type = 61;
-					} else if (currentDataType == 14){
-						type = 62;
-					} else if (currentDataType == 15){
-						type = 63;
-					} else if (currentDataType == 16){
-						type = 64;
-					} else if (currentDataType == 17){
-						type = 65;
+					if (currentDataType == AMF3.TYPE_UNDEFINED || currentDataType == AMF3.TYPE_NULL){
+						type = DataTypes.CORE_NULL;
+					} else if (currentDataType == AMF3.TYPE_INTEGER){
+						type = DataTypes.CORE_INTEGER;
+					} else if (currentDataType == AMF3.TYPE_NUMBER){
+						type = DataTypes.CORE_NUMBER;
+					} else if (currentDataType == AMF3.TYPE_BOOLEAN_TRUE || currentDataType == AMF3.TYPE_BOOLEAN_FALSE){
+						type = DataTypes.CORE_BOOLEAN;
+					} else if (currentDataType == AMF3.TYPE_STRING){
+						type = DataTypes.CORE_STRING;
+					} else if (currentDataType == AMF3.TYPE_XML || currentDataType == AMF3.TYPE_XML_DOCUMENT){
+						type = DataTypes.CORE_XML;
+					} else if (currentDataType == AMF3.TYPE_OBJECT){
+						type = DataTypes.CORE_OBJECT;
+					} else if (currentDataType == AMF3.TYPE_ARRAY){
+						type = DataTypes.CORE_ARRAY;
+					} else if (currentDataType == AMF3.TYPE_DATE){
+						type = DataTypes.CORE_DATE;
+					} else if (currentDataType == AMF3.TYPE_BYTEARRAY){
+						type = DataTypes.CORE_BYTEARRAY;
+					} else if (currentDataType == AMF3.TYPE_VECTOR_INT){
+						type = DataTypes.CORE_VECTOR_INT;
+					} else if (currentDataType == AMF3.TYPE_VECTOR_UINT){
+						type = DataTypes.CORE_VECTOR_UINT;
+					} else if (currentDataType == AMF3.TYPE_VECTOR_NUMBER){
+						type = DataTypes.CORE_VECTOR_NUMBER;
+					} else if (currentDataType == AMF3.TYPE_VECTOR_OBJECT){
+						type = DataTypes.CORE_VECTOR_OBJECT;
+					} else if (currentDataType == AMF3.TYPE_DICTIONARY){
+						type = DataTypes.CORE_DICTIONARY;
 					} else {
-						type = 0;
+						type = DataTypes.CORE_SKIP;
 					}
 				}
 			}
@@ -207,7 +207,7 @@ namespace SollaBex.amf3
 		}
 		public bool  readBoolean(Type target)
 		{
-			return currentDataType == 3;
+			return currentDataType == AMF3.TYPE_BOOLEAN_TRUE;
 		}
 		public int readInteger(Type target)
 		{
@@ -803,7 +803,7 @@ namespace SollaBex.amf3
 			byte b1 = buf.ReadByte();
 			byte b2 = buf.ReadByte();
 			byte b3 = buf.ReadByte();
-			bool result = !((b1 == b0) && (b2 == b0) && (b3 == 9));
+			bool result = !((b1 == b0) && (b2 == b0) && (b3 == AMF.TYPE_END_OF_OBJECT));
 			buf.BaseStream.Position = buf.BaseStream.Position - 3;
 			return result;
 		}
