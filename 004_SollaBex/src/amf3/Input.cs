@@ -242,16 +242,14 @@ namespace SollaBex.amf3
 				return refStorage.stringReferences[realHandle];
 			}
 			int toRead = (handle >> 1);
-			byte[] tmp = buf.ReadBytes(toRead);
-			string readString = AMF3.CHARSET.GetString(tmp);
+			string readString = AMF3.CHARSET.GetString(buf.ReadBytes(toRead));
 			refStorage.stringReferences.Add(readString);
 			return readString;		
 		}
 
 		public string readString(int length)
 		{
-			byte[] tmp = buf.ReadBytes(length);
-			string readString = AMF3.CHARSET.GetString(tmp);            
+			string readString = AMF3.CHARSET.GetString(buf.ReadBytes(length));            
 			byte check = buf.ReadByte();
 			if (check != 0)
 			{
@@ -789,9 +787,7 @@ namespace SollaBex.amf3
 		public static string getString(AMFBinaryReader buf) 
 		{
 			int length = buf.ReadInt16();
-			byte[] tmp = buf.ReadBytes(length);
-			string readString = AMF3.CHARSET.GetString(tmp);
-			return readString;
+			return AMF3.CHARSET.GetString(buf.ReadBytes(length));
 			
 		}
 		
