@@ -301,7 +301,7 @@ namespace SollaBex.amf3
 					object deserialized = deserializer.deserialize(this,typeof(object));
 					o.Add(deserialized);
 				}
-				result = o as object;
+				result = o;
 			}
 			else
 			{
@@ -316,7 +316,7 @@ namespace SollaBex.amf3
 				{
 					m.Add(i.ToString(), deserializer.deserialize(this,typeof(object)));
 				}
-				result = m as object;
+				result = m;
 			}
 			amf3_mode--;
 			return result;
