@@ -725,61 +725,61 @@ namespace SollaBex.amf3
 				if (typevalue.Length == 2 && typefield.Length == 2)
 				{					
 					Type mapType = typeof(Dictionary<,>).MakeGenericType(new Type[]{typefield[0],typefield[1]});
-					IDictionary arr1 = (IDictionary)Activator.CreateInstance(mapType);
+					IDictionary converted = (IDictionary)Activator.CreateInstance(mapType);
 					ICollection keys = ((IDictionary)value).Keys;
 					foreach (Object key in keys)
 					{
 						object newKey = GetAssignableValue(key,typefield[0]);
 						if (newKey != null)
 						{
-							arr1.Add(newKey, GetAssignableValue(((IDictionary)value)[key],typefield[1]));
+							converted.Add(newKey, GetAssignableValue(((IDictionary)value)[key],typefield[1]));
 						}
 					}
-					result = arr1;
+					result = converted;
 				}
 				else if (typevalue.Length == 1 && typefield.Length == 1)
 				{
-					IList arr = null;
+					IList converted = null;
 					
 					if (fieldType.IsInterface){
 						Type listType = typeof(List<>).MakeGenericType(new Type[]{typefield[0]});
-						arr = (IList)Activator.CreateInstance(listType);
+						converted = (IList)Activator.CreateInstance(listType);
 					}else{
-						arr = (IList)Activator.CreateInstance(fieldType);
+						converted = (IList)Activator.CreateInstance(fieldType);
 					}
 					
-					Type typearg1 = arr.GetType().GetGenericArguments()[0];
-					IList arr3 = (IList)value;
-					int n = arr3.Count;
+					Type elementType = converted.GetType().GetGenericArguments()[0];
+					IList source = (IList)value;
+					int n = source.Count;
 					for (int j = 0; j < n; j++)
 					{
-						object newValue = GetAssignableValue(arr3[j],typearg1);
-						arr.Add(newValue);				
+						object newValue = GetAssignableValue(source[j],elementType);
+						converted.Add(newValue);				
 					}
-					result = arr;
+					result = converted;
 				}
 			}else if (fieldType.IsGenericType && value is ArrayList)
 			{
 				Type[] typefield = fieldType.GetGenericArguments();
 				Type listType = typeof(List<>).MakeGenericType(new Type[]{typefield[0]});
-				IList arr1 = (IList)Activator.CreateInstance(listType);
-				IList arr2 = value as IList;
-				int n = arr2.Count;
+				IList converted = (IList)Activator.CreateInstance(listType);
+				IList source = value as IList;
+				int n = source.Count;
 				for (int j = 0; j < n; j++)
 				{
-					object v = arr2[j];
-					arr1.Add(GetAssignableValue(v, typefield[0]));				
+					object v = source[j];
+					converted.Add(GetAssignableValue(v, typefield[0]));				
 				}
-				result = arr1;
+				result = converted;
 			}else if (fieldType.IsArray && value is ArrayList)
 			{
-				ArrayList arr = (ArrayList)value;
-				Array arr1 = (Array)Activator.CreateInstance(fieldType, arr.Count);
-				for (int j = 0; j < arr.Count; j++)
+				ArrayList source = (ArrayList)value;
+				Array converted = (Array)Activator.CreateInstance(fieldType, source.Count);
+				for (int j = 0; j < source.Count; j++)
 				{
-					arr1.SetValue(arr[j], j);					
+					converted.SetValue(source[j], j);					
 				}
-				result = arr1;
+				result = converted;
 			}
 			return result;
 		} // ConvertArrayType
