@@ -12,10 +12,10 @@ namespace SollaBex.utils
 
 		private Boolean IsLittle;
 		private ByteOrder mOrder;
-		private byte[] a2 = new byte[2];
-		private byte[] a4 = new byte[4];
-		private byte[] a8 = new byte[8];
-		private byte[] a16 = new byte[16];
+		private byte[] bytes2 = new byte[2];
+		private byte[] bytes4 = new byte[4];
+		private byte[] bytes8 = new byte[8];
+		private byte[] bytes16 = new byte[16];
 	
 		public AMFBinaryReader(Stream stream) :base(stream) {
 			// The order is taken from the host, so on little-endian machines every multi-byte read
@@ -40,9 +40,9 @@ namespace SollaBex.utils
 		public override Int16 ReadInt16 ()
 		{			
 			if (this.IsLittle){
-				a2 = this.ReadBytes(2);
-				Array.Reverse(a2);
-				return BitConverter.ToInt16(a2, 0);
+				bytes2 = this.ReadBytes(2);
+				Array.Reverse(bytes2);
+				return BitConverter.ToInt16(bytes2, 0);
 			}else{
 				return base.ReadInt16();
 			}
@@ -52,9 +52,9 @@ namespace SollaBex.utils
 		public override ushort ReadUInt16 ()
 		{
 			if (this.IsLittle){
-				a2 = this.ReadBytes(2);
-				Array.Reverse(a2);
-				return BitConverter.ToUInt16(a2, 0);
+				bytes2 = this.ReadBytes(2);
+				Array.Reverse(bytes2);
+				return BitConverter.ToUInt16(bytes2, 0);
 			}else{
 				return base.ReadUInt16();
 			}
@@ -63,9 +63,9 @@ namespace SollaBex.utils
 		public override Int32 ReadInt32 ()
 		{
 			if (this.IsLittle){
-				a4 = this.ReadBytes(4);
-				Array.Reverse(a4);
-				return BitConverter.ToInt32(a4, 0);
+				bytes4 = this.ReadBytes(4);
+				Array.Reverse(bytes4);
+				return BitConverter.ToInt32(bytes4, 0);
 			}else{
 				return base.ReadInt32();
 			}
@@ -74,9 +74,9 @@ namespace SollaBex.utils
 		public override uint ReadUInt32 ()
 		{
 			if (this.IsLittle){
-				a4 = this.ReadBytes(4);
-				Array.Reverse(a4);
-				return BitConverter.ToUInt32(a4, 0);
+				bytes4 = this.ReadBytes(4);
+				Array.Reverse(bytes4);
+				return BitConverter.ToUInt32(bytes4, 0);
 			}else{
 				return base.ReadUInt32();
 			}
@@ -85,9 +85,9 @@ namespace SollaBex.utils
 		public override Int64 ReadInt64 ()
 		{
 			if (this.IsLittle){
-				a8 = this.ReadBytes(8);
-				Array.Reverse(a8);
-				return BitConverter.ToInt64(a8, 0);
+				bytes8 = this.ReadBytes(8);
+				Array.Reverse(bytes8);
+				return BitConverter.ToInt64(bytes8, 0);
 			}else{
 				return base.ReadInt64();
 			}
@@ -96,9 +96,9 @@ namespace SollaBex.utils
 		public override UInt64 ReadUInt64 ()
 		{
 			if (this.IsLittle){
-				a8 = this.ReadBytes(8);
-				Array.Reverse(a8);
-				return BitConverter.ToUInt64(a8, 0);
+				bytes8 = this.ReadBytes(8);
+				Array.Reverse(bytes8);
+				return BitConverter.ToUInt64(bytes8, 0);
 			}else{
 				return base.ReadUInt64();
 			}
@@ -107,9 +107,9 @@ namespace SollaBex.utils
 		public override Single ReadSingle ()
 		{
 			if (this.IsLittle){
-				a4 = this.ReadBytes(4);
-				Array.Reverse(a4);
-				return BitConverter.ToSingle(a4, 0);
+				bytes4 = this.ReadBytes(4);
+				Array.Reverse(bytes4);
+				return BitConverter.ToSingle(bytes4, 0);
 			}else{
 				return base.ReadSingle();
 			}
@@ -118,9 +118,9 @@ namespace SollaBex.utils
 		public override Double ReadDouble ()
 		{
 			if (this.IsLittle){
-				a8 = this.ReadBytes(8);
-				Array.Reverse(a8);
-				return BitConverter.ToDouble(a8, 0);
+				bytes8 = this.ReadBytes(8);
+				Array.Reverse(bytes8);
+				return BitConverter.ToDouble(bytes8, 0);
 			}else{
 				return base.ReadDouble();
 			}
@@ -129,10 +129,10 @@ namespace SollaBex.utils
 		public override Decimal ReadDecimal ()
 		{
 			if (this.IsLittle){
-				a16 = this.ReadBytes(16);
-				Array.Reverse(a16);
+				bytes16 = this.ReadBytes(16);
+				Array.Reverse(bytes16);
 				// The 16 bytes are reversed as one block, then decoded with a plain BinaryReader.
-				MemoryStream st = new MemoryStream(a16);
+				MemoryStream st = new MemoryStream(bytes16);
 				BinaryReader rw = new BinaryReader(st);
 				return rw.ReadDecimal();
 			}else{

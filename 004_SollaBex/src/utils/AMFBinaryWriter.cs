@@ -40,9 +40,9 @@ namespace SollaBex.utils
 			{
 				// Example: 0x1234 gives bytes 34 12 on a little-endian host; reversed to 12 34,
 				// the base writer then emits them as 12 34.
-				a2 = BitConverter.GetBytes(value);
-				Array.Reverse(a2);
-				base.Write(BitConverter.ToInt16(a2, 0));
+				bytes2 = BitConverter.GetBytes(value);
+				Array.Reverse(bytes2);
+				base.Write(BitConverter.ToInt16(bytes2, 0));
 			}
 			else
 			{
@@ -55,9 +55,9 @@ namespace SollaBex.utils
 		{
 			if (IsLittle)
 			{
-				a2 = BitConverter.GetBytes(value);
-				Array.Reverse(a2);
-				base.Write(BitConverter.ToUInt16(a2, 0));
+				bytes2 = BitConverter.GetBytes(value);
+				Array.Reverse(bytes2);
+				base.Write(BitConverter.ToUInt16(bytes2, 0));
 			}
 			else
 			{
@@ -70,9 +70,9 @@ namespace SollaBex.utils
 		{
 			if (IsLittle)
 			{
-				a4 = BitConverter.GetBytes(value);
-				Array.Reverse(a4);
-				base.Write(BitConverter.ToInt32(a4, 0));
+				bytes4 = BitConverter.GetBytes(value);
+				Array.Reverse(bytes4);
+				base.Write(BitConverter.ToInt32(bytes4, 0));
 			}
 			else
 			{
@@ -85,9 +85,9 @@ namespace SollaBex.utils
 		{
 			if (IsLittle)
 			{
-				a4 = BitConverter.GetBytes(value);
-				Array.Reverse(a4);
-				base.Write(BitConverter.ToUInt32(a4, 0));
+				bytes4 = BitConverter.GetBytes(value);
+				Array.Reverse(bytes4);
+				base.Write(BitConverter.ToUInt32(bytes4, 0));
 			}
 			else
 			{
@@ -100,9 +100,9 @@ namespace SollaBex.utils
 		{
 			if (IsLittle)
 			{
-				a8 = BitConverter.GetBytes(value);
-				Array.Reverse(a8);
-				base.Write(BitConverter.ToInt64(a8, 0));
+				bytes8 = BitConverter.GetBytes(value);
+				Array.Reverse(bytes8);
+				base.Write(BitConverter.ToInt64(bytes8, 0));
 			}
 			else
 			{
@@ -115,9 +115,9 @@ namespace SollaBex.utils
 		{
 			if (IsLittle)
 			{
-				a8 = BitConverter.GetBytes(value);
-				Array.Reverse(a8);
-				base.Write(BitConverter.ToUInt64(a8, 0));
+				bytes8 = BitConverter.GetBytes(value);
+				Array.Reverse(bytes8);
+				base.Write(BitConverter.ToUInt64(bytes8, 0));
 			}
 			else
 			{
@@ -130,9 +130,9 @@ namespace SollaBex.utils
 		{
 			if (IsLittle)
 			{
-				a4 = BitConverter.GetBytes(value);
-				Array.Reverse(a4);
-				base.Write(BitConverter.ToSingle(a4, 0));
+				bytes4 = BitConverter.GetBytes(value);
+				Array.Reverse(bytes4);
+				base.Write(BitConverter.ToSingle(bytes4, 0));
 			}
 			else
 			{
@@ -145,9 +145,9 @@ namespace SollaBex.utils
 		{
 			if (IsLittle)
 			{
-				a8 = BitConverter.GetBytes(value);
-				Array.Reverse(a8);
-				base.Write(BitConverter.ToDouble(a8, 0));
+				bytes8 = BitConverter.GetBytes(value);
+				Array.Reverse(bytes8);
+				base.Write(BitConverter.ToDouble(bytes8, 0));
 			}
 			else
 			{
@@ -165,9 +165,9 @@ namespace SollaBex.utils
 				System.IO.MemoryStream ms = new System.IO.MemoryStream();
 				System.IO.BinaryWriter wr = new System.IO.BinaryWriter(ms);
 				wr.Write(value);
-				a16 = ms.ToArray();
-				Array.Reverse(a16);
-				base.Write(a16);
+				bytes16 = ms.ToArray();
+				Array.Reverse(bytes16);
+				base.Write(bytes16);
 			}
 			else
 			{
@@ -175,7 +175,7 @@ namespace SollaBex.utils
 			}
 		}
 		//---
-		private byte[] a2 = new byte[2], a4 = new byte[4], a8 = new byte[8], a16 = new byte[16];
+		private byte[] bytes2 = new byte[2], bytes4 = new byte[4], bytes8 = new byte[8], bytes16 = new byte[16];
 		//---
 	}
 }
