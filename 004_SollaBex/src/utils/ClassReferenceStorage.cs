@@ -26,7 +26,7 @@ namespace  SollaBex.utils
 		public short getClassReferenceId(ClassReference classRef)
 		{
 			IdentityWrapper identWrapper = new IdentityWrapper(classRef);
-			return (short)classReferences[identWrapper];
+			return classReferences[identWrapper];
 		}
 		
 		public ClassReference getClassReference(short refId)
