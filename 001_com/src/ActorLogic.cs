@@ -439,7 +439,7 @@ public class ActorLogic : MonoBehaviour
         // Only solid colliders on the layer named by the template, and without a UIEventListener,
         // become default touch targets. If none match, no DefaultInteraction is added at all, so
         // GetInteraction for that template returns null.
-        Collider[] colliders = m_ActorBundleLoader.DataMesh.m_Animator.GetComponentsInChildren<Collider>() as Collider[];
+        Collider[] colliders = m_ActorBundleLoader.DataMesh.m_Animator.GetComponentsInChildren<Collider>();
         int defaultLayer;
 
         // NameToLayer returns -1 for an unknown layer name, which no GameObject layer equals, so

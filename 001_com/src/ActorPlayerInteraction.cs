@@ -63,7 +63,7 @@ public class ActorPlayerInteraction : MonoBehaviour
         m_EnvironmentLayerMask = LayerMask.GetMask("Environment", "ActorInteractionAndOreCollision");
         // Assumes a scene object named DragSpringJoint exists; every creature shares that one
         // joint.
-        m_DragJoint = GameObject.Find("DragSpringJoint").GetComponent<DragJoint>() as DragJoint;
+        m_DragJoint = GameObject.Find("DragSpringJoint").GetComponent<DragJoint>();
         m_NeedSystem = gameObject.GetComponent<NeedSystem>();
         m_RealHangingSFXName = string.Format(HANGING_SFX_NAME, aCharUniqueName);
 
@@ -371,7 +371,7 @@ public class ActorPlayerInteraction : MonoBehaviour
                 ApplyExplosion( hit.point );
                 if(!string.IsNullOrEmpty( m_LandingFxName ))
                 {
-                    RockManager.Instance.GetPoolGroup(PoolGroupName.FX).Spawn( m_LandingFxName, hit.point, (Transform)null);
+                    RockManager.Instance.GetPoolGroup(PoolGroupName.FX).Spawn( m_LandingFxName, hit.point, null);
                 }
             }
         }

@@ -168,7 +168,7 @@ public class BTAnimController : MonoBehaviour
                 // Dinotrux characters get their own walk loop; every other character type uses the
                 // tortool loop.
                 ESoundFX lwalkFx = (lTChar.typeItem == ((int) ETypeItem.DINOTRUX)) ? ESoundFX.TY_FORWARD_MOTION_SFX : ESoundFX.REVVIT_WALKING_PLACEHOLDER;
-                AudioObject lwalkObj = BelmeZa.MonoSingleton<BelmeZa.AudioManager>.Instance.PlaySound(lwalkFx.ToString(), 1.0f, 0.0f, 0.0f) as AudioObject;
+                AudioObject lwalkObj = BelmeZa.MonoSingleton<BelmeZa.AudioManager>.Instance.PlaySound(lwalkFx.ToString(), 1.0f, 0.0f, 0.0f);
                 if (lwalkObj != null)
                 {
                     m_WalkSound = lwalkObj.audio;

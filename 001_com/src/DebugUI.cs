@@ -47,7 +47,7 @@ public class DebugUI : UIScreen
 			if (m_Timeleft <= 0.0)
 			{
 				//accum of frames divided frames count
-				float fps = (float)m_Accum / (float)m_Frames;
+				float fps = m_Accum / (float)m_Frames;
 				string format = string.Format("{0:F2} FPS",fps);
 
 				//set label text to format string

@@ -47,7 +47,7 @@ public class RockDetection : MonoBehaviour
         foreach (GameObject rock in existingRocks)
         {
             // Every entry in ExistingRocks must carry a Rock component, or the next line throws.
-            Rock rockScript = rock.GetComponent<Rock>() as Rock;
+            Rock rockScript = rock.GetComponent<Rock>();
             // Only rocks that are not free to move (held) count as detected.
             bool freeToMove = rockScript.IsRockFreeToMove;
             //Check if the rock is not free to move, that the rock is not already handled (in our saved list of detected rocks)

@@ -42,9 +42,8 @@ public static class TCommonItemHelper
 		{
 			if( aListType.Contains( _RivalItem.typeItem ) )
 			{
-				// The cast only compiles because TRival is a TCharacter, which lets rivals share
-				// the returned list.
-				_ListReturned.Add( ( TCharacter )_RivalItem );
+				// TRival is a TCharacter, which lets rivals share the returned list.
+				_ListReturned.Add( _RivalItem );
 			}
 		}
 		
@@ -75,7 +74,7 @@ public static class TCommonItemHelper
 		
 		foreach( T _DecorItem in _ExtendList )
 		{
-			_ListReturned.Add( ( TDecor )_DecorItem );
+			_ListReturned.Add( _DecorItem );
 		}
 		
 		return _ListReturned;
@@ -194,7 +193,7 @@ public static class TCommonItemHelper
 		{
 			if( _ExtendItem.Name == aName )
 			{
-				return ( TDecor )_ExtendItem;
+				return _ExtendItem;
 			}
 		}
 		

@@ -43,7 +43,7 @@ public class TouchHoldTextureAnimInteraction : TouchHoldInteraction {
             // The looping sound is created only once; a later hold during the ease-out reuses the
             // same source instead of stacking a second loop.
             if (!string.IsNullOrEmpty(GetInteractionHoldInfo().soundFX) && m_SoundFX == null) {
-                AudioObject loopingSFX = BelmeZa.MonoSingleton<BelmeZa.AudioManager>.Instance.PlaySound(GetInteractionHoldInfo().soundFX, 1.0f, 0.0f, 0.0f) as AudioObject;
+                AudioObject loopingSFX = BelmeZa.MonoSingleton<BelmeZa.AudioManager>.Instance.PlaySound(GetInteractionHoldInfo().soundFX, 1.0f, 0.0f, 0.0f);
                 if (loopingSFX != null) {
                     loopingSFX.audio.loop = true;
                     m_SoundFX = loopingSFX.audio;

@@ -84,8 +84,8 @@ public class TutorialStep03 : TutorialStep
 
 		m_RevvitAnchor = TutoManager.GetAnchor(ETutorialAnchorId.GARAGE_INTERIOR_TYRUX_INTERACTION_ANCHOR);
 		m_GarageInteriorLevelController = MonoSingleton<GarageInteriorLevelController>.Instance;
-		// Null if m_DinoLoader is not an ActorLogic, and DoStep would then fail on the load check.
-		m_Tyrux = m_GarageInteriorLevelController.m_DinoLoader as ActorLogic;
+		// Null if m_DinoLoader is not set, and DoStep would then fail on the load check.
+		m_Tyrux = m_GarageInteriorLevelController.m_DinoLoader;
 		StartCoroutine(DoStep());
 	}
 
@@ -156,7 +156,7 @@ public class TutorialStep03 : TutorialStep
 			{
 				// An int overload of Random.Range excludes the maximum, so the index covers 0 to
 				// Count - 1.
-				yield return TutoManager.RevvitSay(m_RandomVoiceOver[(int) UnityEngine.Random.Range(0, m_RandomVoiceOver.Count)].ToString());
+				yield return TutoManager.RevvitSay(m_RandomVoiceOver[UnityEngine.Random.Range(0, m_RandomVoiceOver.Count)].ToString());
 			}
 
 			else

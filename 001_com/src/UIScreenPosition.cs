@@ -4,8 +4,8 @@ public static class UIScreenPosition {
 	
 	public static Vector3 GetScreenPosition(UIRoot aUIRoot, Vector3 aPosition) {
 		Vector3 pos = Camera.main.WorldToScreenPoint(aPosition);
-		int realWidth = (int)Camera.main.pixelWidth;
-		int realHeight = (int)Camera.main.pixelHeight;
+		int realWidth = Camera.main.pixelWidth;
+		int realHeight = Camera.main.pixelHeight;
 		
 		float realRatio = (float)realWidth / realHeight;
 		int h = aUIRoot.manualHeight;

@@ -31,7 +31,7 @@ namespace BelmeZa
 
 		public IAtlasIgloo GetAtlas
 		{
-			get { return Atlas as IAtlasIgloo; }
+			get { return Atlas; }
 		}
 
 		public string HighlightSpriteName

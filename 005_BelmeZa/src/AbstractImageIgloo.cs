@@ -63,7 +63,7 @@ namespace BelmeZa
 
 		public IAtlasIgloo GetAtlas
 		{
-			get { return Atlas as IAtlasIgloo; }
+			get { return Atlas; }
 		}
 
 		public void DisableAtlasSelection()

@@ -217,7 +217,7 @@ namespace BelmeZa
 
             // If nothing is found, the cached field stays null, so the lookup is retried on the
             // next call.
-            m_IScrollList = Get<T>(m_FunctionalitiesContainer) as IVirtualScrollListController;
+            m_IScrollList = Get<T>(m_FunctionalitiesContainer);
             return (T) m_IScrollList;
         }
 
@@ -232,7 +232,7 @@ namespace BelmeZa
                 return (T) m_IViewport;
             }
 
-            m_IViewport = Get<T>(m_FunctionalitiesContainer) as IScrollListViewport;
+            m_IViewport = Get<T>(m_FunctionalitiesContainer);
             return (T) m_IViewport;
         }
         
@@ -247,7 +247,7 @@ namespace BelmeZa
                 return (T) m_IItemContainer;
             }
 
-            m_IItemContainer = Get<T>(m_FunctionalitiesContainer) as IVirtualScrollListItemContainer;
+            m_IItemContainer = Get<T>(m_FunctionalitiesContainer);
             return (T) m_IItemContainer;
         }
 
@@ -262,7 +262,7 @@ namespace BelmeZa
                 return (T) m_IScroller;
             }
 
-            m_IScroller = Get<T>(m_FunctionalitiesContainer) as IVirtualScrollerController;
+            m_IScroller = Get<T>(m_FunctionalitiesContainer);
             return (T) m_IScroller;
         }
 
@@ -296,7 +296,7 @@ namespace BelmeZa
 
             // The mouse wheel is looked up on its own GameObject rather than on the
             // functionalities container.
-            m_IMouseWheel = Get<T>(m_MouseWheelController) as IMouseWheelController;
+            m_IMouseWheel = Get<T>(m_MouseWheelController);
             return (T) m_IMouseWheel;
         }
 
@@ -317,7 +317,7 @@ namespace BelmeZa
                 return (T) m_IScrollbar;
             }
 
-            m_IScrollbar = Get<T>(m_Scrollbar) as IVirtualScrollbar;
+            m_IScrollbar = Get<T>(m_Scrollbar);
             return (T) m_IScrollbar;
         }
 

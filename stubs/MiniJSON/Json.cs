@@ -44,7 +44,7 @@ namespace MiniJSON
 					return list;
 				case JTokenType.Integer:
 					object v = ((JValue)token).Value;
-					return v is long ? v : (object)(double)token;
+					return v is long ? v : (double)token;
 				case JTokenType.Float: return (double)token;
 				case JTokenType.String: return (string)token;
 				case JTokenType.Boolean: return (bool)token;

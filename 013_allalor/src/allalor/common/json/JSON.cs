@@ -62,7 +62,7 @@ namespace allalor.common.json
       T obj = null;
       // AssertSuccess throws when deserialization fails, so a failure never silently returns null.
       Serializer.TryDeserialize<T> (data, ref obj).AssertSuccess ();
-      return (T)obj;
+      return obj;
     }
 
     public static object FromJson (string json, Type objectType)
