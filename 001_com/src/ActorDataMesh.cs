@@ -42,8 +42,7 @@ public class ActorDataMesh : MonoBehaviour
 	{
 		// Returns null when no entry exists for the part; the first match wins when there are
 		// duplicates.
-		BodyPartBoneAssociation result = m_BodyPartAssociation.Find((BodyPartBoneAssociation X) => X.m_BodyPartType == aBodyPartType);
-		return result;
+		return m_BodyPartAssociation.Find((BodyPartBoneAssociation X) => X.m_BodyPartType == aBodyPartType);
 	}
 
 	public float GetDetectionRangForBodyPart(EBodyPartType aBodyPartType)

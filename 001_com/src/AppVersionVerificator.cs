@@ -27,8 +27,7 @@ public class AppVersionVerificator
             return true;
         }
 
-        bool isCurrentVersionEqual = IsVersionEqual(currentVInfo, latestVInfo);
-        return isCurrentVersionEqual;        
+        return IsVersionEqual(currentVInfo, latestVInfo);
     }
 
     /// <summary>
@@ -50,9 +49,7 @@ public class AppVersionVerificator
 
         List<VersionInfo> versions = appVersion.androidVersions;
 
-        VersionInfo versionInfo = versions.Find(x => x.major == major && x.minor == minor && x.revision == revision);
-
-        return versionInfo;
+        return versions.Find(x => x.major == major && x.minor == minor && x.revision == revision);
     }
 
     public static VersionInfo LatestVersionInfo {

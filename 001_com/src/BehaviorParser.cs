@@ -33,9 +33,7 @@ public class BehaviorParser : BelmeZa.MonoSingleton<BehaviorParser>
 		BlackBoardProject blackboard = CreateBlackBoard(behaviorTree, aActor);
 		
 		// Create Behavior tree node
-		BehaviorRoot rootBehavior = (BehaviorRoot)CreateBTNodes(behaviorTree.rootNode, blackboard, null);
-		
-		return rootBehavior;
+		return (BehaviorRoot)CreateBTNodes(behaviorTree.rootNode, blackboard, null);
 	}
 
 	/// <summary>

@@ -14,8 +14,7 @@ public static class CameraUtil
         float vertHalfFov = Mathf.Tan(vertFov * 0.5f);
         float horizHalfFov = Mathf.Atan(vertHalfFov * aCam.aspect);
         float horizFov = horizHalfFov * 2f;
-        float horizFovDeg = horizFov * Mathf.Rad2Deg;
-        return horizFovDeg;
+        return horizFov * Mathf.Rad2Deg;
     }
 
     public static float GetHalfHorizFOV(Camera aCam)

@@ -12,9 +12,7 @@ public class CheatDisplayText : AbstractCheat
 
 	public static CheatDisplayText Create(string aTitle)
 	{
-		CheatDisplayText lCheat = new CheatDisplayText(aTitle);
-
-		return lCheat;
+		return new CheatDisplayText(aTitle);
 	}
 
 	public override ECheatType CheatType

@@ -132,21 +132,16 @@ public class DSPManager : MonoSingleton<DSPManager>
 	{
 		// Example: client id "abc" at timestamp 1500000000 gives the nonce "abc_1500000000". Two
 		// requests within the same second get the same nonce unless a suffix is added.
-		string nonce = CurrentClientId + REQUEST_SEPARATOR + a_TimeStamp;
-
-		return nonce;
+		return CurrentClientId + REQUEST_SEPARATOR + a_TimeStamp;
 	}
 	private string CreateRequestBaseUrl(string aHttpRequestServiceUrl)
 	{
-		string url = CurrentBaseUrl + API_PART + aHttpRequestServiceUrl;
-
-		return url;
+		return CurrentBaseUrl + API_PART + aHttpRequestServiceUrl;
 	}
 	private string CreateRequestAppId()
 	{
 		// GET /api/v1/ApplicationService/applications/{ApplicationId}
-		string urlApplicationId = CreateRequestBaseUrl("ApplicationService/applications/" + CurrentClientId);
-		return urlApplicationId;
+		return CreateRequestBaseUrl("ApplicationService/applications/" + CurrentClientId);
 	}
 	/// <summary>
 	/// Builds the MAC Authorization header. aHttpRequestServiceUrl is signed exactly as passed, so
@@ -166,12 +161,11 @@ public class DSPManager : MonoSingleton<DSPManager>
 			aHttpRequestServiceUrl,
 			new Uri(CurrentBaseUrl).Host,
 			new Uri(CurrentBaseUrl).Port.ToString());
-		string authorizationString = string.Format("MAC id=\"{0}\",ts=\"{1}\",nonce=\"{2}\",mac=\"{3}\"",
+		return string.Format("MAC id=\"{0}\",ts=\"{1}\",nonce=\"{2}\",mac=\"{3}\"",
 			CurrentClientId,
 			mTimeStamp,
 			mNonce,
 			macSignedRequest);
-		return authorizationString;
 	}
 	#endregion
 
@@ -281,9 +275,7 @@ public class DSPManager : MonoSingleton<DSPManager>
 		// HMAC-SHA1 keyed with the UTF-8 client secret, sent as Base64.
 		HMACSHA1 hmac = new HMACSHA1(Encoding.UTF8.GetBytes(aSecretKey));
 		byte[] hash = hmac.ComputeHash(Encoding.UTF8.GetBytes(normalizedRequest));
-		string macString = Convert.ToBase64String(hash);
-
-		return macString;
+		return Convert.ToBase64String(hash);
 	}
 
 	/// <summary>

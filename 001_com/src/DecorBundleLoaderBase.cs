@@ -228,8 +228,7 @@ public class DecorBundleLoaderBase : MonoRdataCache
 
     public static DecorBundleLoaderBase CreateDecorBundleLoaderEmpty(GameObject aGameObject)
     {
-        DecorBundleLoaderBase decorBundleLoader = aGameObject.AddComponent<DecorBundleLoaderBase>(); ;
-        return decorBundleLoader;
+        return aGameObject.AddComponent<DecorBundleLoaderBase>();
     }
 
     void OnDecorPress()

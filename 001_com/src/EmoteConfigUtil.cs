@@ -13,8 +13,7 @@ public class EmoteConfigUtil {
 		// matches.
 		var l_templateCache = allalor.common.patterns.Singleton<TemplateManager>.Instance.TemplateCache;
 		List<TEmote> l_emoteObjects = l_templateCache.GetByType<TEmote>();
-		TEmote l_emotePart = l_emoteObjects.Find(x => x.stateName == aState);
-		return l_emotePart;
+		return l_emoteObjects.Find(x => x.stateName == aState);
 	}
 
     /**

@@ -132,8 +132,7 @@ public class MakeScreenColliders : MonoBehaviour
         // hfov = 2 * atan(tan(vfov / 2) * aspect); with a vfov of 60 and aspect 16/9 this gives
         // about 91.5 degrees.
         float hfovInRad = Mathf.Atan(Mathf.Tan(vfovInRad * 0.5f) * camera.aspect) * 2;
-        float hfov = hfovInRad * Mathf.Rad2Deg;
-        return hfov;
+        return hfovInRad * Mathf.Rad2Deg;
     }
 
     enum ScreenPoint 

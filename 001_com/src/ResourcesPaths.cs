@@ -146,13 +146,11 @@ public class ResourcesPaths
 	/// <returns>Character mesh path</returns>
 	private static string CreateCharacterMeshPath(string aTypeFolder, TActor aActor)
 	{
-		string result = string.Format(
+		return string.Format(
 			CHARACTER_MESH_PATH,
 			aTypeFolder,
 			aActor.modelName
 		) ;
-		
-		return result;
 	}
 	
 	/// <summary>
@@ -165,14 +163,12 @@ public class ResourcesPaths
 	{
 		// The folder comes from modelName and the file from Name, so actors sharing a modelName
 		// share one folder and differ only by skin file.
-		string result = string.Format(
+		return string.Format(
 			CHARACTER_DATA_INFO_PATH,
 			aTypeFolder,
 			aActor.modelName,
 			aActor.Name
 		) ;
-		
-		return result;
 	}
 	
 	/// <summary>
@@ -186,14 +182,12 @@ public class ResourcesPaths
 	{
 		// The file name comes from the body part config's iconPath, not from the enum name.
 		BodyPartConfigInfo info = TBodyPartConfigHelper.GetInfoByType(aBodyPartType);
-		string result = string.Format(
+		return string.Format(
 			CHARACTER_BODY_PART_ICON_PATH,
 			aTypeFolder,
 			aCharacterName,
 			info.iconPath
 		) ;
-		
-		return result;
 	}
 
 	/// <summary>
@@ -276,13 +270,11 @@ public class ResourcesPaths
 		
 		// An Unknown type is not rejected; it becomes the folder name, e.g.
 		// "Decor/Unknown/Rock01/DataMesh".
-		string result = string.Format(
+		return string.Format(
 			DECOR_MESH_PATH,
 			decorType.ToString(),
 			aDecor.Name
 		) ;
-		
-		return result;
 	}
 	
 	/// <summary>
@@ -300,13 +292,11 @@ public class ResourcesPaths
 			return string.Empty;
 		}
 		
-		string result = string.Format(
+		return string.Format(
 			DECOR_TEXTURE_PATH,
 			decorType.ToString(),
 			aDecor.Name
 		) ;
-		
-		return result;
 	}
 
 	/// <summary>

@@ -704,9 +704,7 @@ public class RockFunction : BehaviorFunctionBase
 		FocusRockInfo lFocusRock = m_BlackBoard.GetValue(EBlackboardInformation.FOCUS_ROCK) as FocusRockInfo;
 		
 		Vector3 lVec = lFocusRock.Rock.transform.position - CurrentActor.transform.position;
-		float lDot = Vector3.Dot(lVec, CurrentActor.transform.forward);
-		
-		return lDot;
+		return Vector3.Dot(lVec, CurrentActor.transform.forward);
 	}
 	
 	public EBehaviorStatus FocusFarthestValidDrop()

@@ -150,9 +150,7 @@ public class RockInitializer : MonoBehaviour {
 
             if ( lRockSettings != null)
             {
-                Vector3 lRockScale  = new Vector3( lRockSettings.scale.x, lRockSettings.scale.y, lRockSettings.scale.z );
-
-                return lRockScale;
+                return new Vector3( lRockSettings.scale.x, lRockSettings.scale.y, lRockSettings.scale.z );
             }
         }
 

@@ -218,7 +218,6 @@ public class StatusDisplay : MonoBehaviour
     public Vector3 GetBarScreenPosition()
     {
         // Uses the panel camera set in Init, so Init must run first.
-        var pos = m_Panel.mCam.WorldToScreenPoint(m_XPAnchor.transform.position);
-        return pos;
+        return m_Panel.mCam.WorldToScreenPoint(m_XPAnchor.transform.position);
     }
 }

@@ -11,7 +11,6 @@ public class Tutorial01 : Tutorial
 	{	
 		// Only starts once the main screen is registered with the manager; returns false until
 		// then.
-		bool l_bMainScreenDisplayed = TutorialManager.Instance.GetScreen(ETutorialScreenId.MAIN_SCREEN) != null;
-		return l_bMainScreenDisplayed;
+		return TutorialManager.Instance.GetScreen(ETutorialScreenId.MAIN_SCREEN) != null;
 	}
 }

@@ -56,8 +56,7 @@ public class TutorialStep03 : TutorialStep
 	/// <returns><c>true</c> if this instance can start; otherwise, <c>false</c>.</returns>
 	public override bool CanStart()
 	{
-		bool valid = (TutoManager.GetScreen(ETutorialScreenId.GARAGE_INTERIOR_INTERACTION) != null);
-		return valid;
+		return (TutoManager.GetScreen(ETutorialScreenId.GARAGE_INTERIOR_INTERACTION) != null);
 	}
 	
 	/// <summary>

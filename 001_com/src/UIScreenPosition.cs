@@ -17,8 +17,7 @@ public static class UIScreenPosition {
 		int currentX = (int)pos.x*w/realWidth - hW;
 		int currentY = (int)pos.y*h/realHeight - hH;
 
-		Vector3 result = new Vector3(currentX, currentY, 0);
-		return result;
+		return new Vector3(currentX, currentY, 0);
 	}
 	
 }

@@ -379,9 +379,7 @@ using Object = UnityEngine.Object;
 			catch {
 				rootNamespace = aType.Name;
 			}
-			var format = rootNamespace + (string.IsNullOrEmpty(aName) ? "" : "." + aName);
-
-			return format;
+			return rootNamespace + (string.IsNullOrEmpty(aName) ? "" : "." + aName);
 		}
 		#endregion UTILITIES
 	}

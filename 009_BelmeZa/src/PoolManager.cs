@@ -118,9 +118,7 @@ namespace BelmeZa
 				CreateNewPoolGroup(aPoolGroupName);
 			}
 			
-			PoolGroup lInstance = m_PoolGroups[aPoolGroupName];
-			
-			return lInstance;
+			return m_PoolGroups[aPoolGroupName];
 		}
 
 		[Obsolete("Use DestroyPoolGroup(PoolGroup) instead")]

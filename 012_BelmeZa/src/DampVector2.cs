@@ -125,39 +125,33 @@ namespace BelmeZa
 
         public static Vector2 GetDampingForMomentum(Vector2 aMomentum, Vector2 aDamping)
         {
-            Vector2 result = new Vector2()
+            return new Vector2()
             {
                 x = aMomentum.x > 0 ? -Mathf.Abs(aDamping.x) : Mathf.Abs(aDamping.x),
                 y = aMomentum.y > 0 ? -Mathf.Abs(aDamping.y) : Mathf.Abs(aDamping.y)
             };
-
-            return result;
         }
 
         public static Vector2 GetTarget(Vector2 aMomentum, Vector2 aDamping, float aStartTime, Vector2 aCurrentValue)
         {
             var damping = GetDampingForMomentum(aMomentum, aDamping);
 
-            Vector2 result = new Vector2()
+            return new Vector2()
             {
                 x = DampFloat.GetTarget(aMomentum.x, damping.x, aStartTime, aCurrentValue.x),
                 y = DampFloat.GetTarget(aMomentum.y, damping.y, aStartTime, aCurrentValue.y)
             };
-
-            return result;
         }
 
         public static Vector2 GetDampingToReachTarget(Vector2 aMomentum, Vector2 aDamping, float aStartTime, float aEndTime, Vector2 aStartValue, Vector2 aEndValue)
         {
             // return value: w
 
-            Vector2 result = new Vector2()
+            return new Vector2()
             {
                 x = DampFloat.GetDampingToReachTarget(aMomentum.x, aDamping.x, aStartTime, aEndTime, aStartValue.x, aEndValue.x),
                 y = DampFloat.GetDampingToReachTarget(aMomentum.y, aDamping.y, aStartTime, aEndTime, aStartValue.y, aEndValue.y)
             };
-
-            return result;
         }
     }
 }

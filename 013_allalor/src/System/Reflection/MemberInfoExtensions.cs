@@ -18,9 +18,7 @@ namespace System.Reflection
         {
             // The cast cannot fail, because the lookup filters on typeof(T), and a null result
             // stays null.
-            T attribute = (T)GetCustomAttribute(memberInfo, typeof(T), inherit);
-            
-            return attribute;
+            return (T)GetCustomAttribute(memberInfo, typeof(T), inherit);
         }
 
         /// <summary>

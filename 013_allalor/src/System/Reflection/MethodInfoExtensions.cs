@@ -24,9 +24,7 @@ namespace System.Reflection
             ParameterInfo[] parameterInfoArray = methodInfo.GetParameters();
             // The types come in declaration order; a method with no parameters gives an empty
             // array, never null.
-            Type[] types = Array.ConvertAll(parameterInfoArray, pi => pi.ParameterType);
-
-            return types;
+            return Array.ConvertAll(parameterInfoArray, pi => pi.ParameterType);
         }
 
         /// <summary>

@@ -26,14 +26,12 @@ namespace allalor.common.objectutils
     /// </summary>
     public static T Clone<T>(T obj) where T : class
     {
-      T result = (T) CloneImpl(obj, BindingFlags.Public | BindingFlags.Instance);
-      return result;
+      return (T) CloneImpl(obj, BindingFlags.Public | BindingFlags.Instance);
     }
 
     public static T Clone<T>(T obj, BindingFlags bindingAttr) where T : class
     {
-      T result = (T) CloneImpl(obj, bindingAttr);
-      return result;
+      return (T) CloneImpl(obj, bindingAttr);
     }
 
     private static object CloneImpl(object obj, BindingFlags bindingAttr)
