@@ -38,7 +38,6 @@ public class GarageInteriorOreGiver : MonoBehaviour
 
     private void SetOreShadow(GameObject aOreGO, bool aIsEnable)
     {
-        BlobShadowRock lBlobShadow = aOreGO.GetComponentInChildren<BlobShadowRock>();
     }
 
     public void DeleteSpawnedOre()

@@ -270,7 +270,7 @@ public class GaragePlayAreaLevelController : MonoSingleton<GaragePlayAreaLevelCo
     {
         if(m_RockSpawner != null)
         {
-            GameObject lOreRock = m_RockSpawner.SpawnRandom();
+            m_RockSpawner.SpawnRandom();
         }
     }
 

@@ -56,8 +56,6 @@ public class TailBumpBehavior : BehaviorFunctionBase
 		string characterName = CurrentActor.CharacterUniqueName;
 		if(characterName == "Tyrux")
 		{
-			Actor revvit = ActorManager.Instance.GetReptoolActor();
-			
 			//if player has already picked up the reptool, there is no needt to do the tailbump.
 			if(!IsPickedByPlayer(ETypeItem.REPTOOL))
 			{
@@ -347,8 +345,6 @@ public class TailBumpBehavior : BehaviorFunctionBase
 
 	private void RotateTyrux()
 	{
-		Actor ty = ActorManager.Instance.GetActorOfType(ETypeItem.DINOTRUX);
-
 		Quaternion target = GameObject.Find("Dinotrux_Generic_Position").transform.rotation;
 		// Turns by at most angularSpeed times the frame time in degrees each tick. For example,
 		// 120 degrees per second at 0.02 seconds is 2.4 degrees per tick.
@@ -429,7 +425,6 @@ public class TailBumpBehavior : BehaviorFunctionBase
 	{
 		Actor ty = ActorManager.Instance.GetActorOfType(ETypeItem.DINOTRUX);
 		GameObject boneAnchor = ty.ActorDataMesh.m_TailBumpAnchor;
-		Quaternion target = boneAnchor.transform.rotation;
 		
 		if(CurrentActor.transform.rotation == boneAnchor.transform.rotation)
 		{

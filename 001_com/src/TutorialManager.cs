@@ -518,7 +518,7 @@ public class TutorialManager : MonoSingleton<TutorialManager>
         {
             if (m_RevvitAnchor != null)
             {
-                Vector3 pos = new Vector3();
+                Vector3 pos;
 
                 if (m_RevvitAnchor.GetComponent<TutorialAnchor>().m_BubbleAnchor != null)
                 {
