@@ -8,8 +8,7 @@ namespace System
     {
         public static string GetClassAlias(this Type type)
         {
-            string className = AssemblyTypeUtil.GetRegisteredClassName(type);
-            return className;
+            return AssemblyTypeUtil.GetRegisteredClassName(type);
         }
 
         public static bool IsStruct(this Type type)

@@ -18,8 +18,7 @@ namespace System.Reflection
         {
             MethodInfo getter = propertyInfo.GetGetMethod();
             ParameterInfo[] indexParameters = getter.GetParameters();
-            bool multiDimensional = (indexParameters.Length > 0);
-            return multiDimensional;
+            return (indexParameters.Length > 0);
         }
     }
 }
