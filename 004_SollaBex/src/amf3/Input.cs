@@ -786,7 +786,7 @@ namespace SollaBex.amf3
 		
 		public static string getString(AMFBinaryReader buf) 
 		{
-			int length = buf.ReadInt16();
+			int length = buf.ReadUInt16();
 			return AMF3.CHARSET.GetString(buf.ReadBytes(length));
 			
 		}
