@@ -94,11 +94,7 @@ public class BootTests : IDisposable
 	[Fact]
 	public void ANewerAppVersionPromptsForTheUpdateAndTheBootGoesOnAfterItsButton()
 	{
-		string cdn = Path.Combine(m_Root, "cdn");
-		CopyFolder(CdnFolder(), cdn);
-		string versions = Path.Combine(cdn, "census", "3", "versions.json");
-		File.WriteAllText(versions, File.ReadAllText(versions).Replace("\"androidVersions\":[", "\"androidVersions\":[{\"major\":1,\"minor\":1,\"revision\":0,\"released\":true},"));
-		using (FolderServer server = new FolderServer(cdn))
+		using (FolderServer server = new FolderServer(CdnListingVersion11First(true)))
 		{
 			Cdn.m_CDNTemplate = server.Url;
 			StandInEngine.LoadScene(Program.FIRST_SCENE);
@@ -138,17 +134,22 @@ public class BootTests : IDisposable
 	[Fact]
 	public void AnUnreleasedVersionListedFirstPromptsForNoUpdate()
 	{
+		using (FolderServer server = new FolderServer(CdnListingVersion11First(false)))
+		{
+			Cdn.m_CDNTemplate = server.Url;
+			Assert.True(BootToTitle());
+			Assert.Null(ScreenManager.Instance.GetComponentInChildren<ConfirmMessagePopupSceen>());
+		}
+	}
+
+	// A copy of the shipped CDN whose version list names 1.1, released or not, before the app's own 1.0.
+	private string CdnListingVersion11First(bool aReleased)
+	{
 		string cdn = Path.Combine(m_Root, "cdn");
 		CopyFolder(CdnFolder(), cdn);
 		string versions = Path.Combine(cdn, "census", "3", "versions.json");
-		File.WriteAllText(versions, File.ReadAllText(versions).Replace("\"androidVersions\":[", "\"androidVersions\":[{\"major\":1,\"minor\":1,\"revision\":0,\"released\":false},"));
-		using (FolderServer server = new FolderServer(cdn))
-		{
-			Cdn.m_CDNTemplate = server.Url;
-			StandInEngine.LoadScene(Program.FIRST_SCENE);
-			Assert.True(StandInEngine.RunUntil(() => StandInEngine.LoadedScene == "TitleScreen", MAX_FRAMES));
-			Assert.Null(ScreenManager.Instance.GetComponentInChildren<ConfirmMessagePopupSceen>());
-		}
+		File.WriteAllText(versions, File.ReadAllText(versions).Replace("\"androidVersions\":[", "\"androidVersions\":[{\"major\":1,\"minor\":1,\"revision\":0,\"released\":" + (aReleased ? "true" : "false") + "},"));
+		return cdn;
 	}
 
 	private static void CopyFolder(string aFrom, string aTo)
