@@ -239,13 +239,14 @@ public class DSPManager : MonoSingleton<DSPManager>
 		}
 		else
 		{
-			// response is read here without a null check, so a request that failed before any
-			// response arrived can throw inside the coroutine.
-			Debug.Log("DSPSendRequest Exception! r.response.status = " + aRequest.response.status);
-			HTTP.Response response = aRequest.response;
-			Debug.Log(response.status);
-			Debug.Log(response.headers.Get("Content-Type"));
-			Debug.Log(response.Text);
+			if (aRequest.response != null)
+			{
+				Debug.Log("DSPSendRequest Exception! r.response.status = " + aRequest.response.status);
+				HTTP.Response response = aRequest.response;
+				Debug.Log(response.status);
+				Debug.Log(response.headers.Get("Content-Type"));
+				Debug.Log(response.Text);
+			}
 			if (aCallback != null)
 			{
 				aCallback(false, Localizer.GetString(LocalizationContent_DSP.DSP_SEND_REQUEST_EXCEPTION), ResultCode.No_Code);
@@ -362,8 +363,8 @@ public class DSPManager : MonoSingleton<DSPManager>
 				Debug.LogError("Error! aWww.error = " + aWww.error);
 				if (aCallback != null)
 				{
-					// Only 401 and 403 produce a callback; any other error leaves the caller
-					// without a reply.
+					// 401 and 403 have their own messages; any other error (a server error, no
+					// answer) is a failed request.
 					if (aWww.error.StartsWith("401"))
 					{
 						aCallback(false, Localizer.GetString(LocalizationContent_DSP.DSP_LOGIN_FAILED_PASSWORD_ERROR), ResultCode.Username_Password_Error);
@@ -372,7 +373,10 @@ public class DSPManager : MonoSingleton<DSPManager>
 					{
 						aCallback(false, Localizer.GetString(LocalizationContent_DSP.DSP_LOGIN_FAILED_PENDING), ResultCode.Pending_Approval);
 					}
-					
+					else
+					{
+						aCallback(false, Localizer.GetString(LocalizationContent_DSP.DSP_SEND_REQUEST_EXCEPTION), ResultCode.No_Code);
+					}
 				}
 			}
 		}));
@@ -430,11 +434,14 @@ public class DSPManager : MonoSingleton<DSPManager>
 		}
 		else
 		{
-			Debug.Log("DSPRevokeTokenRequest Exception! r.response.status = " + aRequest.response.status);
-			HTTP.Response response = aRequest.response;
-			Debug.Log(response.status);
-			Debug.Log(response.headers.Get("Content-Type"));
-			Debug.Log(response.Text);
+			if (aRequest.response != null)
+			{
+				Debug.Log("DSPRevokeTokenRequest Exception! r.response.status = " + aRequest.response.status);
+				HTTP.Response response = aRequest.response;
+				Debug.Log(response.status);
+				Debug.Log(response.headers.Get("Content-Type"));
+				Debug.Log(response.Text);
+			}
 			if (aCallback != null)
 			{
 				aCallback(false, Localizer.GetString(LocalizationContent_DSP.DSP_TOKEN_UPDATE_FAILED), ResultCode.No_Code);
@@ -583,11 +590,14 @@ public class DSPManager : MonoSingleton<DSPManager>
 		}
 		else
 		{
-			Debug.Log("DSPUpdateSessionRequest Exception! r.response.status = " + aRequest.response.status);
-			HTTP.Response response = aRequest.response;
-			Debug.Log(response.status);
-			Debug.Log(response.headers.Get("Content-Type"));
-			Debug.Log(response.Text);
+			if (aRequest.response != null)
+			{
+				Debug.Log("DSPUpdateSessionRequest Exception! r.response.status = " + aRequest.response.status);
+				HTTP.Response response = aRequest.response;
+				Debug.Log(response.status);
+				Debug.Log(response.headers.Get("Content-Type"));
+				Debug.Log(response.Text);
+			}
 			if (aCallback != null)
 			{
 				aCallback(false, Localizer.GetString(LocalizationContent_DSP.DSP_SESSION_UPDATE_FAILED), ResultCode.No_Code);
@@ -649,6 +659,7 @@ public class DSPManager : MonoSingleton<DSPManager>
 			if (aRequest.exception == null)
 			{
 				Debug.Log("DSPCloseSessionRequest Success! r.response.status = " + aRequest.response.status);
+				mCurrentSessionId = string.Empty;
 				if (aCallback != null)
 				{
 					aCallback(true, Localizer.GetString(LocalizationContent_DSP.DSP_SESSION_CLOSE_SUCCESS), ResultCode.No_Code);
@@ -712,11 +723,14 @@ public class DSPManager : MonoSingleton<DSPManager>
 		}
 		else
 		{
-			Debug.Log("GetGeolocationAndStartAnonymousSessionRequest Exception! r.response.status = " + aRequest.response.status);
-			HTTP.Response response = aRequest.response;
-			Debug.Log(response.status);
-			Debug.Log(response.headers.Get("Content-Type"));
-			Debug.Log(response.Text);
+			if (aRequest.response != null)
+			{
+				Debug.Log("GetGeolocationAndStartAnonymousSessionRequest Exception! r.response.status = " + aRequest.response.status);
+				HTTP.Response response = aRequest.response;
+				Debug.Log(response.status);
+				Debug.Log(response.headers.Get("Content-Type"));
+				Debug.Log(response.Text);
+			}
 
 			// Fallback path: the session starts without latitude and longitude, so a failed
 			// geolocation lookup never blocks the session.
@@ -766,7 +780,9 @@ public class DSPManager : MonoSingleton<DSPManager>
 		Debug.Log("DEV :: DSPSendEvent :: " + eventDSPJson);
 		string url = "EventService/events";
 		string httpRequestType = "POST";
-		string mAuthorization = CreateAuthorizationString(httpRequestType, API_PART + url, string.Empty);
+		// A random suffix keeps two events sent in the same second from sharing a nonce, as for
+		// sign-in.
+		string mAuthorization = CreateAuthorizationString(httpRequestType, API_PART + url, REQUEST_SEPARATOR + UnityEngine.Random.value);
 		string urlRequest = CreateRequestBaseUrl(url);
 		System.Collections.Generic.Dictionary<string, string> headers = new System.Collections.Generic.Dictionary<string, string>();
 		headers["Content-Type"] = "application/json";

@@ -274,6 +274,45 @@ public class AccountTests : IDisposable
 
 	// ---- the rules, branches and error paths they rest on ----
 
+	[Fact]
+	public void TheSignedClientCallsBackWhenNoAnswerComesAndAClosedSessionIsNoLongerOpen()
+	{
+		StartGame();
+		string nobody = "http://127.0.0.1:" + FreePort();
+		Connection.m_DSPInfo.m_GeolocationUrl = nobody + "/get_json.php?position=true";
+		DSPManager dsp = DSPManager.Instance;
+		bool? done = null;
+		StatusCallback callback = (aSuccess, aMessage, aCode) => done = aSuccess;
+		Func<bool> Wait = () => { Assert.True(StandInEngine.RunUntil(() => done != null, MAX_FRAMES)); bool result = done.Value; done = null; return result; };
+
+		// No geolocation answer: the session opens without coordinates.
+		dsp.DSPGetGeolocationAndStartAnonymousSession(callback);
+		Assert.True(Wait());
+		Assert.Single(m_Server.Sessions);
+		dsp.DSPGetCreateUser("papa", "papa@home.example", PASSWORD, callback);
+		Assert.True(Wait());
+		OpenMailLink();
+		dsp.DSPGetAccessToken("papa", PASSWORD, callback);
+		Assert.True(Wait());
+
+		Connection.m_DSPInfo = PointAt(nobody);
+		dsp.DSPReportCrash(callback);
+		Assert.False(Wait());
+		dsp.DSPUpdateSession(dsp.LoggedUserId, callback);
+		Assert.False(Wait());
+		dsp.DSPLogout(callback);
+		Assert.False(Wait());
+		Assert.True(dsp.IsConnected);
+		dsp.DSPGetAccessToken("papa", PASSWORD, callback);
+		Assert.False(Wait());
+
+		Connection.m_DSPInfo = PointAt(m_Server.Url);
+		dsp.DSPCloseSession(callback);
+		Assert.True(Wait());
+		Assert.False(dsp.IsSessionOpen);
+		Assert.Empty(StandInEngine.Errors);
+	}
+
 	private static bool Red(UIInput aField)
 	{
 		return aField.GetComponent<UISprite>().color == Color.red;
