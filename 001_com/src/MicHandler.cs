@@ -106,7 +106,9 @@ public class MicHandler : MonoBehaviour
 
     void AnalyzeSound()
     {
-        audio.GetOutputData(samples, 0);
+        // The recording's latest samples, read from the clip: the source plays it muted, so its
+        // output is silence.
+        audio.clip.GetData(samples, Mathf.Max(0, Microphone.GetPosition(null) - SAMPLECOUNT));
 
         float sum = 0.0f;
         for (int i = 0; i < SAMPLECOUNT; ++i)

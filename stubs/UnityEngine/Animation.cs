@@ -305,10 +305,10 @@ namespace UnityEngine
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
 
-		// Silence, or a microphone recording's steady level while it plays.
+		// Silence, or a microphone recording's steady level while it plays and is not muted.
 		public void GetOutputData(float[] samples, int channel)
 		{
-			float level = isPlaying && clip != null && clip.m_MicrophoneLevel != null ? clip.m_MicrophoneLevel() : 0f;
+			float level = isPlaying && !mute && clip != null && clip.m_MicrophoneLevel != null ? clip.m_MicrophoneLevel() : 0f;
 			for (int i = 0; i < samples.Length; i++)
 				samples[i] = level;
 		}

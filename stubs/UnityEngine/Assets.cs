@@ -93,6 +93,15 @@ namespace UnityEngine
 	{
 		// The level a microphone recording gives, read as it plays; null for any other clip (silence).
 		internal Func<float> m_MicrophoneLevel;
+
+		// The samples from the offset on: a microphone recording's steady level, else silence.
+		public bool GetData(float[] data, int offsetSamples)
+		{
+			float level = m_MicrophoneLevel != null ? m_MicrophoneLevel() : 0f;
+			for (int i = 0; i < data.Length; i++)
+				data[i] = level;
+			return true;
+		}
 	}
 
 	/// <summary>A clip of the legacy Animation: its length in seconds.</summary>
