@@ -296,9 +296,12 @@ public class MarketingBannerDisplay : MonoBehaviour
         newLabelMover.OnMoveCompleted += OnMoveCompleted; // callback
 
         newLabelMover.MoveStartToTarget();
-        // The outgoing container slides left while the new one enters from the right; it was
-        // already returned to the pool, so reusing it before the slide ends is possible.
-        m_CurrentMsgContainer.GetComponent<MoveMarketingLabelCenterToLeft>().MoveStartToTarget();
+        // The outgoing container slides left while the new one enters from the right; a pool of
+        // one hands the same container back, which then only enters again.
+        if (newMsgContainer != m_CurrentMsgContainer)
+        {
+            m_CurrentMsgContainer.GetComponent<MoveMarketingLabelCenterToLeft>().MoveStartToTarget();
+        }
 
         m_CurrentMsgContainer = newMsgContainer;
         m_Moving = true;

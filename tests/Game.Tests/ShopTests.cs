@@ -349,13 +349,15 @@ public class ShopTests : IDisposable
 		List<string> clicked = new List<string>();
 		menu.m_MarketingBanner.OnBannerItemClick += aItem => clicked.Add(aItem.Id);
 		UILabel text = GameSession.Child(menu, "Text1").GetComponent<UILabel>();
+		// A pool of one label: the one item enters again in it, and never slides out.
+		menu.m_MarketingBanner.m_MessageLabels.Remove(GameSession.Child(menu, "Text2").GetComponent<UILabel>());
 
 		Assert.True(StandInEngine.RunUntil(() => text.gameObject.activeSelf, 100));
 		Assert.Equal(new[] { "/images/missing.png" }, ShopSession.Cdn.Images);
 		for (int i = 0; i < 90; i++)
 		{
 			StandInEngine.Step();
-			Assert.Equal(("Shown", 0), (text.text, menu.GetComponentsInChildren<UITexture>().Length));
+			Assert.Equal(("Shown", 0, true), (text.text, menu.GetComponentsInChildren<UITexture>().Length, text.transform.localPosition.x >= 0f));
 		}
 		UICamera.Notify(menu.m_MarketingBanner.gameObject, "OnClick", null);
 		Assert.Equal(new[] { "shown" }, clicked);
