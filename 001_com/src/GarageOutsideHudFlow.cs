@@ -70,7 +70,7 @@ public class GarageOutsideHudFlow : MonoBehaviour
         {
             m_IsShowing = true;
             
-            StartCoroutine(ShowScreenMain());
+            StartCoroutine("ShowScreenMain");
         }
     }
 
@@ -184,7 +184,7 @@ public class GarageOutsideHudFlow : MonoBehaviour
     //Methods GarageOutside
     private void HideMainScreen()
     {
-        StopCoroutine("ShowMainMenu");
+        StopCoroutine("ShowScreenMain");
         GarageOutsideMainScreen lScreen = ((GarageOutsideMainScreen)m_CurrentScreenDisplay.Value);
         lScreen.Hide();
         lScreen.OnBackClick -= OnGarageInsidesideClick;
@@ -256,7 +256,7 @@ public class GarageOutsideHudFlow : MonoBehaviour
     private void OnStatusBackClick()
     {
         // Goes back to the main screen without the m_IsShowing guard that ShowMainMenu uses.
-        StartCoroutine(ShowScreenMain());
+        StartCoroutine("ShowScreenMain");
     }
 
     #endregion
