@@ -546,7 +546,7 @@ public class RockFunction : BehaviorFunctionBase
 		
 		foreach( GameObject lGO in lExistingRocks )
 		{
-			if(lGO.GetComponent<Rock>().IsRockFreeToMove)
+			if(!lGO.GetComponent<Rock>().IsRockFreeToMove)
 			{
 				return lGO;
 			}
