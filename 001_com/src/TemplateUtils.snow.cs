@@ -27,7 +27,7 @@ public static class TemplateUtils {
 		return new Vector3(aVector3Dino.x, aVector3Dino.y, aVector3Dino.z);
 	}
 
-	public static Vector3 ToVector4(Vector4Dino aVector4Dino) {
+	public static Vector4 ToVector4(Vector4Dino aVector4Dino) {
 		
 		if(aVector4Dino == null) {
 			return Vector4.zero;
