@@ -44,8 +44,8 @@ public class GameplayManager : MonoSingleton<GameplayManager>
 		if(ScreenManager.IsInstantiated)
 		{
 			ScreenManager.Instance.RemoveCamera(m_MainCamera);
+			ScreenManager.Instance.HideScreen(EScreenMap.Value[EScreen.HUD].m_Screen, EScreenMap.Value[EScreen.HUD].m_Layer);
 		}
-		ScreenManager.Instance.HideScreen(EScreenMap.Value[EScreen.HUD].m_Screen, EScreenMap.Value[EScreen.HUD].m_Layer);
 
 		// It's important to release all our spheres (if we instanced them), so the pools work properly next time we start the test.
 		m_Pools.RetreiveAllInstances();
