@@ -63,7 +63,7 @@ public class DecorBundleLoaderBase : MonoRdataCache
         if (m_DecorDataMesh != null)
             m_DecorDataMesh.gameObject.SetActive(false);
 
-        if (!RData.IsNullOrEmpty(rDataTexture))
+        if (!RData.IsNullOrEmpty(rDataTexture) && m_DecorDataMesh != null)
         {
             Material[] materials = m_DecorDataMesh.m_MeshRenderer.materials;
 
