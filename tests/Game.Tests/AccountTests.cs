@@ -239,30 +239,43 @@ public class AccountTests : IDisposable
 		Assert.Empty(StandInEngine.Errors);
 	}
 
+	// The signed client's callback, and its answer once it comes.
+	private bool? m_Done;
+
+	private void Callback(bool aSuccess, string aMessage, ResultCode aCode)
+	{
+		m_Done = aSuccess;
+	}
+
+	private bool Wait()
+	{
+		Assert.True(StandInEngine.RunUntil(() => m_Done != null, MAX_FRAMES));
+		bool result = m_Done.Value;
+		m_Done = null;
+		return result;
+	}
+
 	[Fact]
 	public void TheSignedClientOpensASessionSignsInSendsAnEventReportsACrashAndLogsOut()
 	{
 		StartGame();
 		DSPManager dsp = DSPManager.Instance;
-		bool? done = null;
-		StatusCallback callback = (aSuccess, aMessage, aCode) => done = aSuccess;
-		Func<bool> Wait = () => { Assert.True(StandInEngine.RunUntil(() => done != null, MAX_FRAMES)); bool result = done.Value; done = null; return result; };
 
-		dsp.DSPGetGeolocationAndStartAnonymousSession(callback);
+		dsp.DSPGetGeolocationAndStartAnonymousSession(Callback);
 		Assert.True(Wait());
 		Assert.True(dsp.IsSessionOpen);
-		dsp.DSPGetCreateUser("papa", "papa@home.example", PASSWORD, callback);
+		dsp.DSPGetCreateUser("papa", "papa@home.example", PASSWORD, Callback);
 		Assert.True(Wait());
 		OpenMailLink();
-		dsp.DSPGetAccessToken("papa", PASSWORD, callback);
+		dsp.DSPGetAccessToken("papa", PASSWORD, Callback);
 		Assert.True(Wait());
 		string user = dsp.LoggedUserId;
 		Assert.True(StandInEngine.RunUntil(() => m_Server.Sessions.Values.Single().UserId == user, MAX_FRAMES));
-		dsp.DSPSendEventPoi(DSPEventType.PoiEngagement, "garage", "game", "studio", callback);
+		dsp.DSPSendEventPoi(DSPEventType.PoiEngagement, "garage", "game", "studio", Callback);
 		Assert.True(Wait());
-		dsp.DSPReportCrash(callback);
+		dsp.DSPReportCrash(Callback);
 		Assert.True(Wait());
-		dsp.DSPLogout(callback);
+		dsp.DSPLogout(Callback);
 		Assert.True(Wait());
 
 		DspServer.Session session = m_Server.Sessions.Values.Single();
@@ -281,33 +294,30 @@ public class AccountTests : IDisposable
 		string nobody = "http://127.0.0.1:" + FreePort();
 		Connection.m_DSPInfo.m_GeolocationUrl = nobody + "/get_json.php?position=true";
 		DSPManager dsp = DSPManager.Instance;
-		bool? done = null;
-		StatusCallback callback = (aSuccess, aMessage, aCode) => done = aSuccess;
-		Func<bool> Wait = () => { Assert.True(StandInEngine.RunUntil(() => done != null, MAX_FRAMES)); bool result = done.Value; done = null; return result; };
 
 		// No geolocation answer: the session opens without coordinates.
-		dsp.DSPGetGeolocationAndStartAnonymousSession(callback);
+		dsp.DSPGetGeolocationAndStartAnonymousSession(Callback);
 		Assert.True(Wait());
 		Assert.Single(m_Server.Sessions);
-		dsp.DSPGetCreateUser("papa", "papa@home.example", PASSWORD, callback);
+		dsp.DSPGetCreateUser("papa", "papa@home.example", PASSWORD, Callback);
 		Assert.True(Wait());
 		OpenMailLink();
-		dsp.DSPGetAccessToken("papa", PASSWORD, callback);
+		dsp.DSPGetAccessToken("papa", PASSWORD, Callback);
 		Assert.True(Wait());
 
 		Connection.m_DSPInfo = PointAt(nobody);
-		dsp.DSPReportCrash(callback);
+		dsp.DSPReportCrash(Callback);
 		Assert.False(Wait());
-		dsp.DSPUpdateSession(dsp.LoggedUserId, callback);
+		dsp.DSPUpdateSession(dsp.LoggedUserId, Callback);
 		Assert.False(Wait());
-		dsp.DSPLogout(callback);
+		dsp.DSPLogout(Callback);
 		Assert.False(Wait());
 		Assert.True(dsp.IsConnected);
-		dsp.DSPGetAccessToken("papa", PASSWORD, callback);
+		dsp.DSPGetAccessToken("papa", PASSWORD, Callback);
 		Assert.False(Wait());
 
 		Connection.m_DSPInfo = PointAt(m_Server.Url);
-		dsp.DSPCloseSession(callback);
+		dsp.DSPCloseSession(Callback);
 		Assert.True(Wait());
 		Assert.False(dsp.IsSessionOpen);
 		Assert.Empty(StandInEngine.Errors);
